@@ -1,0 +1,14 @@
+using AppFrameWork;
+
+namespace EquipmentLib
+{
+    interface IPowerSwitch
+    {
+        [RunScript(true)]
+        void TurnOn(int Channel);
+
+        [RunScript(true)]
+        void TurnOff(int Channel);
+
+    }
+}

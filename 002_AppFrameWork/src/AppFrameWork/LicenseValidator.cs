@@ -1,0 +1,9 @@
+namespace AppFrameWork
+{
+    public class LicenseValidator
+    {
+        public LicenseValidator()
+        {
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System;
+
+namespace AppFrameWork.TestListObj
+{
+    /// <summary>
+    /// Members are ordered from most to least privileged.
+    /// </summary>
+    public enum LockState { SuperDeveloper, Developer, User };
+
+    /// <summary>
+    /// Range excludes both bounds and RangeEqual includes them; Dynamic limits are resolved at run
+    /// time.
+    /// </summary>
+    public enum LimitType
+    {
+        Range,
+        RangeEqual,
+        LessThan,
+        LessThanEqual,
+        GreaterThan,
+        GreaterThanEqual,
+        Equal,
+        TrueFalse,
+        Dynamic
+    }
+}

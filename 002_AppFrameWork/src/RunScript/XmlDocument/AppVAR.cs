@@ -1,0 +1,41 @@
+namespace RunScript.XmlDocument
+{
+    /// <summary>
+    /// Holds the path of the variable file as a static setting.
+    /// </summary>
+    class AppVAR
+    {
+        public AppVAR()
+        {
+        }
+
+        private static AppVAR getInstance = null;
+        private static string strXMLFile = null;
+        private static string strXMLName = "VAR";
+        private static RunScript.CXMLChild XMLChild = null;
+        private static RunScript.CXMLDocument XMLDocument = null;
+
+        public static RunScript.CXMLChild GetInstance()
+        {
+            if (XMLChild == null)
+            {
+                getInstance = new AppVAR();
+            }
+            return XMLChild;
+        }
+
+        #region Property
+        /// <summary>
+        /// Unlike AppXML, setting the path does not reset the cached root.
+        /// </summary>
+        public static string XMLFile
+        {
+            get { return strXMLFile; }
+            set
+            {
+                strXMLFile = value;
+            }
+        }
+        #endregion
+    }
+}

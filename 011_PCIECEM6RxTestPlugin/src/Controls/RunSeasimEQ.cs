@@ -1,0 +1,18 @@
+using AppFrameWork;
+using AppFrameWork.ControlObjects;
+using AppFrameWork.DebugConsole;
+using EquipmentLib.EquipmentObjects.Seasim;
+
+namespace PCIECEM6RxTestPlugin.Controls
+{
+	public class RunSeasimEQ : FWControlWrapper
+	{
+        /// <summary>
+        /// Placeholder action: a click does nothing and returns an empty string.
+        /// </summary>
+        public override string RunOnClick()
+        {
+            return "";
+        }
+    }
+}
