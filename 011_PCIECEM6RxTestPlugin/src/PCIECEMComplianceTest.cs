@@ -11,11 +11,13 @@ using System.IO;
 
 namespace PCIECEM6RxTestPlugin
 {
+#if false // out of the build: LoopBackStatus is built from PCIECEM6RxTestPlugin.cs
     /// <summary>
     /// Outcome of one loopback attempt. GetErrorCount uses it to pick return, retry or prompt, and
     /// RunTest uses it to choose between the measured rate and the failing value 1.
     /// </summary>
     public enum LoopBackStatus { Null, BERCompleted, LinkTrainingFail, LinktTrainingSuccess, SyncLoss, AutoSearchFail, Manual }
+#endif
 
     /// <summary>
     /// Receiver compliance test. It loads calibrated stresses into the BERT and drives the

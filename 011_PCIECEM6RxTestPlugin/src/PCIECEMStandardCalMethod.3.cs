@@ -936,6 +936,7 @@ namespace PCIECEM6RxTestPlugin
             return sigTestResult;
         }
 
+#if false // out of the build: the struct SigTestResult in PCIECEMStandardCalMethod.8.cs is the copy in use
         /// <summary>
         /// This is the output of one analysis run: the tool object, the raw named results and the
         /// screenshot path.
@@ -946,6 +947,7 @@ namespace PCIECEM6RxTestPlugin
             public IDictionary<string, string> Results { get; set; }
             public string ScreenshotPath { get; set; }
         }
+#endif
 
     }
 

@@ -12,8 +12,9 @@ using IxraTra.TestImplementation.Fixtured;
 using IxraTra.TestImplementation.FixtureLess;
 namespace PCIECEM6RxTestPlugin
 {
-    public class PCIECEMStandardCalMethod : CalMethod
+    public partial class PCIECEMStandardCalMethod : CalMethod
     {
+#if false // out of the build: the .8 copies of these fields (the GetScopeLib() names) are the ones in use
         /// <summary>
         /// These strings are compared against GetScopeLib() to choose between the Agilent/Keysight
         /// histogram-window path and the Tektronix histogram-box path.
@@ -21,6 +22,7 @@ namespace PCIECEM6RxTestPlugin
         public static string AgilentScope = "Agilent_Infiniium_90000A";
         public static string BeltaraScope = "Tektronix_DSA8300";
         public static string RemoteKeysightScope = FWApp.REMOTE_KEYSIGHT_MULTIWAVE_UW_SOCKET_SCPI;
+#endif
 
 
         /// <summary>

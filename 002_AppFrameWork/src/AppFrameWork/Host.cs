@@ -14,7 +14,7 @@ using AppFrameWork;
 using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.SuperGrid;
 using HDF5DotNet;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel.Tables;
 using Color = System.Drawing.Color;
 using MessageBox = System.Windows.Forms.MessageBox;
 using Point = System.Drawing.Point;

@@ -37,6 +37,14 @@ namespace AppFrameWork
             
         }
 
+        /// <summary>
+        /// Method name, description and parameter text, in the order of the array form
+        /// </summary>
+        public MethodDescriptionAttribute(string Name, string Description, string Param)
+            : this(new string[] { Name, Description, Param })
+        {
+        }
+
         public MethodDescriptionAttribute(string Name, string Param, string[] lDescription)
         {
             MethodName = Name;

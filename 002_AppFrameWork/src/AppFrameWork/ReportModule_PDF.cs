@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Rendering;
-using PdfSharp.Drawing;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
+using MigraDocCore.Rendering;
+using PdfSharpCore.Drawing;
+using MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes;
 
 namespace AppFrameWork
 {
@@ -15,8 +16,8 @@ namespace AppFrameWork
     /// </summary>
     public class ReportModule_PDF
     {
-        private MigraDoc.DocumentObjectModel.Document m_PdfDoc;
-        private MigraDoc.DocumentObjectModel.Section m_DocSection;
+        private MigraDocCore.DocumentObjectModel.Document m_PdfDoc;
+        private MigraDocCore.DocumentObjectModel.Section m_DocSection;
 
         private string m_TextFont;
         private int m_FontSize_Title;
@@ -28,7 +29,7 @@ namespace AppFrameWork
         /// Callers can add content directly to this section. After StartNewPage it refers to the
         /// new section.
         /// </summary>
-        public MigraDoc.DocumentObjectModel.Section ReportSection
+        public MigraDocCore.DocumentObjectModel.Section ReportSection
         {
             get
             {
@@ -64,13 +65,20 @@ namespace AppFrameWork
 
         private Host m_Host = null;
 
+        // MigraDocCore reads image files through ImageSource, which must be given its reader once.
+        static ReportModule_PDF()
+        {
+            if (ImageSource.ImageSourceImpl == null)
+                ImageSource.ImageSourceImpl = new PdfSharpCore.Utils.ImageSharpImageSource<SixLabors.ImageSharp.PixelFormats.Rgba32>();
+        }
+
         public bool bColoredVersion = true;
         /// <summary>
         /// The header row uses these colours only when bColoredVersion is true. Otherwise it uses
         /// lavender with black text.
         /// </summary>
-        public MigraDoc.DocumentObjectModel.Color TableTitleColor = MigraDoc.DocumentObjectModel.Color.FromArgb(255, 1, 31, 75);
-        public MigraDoc.DocumentObjectModel.Color FontColor = MigraDoc.DocumentObjectModel.Colors.White;
+        public MigraDocCore.DocumentObjectModel.Color TableTitleColor = new MigraDocCore.DocumentObjectModel.Color(255, 1, 31, 75);
+        public MigraDocCore.DocumentObjectModel.Color FontColor = MigraDocCore.DocumentObjectModel.Colors.White;
 
         /// <summary>
         /// Usable widths in points. The constructor scales these, so the raw A4 sizes never reach
@@ -80,10 +88,10 @@ namespace AppFrameWork
         double A4_HEIGHT = XUnit.FromCentimeter(29.7).Point;
         bool m_bSubTitleUnderLine = true;
 
-        public ReportModule_PDF(Host host,MigraDoc.DocumentObjectModel.Orientation pageOrientation= MigraDoc.DocumentObjectModel.Orientation.Portrait)
+        public ReportModule_PDF(Host host,MigraDocCore.DocumentObjectModel.Orientation pageOrientation= MigraDocCore.DocumentObjectModel.Orientation.Portrait)
         {
             m_Host = host;
-            m_PdfDoc = new MigraDoc.DocumentObjectModel.Document();
+            m_PdfDoc = new MigraDocCore.DocumentObjectModel.Document();
             m_DocSection = m_PdfDoc.AddSection();
 
             m_TextFont = "Arial";
@@ -92,7 +100,7 @@ namespace AppFrameWork
             m_FontSize_TableHead = 12;
             m_FontSize_Text = 11;
 
-            if (pageOrientation == MigraDoc.DocumentObjectModel.Orientation.Portrait)
+            if (pageOrientation == MigraDocCore.DocumentObjectModel.Orientation.Portrait)
             {
                 // In portrait the usable area is 80% of the A4 width and 95% of its height: 476.2
                 // x 799.8 pt. Every column and image width below is a fraction of A4_WIDTH.
@@ -117,7 +125,7 @@ namespace AppFrameWork
         /// </summary>
         public ReportModule_PDF()
         {
-            m_PdfDoc = new MigraDoc.DocumentObjectModel.Document();
+            m_PdfDoc = new MigraDocCore.DocumentObjectModel.Document();
             m_DocSection = m_PdfDoc.AddSection();
 
             m_TextFont = "Arial";
@@ -138,7 +146,7 @@ namespace AppFrameWork
             bool bReturn = true;
             try
             {
-                MigraDoc.DocumentObjectModel.Paragraph para = m_DocSection.AddParagraph();
+                MigraDocCore.DocumentObjectModel.Paragraph para = m_DocSection.AddParagraph();
                 para.AddText(subTitleText);
 
                 para.Format.Font.Name = m_TextFont;
@@ -171,12 +179,12 @@ namespace AppFrameWork
         /// The passed format object is assigned as is, so the subtitle font settings and underline
         /// flag are ignored here.
         /// </summary>
-        public bool Add_SubTitle(string subTitleText, MigraDoc.DocumentObjectModel.ParagraphFormat format)
+        public bool Add_SubTitle(string subTitleText, MigraDocCore.DocumentObjectModel.ParagraphFormat format)
         {
             bool bReturn = true;
             try
             {
-                MigraDoc.DocumentObjectModel.Paragraph para = m_DocSection.AddParagraph();
+                MigraDocCore.DocumentObjectModel.Paragraph para = m_DocSection.AddParagraph();
 
 
                 para.AddText(subTitleText);
@@ -211,9 +219,9 @@ namespace AppFrameWork
             bool bReturn = true;
             try
             {
-                MigraDoc.DocumentObjectModel.Fields.BookmarkField oBookMarkfield = m_DocSection.AddParagraph().AddBookmark(RemoveSpecialVar(BookmarkName));
+                MigraDocCore.DocumentObjectModel.Fields.BookmarkField oBookMarkfield = m_DocSection.AddParagraph().AddBookmark(RemoveSpecialVar(BookmarkName));
 
-                MigraDoc.DocumentObjectModel.Paragraph oPara = m_DocSection.AddParagraph();
+                MigraDocCore.DocumentObjectModel.Paragraph oPara = m_DocSection.AddParagraph();
                 oPara.AddText(subTitleText);
 
                 oPara.Format.Font.Name = m_TextFont;
@@ -253,7 +261,7 @@ namespace AppFrameWork
             bool bReturn = true;
             try
             {
-                MigraDoc.DocumentObjectModel.Tables.Table oTable = m_DocSection.AddTable();
+                MigraDocCore.DocumentObjectModel.Tables.Table oTable = m_DocSection.AddTable();
 
                 oTable.Format.Font.Name = m_TextFont;
                 oTable.Format.Font.Size = m_FontSize_Text ;
@@ -262,18 +270,18 @@ namespace AppFrameWork
                 oTable.BottomPadding = 5;
 
 
-                oTable.Borders.Color = MigraDoc.DocumentObjectModel.Colors.Transparent;
+                oTable.Borders.Color = MigraDocCore.DocumentObjectModel.Colors.Transparent;
                 oTable.Borders.Visible = false;
 
                 oTable.AddColumn(A4_WIDTH * 0.35);
                 oTable.AddColumn(A4_WIDTH * 0.03);
                 oTable.AddColumn(A4_WIDTH * 0.6);
 
-                MigraDoc.DocumentObjectModel.Tables.Row oRow = oTable.AddRow();
+                MigraDocCore.DocumentObjectModel.Tables.Row oRow = oTable.AddRow();
 
                 oRow.Cells[0].Format.Alignment = ParagraphAlignment.Justify;
 
-                MigraDoc.DocumentObjectModel.Paragraph para = oRow.Cells[0].AddParagraph(parameter);
+                MigraDocCore.DocumentObjectModel.Paragraph para = oRow.Cells[0].AddParagraph(parameter);
                 para.Format.Font.Bold = true;
                 para = oRow.Cells[1].AddParagraph(":");
                 para.Format.Font.Bold = true;
@@ -287,16 +295,16 @@ namespace AppFrameWork
                 {
                     // With bHyperlink set, the value is both the file link target and the visible
                     // text.
-                    MigraDoc.DocumentObjectModel.Hyperlink oLink = oRow.Cells[2].AddParagraph().AddHyperlink(value, HyperlinkType.File);
+                    MigraDocCore.DocumentObjectModel.Hyperlink oLink = oRow.Cells[2].AddParagraph().AddHyperlink(value, HyperlinkType.File);
                     oLink.Font.Underline = Underline.Single;
 
                     if (bColoredVersion)
                     {
-                        oLink.Font.Color = MigraDoc.DocumentObjectModel.Colors.Blue;
+                        oLink.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Blue;
                     }
                     else
                     {
-                        oLink.Font.Color = MigraDoc.DocumentObjectModel.Colors.Blue;
+                        oLink.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Blue;
                     }
                     oLink.Font.Italic = true;
                     oLink.AddText(value);
@@ -322,7 +330,7 @@ namespace AppFrameWork
 
             try
             {
-                MigraDoc.DocumentObjectModel.HeaderFooter oHeaderFooter = m_DocSection.Headers.Primary;
+                MigraDocCore.DocumentObjectModel.HeaderFooter oHeaderFooter = m_DocSection.Headers.Primary;
                 CreateHeader(oHeaderFooter.AddTable(), headerInfo);
 
                 oHeaderFooter = m_DocSection.Footers.Primary;
@@ -354,7 +362,7 @@ namespace AppFrameWork
             {
                 m_DocSection.AddParagraph();
 
-                MigraDoc.DocumentObjectModel.Shapes.Image oImage = m_DocSection.AddImage(objImage.ImagePath);
+                MigraDocCore.DocumentObjectModel.Shapes.Image oImage = m_DocSection.AddImage(ImageSource.FromFile(objImage.ImagePath));
 
                 oImage.Height = "1.5cm";
                 
@@ -384,19 +392,19 @@ namespace AppFrameWork
             try
             {
                 m_DocSection.AddParagraph();
-                MigraDoc.DocumentObjectModel.Tables.Table oTable = m_DocSection.AddTable();
+                MigraDocCore.DocumentObjectModel.Tables.Table oTable = m_DocSection.AddTable();
 
                 oTable.Format.Alignment = ParagraphAlignment.Left;
                 oTable.BottomPadding = 5;
-                MigraDoc.DocumentObjectModel.Tables.Column column = oTable.AddColumn(A4_WIDTH);
+                MigraDocCore.DocumentObjectModel.Tables.Column column = oTable.AddColumn(A4_WIDTH);
 
-                MigraDoc.DocumentObjectModel.Tables.Row oRow = oTable.AddRow();
+                MigraDocCore.DocumentObjectModel.Tables.Row oRow = oTable.AddRow();
                 oRow.BottomPadding = 5;
                 
 
                 oRow.Cells[0].Format.Font.Name = m_TextFont;
                 oRow.Cells[0].Format.Font.Size = m_FontSize_SubTitle;
-                oRow.Cells[0].Format.Font.Color = MigraDoc.DocumentObjectModel.Colors.Black;
+                oRow.Cells[0].Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Black;
                 oRow.Cells[0].Format.Font.Bold = true;
 
                 oRow.Cells[0].Format.Alignment = ParagraphAlignment.Left;
@@ -407,7 +415,7 @@ namespace AppFrameWork
                 double imageWidth = A4_WIDTH;
                 if (File.Exists(objImage.ImagePath))
                 {                   
-                    MigraDoc.DocumentObjectModel.Shapes.Image oImage = oRow.Cells[0].AddImage(objImage.ImagePath);
+                    MigraDocCore.DocumentObjectModel.Shapes.Image oImage = oRow.Cells[0].AddImage(ImageSource.FromFile(objImage.ImagePath));
 
                     oRow.Cells[0].VerticalAlignment = VerticalAlignment.Center;
                     oRow.Cells[0].Format.Alignment = ParagraphAlignment.Left;
@@ -439,7 +447,7 @@ namespace AppFrameWork
                     oRow.Cells[0].AddParagraph("");
                     oRow.Cells[0].Format.Font.Name = "Arial";
                     oRow.Cells[0].Format.Font.Size = 10;
-                    oRow.Cells[0].Format.Font.Color = MigraDoc.DocumentObjectModel.Colors.Gray;
+                    oRow.Cells[0].Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Gray;
                     oRow.Cells[0].Format.Font.Bold = true;
 
                     oRow.Cells[0].Format.Alignment = ParagraphAlignment.Left;
@@ -480,14 +488,14 @@ namespace AppFrameWork
         /// The three columns are 20%, 60% and 20% of the usable width. Each image is made 5 points
         /// narrower than its column so it fits inside the cell.
         /// </summary>
-        private void CreateHeader(MigraDoc.DocumentObjectModel.Tables.Table objTable, HeaderInfo headerInfo)
+        private void CreateHeader(MigraDocCore.DocumentObjectModel.Tables.Table objTable, HeaderInfo headerInfo)
         {
             
-            objTable.Borders.Color = MigraDoc.DocumentObjectModel.Colors.Transparent;
+            objTable.Borders.Color = MigraDocCore.DocumentObjectModel.Colors.Transparent;
 
             double colGap = A4_WIDTH * 0.2;
 
-            MigraDoc.DocumentObjectModel.Tables.Column oLeftColumn = objTable.AddColumn(colGap);
+            MigraDocCore.DocumentObjectModel.Tables.Column oLeftColumn = objTable.AddColumn(colGap);
             oLeftColumn.Format.Alignment = ParagraphAlignment.Left;
 
             oLeftColumn = objTable.AddColumn(A4_WIDTH - colGap * 2);
@@ -497,33 +505,33 @@ namespace AppFrameWork
             oLeftColumn = objTable.AddColumn(colGap);
             oLeftColumn.Format.Alignment = ParagraphAlignment.Right;
 
-            MigraDoc.DocumentObjectModel.Tables.Row oRow = objTable.AddRow();
+            MigraDocCore.DocumentObjectModel.Tables.Row oRow = objTable.AddRow();
 
 
-            MigraDoc.DocumentObjectModel.ParagraphFormat oFormat = new MigraDoc.DocumentObjectModel.ParagraphFormat();
-            MigraDoc.DocumentObjectModel.Paragraph para;
+            MigraDocCore.DocumentObjectModel.ParagraphFormat oFormat = new MigraDocCore.DocumentObjectModel.ParagraphFormat();
+            MigraDocCore.DocumentObjectModel.Paragraph para;
             if (File.Exists(headerInfo.ImagePathLeft))
             {
-                MigraDoc.DocumentObjectModel.Shapes.Image oImage = oRow.Cells[0].AddImage(headerInfo.ImagePathLeft);
-                oRow.Cells[0].VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Top;
+                MigraDocCore.DocumentObjectModel.Shapes.Image oImage = oRow.Cells[0].AddImage(ImageSource.FromFile(headerInfo.ImagePathLeft));
+                oRow.Cells[0].VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Top;
                 oRow.Cells[0].Format.Alignment = ParagraphAlignment.Center;
 
                 oImage.Width = colGap - 5;
             }
 
             para = oRow.Cells[1].AddParagraph();
-            para.AddFormattedText(headerInfo.Title, new MigraDoc.DocumentObjectModel.Font(m_TextFont, m_FontSize_Text));
-            para.Format.Font.Color = MigraDoc.DocumentObjectModel.Colors.Gray;
-            oRow.Cells[1].VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Center;
+            para.AddFormattedText(headerInfo.Title, new MigraDocCore.DocumentObjectModel.Font(m_TextFont, m_FontSize_Text));
+            para.Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Gray;
+            oRow.Cells[1].VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Center;
             oRow.Cells[1].AddParagraph();
 
 
             if (File.Exists(headerInfo.ImagePathRight))
             {
-                MigraDoc.DocumentObjectModel.Shapes.Image oImage = oRow.Cells[2].AddImage(headerInfo.ImagePathRight);
+                MigraDocCore.DocumentObjectModel.Shapes.Image oImage = oRow.Cells[2].AddImage(ImageSource.FromFile(headerInfo.ImagePathRight));
                 oRow.Cells[2].Format.Alignment = ParagraphAlignment.Center;
 
-                oRow.Cells[2].VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Center;
+                oRow.Cells[2].VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Center;
 
                 oImage.Width = colGap - 5;
             }
@@ -533,11 +541,11 @@ namespace AppFrameWork
             for (int i = 0; i < 3; i++)
             {
                 oRow.Cells[i].Borders.Bottom.Visible = true;
-                oRow.Cells[i].Borders.Bottom.Color = MigraDoc.DocumentObjectModel.Colors.Gray;
+                oRow.Cells[i].Borders.Bottom.Color = MigraDocCore.DocumentObjectModel.Colors.Gray;
                 oRow.Cells[i].Borders.Bottom.Width = 1;
 
-                MigraDoc.DocumentObjectModel.Paragraph para1 = oRow.Cells[i].AddParagraph();
-                para1.Format.Font = new MigraDoc.DocumentObjectModel.Font(m_TextFont, 3);
+                MigraDocCore.DocumentObjectModel.Paragraph para1 = oRow.Cells[i].AddParagraph();
+                para1.Format.Font = new MigraDocCore.DocumentObjectModel.Font(m_TextFont, 3);
             }
         }
 
@@ -545,48 +553,48 @@ namespace AppFrameWork
         /// The two columns are 90% and 10% of the usable width. The 10% column holds the page
         /// number field, which is filled in when rendering.
         /// </summary>
-        private void CreateFooter(MigraDoc.DocumentObjectModel.Tables.Table objTable, string versionNumber, string date)
+        private void CreateFooter(MigraDocCore.DocumentObjectModel.Tables.Table objTable, string versionNumber, string date)
         {
-            MigraDoc.DocumentObjectModel.Tables.Column columns = objTable.AddColumn(A4_WIDTH * 0.9);
-            columns.Borders.Color = MigraDoc.DocumentObjectModel.Colors.Transparent;
-            columns.Format.Shading.Color = MigraDoc.DocumentObjectModel.Colors.Transparent;
+            MigraDocCore.DocumentObjectModel.Tables.Column columns = objTable.AddColumn(A4_WIDTH * 0.9);
+            columns.Borders.Color = MigraDocCore.DocumentObjectModel.Colors.Transparent;
+            columns.Format.Shading.Color = MigraDocCore.DocumentObjectModel.Colors.Transparent;
             columns.Format.Font.Name = "Arial";
             columns.Format.Font.Size = 8;
-            columns.Format.Font.Color = MigraDoc.DocumentObjectModel.Colors.Gray;
+            columns.Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Gray;
 
             columns = objTable.AddColumn(A4_WIDTH * 0.1);
-            columns.Borders.Color = MigraDoc.DocumentObjectModel.Colors.Transparent;
-            columns.Format.Shading.Color = MigraDoc.DocumentObjectModel.Colors.Transparent;
+            columns.Borders.Color = MigraDocCore.DocumentObjectModel.Colors.Transparent;
+            columns.Format.Shading.Color = MigraDocCore.DocumentObjectModel.Colors.Transparent;
             columns.Format.Font.Name = "Arial";
             columns.Format.Font.Size = 8;
-            columns.Format.Font.Color = MigraDoc.DocumentObjectModel.Colors.Gray;
+            columns.Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Gray;
 
-            MigraDoc.DocumentObjectModel.Tables.Row oRow = objTable.AddRow();
+            MigraDocCore.DocumentObjectModel.Tables.Row oRow = objTable.AddRow();
 
-            MigraDoc.DocumentObjectModel.Paragraph para = oRow.Cells[0].AddParagraph();
+            MigraDocCore.DocumentObjectModel.Paragraph para = oRow.Cells[0].AddParagraph();
             // A 3-point spacer paragraph keeps the footer text clear of the top rule.
-            para.Format.Font = new MigraDoc.DocumentObjectModel.Font(m_TextFont, 3);
+            para.Format.Font = new MigraDocCore.DocumentObjectModel.Font(m_TextFont, 3);
 
 
             oRow.Cells[0].AddParagraph( versionNumber);
             oRow.Cells[0].Format.Font.Size = 8;
-            oRow.Cells[0].Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Center;
-            oRow.Cells[0].VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Bottom;
+            oRow.Cells[0].Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center;
+            oRow.Cells[0].VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Bottom;
 
             oRow.Cells[0].AddParagraph( "Date: "+ date);
             oRow.Cells[0].Format.Font.Size = 8;
-            oRow.Cells[0].Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Center; ;
-            oRow.Cells[0].VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Bottom; ;
+            oRow.Cells[0].Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Center; ;
+            oRow.Cells[0].VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Bottom; ;
             oRow.Cells[0].Borders.Top.Visible = true;
-            oRow.Cells[0].Borders.Top.Color = MigraDoc.DocumentObjectModel.Colors.Gray;
+            oRow.Cells[0].Borders.Top.Color = MigraDocCore.DocumentObjectModel.Colors.Gray;
 
-            MigraDoc.DocumentObjectModel.Paragraph pageNo = oRow.Cells[1].AddParagraph("Page:    ");
+            MigraDocCore.DocumentObjectModel.Paragraph pageNo = oRow.Cells[1].AddParagraph("Page:    ");
             pageNo.AddPageField();
             oRow.Cells[1].Format.Font.Size = 8;
-            oRow.Cells[1].Format.Alignment = MigraDoc.DocumentObjectModel.ParagraphAlignment.Right;
-            oRow.Cells[1].VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Center;
+            oRow.Cells[1].Format.Alignment = MigraDocCore.DocumentObjectModel.ParagraphAlignment.Right;
+            oRow.Cells[1].VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Center;
             oRow.Cells[1].Borders.Top.Visible = true;
-            oRow.Cells[1].Borders.Top.Color = MigraDoc.DocumentObjectModel.Colors.Gray;
+            oRow.Cells[1].Borders.Top.Color = MigraDocCore.DocumentObjectModel.Colors.Gray;
 
 
         }
@@ -606,20 +614,20 @@ namespace AppFrameWork
                 m_DocSection.AddParagraph();
                 if (reportTable.TableHeadingRequired)
                 {
-                    MigraDoc.DocumentObjectModel.Paragraph oParaTableHead = m_DocSection.AddParagraph(tableHeading);
+                    MigraDocCore.DocumentObjectModel.Paragraph oParaTableHead = m_DocSection.AddParagraph(tableHeading);
 
                     oParaTableHead.Format.Font.Name = m_TextFont;
                     oParaTableHead.Format.Font.Size = m_FontSize_TableHead;
                     oParaTableHead.Format.Font.Bold = true;
                     if (bColoredVersion)
                     {
-                        oParaTableHead.Format.Borders.Color = MigraDoc.DocumentObjectModel.Colors.White;
-                        oParaTableHead.Format.Font.Color = MigraDoc.DocumentObjectModel.Colors.Black;
+                        oParaTableHead.Format.Borders.Color = MigraDocCore.DocumentObjectModel.Colors.White;
+                        oParaTableHead.Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Black;
                     }
                     else
                     {
-                        oParaTableHead.Format.Borders.Color = MigraDoc.DocumentObjectModel.Colors.Lavender;
-                        oParaTableHead.Format.Font.Color = MigraDoc.DocumentObjectModel.Colors.Black;
+                        oParaTableHead.Format.Borders.Color = MigraDocCore.DocumentObjectModel.Colors.Lavender;
+                        oParaTableHead.Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Black;
                     }
                     oParaTableHead.Format.Font.Underline = Underline.Single;
                     oParaTableHead.Format.Alignment = ParagraphAlignment.Left;
@@ -627,7 +635,7 @@ namespace AppFrameWork
                     m_DocSection.AddParagraph();
                 }
 
-                MigraDoc.DocumentObjectModel.Tables.Table unitTable = m_DocSection.AddTable();
+                MigraDocCore.DocumentObjectModel.Tables.Table unitTable = m_DocSection.AddTable();
                 unitTable.Borders.Visible = true;
 
 
@@ -657,7 +665,7 @@ namespace AppFrameWork
                     bFirstColumnBlank = true;
                     balanceToAdjust = (100 - totalSize) / 2;
 
-                    MigraDoc.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((balanceToAdjust * A4_WIDTH) / 100);
+                    MigraDocCore.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((balanceToAdjust * A4_WIDTH) / 100);
 
                     columns.Borders.Top.Visible = false;
                     columns.Borders.Bottom.Visible = false;
@@ -677,10 +685,10 @@ namespace AppFrameWork
                         eachColumnSize = tableSize[i];
                     }
 
-                    MigraDoc.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((eachColumnSize * A4_WIDTH) / 100);
+                    MigraDocCore.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((eachColumnSize * A4_WIDTH) / 100);
                 }
 
-                MigraDoc.DocumentObjectModel.Tables.Row oTableRow = unitTable.AddRow();
+                MigraDocCore.DocumentObjectModel.Tables.Row oTableRow = unitTable.AddRow();
                 oTableRow.HeadingFormat = true;
 
                 oTableRow.BottomPadding = 3;
@@ -694,8 +702,8 @@ namespace AppFrameWork
                 }
                 else
                 {
-                    oTableRow.Shading.Color = MigraDoc.DocumentObjectModel.Colors.Lavender;
-                    oTableRow.Format.Font.Color = MigraDoc.DocumentObjectModel.Colors.Black;
+                    oTableRow.Shading.Color = MigraDocCore.DocumentObjectModel.Colors.Lavender;
+                    oTableRow.Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Black;
                 }
 
                 oTableRow.Shading.Visible = true;
@@ -766,7 +774,7 @@ namespace AppFrameWork
                 m_DocSection.AddParagraph();
                 if (reportTable.TableHeadingRequired)
                 {
-                    MigraDoc.DocumentObjectModel.Paragraph oParaTableHead = m_DocSection.AddParagraph(tableHeading);
+                    MigraDocCore.DocumentObjectModel.Paragraph oParaTableHead = m_DocSection.AddParagraph(tableHeading);
 
                     oParaTableHead.Format.Font.Name = m_TextFont;
                     oParaTableHead.Format.Font.Size = m_FontSize_TableHead;
@@ -778,7 +786,7 @@ namespace AppFrameWork
                     m_DocSection.AddParagraph();
                 }
 
-                MigraDoc.DocumentObjectModel.Tables.Table unitTable = m_DocSection.AddTable();
+                MigraDocCore.DocumentObjectModel.Tables.Table unitTable = m_DocSection.AddTable();
                 unitTable.Borders.Visible = true;
 
 
@@ -803,7 +811,7 @@ namespace AppFrameWork
                     bFirstColumnBlank = true;
                     balanceToAdjust = (100 - totalSize) / 2;
 
-                    MigraDoc.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((balanceToAdjust * A4_WIDTH) / 100);
+                    MigraDocCore.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((balanceToAdjust * A4_WIDTH) / 100);
 
                     columns.Borders.Top.Visible = false;
                     columns.Borders.Bottom.Visible = false;
@@ -821,10 +829,10 @@ namespace AppFrameWork
                         eachColumnSize = tableSize[i];
                     }
 
-                    MigraDoc.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((eachColumnSize * A4_WIDTH) / 100);
+                    MigraDocCore.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((eachColumnSize * A4_WIDTH) / 100);
                 }
 
-                MigraDoc.DocumentObjectModel.Tables.Row oTableRow = unitTable.AddRow();
+                MigraDocCore.DocumentObjectModel.Tables.Row oTableRow = unitTable.AddRow();
                 oTableRow.HeadingFormat = true;
 
                 if (bColoredVersion)
@@ -834,8 +842,8 @@ namespace AppFrameWork
                 }
                 else
                 {
-                    oTableRow.Shading.Color = MigraDoc.DocumentObjectModel.Colors.Lavender;
-                    oTableRow.Format.Font.Color = MigraDoc.DocumentObjectModel.Colors.Black;
+                    oTableRow.Shading.Color = MigraDocCore.DocumentObjectModel.Colors.Lavender;
+                    oTableRow.Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Black;
                 }
 
                 oTableRow.Shading.Visible = true;
@@ -845,7 +853,7 @@ namespace AppFrameWork
                 oTableRow.TopPadding = 3;
 
 
-                MigraDoc.DocumentObjectModel.Tables.Row oTableRow1 = oTableRow;
+                MigraDocCore.DocumentObjectModel.Tables.Row oTableRow1 = oTableRow;
                 int iCol = 0;
                 if (bFirstColumnBlank == true)
                 {
@@ -992,17 +1000,17 @@ namespace AppFrameWork
                                     // RemoveSpecialVar turns spaces, dots and square brackets into
                                     // "__". For example, "3. Run A [X]" becomes
                                     // "3____Run__A____X__".
-                                    MigraDoc.DocumentObjectModel.Hyperlink oLink = oTableRow.Cells[iCol].AddParagraph().AddHyperlink(RemoveSpecialVar( strDes), HyperlinkType.Bookmark);
+                                    MigraDocCore.DocumentObjectModel.Hyperlink oLink = oTableRow.Cells[iCol].AddParagraph().AddHyperlink(RemoveSpecialVar( strDes), HyperlinkType.Bookmark);
                                     oLink.Font.Underline = Underline.Single;
 
 
                                     if (bColoredVersion)
                                     {
-                                        oLink.Font.Color = MigraDoc.DocumentObjectModel.Colors.Blue;
+                                        oLink.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Blue;
                                     }
                                     else
                                     {
-                                        oLink.Font.Color = MigraDoc.DocumentObjectModel.Colors.Blue;
+                                        oLink.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Blue;
                                     }
 
 
@@ -1012,18 +1020,18 @@ namespace AppFrameWork
                                 }
                                 else
                                 {
-                                    MigraDoc.DocumentObjectModel.Hyperlink oLink = oTableRow.Cells[iCol].AddParagraph().AddHyperlink(RemoveSpecialVar(sLoc+". "+tempRow[j]), HyperlinkType.Bookmark);
+                                    MigraDocCore.DocumentObjectModel.Hyperlink oLink = oTableRow.Cells[iCol].AddParagraph().AddHyperlink(RemoveSpecialVar(sLoc+". "+tempRow[j]), HyperlinkType.Bookmark);
                                     oLink.Font.Underline = Underline.Single;
-                                    oLink.Font.Color = MigraDoc.DocumentObjectModel.Colors.Blue;
+                                    oLink.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Blue;
                                     oLink.Font.Italic = true;
                                     oLink.AddText(tempRow[j]);
                                 }
                             }
                             else
                             {
-                                MigraDoc.DocumentObjectModel.Hyperlink oLink = oTableRow.Cells[iCol].AddParagraph().AddHyperlink(RemoveSpecialVar(sLoc+". "+tempRow[j]), HyperlinkType.Bookmark);
+                                MigraDocCore.DocumentObjectModel.Hyperlink oLink = oTableRow.Cells[iCol].AddParagraph().AddHyperlink(RemoveSpecialVar(sLoc+". "+tempRow[j]), HyperlinkType.Bookmark);
                                 oLink.Font.Underline = Underline.Single;
-                                oLink.Font.Color = MigraDoc.DocumentObjectModel.Colors.Blue;
+                                oLink.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Blue;
                                 oLink.Font.Italic = true;
                                 oLink.AddText(tempRow[j]);
                             }
@@ -1032,7 +1040,7 @@ namespace AppFrameWork
                         }
                         else
                         {
-                            MigraDoc.DocumentObjectModel.Paragraph o = oTableRow.Cells[iCol].AddParagraph(tempRow[j]);
+                            MigraDocCore.DocumentObjectModel.Paragraph o = oTableRow.Cells[iCol].AddParagraph(tempRow[j]);
 
                             // j is the data index, which matches the header index of the Results
                             // column even when a spacer column shifts the table columns.
@@ -1045,31 +1053,31 @@ namespace AppFrameWork
                                     // Result colouring applies only when bColoredVersion is set.
                                     if (tempRow[j].Contains("Pass"))
                                     {
-                                        o.Format.Borders.Color = MigraDoc.DocumentObjectModel.Colors.LightGreen;
-                                        o.Format.Font.Color = MigraDoc.DocumentObjectModel.Colors.LightGreen;
+                                        o.Format.Borders.Color = MigraDocCore.DocumentObjectModel.Colors.LightGreen;
+                                        o.Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.LightGreen;
                                         o.Format.Font.Bold = true;
 
                                         o.Format.Alignment = ParagraphAlignment.Center;
-                                        o.Format.Shading.Color = MigraDoc.DocumentObjectModel.Colors.DarkGreen;
+                                        o.Format.Shading.Color = MigraDocCore.DocumentObjectModel.Colors.DarkGreen;
                                     }
 
                                     else if (tempRow[j].Contains("Fail"))
                                     {
-                                        o.Format.Borders.Color = MigraDoc.DocumentObjectModel.Colors.LightPink;
-                                        o.Format.Font.Color = MigraDoc.DocumentObjectModel.Colors.LightPink;
+                                        o.Format.Borders.Color = MigraDocCore.DocumentObjectModel.Colors.LightPink;
+                                        o.Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.LightPink;
                                         o.Format.Font.Bold = true;
 
                                         o.Format.Alignment = ParagraphAlignment.Center;
-                                        o.Format.Shading.Color = MigraDoc.DocumentObjectModel.Colors.Red;
+                                        o.Format.Shading.Color = MigraDocCore.DocumentObjectModel.Colors.Red;
                                     }
                                     else
                                     {
-                                        o.Format.Borders.Color = MigraDoc.DocumentObjectModel.Colors.DarkBlue;
-                                        o.Format.Font.Color = MigraDoc.DocumentObjectModel.Colors.White;
+                                        o.Format.Borders.Color = MigraDocCore.DocumentObjectModel.Colors.DarkBlue;
+                                        o.Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.White;
                                         o.Format.Font.Bold = true;
 
                                         o.Format.Alignment = ParagraphAlignment.Center;
-                                        o.Format.Shading.Color = MigraDoc.DocumentObjectModel.Color.FromArgb(255, 22, 91, 170);
+                                        o.Format.Shading.Color = new MigraDocCore.DocumentObjectModel.Color(255, 22, 91, 170);
                                     }
 
                                 }
@@ -1105,20 +1113,20 @@ namespace AppFrameWork
                 m_DocSection.AddParagraph();
                 if (reportTable.TableHeadingRequired)
                 {
-                    MigraDoc.DocumentObjectModel.Paragraph oParaTableHead = m_DocSection.AddParagraph(tableHeading);
+                    MigraDocCore.DocumentObjectModel.Paragraph oParaTableHead = m_DocSection.AddParagraph(tableHeading);
 
                     oParaTableHead.Format.Font.Name = m_TextFont;
                     oParaTableHead.Format.Font.Size = m_FontSize_TableHead;
                     oParaTableHead.Format.Font.Bold = true;
                     if (bColoredVersion)
                     {
-                        oParaTableHead.Format.Borders.Color = MigraDoc.DocumentObjectModel.Colors.White;
-                        oParaTableHead.Format.Font.Color = MigraDoc.DocumentObjectModel.Colors.Black;
+                        oParaTableHead.Format.Borders.Color = MigraDocCore.DocumentObjectModel.Colors.White;
+                        oParaTableHead.Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Black;
                     }
                     else
                     {
-                        oParaTableHead.Format.Borders.Color = MigraDoc.DocumentObjectModel.Colors.Lavender;
-                        oParaTableHead.Format.Font.Color = MigraDoc.DocumentObjectModel.Colors.Black;
+                        oParaTableHead.Format.Borders.Color = MigraDocCore.DocumentObjectModel.Colors.Lavender;
+                        oParaTableHead.Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Black;
                     }
                     oParaTableHead.Format.Font.Underline = Underline.Single;
                     oParaTableHead.Format.Alignment = ParagraphAlignment.Left;
@@ -1126,7 +1134,7 @@ namespace AppFrameWork
                     m_DocSection.AddParagraph();
                 }
 
-                MigraDoc.DocumentObjectModel.Tables.Table unitTable = m_DocSection.AddTable();
+                MigraDocCore.DocumentObjectModel.Tables.Table unitTable = m_DocSection.AddTable();
                 unitTable.Borders.Visible = true;
 
 
@@ -1151,7 +1159,7 @@ namespace AppFrameWork
                     bFirstColumnBlank = true;
                     balanceToAdjust = (100 - totalSize) / 2;
 
-                    MigraDoc.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((balanceToAdjust * A4_WIDTH) / 100);
+                    MigraDocCore.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((balanceToAdjust * A4_WIDTH) / 100);
 
                     columns.Borders.Top.Visible = false;
                     columns.Borders.Bottom.Visible = false;
@@ -1169,10 +1177,10 @@ namespace AppFrameWork
                         eachColumnSize = tableSize[i];
                     }
 
-                    MigraDoc.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((eachColumnSize * A4_WIDTH) / 100);
+                    MigraDocCore.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((eachColumnSize * A4_WIDTH) / 100);
                 }
 
-                MigraDoc.DocumentObjectModel.Tables.Row oTableRow = unitTable.AddRow();
+                MigraDocCore.DocumentObjectModel.Tables.Row oTableRow = unitTable.AddRow();
                 oTableRow.HeadingFormat = true;
 
                 oTableRow.BottomPadding = 3;
@@ -1186,8 +1194,8 @@ namespace AppFrameWork
                 }
                 else
                 {
-                    oTableRow.Shading.Color = MigraDoc.DocumentObjectModel.Colors.Lavender;
-                    oTableRow.Format.Font.Color = MigraDoc.DocumentObjectModel.Colors.Black;
+                    oTableRow.Shading.Color = MigraDocCore.DocumentObjectModel.Colors.Lavender;
+                    oTableRow.Format.Font.Color = MigraDocCore.DocumentObjectModel.Colors.Black;
                 }
 
                 oTableRow.Shading.Visible = true;
@@ -1254,7 +1262,7 @@ namespace AppFrameWork
                 m_DocSection.AddParagraph();
                 if (reportTable.TableHeadingRequired)
                 {
-                    MigraDoc.DocumentObjectModel.Paragraph oParaTableHead = m_DocSection.AddParagraph(tableHeading);
+                    MigraDocCore.DocumentObjectModel.Paragraph oParaTableHead = m_DocSection.AddParagraph(tableHeading);
 
                     oParaTableHead.Format.Font.Name = m_TextFont;
                     oParaTableHead.Format.Font.Size = m_FontSize_TableHead;
@@ -1266,7 +1274,7 @@ namespace AppFrameWork
                     m_DocSection.AddParagraph();
                 }
 
-                MigraDoc.DocumentObjectModel.Tables.Table unitTable = m_DocSection.AddTable();
+                MigraDocCore.DocumentObjectModel.Tables.Table unitTable = m_DocSection.AddTable();
                 unitTable.Borders.Visible = true;
 
 
@@ -1291,7 +1299,7 @@ namespace AppFrameWork
                     bFirstColumnBlank = true;
                     balanceToAdjust = (100 - totalSize) / 2;
 
-                    MigraDoc.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((balanceToAdjust * A4_WIDTH) / 100);
+                    MigraDocCore.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((balanceToAdjust * A4_WIDTH) / 100);
 
                     columns.Borders.Top.Visible = false;
                     columns.Borders.Bottom.Visible = false;
@@ -1309,12 +1317,12 @@ namespace AppFrameWork
                         eachColumnSize = tableSize[i];
                     }
 
-                    MigraDoc.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((eachColumnSize * A4_WIDTH) / 100);
+                    MigraDocCore.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((eachColumnSize * A4_WIDTH) / 100);
                 }
 
-                MigraDoc.DocumentObjectModel.Tables.Row oTableRow = unitTable.AddRow();
+                MigraDocCore.DocumentObjectModel.Tables.Row oTableRow = unitTable.AddRow();
                 oTableRow.HeadingFormat = true;
-                oTableRow.Shading.Color = MigraDoc.DocumentObjectModel.Colors.Lavender;
+                oTableRow.Shading.Color = MigraDocCore.DocumentObjectModel.Colors.Lavender;
                 oTableRow.Shading.Visible = true;
 
                 oTableRow.Format.Font.Bold = true;
@@ -1380,7 +1388,7 @@ namespace AppFrameWork
 
                 // One-column layout and a 10-point left trim margin are set on the rendered PDF,
                 // so they only take effect if set after rendering and before saving.
-                oRenderer.PdfDocument.PageLayout = PdfSharp.Pdf.PdfPageLayout.OneColumn;
+                oRenderer.PdfDocument.PageLayout = PdfSharpCore.Pdf.PdfPageLayout.OneColumn;
                 oRenderer.PdfDocument.Settings.TrimMargins.Left = 10;
 
 
@@ -1458,7 +1466,7 @@ namespace AppFrameWork
                 if (reportTable1.TableHeadingRequired)
                 {
                   
-                    MigraDoc.DocumentObjectModel.Paragraph oParaTableHead = m_DocSection.AddParagraph(tableHeading);
+                    MigraDocCore.DocumentObjectModel.Paragraph oParaTableHead = m_DocSection.AddParagraph(tableHeading);
 
                     oParaTableHead.Format.Font.Name = m_TextFont;
                     oParaTableHead.Format.Font.Size = m_FontSize_TableHead;
@@ -1470,7 +1478,7 @@ namespace AppFrameWork
                     m_DocSection.AddParagraph();
                 }
 
-                MigraDoc.DocumentObjectModel.Tables.Table unitTable = m_DocSection.AddTable();
+                MigraDocCore.DocumentObjectModel.Tables.Table unitTable = m_DocSection.AddTable();
                 unitTable.Borders.Visible = true;
 
 
@@ -1498,7 +1506,7 @@ namespace AppFrameWork
                     bFirstColumnBlank = true;
                     balanceToAdjust = (100 - totalSize) / 2;
 
-                    MigraDoc.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((balanceToAdjust * A4_WIDTH) / 100);
+                    MigraDocCore.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((balanceToAdjust * A4_WIDTH) / 100);
 
                     columns.Borders.Top.Visible = false;
                     columns.Borders.Bottom.Visible = false;
@@ -1516,12 +1524,12 @@ namespace AppFrameWork
                         eachColumnSize = tableSize[i];
                     }
 
-                    MigraDoc.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((eachColumnSize * A4_WIDTH) / 100);
+                    MigraDocCore.DocumentObjectModel.Tables.Column columns = unitTable.AddColumn((eachColumnSize * A4_WIDTH) / 100);
                 }
 
-                MigraDoc.DocumentObjectModel.Tables.Row oTableRow = unitTable.AddRow();
+                MigraDocCore.DocumentObjectModel.Tables.Row oTableRow = unitTable.AddRow();
                 oTableRow.HeadingFormat = true;
-                oTableRow.Shading.Color = MigraDoc.DocumentObjectModel.Colors.Lavender;
+                oTableRow.Shading.Color = MigraDocCore.DocumentObjectModel.Colors.Lavender;
                 oTableRow.Shading.Visible = true;
 
                 oTableRow.Format.Font.Bold = true;
@@ -1578,7 +1586,7 @@ namespace AppFrameWork
                         for (int cnt = 0; cnt < headerRow2.Count; cnt++, temp1++)
                         {
                             oTableRow.HeadingFormat = true;
-                            oTableRow.Shading.Color = MigraDoc.DocumentObjectModel.Colors.LightBlue;
+                            oTableRow.Shading.Color = MigraDocCore.DocumentObjectModel.Colors.LightBlue;
                             oTableRow.Shading.Visible = true;
 
                             oTableRow.Format.Font.Bold = true;

@@ -1,7 +1,7 @@
 using AppFrameWork.DebugConsole;
 using AppFrameWork.ResultObj;
 using AppFrameWork.TestConditionsObj;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -1668,18 +1668,18 @@ namespace AppFrameWork.ReportModuleObj
 		// Add a simple watermark to each page using PDFsharp
 		static void AddRotatedWatermarkWithPdfSharp( string inputFile, string outputFile, string watermarkText )
 		{
-			using( PdfSharp.Pdf.PdfDocument document = PdfSharp.Pdf.IO.PdfReader.Open( inputFile, PdfSharp.Pdf.IO.PdfDocumentOpenMode.Modify ) )
+			using( PdfSharpCore.Pdf.PdfDocument document = PdfSharpCore.Pdf.IO.PdfReader.Open( inputFile, PdfSharpCore.Pdf.IO.PdfDocumentOpenMode.Modify ) )
 			{
-				foreach( PdfSharp.Pdf.PdfPage page in document.Pages )
+				foreach( PdfSharpCore.Pdf.PdfPage page in document.Pages )
 				{
 					// Create a graphics object for the page
-					PdfSharp.Drawing.XGraphics gfx = PdfSharp.Drawing.XGraphics.FromPdfPage( page, PdfSharp.Drawing.XGraphicsPdfPageOptions.Append );
+					PdfSharpCore.Drawing.XGraphics gfx = PdfSharpCore.Drawing.XGraphics.FromPdfPage( page, PdfSharpCore.Drawing.XGraphicsPdfPageOptions.Append );
 
 					// Set font and brush for the watermark
-					var font = new PdfSharp.Drawing.XFont( "Arial", 120, PdfSharp.Drawing.XFontStyle.Bold );
+					var font = new PdfSharpCore.Drawing.XFont( "Arial", 120, PdfSharpCore.Drawing.XFontStyle.Bold );
 					// Alpha 50 of 255 keeps the watermark faint enough for the page content to
 					// stay readable.
-					PdfSharp.Drawing.XBrush brush = new PdfSharp.Drawing.XSolidBrush( PdfSharp.Drawing.XColor.FromArgb( 50, 160, 160, 160 ) ); // Semi-transparent gray
+					PdfSharpCore.Drawing.XBrush brush = new PdfSharpCore.Drawing.XSolidBrush( PdfSharpCore.Drawing.XColor.FromArgb( 50, 160, 160, 160 ) ); // Semi-transparent gray
 
 					// Calculate the center of the page
 					double x = page.Width / 2;
@@ -1692,7 +1692,7 @@ namespace AppFrameWork.ReportModuleObj
 					gfx.RotateTransform( -45 );
 
 					// Draw the watermark text at the center
-					gfx.DrawString( watermarkText, font, brush, new PdfSharp.Drawing.XPoint( 0, 0 ), PdfSharp.Drawing.XStringFormats.Center );
+					gfx.DrawString( watermarkText, font, brush, new PdfSharpCore.Drawing.XPoint( 0, 0 ), PdfSharpCore.Drawing.XStringFormats.Center );
 				}
 
 				// Save the edited document
