@@ -66,12 +66,10 @@ namespace SasAutomationAPILib
         }
         
         /// <summary>
-        /// Runs the finalizer's logic directly, then suppresses finalization so the GC does not run
-        /// it a second time.
+        /// Suppresses finalization for this instance.
         /// </summary>
         public void Dispose()
         {
-			this.Finalize();
 			System.GC.SuppressFinalize(this);
         }
     }
@@ -215,7 +213,6 @@ namespace SasAutomationAPILib
         
         public void Dispose()
         {
-			this.Finalize();
 			System.GC.SuppressFinalize(this);
         }
     }
@@ -274,7 +271,6 @@ namespace SasAutomationAPILib
         
         public void Dispose()
         {
-			this.Finalize();
 			System.GC.SuppressFinalize(this);
         }
     }
@@ -602,7 +598,6 @@ namespace SasAutomationAPILib
         
         public void Dispose()
         {
-			this.Finalize();
 			System.GC.SuppressFinalize(this);
         }
     }
@@ -802,7 +797,6 @@ namespace SasAutomationAPILib
         
         public void Dispose()
         {
-			this.Finalize();
 			System.GC.SuppressFinalize(this);
         }
     }

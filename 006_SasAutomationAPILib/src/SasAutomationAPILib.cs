@@ -166,9 +166,6 @@ namespace SasAutomationAPILib {
         }
         
         public void Dispose() {
-            // SuppressFinalize follows this call so the runtime does not run the finalizer a
-            // second time for this instance.
-            this.Finalize();
             System.GC.SuppressFinalize(this);
         }
     }
@@ -366,7 +363,6 @@ namespace SasAutomationAPILib {
         }
         
         public void Dispose() {
-            this.Finalize();
             System.GC.SuppressFinalize(this);
         }
     }
@@ -550,84 +546,6 @@ namespace SasAutomationAPILib {
 
         [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
         [System.Runtime.InteropServices.DispIdAttribute(19)]
-        void RemoveFindDvice();
-    }
-    
-    [System.Runtime.InteropServices.ComImportAttribute()]
-    [System.Runtime.InteropServices.GuidAttribute("CF30A089-2FB4-4C0A-A12D-EC067F257E0D")]
-    [System.Runtime.InteropServices.TypeLibTypeAttribute(System.Runtime.InteropServices.TypeLibTypeFlags.FDual | System.Runtime.InteropServices.TypeLibTypeFlags.FNonExtensible | System.Runtime.InteropServices.TypeLibTypeFlags.FDispatchable)]
-    public interface ISTATSSetting {
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(1)]
-        void SetOutputPath([System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.BStr)] string bstrOutputPath);
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(2)]
-        void SetSTAutomationAvailability(byte bAutomationTestSuiteIsAvailable);
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(3)]
-        void CloseAllDocs();
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(4)]
-        void SetSTATSPortInformation([System.Runtime.InteropServices.InAttribute()] int nUnitIndex, [System.Runtime.InteropServices.InAttribute()] int nPortIndex, [System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.ComAliasNameAttribute("CEISTORAGEENUMLib.AnalyzerSpeedEnum")] CEISTORAGEENUMLib.AnalyzerSpeedEnum eSpeed, [System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.BStr)] string bstrPortAddress);
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(5)]
-        int IsFeatureEnabled([System.Runtime.InteropServices.InAttribute()] int nUnitNumber, [System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.ComAliasNameAttribute("CEISTORAGEENUMLib.AuthorizationFeaturesEnum")] CEISTORAGEENUMLib.AuthorizationFeaturesEnum eAuthorizationFeatures);
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(6)]
-        int Has6GSpeed([System.Runtime.InteropServices.InAttribute()] int nUnitNumber);
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(7)]
-        int IsAutoSpeed([System.Runtime.InteropServices.InAttribute()] int nUnitNumber);
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(8)]
-        int GetBoardType([System.Runtime.InteropServices.InAttribute()] int nUnitNumber);
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(9)]
-        int IsSimulation();
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(10)]
-        void SetDUTName([System.Runtime.InteropServices.InAttribute()] [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.BStr)] string bstrDUTName);
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(11)]
-        void IsSTRunning(out int bIsAnalyzerRunning, out int bIsInfusionRunning, out int bIsTrainerRunning, out int bIsTargetRunning);
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(12)]
-        void InitializeFindDevice();
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(13)]
-        void StartFindDevice();
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(14)]
-        int IsFindDeviceStopped();
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(15)]
-        int GetSASAddress([System.Runtime.InteropServices.InAttribute()] int nPortIndex, [System.Runtime.InteropServices.OutAttribute()] [System.Runtime.InteropServices.MarshalAsAttribute(System.Runtime.InteropServices.UnmanagedType.BStr)] out string bstrSASAddress);
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(16)]
-        void GetSWVersion(out int pnVersion, out int pnBuildNo);
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(17)]
-        void SetChangeDUTSpeed([System.Runtime.InteropServices.InAttribute()] int bSetChangeSpeed);
-        
-        [System.Runtime.CompilerServices.MethodImplAttribute(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
-        [System.Runtime.InteropServices.DispIdAttribute(18)]
         void RemoveFindDvice();
     }
     
