@@ -5,6 +5,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
+using AppFrameWork;
 using AppFrameWork.TCPIPServer;
 
 namespace GalriRio
@@ -403,7 +404,7 @@ namespace GalriRio
                             FWRPIObj.Testing();
                             break;
                         case "VFrameRPI":
-                            rpiResult = ValiFrameRemote.VFrameRPI.SendCommand(command);
+                            rpiResult = VFrameRPI.SendCommand(command);
                             break;
 
                         case "GalriRio":

@@ -15,7 +15,7 @@ namespace GalriRio
             try
             {
                 FWRPIObj.Print("Command Received from proxy: " + oCommand.Command[2].ToString() + "\n");
-                BRIVATRAProxy lBRIVATRAProxy = (BRIVATRAProxy)AppFrameWork.TCPIPServer.JSONSerializer.Deserialize(typeof(BRIVATRAProxy), oCommand.Command[2].ToString());
+                BRIVATRAProxy lBRIVATRAProxy = (BRIVATRAProxy)AppFrameWork.JSONSerializer.Deserialize(typeof(BRIVATRAProxy), oCommand.Command[2].ToString());
                 if (!DicEquipment.ContainsKey(lBRIVATRAProxy.EquipmentName))
                 {
                     DicEquipment.Add(lBRIVATRAProxy.EquipmentName, Equipment.CreateEquipment(lBRIVATRAProxy));

@@ -10,7 +10,7 @@ using System.Xml.Serialization;
 using BitifEye.ValiFrame.ValiFrameRemote;
 using AppFrameWork;
 using AppFrameWork.TestListObj;
-using AppFrameWork.TestRunner;
+using AppFrameWork.TCPIPServer;
 using System.Text.RegularExpressions;
 using System.Net.Sockets;
 using System.Net;

@@ -6,8 +6,6 @@ using IxraTra;
 using System.Threading;
 using FenvoDex;
 using AppFrameWork.DebugConsole;
-using AppFrameWork.Report;
-using AppFrameWork.TestEquipment;
 
 namespace PCIECEM6RxTestPlugin
 {
@@ -236,7 +234,7 @@ namespace PCIECEM6RxTestPlugin
                 try
                 {
                     string strEQTestTag = "SeasimEQOptimization";
-                    strOptimizedPreset = ReportModuleObj.ResultReport.GetResultValue(strEQTestTag, "Optimized Preset");
+                    strOptimizedPreset = ReportModuleObj.ResultReport.GetResultValue(strEQTestTag, "Optimized Preset", "");
 
 
                     // A missing optimized preset is ignored, and the current preset is left as it
@@ -270,7 +268,7 @@ namespace PCIECEM6RxTestPlugin
             try
             {
                 // Store this value
-                int iCMValue = (int)double.Parse(ReportModuleObj.ResultReport.GetResultValue("CMCalibration", "Settings"));
+                int iCMValue = (int)double.Parse(ReportModuleObj.ResultReport.GetResultValue("CMCalibration", "Settings", ""));
                 ((IGenericIO)(IBertScope)TestEquipmentObj.Equipment.GetEquipment(this.BertID)).WriteCmd(@":SOURce:CMNoise:AMPLitude " + iCMValue.ToString());
                 ((IGenericIO)(IBertScope)TestEquipmentObj.Equipment.GetEquipment(this.BertID)).WriteCmd(@":SOURce:CMNoise:ENABle 1");
             }
@@ -340,7 +338,7 @@ namespace PCIECEM6RxTestPlugin
                 try
                 {
                     // Strips "dB" so only the number appears in the prompt.
-                    strISI = ReportModuleObj.ResultReport.GetResultValue(FinalEyeCalibrationTestTag(), "Final ISI Trace").Replace("dB", "");
+                    strISI = ReportModuleObj.ResultReport.GetResultValue(FinalEyeCalibrationTestTag(), "Final ISI Trace", "").Replace("dB", "");
                 }
                 catch (Exception e)
                 {
@@ -362,7 +360,7 @@ namespace PCIECEM6RxTestPlugin
                     if (ReportModuleObj.ResultReport.GetResult("CMCalibration") == "True")
                     {
                         // Store this value
-                        int iCMValue = (int)double.Parse(ReportModuleObj.ResultReport.GetResultValue("CMCalibration", "Settings"));
+                        int iCMValue = (int)double.Parse(ReportModuleObj.ResultReport.GetResultValue("CMCalibration", "Settings", ""));
 
                     }
                     else
@@ -408,8 +406,8 @@ namespace PCIECEM6RxTestPlugin
             // stored calibration table for this data rate.
             if (FWAppObj.GetProperty("EyeCalibrationMethod") == "Seasim")
             {
-                double dFinalDMVal = double.Parse(ReportModuleObj.ResultReport.GetResultValue(FinalEyeCalibrationTestTag(), "Final DM Value"));
-                double dDMSetting = TestImplementation.CalVariableStorage.GetSetting(dFinalDMVal, FWAppObj.GetProperty("DataRate") + "_DMCalibration");
+                double dFinalDMVal = double.Parse(ReportModuleObj.ResultReport.GetResultValue(FinalEyeCalibrationTestTag(), "Final DM Value", ""));
+                double dDMSetting = IxraTra.TestImplementation.CalVariableStorage.GetSetting(dFinalDMVal, FWAppObj.GetProperty("DataRate") + "_DMCalibration");
                 ReportModuleObj.ResultReport.WriteMeasValue("Final Eye DM Value", dFinalDMVal, "V", 0.001);
                 ReportModuleObj.ResultReport.WriteMeasValue("Final Eye DM Settings", dDMSetting, "mV", 0.001);
             }

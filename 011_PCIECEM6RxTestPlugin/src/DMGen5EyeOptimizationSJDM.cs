@@ -5,18 +5,14 @@ using System.Reflection;
 using AppFrameWork;
 using AppFrameWork.DebugConsole;
 using FenvoDex;
-using FenvoDex.Measure;
 using IxraTra;
-using IxraTra.CommonResources.Storage;
-using IxraTra.CommonResources.TestBase;
-using IxraTra.CommonResources.SigTest;
 using IxraTra.TestImplementation;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System.Runtime.Serialization.Json;
 using System.IO;
 using System.Windows.Forms;
-using FenvoDex.Instruments.Osc;
+using PlotChart = IxraTra.PlotChart;
 
 namespace PCIECEM6RxTestPlugin
 {

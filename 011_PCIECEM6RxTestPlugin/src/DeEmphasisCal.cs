@@ -6,7 +6,6 @@ using IxraTra;
 using System.Threading;
 using FenvoDex;
 using AppFrameWork.DebugConsole;
-using AppFrameWork.Report;
 using EquipmentLib;
 
 namespace PCIECEM6RxTestPlugin
@@ -72,7 +71,7 @@ namespace PCIECEM6RxTestPlugin
                     oScope.SetTriggerLevel(lRawChannel[0], dLevel);
                 }
             }
-            IBertScope BertObj = (IBertScope)this.TestEquipmentObj.Equipment.GetEquipment(BertID);
+            IBertScope BertObj = (IBertScope)TestEquipmentObj.Equipment.GetEquipment(BertID);
             if (FWAppObj.GetProperty("PresetCalMethod") == "AC Method")
             {
 
@@ -264,22 +263,22 @@ namespace PCIECEM6RxTestPlugin
                 {
                     if (FWAppObj.GetProperty("TektronixScopeType") != "Dual ATI")
                     {
-                        ((IOscilloscope)this.TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).WriteCmd(@"ZOOm:MODe 0");
-                        ((IOscilloscope)this.TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).Wait();
-                        ((IOscilloscope)this.TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).WriteCmd(@"TRIGger:A:PULse:TIMEOut:POLarity STAYSHigh");
-                        ((IOscilloscope)this.TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).Wait();
+                        ((IOscilloscope)TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).WriteCmd(@"ZOOm:MODe 0");
+                        ((IOscilloscope)TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).Wait();
+                        ((IOscilloscope)TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).WriteCmd(@"TRIGger:A:PULse:TIMEOut:POLarity STAYSHigh");
+                        ((IOscilloscope)TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).Wait();
                         // Waits between setting the timeout polarity to high and then to low.
                         System.Threading.Thread.Sleep(500);
-                        ((IOscilloscope)this.TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).WriteCmd(@"TRIGger:A:PULse:TIMEOut:POLarity STAYSLow");
+                        ((IOscilloscope)TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).WriteCmd(@"TRIGger:A:PULse:TIMEOut:POLarity STAYSLow");
                     }
                     else if (FWAppObj.GetProperty("TektronixScopeType") == "Dual ATI")
                     {
                         PCIECEMStandardCalMethod.ApplyATISetupPresetCalSkew();
-                        ((IOscilloscope)this.TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).Wait();
-                        ((IOscilloscope)this.TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).WriteCmd(@"TRIGger:A:PULse:TIMEOut:POLarity STAYSHigh");
-                        ((IOscilloscope)this.TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).Wait();
+                        ((IOscilloscope)TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).Wait();
+                        ((IOscilloscope)TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).WriteCmd(@"TRIGger:A:PULse:TIMEOut:POLarity STAYSHigh");
+                        ((IOscilloscope)TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).Wait();
                         System.Threading.Thread.Sleep(500);
-                        ((IOscilloscope)this.TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).WriteCmd(@"TRIGger:A:PULse:TIMEOut:POLarity STAYSLow");
+                        ((IOscilloscope)TestEquipmentObj.Equipment.GetEquipment(this.ScopeID)).WriteCmd(@"TRIGger:A:PULse:TIMEOut:POLarity STAYSLow");
 
                     }
                 }
@@ -300,13 +299,13 @@ namespace PCIECEM6RxTestPlugin
             {
                 // Throws if the launch amplitude calibration result is missing or not numeric.
                 // Both data-rate branches do the same thing.
-                double dLaunchCal = double.Parse(ReportModuleObj.ResultReport.GetResultValue("LaunchAmplitudeCal", "Settings"));
+                double dLaunchCal = double.Parse(ReportModuleObj.ResultReport.GetResultValue("LaunchAmplitudeCal", "Settings", ""));
                 dLaunchCal = this.GetReportOverrideValue("LaunchAmplitudeCal", dLaunchCal);
                 SetAmplitude(dLaunchCal);
             }
             else
             {
-                double dLaunchCal = double.Parse(ReportModuleObj.ResultReport.GetResultValue("LaunchAmplitudeCal", "Settings"));
+                double dLaunchCal = double.Parse(ReportModuleObj.ResultReport.GetResultValue("LaunchAmplitudeCal", "Settings", ""));
                 dLaunchCal = this.GetReportOverrideValue("LaunchAmplitudeCal", dLaunchCal);
                 SetAmplitude(dLaunchCal);
             }
@@ -381,10 +380,10 @@ namespace PCIECEM6RxTestPlugin
                 {
                     // This read only checks that Preset4 calibration exists. Its value is
                     // overwritten by the Q0 read on the next line.
-                    double dSetting = double.Parse(ReportModuleObj.ResultReport.GetResultValue("Preset4Calibration", "P4 DeEmphasis Setting"));
+                    double dSetting = double.Parse(ReportModuleObj.ResultReport.GetResultValue("Preset4Calibration", "P4 DeEmphasis Setting", ""));
 
 
-                    dSetting = double.Parse(ReportModuleObj.ResultReport.GetResultValue("PresetQ0Calibration", "Q0 DeEmphasis Setting"));
+                    dSetting = double.Parse(ReportModuleObj.ResultReport.GetResultValue("PresetQ0Calibration", "Q0 DeEmphasis Setting", ""));
                     // A Q0 de-emphasis below -1 dB moves the starting point to -8.5. The AC method
                     // overrides the start again below.
                     if (dSetting < -1)

@@ -4,10 +4,7 @@ using System.Threading;
 using AppFrameWork;
 using AppFrameWork.ReportModuleObj;
 using AppFrameWork.DebugConsole;
-using AppFrameWork.UserInterfaceObj;
-using AppFrameWork.ControlUtilityObj;
 using AppFrameWork.TestEquipmentObj;
-using AppFrameWork.MeasureUnitObj;
 using EquipmentLib;
 
 namespace PCIECEM6RxTestPlugin

@@ -3,13 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using AppFrameWork;
 using AppFrameWork.DebugConsole;
-using FenvoDex.Common.TestImplementation;
-using IxraTra.TestImplementation.StandardCalibration;
+using static IxraTra.TestImplementation.StandardCalibration;
 
 using System.Windows.Forms;
 using System.IO;
 using System.Threading;
-using IxraTra.Reporting;
 using PCIECEM6RxTestPlugin;
 using System.Reflection;
 using System.Windows.Forms.DataVisualization.Charting;

@@ -5,10 +5,7 @@ namespace PCIECEM6RxTestPlugin
     using System.Threading;
     using AppFrameWork;
     using AppFrameWork.DebugConsole;
-    using AppFrameWork.ReportModule;
     using AppFrameWork.TestEquipmentObj;
-    using AppFrameWork.MeasurementSetup;
-    using AppFrameWork.UserConfigModule;
     using System.Windows.Forms.DataVisualization.Charting;
     using EquipmentLib;
     using IxraTra;

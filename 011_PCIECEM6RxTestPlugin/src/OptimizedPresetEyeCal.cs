@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using AppFrameWork;
-using FenvoDex.Exceptions;
-using FenvoDex.InstControl;
 
 namespace PCIECEM6RxTestPlugin
 {

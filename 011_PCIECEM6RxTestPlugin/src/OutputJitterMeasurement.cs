@@ -1,5 +1,3 @@
-using FenvoDex.Exceptions;
-using FenvoDex.InstControl;
 using System;
 using System.Collections.Generic;
 

@@ -1,12 +1,5 @@
 using System;
 using AppFrameWork;
-using AppFrameWork.DataProcessingModule.Subset;
-using AppFrameWork.TestHandlerModule;
-using AppFrameWork.ReportModule;
-using AppFrameWork.Utility;
-using AppFrameWork.PluginModule;
-using AppFrameWork.DataFlowModule;
-using AppFrameWork.TestEngineModule.CoordinateModule;
 using EquipmentLib;
 using FenvoDex;
 using IxraTra.TestImplementation;

@@ -3,26 +3,14 @@ using System.Collections.Generic;
 using System.Linq;
 using FenvoDex;
 using AppFrameWork;
-using System.Windows;
 using IxraTra;
-using IxraTra.TestInterface.Input;
-using IxraTra.TestInterface.Output;
 using IxraTra.TestImplementation;
 using IxraTra.Report;
-using IxraTra.Report.CalReport;
-using IxraTra.Report.TableUIsReport;
-using IxraTra.SimulationSettings;
 using System.Windows.Forms;
-using IxraTra.TestInterface;
 using AppFrameWork.DebugConsole;
-using EquipmentLib.DCAX;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Threading;
-using IxraTra.Report.Margins;
 using System.IO;
-using EquipmentLib.ChannelSelector;
-using static EquipmentLib.Eye.ChannelOp.Cal;
-using AppFrameWork.TestEquipment;
 namespace PCIECEM6RxTestPlugin
 {
     public class PCIECEMMarginTest : PCIECEMComplianceTest

@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
-using System.Windows;
-using System.Windows.Controls;
 
 using IxraTra;
 using IxraTra.TestImplementation;
@@ -13,13 +11,8 @@ using AppFrameWork.TestEquipmentObj;
 
 using FenvoDex;
 
-using BertLib;
-using BRIVATRARecipeLib;
 using EquipmentLib;
-using BRIVATRALib_PCIECEM;
-using BRIVATRALib;
 using System.Threading;
-using System.Windows.Threading;
 
 
 namespace PCIECEM6RxTestPlugin

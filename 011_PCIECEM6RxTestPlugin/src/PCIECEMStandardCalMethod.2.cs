@@ -2,7 +2,6 @@
 
 using AppFrameWork;
 using AppFrameWork.DebugConsole;
-using IxraTra.TestMethods;
 using System;
 using System.Diagnostics;
 using System.Collections.Generic;
@@ -80,7 +79,7 @@ namespace PCIECEM6RxTestPlugin
                 // The report value, such as "12.5 dB", is stripped of spaces and "DB" and then
                 // formatted to two decimals ("12.50"). This keeps it string-comparable with the
                 // stored previous trace. A parse failure lands in the generic catch below.
-                string newISITrace = double.Parse(FWAppObj.ReportModuleObj.ResultReport.GetResultValue(strTestTag, "Final ISI Trace", "").ToUpper().Replace(" ","").Replace("DB","")).ToString("F2");
+                string newISITrace = double.Parse(ReportModuleObj.ResultReport.GetResultValue(strTestTag, "Final ISI Trace", "").ToUpper().Replace(" ","").Replace("DB","")).ToString("F2");
                 // The operator is only prompted when the required trace differs from the one
                 // already fitted, and the new value is recorded either way.
                 if (newISITrace != ISITrace)
@@ -296,7 +295,7 @@ namespace PCIECEM6RxTestPlugin
                                 strLocalFile = strFile + ".tf4";
                         }
 
-                        string strFileName = Path.Combine(Path.Combine(pScope.GetSavedFilePath(), "TransferFunction"), strLocalFile);
+                        string strFileName = Path.Combine(Path.Combine(((TestEquipmentObj.Equipment)pScope).GetSavedFilePath(), "TransferFunction"), strLocalFile);
                         // A name containing ':' is taken as a full path and replaces the scope's
                         // TransferFunction folder path.
                         if (strFile.Contains(":"))
@@ -378,8 +377,8 @@ namespace PCIECEM6RxTestPlugin
         public static void ApplyBeltaraATIDeembedding()
         {
             IOscilloscope pScope = (IOscilloscope)TestEquipmentObj.Equipment.GetEquipment("Scope");
-            pScope.WriteCmd("MATHArbflt2:FILepath \"" + pScope.GetSavedFilePath() + @"SParam\" + GetATIPlusDeembeddingFile() + "\"");
-            pScope.WriteCmd("MATHArbflt3:FILepath \"" + pScope.GetSavedFilePath() + @"SParam\" + GetATIMinusDeembeddingFile() + "\"");
+            pScope.WriteCmd("MATHArbflt2:FILepath \"" + ((TestEquipmentObj.Equipment)pScope).GetSavedFilePath() + @"SParam\" + GetATIPlusDeembeddingFile() + "\"");
+            pScope.WriteCmd("MATHArbflt3:FILepath \"" + ((TestEquipmentObj.Equipment)pScope).GetSavedFilePath() + @"SParam\" + GetATIMinusDeembeddingFile() + "\"");
         }
 
         public void ApplyPCIECableEmbed()
@@ -423,7 +422,7 @@ namespace PCIECEM6RxTestPlugin
                 string strFile = FWAppObj.GetProperty(strKey);
                 // The filter name from the property gets .flt appended and is read from the
                 // scope's SParam folder.
-                pScope.WriteCmd("MATHArbflt1:FILepath \"" + pScope.GetSavedFilePath() + @"SParam\" + strFile + ".flt\"");
+                pScope.WriteCmd("MATHArbflt1:FILepath \"" + ((TestEquipmentObj.Equipment)pScope).GetSavedFilePath() + @"SParam\" + strFile + ".flt\"");
 
                 if (FWAppObj.GetProperty("TektronixScopeType") == "Dual ATI")
                 {
@@ -900,7 +899,7 @@ namespace PCIECEM6RxTestPlugin
             }
         }
 
-        public List<double> GetEWEHSigTestMeasurement(string TemplateFile, bool SpecifyRj, double dRjValue, double dUILength, bool bAcquire=true)
+        public List<double> GetEWEHSigTestMeasurement(string TemplateFile, bool SpecifyRj = false, double dRjValue = 0, double dUILength = 2e6, bool bAcquire=true)
         {
 
             FWAppObj.SetCheckCancelPoint();

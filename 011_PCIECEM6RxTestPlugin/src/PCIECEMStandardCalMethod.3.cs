@@ -8,9 +8,7 @@ using AppFrameWork.DebugConsole;
 using System.IO;
 using IxraTra;
 using IxraTra.TestImplementation;
-using AppFrameWork.ModuleImplementation;
 using System.Collections;
-using BRIVATRA.Measurement;
 using EquipmentLib;
 using debug = AppFrameWork.DebugConsole.FWDebug;
 

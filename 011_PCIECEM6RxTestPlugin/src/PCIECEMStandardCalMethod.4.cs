@@ -4,12 +4,9 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using AppFrameWork.Algorithm;
 using AppFrameWork.DebugConsole;
 using IxraTra.TestImplementation;
 using AppFrameWork;
-using AppFrameWork.TestEquipmentCom;
-using AppFrameWork.ReportModule;
 using System.Threading;
 
 // Specific test file created by Performance Test Script Wizard (Version 2.1.0)

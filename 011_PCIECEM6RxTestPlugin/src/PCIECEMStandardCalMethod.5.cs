@@ -160,7 +160,7 @@ namespace PCIECEM6RxTestPlugin
                             // The arbflt4 filter file is loaded from the SParam folder under the
                             // scope's saved-file path. It must exist there before Math1 references
                             // arbflt4.
-                            Scope.WriteCmd("MATHArbflt4:FILepath \"" + Scope.GetSavedFilePath() + @"SParam\besselThompson4th_33GHz_200GSs.flt" + "\"");
+                            Scope.WriteCmd("MATHArbflt4:FILepath \"" + ((TestEquipmentObj.Equipment)Scope).GetSavedFilePath() + @"SParam\besselThompson4th_33GHz_200GSs.flt" + "\"");
                             // With sdlaTp1DIFFSrc1 de-embedding, the filtered channels are summed
                             // rather than subtracted.
                             if (FWAppObj.GetProperty("ChannelPlusDeembedding") == "sdlaTp1DIFFSrc1")
@@ -285,8 +285,8 @@ namespace PCIECEM6RxTestPlugin
             FWDebug.PrintLine("Preshoot Setting= " + dMappedPreShoot1.ToString());
             FWDebug.PrintLine("Preshoot2Setting = " + dMappedPreShoot2.ToString());
 
-            ((IBertScope)TestEquipmentObj.Equipment.GetEquipment(PCIECEMStandardCalMethod.BertID)).SetDeEmphasisInDB(dMappedDeEmp);
-            ((IBertScope)TestEquipmentObj.Equipment.GetEquipment(PCIECEMStandardCalMethod.BertID)).SetPreShootInDB(dMappedPreShoot1);
+            ((IBertScope)TestEquipmentObj.Equipment.GetEquipment(BertID)).SetDeEmphasisInDB(dMappedDeEmp);
+            ((IBertScope)TestEquipmentObj.Equipment.GetEquipment(BertID)).SetPreShootInDB(dMappedPreShoot1);
             SetPreShoot2InDB(dMappedPreShoot2);
         }
 
@@ -294,7 +294,7 @@ namespace PCIECEM6RxTestPlugin
         {
             base.ActionAfterScopeSetupFile();
             IOscilloscope Scope = TestEquipmentObj.Equipment.GetEquipment(ScopeID) as IOscilloscope;
-            this.SetRealEdge();
+            SetRealEdge();
             Scope.SetBandwidth(ScopeBandwidth);
         }
         public void SetPreset(string strPresetName, bool setAmplitude = true)
@@ -311,7 +311,7 @@ namespace PCIECEM6RxTestPlugin
                 if (FWAppObj.GetProperty("DataRate") == "Gen6_64G")
                 {
                     FWAppObj.UpdateRunStats("Setting Preset " + strNewPreset + "\n");
-                    IBertScope BertScope = TestEquipmentObj.Equipment.GetEquipment(PCIECEMStandardCalMethod.BertID) as IBertScope;
+                    IBertScope BertScope = TestEquipmentObj.Equipment.GetEquipment(BertID) as IBertScope;
 
                     bool bMapGen6 = true;
                     List<double> presetValue = this.Gen6PresetTable[strNewPreset];
@@ -408,11 +408,11 @@ namespace PCIECEM6RxTestPlugin
                     // commands. With other libraries nothing is sent to the instrument.
                     if (FWAppObj.GetProperty("BERTLib").Contains("1900"))
                     {
-                        TestEquipmentObj.Equipment.GetEquipment(PCIECEMStandardCalMethod.BertID).WriteCmd(":UENTry:ID 1;:MODule:ID 7;:PORT:ID 1");
+                        TestEquipmentObj.Equipment.GetEquipment(BertID).WriteCmd(":UENTry:ID 1;:MODule:ID 7;:PORT:ID 1");
 
                         // The instrument preset number is taken from the name, so "Q3" is sent as
                         // 3.
-                        TestEquipmentObj.Equipment.GetEquipment(PCIECEMStandardCalMethod.BertID).WriteCmd(":SOURce:EMPHasis:PRESet " + strNewPreset.Trim().Replace("Q", ""));
+                        TestEquipmentObj.Equipment.GetEquipment(BertID).WriteCmd(":SOURce:EMPHasis:PRESet " + strNewPreset.Trim().Replace("Q", ""));
 
                         // presetValue is ordered { Preshoot2, Preshoot, DeEmphasis }, so the
                         // indices are reversed to fit SetGen6Preset(deEmp, preshoot1, preshoot2).
@@ -611,7 +611,7 @@ namespace PCIECEM6RxTestPlugin
 
         public void SetPreset(double dDeEmp, double dPreshoot)
         {
-            IBertScope BertScope = (IBertScope)TestEquipmentObj.Equipment.GetEquipment(PCIECEMStandardCalMethod.BertID);
+            IBertScope BertScope = (IBertScope)TestEquipmentObj.Equipment.GetEquipment(BertID);
             FWDebug.PrintLine("DeEmphasis value=" + dDeEmp.ToString());
             FWDebug.PrintLine("Preshoot value=" + dPreshoot.ToString());
 
@@ -649,11 +649,11 @@ namespace PCIECEM6RxTestPlugin
         #region AverageAcquisition
         public void EnableVppMeasurement()
         {
-            IOscilloscope Scope = TestEquipmentObj.Equipment.GetEquipment(PCIECEMStandardCalMethod.ScopeID) as IOscilloscope;
+            IOscilloscope Scope = TestEquipmentObj.Equipment.GetEquipment(ScopeID) as IOscilloscope;
             if (PCIECEMStandardCalMethod.GetScopeLib() == PCIECEMStandardCalMethod.AgilentScope ||
                 PCIECEMStandardCalMethod.GetScopeLib() == PCIECEMStandardCalMethod.RemoteKeysightScope)
             {
-                Scope.WriteCmd(":MEASURE:VAMPLITUDE " + PCIECEMStandardCalMethod.lProcessChannel[0]);
+                Scope.WriteCmd(":MEASURE:VAMPLITUDE " + lProcessChannel[0]);
             }
         }
 
@@ -668,7 +668,7 @@ namespace PCIECEM6RxTestPlugin
             else if (PCIECEMStandardCalMethod.GetScopeLib() == PCIECEMStandardCalMethod.AgilentScope ||
                      PCIECEMStandardCalMethod.GetScopeLib() == PCIECEMStandardCalMethod.RemoteKeysightScope)
             {
-                IOscilloscope Scope = TestEquipmentObj.Equipment.GetEquipment(PCIECEMStandardCalMethod.ScopeID) as IOscilloscope;
+                IOscilloscope Scope = TestEquipmentObj.Equipment.GetEquipment(ScopeID) as IOscilloscope;
                 int iSetAcqCnt = int.Parse(Scope.Query(":ACQuire:COUNt?"));
                 // The loop polls up to 10 times, 2 s apart, until the waveform count reaches the
                 // averaging count. A final 2 s pause follows, so the longest wait is about 22.5 s.
@@ -686,7 +686,7 @@ namespace PCIECEM6RxTestPlugin
 
             else
             {
-                IOscilloscope Scope = TestEquipmentObj.Equipment.GetEquipment(PCIECEMStandardCalMethod.ScopeID) as IOscilloscope;
+                IOscilloscope Scope = TestEquipmentObj.Equipment.GetEquipment(ScopeID) as IOscilloscope;
                 // The loop polls up to 20 times, 5 s apart (about 100 s at most), until the
                 // acquisition state reports stopped ("0").
                 for (int i = 0; i < 20; i++)
@@ -703,7 +703,7 @@ namespace PCIECEM6RxTestPlugin
 
         public void SetupScopeAverageAcquisition()
         {
-            IOscilloscope Scope = TestEquipmentObj.Equipment.GetEquipment(PCIECEMStandardCalMethod.ScopeID) as IOscilloscope;
+            IOscilloscope Scope = TestEquipmentObj.Equipment.GetEquipment(ScopeID) as IOscilloscope;
             if (PCIECEMStandardCalMethod.GetScopeLib() == PCIECEMStandardCalMethod.AgilentScope ||
                 PCIECEMStandardCalMethod.GetScopeLib() == PCIECEMStandardCalMethod.RemoteKeysightScope)
             {

@@ -2,14 +2,9 @@ using System;
 using System.Windows.Forms;
 using System.Threading;
 using AppFrameWork;
-using AppFrameWork.Tool;
-using AppFrameWork.UserManagement;
-using AppFrameWork.DataProperty;
 using AppFrameWork.DebugConsole;
 using IxraTra;
 using IxraTra.TestImplementation;
-using IxraTra.TestImplementation.Fixtured;
-using IxraTra.TestImplementation.FixtureLess;
 namespace PCIECEM6RxTestPlugin
 {
     public partial class PCIECEMStandardCalMethod : CalMethod

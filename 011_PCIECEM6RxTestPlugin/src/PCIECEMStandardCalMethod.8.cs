@@ -4,8 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
-using System.Windows;
-using System.Windows.Controls;
 
 using IxraTra.TestImplementation;
 using AppFrameWork;
@@ -13,9 +11,6 @@ using AppFrameWork.DebugConsole;
 using AppFrameWork.TestEquipmentObj;
 
 // Lib
-using BRIVATRALib_PCIECEM;
-using OsciLib;
-using BertLib;
 
 using System.Threading;
 
@@ -23,13 +18,10 @@ using System.Threading;
 using Newtonsoft.Json;
 
 using FenvoDex;
-using BRIVATRA_ATI_Layers;
 using System.Windows.Forms;
 using EquipmentLib;
-using BRIVATRALib;
 
 
-using BRIVATRACaliLib;
 
 
 

@@ -3,7 +3,6 @@ using System.Threading;
 using System.Collections.Generic;
 using AppFrameWork;
 using AppFrameWork.DebugConsole;
-using BRIVATRA.SinkTestModule;
 using AppFrameWork.TestEquipmentObj;
 
 namespace PCIECEM6RxTestPlugin
@@ -200,7 +199,7 @@ namespace PCIECEM6RxTestPlugin
         {
             IOscilloscope pScope = (IOscilloscope)Equipment.GetEquipment(ScopeID);
 
-            if (this.GetScopeLib() == "BeltaraDPOJETScope")
+            if (GetScopeLib() == "BeltaraDPOJETScope")
             {
                 BeltaraDPOJETScope pDPOJETScope = (BeltaraDPOJETScope)Equipment.GetEquipment(ScopeID);
                 pDPOJETScope.WriteCmd("TRIGGER FORCE");

@@ -2,20 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using EquipmentLib.GenericInstLib;
-using EquipmentLib.PCIeInstLib;
 using AppFrameWork;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using System.Collections;
-using SinkTestModuleLib.SinkLib;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Newtonsoft.Json;
 using System.Drawing.Imaging;
 using System.Threading.Tasks;
-using static PCIECEM6RxTestPlugin.Protocols.PCIEBlockMessageFactory;
 using PCIECEM6RxTestPlugin.Protocols;
 using Newtonsoft.Json.Linq;
 using AppFrameWork.DebugConsole;
@@ -173,7 +169,7 @@ namespace PCIECEM6RxTestPlugin
                 availableSlots[i] = true;
             }
 
-            FWAppObj.FWCurrentAppModule.Panels[0].Parent.Enabled = false;
+            ((Control)FWAppObj.FWCurrentAppModule.Panels[0]).Parent.Enabled = false;
             string outPath = string.Format("{0}\\Report\\Result\\{1}Decoded", FWAppObj.GetAppAppDataPath(), ActiveTestMode);
                     
             if (!System.IO.Directory.Exists(outPath))
@@ -359,7 +355,7 @@ namespace PCIECEM6RxTestPlugin
             await Task.Run(cleanup).ContinueWith((t) =>
             {
                 //unlock the app
-                FWAppObj.FWCurrentAppModule.Panels[0].Invoke((Action)(() => { FWAppObj.FWCurrentAppModule.Panels[0].Parent.Enabled = true; }));
+                ((Control)FWAppObj.FWCurrentAppModule.Panels[0]).Invoke((Action)(() => { ((Control)FWAppObj.FWCurrentAppModule.Panels[0]).Parent.Enabled = true; }));
             });
         }
 
@@ -541,7 +537,7 @@ namespace PCIECEM6RxTestPlugin
 
             // The script runs through the Python interpreter only in manual mode when UserRunMode
             // is not "True"; otherwise the bundled executable is used.
-            if (FWAppObj.AppMode == FWAppMode.AppModeManual && FWAppObj.GetProperty("UserRunMode") != "True")
+            if (FWAppObj.AppMode == AppMode.Developer && FWAppObj.GetProperty("UserRunMode") != "True")
             {
                 //run program in Python
                 si.FileName = @"C:\Python27\python.exe";

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using AppFrameWork;
 using System.Threading;
-using AppFrameWork.ToolBar;
 using AppFrameWork.TestImplementation;
 using IxraTra.TestImplementation;
 

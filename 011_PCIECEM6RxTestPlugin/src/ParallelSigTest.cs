@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 using FenvoDex.MeasurementLib;
-using IxraTra.Objects;
 using System.Runtime.InteropServices;
-using IxraTra.MeasObjectCustomization;
 
 namespace PCIECEM6RxTestPlugin
 {

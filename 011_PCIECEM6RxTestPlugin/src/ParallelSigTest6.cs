@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using FenvoDex.MeasurementLib;
-using AppFrameWork.VisualGraph;
 using FenvoDex;
 using AppFrameWork;
 using AppFrameWork.DebugConsole;
@@ -9,8 +8,6 @@ using System.Runtime.InteropServices;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
-using AppFrameWork.Main;
-using Interface.Display;
 
 
 namespace PCIECEM6RxTestPlugin

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using AppFrameWork;
 using System.Threading;
-using AppFrameWork.ToolBar;
 
 namespace PCIECEM6RxTestPlugin
 {
@@ -399,7 +398,7 @@ namespace PCIECEM6RxTestPlugin
 						// If this returns null, results[0] throws and the error is reported as a
 						// ratio measurement failure.
 						List<double> results = GetHFLFRatioMeasurement();
-						TestEquipmentObj.Equipment.LiveUpdateAllScreenshots();
+						((TestEquipmentObj.Equipment)Scope).LiveUpdateAllScreenshots();
 						try
 						{
 							double lRatio = results[0];

@@ -4,10 +4,6 @@ using System.Windows.Forms;
 using AppFrameWork;
 using AppFrameWork.DebugConsole;
 using EquipmentLib;
-using EquipmentLib.CommunicationLib;
-using ApplicationConstant;
-using RCBiosModuleLib;
-using DataManagementLib;
 
 namespace PCIECEM6RxTestPlugin
 {
@@ -259,7 +255,7 @@ namespace PCIECEM6RxTestPlugin
             base.Initialization();
             
             IBertScope oPcieBert = (IBertScope)TestEquipmentObj.Equipment.GetEquipment(BertID);
-            oPcieBert.SetDataRate(this.GetDataRate());
+            oPcieBert.SetDataRate(GetDataRate());
 
             oPcieBert.SetSj(0);
             oPcieBert.SetSjFrequency(100e6);

@@ -552,8 +552,8 @@ namespace PCIECEM6RxTestPlugin
                                                         , dmsi,
                                                         dRJ,
                                                         sj,
-                                                        out eh,
-                                                        out ew,
+                                                        ref eh,
+                                                        ref ew,
                                                         strADCGain,
                                                         dADCGain,
                                                         preset,
@@ -680,7 +680,7 @@ namespace PCIECEM6RxTestPlugin
                                         }
                                         else
                                         {
-                                            bPresetExecute = oSeasimObj.SeasimEQEstimate(strStepResponse, dblCurrentLevel, dblDMSI, dRJ, strainLimitUI, out dADCGAinUsed, dADCGain.ToString("F2"), strCurrentPreset);
+                                            bPresetExecute = oSeasimObj.SeasimEQEstimate(strStepResponse, dblCurrentLevel, dblDMSI, dRJ, strainLimitUI, ref dADCGAinUsed, dADCGain.ToString("F2"), strCurrentPreset);
                                         }
 
                                         bCheckPresetVoltage = false;
@@ -691,7 +691,7 @@ namespace PCIECEM6RxTestPlugin
                                     {
                                         FWAppObj.UpdateRunStats("Begin Processing Acquistion #" + (iCurrentStepResponses + 1).ToString() + ".\n");
                                     }
-                                    bPresetExecute = oSeasimObj.Seasim(strStepResponse, dblCurrentLevel, dblDMSI, dRJ, dblSJ, out EH_A, out EW_A, dADCGain.ToString("F2"), dADCGAinUsed, strCurrentPreset, 1, true, false);
+                                    bPresetExecute = oSeasimObj.Seasim(strStepResponse, dblCurrentLevel, dblDMSI, dRJ, dblSJ, ref EH_A, ref EW_A, dADCGain.ToString("F2"), dADCGAinUsed, strCurrentPreset, 1, true, false);
 
                                     iCntRemove += 1;
                                     // Seasim returning true is treated as a failed run, and its EH
@@ -955,7 +955,7 @@ namespace PCIECEM6RxTestPlugin
                                     if (FWAppObj.GetProperty("ParallelSeasimProcess") == "True")
                                     {
                                         double refExtra = 0;
-                                        ProcessSeasimParallel(lstAcqStepResponse, CurrentISI, dblCurrentLevel, newCalculatedSJ, out refEH, out refEW, out refExtra, true, dMeasuredEH, dADCGain);
+                                        ProcessSeasimParallel(lstAcqStepResponse, CurrentISI, dblCurrentLevel, newCalculatedSJ, ref refEH, ref refEW, ref refExtra, true, dMeasuredEH, dADCGain);
                                     }
                                     else
                                     {
@@ -979,7 +979,7 @@ namespace PCIECEM6RxTestPlugin
                                             {
                                                 FWAppObj.UpdateRunStats("Begin Processing Acquistion #" + (Attempt1 + 1).ToString() + ".\n");
                                             }
-                                            bPresetExecute = oSeasimObj.Seasim(strStepResponse, dblCurrentLevel, dMeasuredEH, dRJ, newCalculatedSJ, out ref_EH, out ref_EW, dADCGain.ToString("F2"), dADCGAinUsed, strCurrentPreset, 1, true, false);
+                                            bPresetExecute = oSeasimObj.Seasim(strStepResponse, dblCurrentLevel, dMeasuredEH, dRJ, newCalculatedSJ, ref ref_EH, ref ref_EW, dADCGain.ToString("F2"), dADCGAinUsed, strCurrentPreset, 1, true, false);
 
                                             Attempt1 += 1;
                                             if (bPresetExecute)

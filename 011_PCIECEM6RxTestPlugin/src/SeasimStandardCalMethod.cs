@@ -6,7 +6,6 @@ using AppFrameWork;
 using System.Net.Sockets;
 using System.IO;
 using System.Threading;
-using Equipment;
 using System.Diagnostics;
 using System.Globalization;
 using System.Runtime.InteropServices;

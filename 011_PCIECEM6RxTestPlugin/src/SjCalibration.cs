@@ -1,8 +1,4 @@
 using AppFrameWork;
-using AppFrameWork.DataProcessingModule.Subset;
-using AppFrameWork.ReportModule;
-using AppFrameWork.TestHandlerModule;
-using AppFrameWork.Utility;
 using EquipmentLib;
 using System;
 using System.Threading;

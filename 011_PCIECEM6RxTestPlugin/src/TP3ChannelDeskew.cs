@@ -2,23 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using System.Windows;
-using System.Windows.Controls;
 
 using IxraTra.TestImplementation;
 using AppFrameWork;
 using AppFrameWork.DebugConsole;
 using AppFrameWork.TestEquipmentObj;
 
-using BRIVATRARecipeLib;
 using FenvoDex;
 using EquipmentLib;
-using BRIVATRALib_PCIECEM;
-using OsciLib;
-using BertLib;
-using BRIVATRALib;
 using System.Threading;
-using BRIVATRA_ATI_Layers;
 
 
 

@@ -2,16 +2,8 @@ using IxraTra.TestImplementation;
 using AppFrameWork;
 using AppFrameWork.DebugConsole;
 using AppFrameWork.TestEquipmentObj;
-using BRIVATRALib_PCIECEM;
-using BRIVATRARecipeLib;
 using FenvoDex;
 using EquipmentLib;
-using System.Windows;
-using System.Windows.Controls;
-using BRIVATRALib;
-using OsciLib;
-using DssLib;
-using BRIVATRA_ATI_Layers;
 
 namespace PCIECEM6RxTestPlugin
 {

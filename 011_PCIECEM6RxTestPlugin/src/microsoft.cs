@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using AppFrameWork;
 using IxraTra.TestImplementation;
-using IxraTra.BRIVATRAToolKit;
 
 
 

@@ -12,5 +12,30 @@ namespace GalriRio.Properties {
                 return defaultInstance;
             }
         }
+    
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("53320")]
+        public string ServerPort {
+            get {
+                return ((string)(this["ServerPort"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("127.0.0.1")]
+        public string FrameworkIP {
+            get {
+                return ((string)(this["FrameworkIP"]));
+            }
+        }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("53356")]
+        public string FrameworkPort {
+            get {
+                return ((string)(this["FrameworkPort"]));
+            }
+        }
     }
 }

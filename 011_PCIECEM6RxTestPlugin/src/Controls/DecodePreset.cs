@@ -1,23 +1,11 @@
 using System.Windows.Forms;
 using AppFrameWork;
 using AppFrameWork.DebugConsole;
-using AppFrameWork.TestControl;
-using AppFrameWork.Reporting;
-using AppFrameWork.ConfigFileMgr;
 using AppFrameWork.EquipmentLib;
-using AppFrameWork.Loader;
-using AppFrameWork.ModuleInterface;
-using AppFrameWork.BaseLibrary;
-using AppFrameWork.CustomExceptions;
-using AppFrameWork.GUIBuilder;
-using AppFrameWork.GUIBuilder.Element;
 using IxraTra.TestImplementation;
-using BRIVATRATestConditionLib;
 
 namespace PCIECEM6RxTestPlugin.Controls
 {
-    using Utility;
-    using AppFrameWork.GUIBuilder.Element.Control;
     using AppFrameWork.ControlObjects;
 
     /// <summary>

@@ -7,9 +7,8 @@ using System.Windows.Forms;
 
 using AppFrameWork;
 using AppFrameWork.DebugConsole;
-using AppFrameWork.ParserObjects;
 
-using PCIEDecoder;
+using static PCIECEM6RxTestPlugin.PCIEDecoder;
 
 using PCIECEM6RxTestPlugin.Controls;
 

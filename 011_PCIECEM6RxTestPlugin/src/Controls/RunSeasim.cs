@@ -1,7 +1,6 @@
 using AppFrameWork;
 using AppFrameWork.ControlObjects;
 using AppFrameWork.DebugConsole;
-using EquipmentLib.EquipmentObjects.Seasim;
 
 namespace PCIECEM6RxTestPlugin.Controls
 {

@@ -8,7 +8,6 @@ using System.Threading;
 using AppFrameWork;
 using AppFrameWork.ControlObjects;
 using AppFrameWork.DebugConsole;
-using AppFrameWork.TestObjects;
 
 using System.Windows.Forms.DataVisualization.Charting;
 using System.Threading.Tasks;

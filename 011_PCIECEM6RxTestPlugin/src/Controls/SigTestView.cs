@@ -1,4 +1,4 @@
-using PCIECEMStandardCalMethod;
+using static PCIECEM6RxTestPlugin.PCIECEMStandardCalMethod;
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -3,23 +3,11 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using AppFrameWork;
 using AppFrameWork.DebugConsole;
-using AppFrameWork.TestControl;
-using AppFrameWork.Reporting;
-using AppFrameWork.ConfigFileMgr;
 using AppFrameWork.EquipmentLib;
-using AppFrameWork.Loader;
-using AppFrameWork.ModuleInterface;
-using AppFrameWork.BaseLibrary;
-using AppFrameWork.CustomExceptions;
-using AppFrameWork.GUIBuilder;
-using AppFrameWork.GUIBuilder.Element;
 using IxraTra.TestImplementation;
-using BRIVATRATestConditionLib;
 namespace PCIECEM6RxTestPlugin.TestImpl
 {
-    using Utility;
     using AppFrameWork.ControlObjects;
-    using AppFrameWork.GUIBuilder.Element.Control;
     /// <summary>
     /// Calibrates amplitude and SJ until the SigTest eye height and width reach their targets. EH
     /// is read with a direct relation to the setting, EW with an inverse one.
