@@ -405,7 +405,7 @@ namespace HostApplication
             }
             else
             {
-                TabControl tabs = new TabControl { Dock = DockStyle.Fill };
+                System.Windows.Forms.TabControl tabs = new System.Windows.Forms.TabControl { Dock = DockStyle.Fill };
                 foreach (IAppPanel panel in module.Panels)
                 {
                     Control control = panel as Control;
