@@ -19,6 +19,9 @@ namespace EquipmentLib
     /// </summary>
     public class Anritsu1900BERT : Equipment, IBertScope, IGenericIO, IClockRecovery, IErrorDector
     {
+        // The VISA session and its connected flag are Equipment's.
+        private BRIVATRAVisaIO m_VisaObject { get { return dt; } }
+        private bool m_IsConnected { get { return du; } set { du = value; } }
         /// <summary>
         /// Slot of the synthesizer module, taken from the "SynthesizerSlot" property. It falls back
         /// to 2 when the property is missing or does not parse as an int. The other slot properties
@@ -899,6 +902,26 @@ namespace EquipmentLib
         }
         public void CRSetClockOutputOffset(double dOffset)
         {
+        }
+        public double CRGetClockDivider()
+        {
+            throw new AppFrameworkException("CRGetClockDivider is not supported by MP1900A");
+        }
+        public double CRGetClockLockRange()
+        {
+            throw new AppFrameworkException("CRGetClockLockRange is not supported by MP1900A");
+        }
+        public double CRGetClockLockPeaking()
+        {
+            throw new AppFrameworkException("CRGetClockLockPeaking is not supported by MP1900A");
+        }
+        public double CRGetClockOutputAmplitude()
+        {
+            throw new AppFrameworkException("CRGetClockOutputAmplitude is not supported by MP1900A");
+        }
+        public double CRGetClockOutputOffset()
+        {
+            throw new AppFrameworkException("CRGetClockOutputOffset is not supported by MP1900A");
         }
         /// <summary>
         /// Switches the detector to recovered, variable-rate clocking before it sets the bandwidth,

@@ -1,7 +1,6 @@
 using System;
 
 using AppFrameWork.TestEquipmentObj;
-using AppFrameWork.AppDataObj;
 
 
 namespace EquipmentLib

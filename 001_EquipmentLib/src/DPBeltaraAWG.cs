@@ -4,6 +4,7 @@ using System.IO;
 using System.Collections.Generic;
 using System.Threading;
 using AppFrameWork.DebugConsole;
+using DebugConsole = AppFrameWork.DebugConsole;
 using AppFrameWork.TestEquipmentObj;
 
 namespace EquipmentLib
@@ -20,6 +21,21 @@ namespace EquipmentLib
         public void SetChannel(int channel)
         {
         }
+
+        // IBertScope members this generator doesn't support: the same generator's BeltaraAWG
+        // driver answers them.
+        readonly BeltaraAWG m_BeltaraAWG = new BeltaraAWG();
+        public void SetBuj(double dBuj) { m_BeltaraAWG.SetBuj(dBuj); }
+        public double GetCurrentBuj() { return m_BeltaraAWG.GetCurrentBuj(); }
+        public void SetBujInUI(double dBuj) { m_BeltaraAWG.SetBujInUI(dBuj); }
+        public double GetCurrentBujInUI() { return m_BeltaraAWG.GetCurrentBujInUI(); }
+        public void SetSjInterferenceFrequency(double dFrequency) { m_BeltaraAWG.SetSjInterferenceFrequency(dFrequency); }
+        public double GetCurrentPreShootInDB() { return m_BeltaraAWG.GetCurrentPreShootInDB(); }
+        public void SetPreShootInDB(double dPreshootInDB) { m_BeltaraAWG.SetPreShootInDB(dPreshootInDB); }
+        public double GetCurrentDeEmphasisInDB() { return m_BeltaraAWG.GetCurrentDeEmphasisInDB(); }
+        public void SetDeEmphasisInDB(double deEmpinInDB) { m_BeltaraAWG.SetDeEmphasisInDB(deEmpinInDB); }
+        public void SetClockCommonModeOffset(double dLevel) { m_BeltaraAWG.SetClockCommonModeOffset(dLevel); }
+        public double GetCurrentClockCommonModeOffset(double dLevel) { return m_BeltaraAWG.GetCurrentClockCommonModeOffset(dLevel); }
 
         public override string GetEquipmentTypeName()
         {

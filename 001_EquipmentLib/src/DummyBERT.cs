@@ -2,6 +2,7 @@ namespace EquipmentLib
 {
     using AppFrameWork;
     using System;
+    using DebugConsole = AppFrameWork.DebugConsole;
 
     /// <summary>
     /// Simulated bit-error-rate tester for running test sequences without hardware. Most setters

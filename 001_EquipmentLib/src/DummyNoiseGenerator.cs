@@ -9,6 +9,29 @@ namespace EquipmentLib
     /// </summary>
     public class DummyNoiseGenerator : Equipment, INoiseGenerator, AppFrameWork.IGenericIO
     {
+        // Simulated: selected as "DummyNoiseGenerator", and no command reaches an instrument.
+        public override string GetEquipmentTypeName()
+        {
+            return "DummyNoiseGenerator";
+        }
+
+        public override bool Connect()
+        {
+            return true;
+        }
+
+        public override bool WriteCmd(string command)
+        {
+			FWDebug.PrintLine(string.Format("DummyNoiseGenerator.WriteCmd({0})", command));
+			return true;
+        }
+
+        public override string Query(string query)
+        {
+			FWDebug.PrintLine(string.Format("DummyNoiseGenerator.Query({0})", query));
+			return "OK";
+        }
+
         public double GetInputAttenuation()
         {
 			FWDebug.PrintLine("DummyNoiseGenerator.GetInputAttenuation()");

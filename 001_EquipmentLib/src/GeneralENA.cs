@@ -372,5 +372,74 @@ namespace EquipmentLib
         {
             return Query(":SYST:ERR?");
         }
+        public virtual void SetMarkerSearchStart(string strChannel, string strMarkerNo, double dValue)
+        {
+            Query(":SYST:ERR?");
+        }
+        public virtual void SetMarkerSearchStop(string strChannel, string strMarkerNo, double dValue)
+        {
+            Query(":SYST:ERR?");
+        }
+        public virtual void ExcuteMarkerSearch(string strChannel, string strMarker)
+        {
+            Query(":SYST:ERR?");
+        }
+        public virtual void EnableGatingFunction(string strChannel, string strTrace, string strStatus)
+        {
+            Query(":SYST:ERR?");
+        }
+        public virtual void SetGatingStartTime(string strChannel, string strTrace, string strStartTime)
+        {
+            Query(":SYST:ERR?");
+        }
+        public virtual void SetGatingStopTime(string strChannel, string strTrace, string strStopTime)
+        {
+            Query(":SYST:ERR?");
+        }
+        public virtual void SetGatingType(string strChannel, string strTrace, string strType)
+        {
+            Query(":SYST:ERR?");
+        }
+        public virtual void SetGatingShape(string strChannel, string strTrace, string strType)
+        {
+            Query(":SYST:ERR?");
+        }
+        public virtual void SetTraceDataToMemory(string strChannel, string strTrace)
+        {
+            Query(":SYST:ERR?");
+        }
+        public virtual void TurnOnTraceDataDisplay(string strChannel, string strTrace, string strStatus)
+        {
+            Query(":SYST:ERR?");
+        }
+        public virtual void TurnOnTraceMemoryDisplay(string strChannel, string strTrace, string strStatus)
+        {
+            Query(":SYST:ERR?");
+        }
+        public virtual void E5080BSetMarkToSearchUserSetting(string strChannel, string strTrace, string strMarker, string strUserNo)
+        {
+            Query(":SYST:ERR?");
+        }
+        public virtual void E5080BEnableMarkerSearch(string strChannel, string strTrace, string strMarker, string strStatus)
+        {
+            Query(":SYST:ERR?");
+        }
+        public virtual void E5080BExcuteMarkerSearch(string strChannel, string strMarker, string strMode)
+        {
+            Query(":SYST:ERR?");
+        }
+        public virtual void ApplyCalSetToChannel(string Channel, string CalSetName)
+        {
+            Query(":SYST:ERR?");
+        }
+        public virtual bool IsCalSetExist(string CalSetName)
+        {
+            Query(":SYST:ERR?");
+            return false;
+        }
+        public virtual void SetTimeout(int nTimeOut)
+        {
+            this.Timeout = nTimeOut;
+        }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Threading;
 using AppFrameWork;
-using AppFrameWork.AppProcess;
 using AppFrameWork.DebugConsole;
 using EquipmentLib;
 

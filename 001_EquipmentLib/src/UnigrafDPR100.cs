@@ -4,7 +4,6 @@ using System.IO;
 using System.IO.Ports;
 using AppFrameWork;
 using AppFrameWork.DebugConsole;
-using AppFrameWork.StatusNotifyMessages;
 using AppFrameWork.TestEquipmentObj;
 
 using System.Threading;

@@ -11,17 +11,14 @@ namespace FenvoDex
         public ZStream zStream;
         public eZResult zlibError;
 
-        [DllImport("ZLIB1.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 inflateInit_(ref ZStream sz, string vs, Int32 size);
+        // ZLIB1.dll is absent: inflate runs on the framework's DeflateStream (ZInflate).
+        public static Int32 inflateInit_(ref ZStream sz, string vs, Int32 size) { return ZInflate.Init(ref sz); }
 
-        [DllImport("ZLIB1.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 inflate(ref ZStream sz, Int32 flush);
+        public static Int32 inflate(ref ZStream sz, Int32 flush) { return ZInflate.Inflate(ref sz, flush); }
 
-        [DllImport("ZLIB1.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 inflateReset(ref ZStream sz);
+        public static Int32 inflateReset(ref ZStream sz) { return ZInflate.Reset(ref sz); }
 
-        [DllImport("ZLIB1.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern Int32 inflateEnd(ref ZStream sz);
+        public static Int32 inflateEnd(ref ZStream sz) { return ZInflate.End(ref sz); }
 
         [DllImport("ZLIB1.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
         public static extern Int32 deflateInit_(ref ZStream sz, Int32 level, string vs, Int32 size);
@@ -42,8 +39,6 @@ namespace FenvoDex
         public ZLibStream()
         {
             this.zStream = new ZStream();
-            // zlib checks the version string and the struct size passed here, so ZStream must
-            // marshal to the native z_stream layout.
             this.zlibError = (eZResult)inflateInit_(ref this.zStream, "1.2.1", Marshal.SizeOf(zStream));
         }
 

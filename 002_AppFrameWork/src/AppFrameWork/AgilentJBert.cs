@@ -1,6 +1,5 @@
 using AppFrameWork.DebugConsole;
 using AppFrameWork.TestEquipmentObj;
-using Telrozo.PublicObj;
 using System;
 using System.Threading;
 
@@ -725,6 +724,81 @@ namespace AppFrameWork
 
         public void SetChannel(int channel)
         {
+        }
+
+        // Bounded uncorrelated jitter, the external Sj path, error insertion and the
+        // auto search are not driven by this driver (as in KeysightJBERTM8000).
+        public void SetBuj(double dBuj)
+        {
+            throw new NotSupportedException("SetBuj is not supported by AgilentJBert");
+        }
+
+        public double GetCurrentBuj()
+        {
+            throw new NotSupportedException("GetCurrentBuj is not supported by AgilentJBert");
+        }
+
+        public void SetBujInUI(double dBuj)
+        {
+            throw new NotSupportedException("SetBujInUI is not supported by AgilentJBert");
+        }
+
+        public double GetCurrentBujInUI()
+        {
+            throw new NotSupportedException("GetCurrentBujInUI is not supported by AgilentJBert");
+        }
+
+        public void SetExtSj(double dSj)
+        {
+            throw new NotSupportedException("SetExtSj is not supported by AgilentJBert");
+        }
+
+        public double GetCurrentExtSj()
+        {
+            throw new NotSupportedException("GetCurrentExtSj is not supported by AgilentJBert");
+        }
+
+        public void InjectError(int iErrorCount)
+        {
+            throw new NotSupportedException("InjectError is not supported by AgilentJBert");
+        }
+
+        public string EDAutoSearch(int timeout, string strMode)
+        {
+            throw new NotSupportedException("EDAutoSearch is not supported by AgilentJBert");
+        }
+
+        /// <summary>
+        /// Starts the error detector's auto alignment, waits while the operation status reports it
+        /// running (bit 13, up to about 60 s) and returns whether the detector is in sync.
+        /// </summary>
+        public bool EDAutoAligh()
+        {
+            WriteCmd("SENSe1:EYE:ALIGn:AUTO 1");
+            for (int i = 0; i < 120; i++)
+            {
+                Thread.Sleep(500);
+                int iOperation = (int)double.Parse(Query("STATus:OPERation:CONDition?"));
+                if ((iOperation & (1 << 13)) == 0)
+                {
+                    break;
+                }
+            }
+            return EDIsInSync();
+        }
+
+        /// <summary>
+        /// In sync while the SYNC LOSS bit (10) of the questionable status is clear.
+        /// </summary>
+        public bool EDIsInSync()
+        {
+            int iQuestionable = (int)double.Parse(Query("STATus:QUEStionable:CONDition?"));
+            return (iQuestionable & (1 << 10)) == 0;
+        }
+
+        public double EDGetBER()
+        {
+            return double.Parse(Query("FETCh:ERATio?"));
         }
     }
 }

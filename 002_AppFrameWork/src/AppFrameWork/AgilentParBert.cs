@@ -1,4 +1,3 @@
-using Telrozo.PublicObj;
 
 namespace AppFrameWork
 {

@@ -2,9 +2,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using System.Drawing;
 using System.Windows;
 using System.Windows.Forms;
-using DevComponents.DotNetBar;
-using DevComponents.DotNetBar.SuperGrid;
-using LogicProbe.InstrumentControl;
 
 namespace AppFrameWork
 {

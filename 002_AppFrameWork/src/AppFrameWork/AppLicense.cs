@@ -27,9 +27,10 @@ namespace AppFrameWork
         private bool m_USBDongleLicense;
         private string m_AppDisplayName;
 
-        const string REGISTRY_ENCRIPTION = "<REGISTRY_ENCRYPTION_KEY>";
-        const string LICENSE_UP_ENCRIPTION = "<LICENSE_UP_ENCRYPTION_KEY>";
-        const string LICENSE_DN_ENCRIPTION = "<LICENSE_DN_ENCRYPTION_KEY>";
+        // The same keys as BRIVATRALicenseManager, which reads and writes these records too.
+        const string REGISTRY_ENCRIPTION = "REGISTRY_KEY_PLACEHOLDER";
+        const string LICENSE_UP_ENCRIPTION = "LICENSE_UP_KEY_PLACEHOLDER";
+        const string LICENSE_DN_ENCRIPTION = "LICENSE_DN_KEY_PLACEHOLDER";
 
         private string m_RegistryInstallKey;
         const string DISPLAY_NAME_KEY = "DisplayName";
@@ -75,6 +76,18 @@ namespace AppFrameWork
                 m_IsInstalled = true;
                 m_AppDisplayName = value;
             }
+        }
+
+        public DateTime StartDate
+        {
+            get {  return m_StartDate; }
+            set {  m_StartDate = value; }
+        }
+
+        public int NumberOfDaysAllowed
+        {
+            get { return m_NumberOfDaysAllowed; }
+            set { m_NumberOfDaysAllowed = value; }
         }
 
         public bool IsInstalled
@@ -347,7 +360,7 @@ namespace AppFrameWork
                     m_StartDate = DateTime.Today;
                     m_EndDate = m_StartDate.AddDays(DEMO_TRIALS);
                     m_NumberOfDaysAllowed = DEMO_DAYS;
-                    m_NumberOfDaysAllowed = DEMO_TRIALS;
+                    m_NumberOfRunsAllowed = DEMO_TRIALS;
 
                 }
                 else
@@ -360,7 +373,7 @@ namespace AppFrameWork
                     m_StartDate = DateTime.Today;
                     m_EndDate = DateTime.Today;
                     m_NumberOfDaysAllowed = DEMO_DAYS;
-                    m_NumberOfDaysAllowed = DEMO_TRIALS;
+                    m_NumberOfRunsAllowed = DEMO_TRIALS;
 
                     PrintLog("Expired : License Key != Security Key " + lkey.ToString() + ", " + skey.ToString());
                 }
@@ -735,10 +748,10 @@ namespace AppFrameWork
                         m_License = LicenseType.EXPIRED;
                         PrintLog("Expired : ts.Days > m_NumberOfDaysAllowed: " + ts.Days.ToString() + ", " + m_NumberOfDaysAllowed.ToString());
                     }
-                    if (m_NumberOfDaysAllowed <= m_NumberOfRunsCompleted)
+                    if (m_NumberOfRunsAllowed != -1 && m_NumberOfRunsAllowed <= m_NumberOfRunsCompleted)
                     {
                         m_License = LicenseType.EXPIRED;
-                        PrintLog("Expired : m_NumberOfDaysAllowed <= m_NumberOfRunsCompleted: " + m_NumberOfDaysAllowed.ToString() + ", " + m_NumberOfRunsCompleted.ToString());
+                        PrintLog("Expired : m_NumberOfRunsAllowed <= m_NumberOfRunsCompleted: " + m_NumberOfRunsAllowed.ToString() + ", " + m_NumberOfRunsCompleted.ToString());
                     }
                 }
                 return (UpdateAllRegistry());

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Drawing;
-using DevComponents.DotNetBar.SuperGrid;
 
 namespace AppFrameWork
 {

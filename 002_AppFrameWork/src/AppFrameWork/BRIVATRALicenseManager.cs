@@ -66,6 +66,9 @@ namespace AppFrameWork
             get { return m_LicensedTo; }
         }
 
+        // The first manager made (the host's) is the one the licence screens read.
+        public static BRIVATRALicenseManager Instance { get; private set; }
+
         public List<AppLicense> AppLicenseList
         {
             get { return m_AppLicenseList; }  
@@ -111,7 +114,14 @@ namespace AppFrameWork
             m_AppModuleInfo = new List<ModuleInfo>();
             m_BoardID = GetBoardID();
             m_LicensedTo = "Not Available";
+            if (Instance == null)
+                Instance = this;
             
+        }
+
+        public string GetBoardId()
+        {
+            return m_BoardID;
         }
 
         private string GetBoardID()

@@ -1,5 +1,3 @@
-using AppFrameWork.Common.Command;
-using AppFrameWork.Common.Command.Concrete;
 using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.SuperGrid;
 using System;

@@ -1,13 +1,6 @@
 using AppFrameWork;
 using Microsoft.Win32;
-using Classstm;
-using DevComponents.DotNetBar.SuperGrid;
 using System.Drawing;
-using DevComponents.Editors;
-using DevComponents.DotNetBar;
-using DevComponents.DotNetBar.Controls;
-using DevComponents.AdvTree;
-using LogicProbe.InstrumentControl;
 
 namespace AppFrameWork
 {
@@ -56,19 +49,19 @@ namespace AppFrameWork
     /// NO_ERROR is the last member, so ordinal comparisons against it do not order severity.
     /// </summary>
     public enum ErrorLevel { INFORMATION, WARNING, FATAL_ERROR, QUESTION, NO_ERROR };
-    public enum HostState { READY, BUSY };
-    public enum FrameworkStyle { DockStyle, FormStyle }
+    public enum HostState { READY, BUSY, RUNNING = BUSY };
+    public enum FrameworkStyle { DockStyle, FormStyle, dockingStyle = DockStyle, messageStyle = FormStyle, Right, DT260G2_MinimizedSuite, AUIXPowerTool }
     public enum HostEvents { RUN_WITHOUT_AUQ, COUNT };
-    public enum AccessMode { NO_LOCK };
+    public enum AccessMode { NO_LOCK, RWLock };
     public enum CheckStatus { CHECKED, UNCHECKED, PARTIAL_CHECKED };
     /// <summary>
     /// Custom and KorD_Words come after the numeric radixes. Code that maps formats by ordinal must
     /// keep this order.
     /// </summary>
-    public enum BusDisplayFormat { HEXA_DECIMAL, DECIMAL, BINARY, KorD_Words, Custom };
+    public enum BusDisplayFormat { HEXA_DECIMAL, DECIMAL, BINARY, KorD_Words, Custom, KD_WORD = KorD_Words };
 
-    public enum BusShape { RECTANGLE, ROUNDED_RECTANGLE, PENTAGON };
-    public enum DebugModeType { DEBUG, STATUS };
+    public enum BusShape { RECTANGLE, ROUNDED_RECTANGLE, PENTAGON, HOURGLASS };
+    public enum DebugModeType { DEBUG, STATUS, Error, Low, modOff, Exception, DebugModeNone, Log, ErrorMessage, Normal, DEBUG_ERROR, INFORMATION = STATUS };
     public enum BusType { BUS_8B10B, BUS_DESC, OTHER }
 
     /// <summary>
@@ -168,7 +161,7 @@ namespace AppFrameWork
     /// The explicit values are fixed. Anything compared against or stored as these numbers depends
     /// on them staying unchanged.
     /// </summary>
-    public enum AppMode { Developer = 10106501, User = 30401030 }
+    public enum AppMode { Developer = 10106501, User = 30401030, ModeTest, PropertyTemplate, DT400G1, DT400G2, DT100G2 }
     public enum AcqMode
     {
         /*! slower probability to miss a glitch, because the device acquires and displays all the samples */

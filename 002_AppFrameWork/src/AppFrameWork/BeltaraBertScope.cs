@@ -16,6 +16,8 @@ namespace AppFrameWork
     /// </summary>
     public class BeltaraBertScope: Equipment,  IBertScope,IGenericIO,IISIGenerator, IClockRecovery,IErrorDector ,IEQSignalGenerator
     {
+        // The connected flag is Equipment's.
+        private bool m_bConnected { get { return du; } set { du = value; } }
         private bool DPPBind
         {
             get 
@@ -1491,6 +1493,14 @@ namespace AppFrameWork
                 Query("SYST:ERR?");
                 return true;
             }
+        }
+
+        /// <summary>
+        /// The BERTScope detector has no auto search of this kind; EDAutoAligh centres the data.
+        /// </summary>
+        public string EDAutoSearch(int timeout, string strMode)
+        {
+            throw new NotSupportedException("EDAutoSearch is not supported by BeltaraBertScope");
         }
 
         public bool EDIsInSync()

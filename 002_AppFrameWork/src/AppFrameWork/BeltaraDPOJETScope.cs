@@ -22,6 +22,9 @@ namespace AppFrameWork
     public class BeltaraDPOJETScope : AppFrameWork.TestEquipmentObj.Equipment, IOscilloscope, IGenericIO
     {
         private string m_ErrorString = "";     	    //holds error messages
+        // The VISA session and its connected flag are Equipment's.
+        private BRIVATRAVisaIO DriverHandler { get { return dt; } }
+        private bool flagConnected { get { return du; } set { du = value; } }
 
         #region Constructor
 
@@ -112,6 +115,60 @@ namespace AppFrameWork
         /// Returns the Oscilloscope Name
         /// </summary>
         /// <returns>string</returns>
+
+        public IOscilloscopeHelper Helper
+        {
+            get { return null; }
+            set { }
+        }
+
+        public IOscilloscopeTriggerHelper TriggerHelper
+        {
+            get { return null; }
+            set { }
+        }
+
+        /// <summary>
+        /// Returns the serial number, the third field of the *IDN? reply ("" when it cannot be read)
+        /// </summary>
+        /// <returns>string</returns>
+        public string GetSerialNumber()
+        {
+            string[] fields = GetName().Split(',');
+            return fields.Length > 2 ? fields[2].Trim() : "";
+        }
+
+        /// <summary>
+        /// Selects the channel whose waveform is transferred
+        /// </summary>
+        /// <returns>bool</returns>
+        public bool SetWavefrom(string channel)
+        {
+            string strSource = channel.ToUpper().StartsWith("CH") || channel.ToUpper().StartsWith("MATH") || channel.ToUpper().StartsWith("REF") ? channel : "CH" + channel;
+            return WriteCmd("DATA:SOURCE " + strSource);
+        }
+
+        /// <summary>
+        /// Sets the capture duration from the data rate: sample rate 5 × data rate (or dSampleRate
+        /// when IsSetSampleRate), record length duration × 5 × data rate, 10 horizontal divisions.
+        /// </summary>
+        public void SetAutoHorizontalScale(double duration, double signalDataRate, bool IsSetSampleRate, double dSampleRate)
+        {
+            SwitchOffAllChannel();
+            double dSampleRateSetup = signalDataRate * 5;
+            if (IsSetSampleRate)
+            {
+                SetSampleRate(dSampleRate);
+            }
+            else
+            {
+                SetSampleRate(dSampleRateSetup);
+            }
+            long lrl = (long)(duration * dSampleRateSetup);
+            FWAppObj.FWHost.StatusMessage = "Auto Scale in Process. Setting record length..";
+            SetRecordLength(lrl);
+            SwitchOnAllChannel();
+        }
 
         public string GetName()
         {

@@ -18,6 +18,22 @@ namespace AppFrameWork
             get { return m_IsConnected; }
         }
 
+        // The VISA session and its connected flag are Equipment's.
+        private BRIVATRAVisaIO session { get { return dt; } }
+        private bool m_IsConnected { get { return du; } set { du = value; } }
+
+        public IOscilloscopeHelper Helper
+        {
+            get { return null; }
+            set { }
+        }
+
+        public IOscilloscopeTriggerHelper TriggerHelper
+        {
+            get { return null; }
+            set { }
+        }
+
         #endregion
 
         #region IOscilloscope Interface Members
@@ -61,6 +77,22 @@ namespace AppFrameWork
                 strValue = "";
             }
             return strValue;
+        }
+        /// <summary>
+        /// The serial number is the third field of the *IDN? reply; "" when it cannot be read.
+        /// </summary>
+        public string GetSerialNumber()
+        {
+            string[] fields = GetName().Split(',');
+            return fields.Length > 2 ? fields[2].Trim() : "";
+        }
+        /// <summary>
+        /// Selects the channel whose waveform is transferred.
+        /// </summary>
+        public bool SetWavefrom(string channel)
+        {
+            string strSource = channel.ToUpper().StartsWith("CH") || channel.ToUpper().StartsWith("MATH") || channel.ToUpper().StartsWith("REF") ? channel : "CH" + channel;
+            return WriteCmd("DATA:SOURCE " + strSource);
         }
         public void SetResourceName(string strEquipmentAddress)
         {
@@ -1861,6 +1893,27 @@ namespace AppFrameWork
                 }
             }
             return availList;
+        }
+
+        /// <summary>
+        /// Saves the waveform to a fixed file on the instrument, overwriting the previous one, and
+        /// copies it here. A bare local name goes under the application data "Waveform" folder,
+        /// with ".wfm" added if missing.
+        /// </summary>
+        public string SaveWaveformToLocal(string channel, string strFile)
+        {
+            string strRemote = "";
+            SaveWaveform(channel, "C:\\Temp\\Testing", out strRemote);
+            string strTempfile = strFile;
+            if (!strFile.Contains("\\") && !strFile.Contains("/"))
+            {
+                strTempfile = FWAppObj.GetAppAppDataPath() + "\\Waveform\\" + strFile;
+                if (!strTempfile.ToUpper().EndsWith(".WFM"))
+                {
+                    strTempfile += ".wfm";
+                }
+            }
+            return CopyFile(strRemote, strTempfile);
         }
 
         #endregion

@@ -21,6 +21,11 @@ namespace AppFrameWork
         REPORT,
         CUSTOM_RESULTS,
         SEARCH,
+        FrequencySearchPanel,
+        PARAMS,
+        Report = REPORT,
+        TestListPanel = TEST_SELECTION,
+        DistributedProcessPanel = DISTRIBUTED_PROCESS,
     }
 
     public enum PropertyType
@@ -33,7 +38,8 @@ namespace AppFrameWork
         OBJECT,
         DIRECTORY_PATH,
         FILE_PATH,
-        CONTROL
+        CONTROL,
+        FWControl = CONTROL
     }
 
     /// <summary>
@@ -111,6 +117,12 @@ namespace AppFrameWork
         PICO,
         FEMTO,
         THROUGPUT,
+        LOC_UNITS_TIME,
+        LOC_UNITS_VOLTAGE,
+        time_s,
+        volt_V,
+        time_us,
+        throughput_Bps,
     }
 
     /// <summary>
@@ -124,7 +136,15 @@ namespace AppFrameWork
         EXPIRED = 3,
         DEMO_DEVELOPER = 4,
         PERM_DEVELOPER = 5,
-        SUBSCRIPTION = 6
+        SUBSCRIPTION = 6,
+        LicenseOnly,
+        BetaLicense,
+        SubscriptionOnly,
+        UNLICENSED,
+        NETWORK_LICENSE,
+        DEVELOPER_LICENSE,
+        FREE,
+        Expired = EXPIRED
     }
 
     public enum NumberFormat
@@ -145,6 +165,8 @@ namespace AppFrameWork
         UNDO,
         MOVE,
         SCREEN_SHOT,
+        FTS = FIT,
+        SCREEN_CAP = SCREEN_SHOT,
     }
 
     /// <summary>
@@ -164,7 +186,40 @@ namespace AppFrameWork
     {
         RISE,
         FALL,
-        BOTH
+        BOTH,
+        Positive = RISE,
+        Negative = FALL,
+        Either = BOTH
+    }
+
+    /// <summary>
+    /// Voltage units of ReferenceSetup, as indexes of its unit combo box: mV/V for absolute
+    /// levels, % (the only item) for percentage levels.
+    /// </summary>
+    public enum UnitType
+    {
+        MILLIVOLT = 0,
+        VOLT = 1,
+        PERCENT = 0
+    }
+
+    /// <summary>
+    /// Sample-rate units of BRIVATRAScopeSetup, in the order of its combo box.
+    /// </summary>
+    public enum SAMPLE_RATE_UNIT
+    {
+        GIGA_SEC,
+        MEGA_SEC
+    }
+
+    /// <summary>
+    /// Duration units of BRIVATRAScopeSetup, in the order of its combo box (ms, µs, s).
+    /// </summary>
+    public enum DURAION_UNIT
+    {
+        MILI_SEC,
+        MICRO_SEC,
+        SEC
     }
 
     public enum SequenceState

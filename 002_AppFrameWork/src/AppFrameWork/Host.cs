@@ -11,10 +11,6 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Forms.Integration;
 using AppFrameWork;
-using DevComponents.DotNetBar;
-using DevComponents.DotNetBar.SuperGrid;
-using HDF5DotNet;
-using MigraDocCore.DocumentObjectModel.Tables;
 using Color = System.Drawing.Color;
 using MessageBox = System.Windows.Forms.MessageBox;
 using Point = System.Drawing.Point;
@@ -32,31 +28,6 @@ using System.Linq;
 namespace AppFrameWork
 {
 
-
-    /// <summary>
-    /// The state of the host
-    /// </summary>
-    //  ---------------------
-    public enum HostState
-    {
-        READY,
-        RUNNING
-    }
-
-    /// <summary>
-    /// The DelegateOnRunButtonClick definition
-    /// </summary>
-
-    public delegate void DelegateOnRunButtonClick();
-    public delegate void DelegateOnFormatChange(string strFormatName);
-    public delegate void DelegateStatusMessage(bool newMsg);    // only to indicate that new msg is ON
-    public delegate void DelegateResultLogger(string logMessage);
-    public delegate void DelegateThumbNailViewer(bool visible, string location,TestResult result, string testinfo, string description);
-    public delegate void DelegateStatusLogger(bool hold,string message);
-    public delegate void DelegateHostEvents(string eventString);
-    public delegate void DelegateHostMessage(AppMessage msg);
-
-    public delegate void DelegateLoadModule(ApplicationModule appModule);
 
     /// <summary>
     /// AppHost class to interface the application workspace
@@ -114,7 +85,7 @@ namespace AppFrameWork
         {
             get
             {
-                return m_PlotControl;
+                return (WPFUC_SignalPlot)m_PlotControl;
             }
             set
             {
@@ -436,8 +407,16 @@ namespace AppFrameWork
                 // This first plot control gets the screen-capture handler, but
                 // GetElementHostForPlotControl replaces m_PlotControl with a new instance that is
                 // not wired to it.
-                m_PlotControl = new WPFUC_SignalPlot(this);
-                m_PlotControl.BtnScreenCapture.Click += BtnScreenCapture_Click;
+                // The WPF plot is created in its own method: where WPF can't be loaded (Mono) the
+                // call fails on its own and the host works without the plot.
+                try
+                {
+                    CreatePlotControl();
+                }
+                catch (Exception exp)
+                {
+                    WriteToDebugLogger(DebugModeType.STATUS, "Host : signal plot not available -> " + exp.Message);
+                }
                 objScreemCapture = new ScreenCapture();
                 // Both the update and the reject button hide the capture panel and clear its
                 // picture and text, so the next capture always starts from an empty form.
@@ -450,6 +429,18 @@ namespace AppFrameWork
                 // points here rather than to the failing call.
                 throw (exp);
             }
+        }
+        private void CreatePlotControl()
+        {
+            WPFUC_SignalPlot plotControl = new WPFUC_SignalPlot(this);
+            plotControl.BtnScreenCapture.Click += BtnScreenCapture_Click;
+            m_PlotControl = plotControl;
+        }
+
+        private void ResetScreenCaptureButton()
+        {
+            if (m_PlotControl != null)
+                PlotControl.BtnScreenCapture.Background = System.Windows.Media.Brushes.Transparent;
         }
         /// <summary>
         /// Handler for the WPF plot button; the capture is saved to disk before the panel is shown,
@@ -488,7 +479,7 @@ namespace AppFrameWork
             DockManager.GetBar(ScreenCaptureBarName).Invalidate();
             // The capture button background is reset to transparent here and on reject, so both
             // ways of closing the panel restore its normal look.
-            m_PlotControl.BtnScreenCapture.Background = System.Windows.Media.Brushes.Transparent;   
+            ResetScreenCaptureButton();
             objScreemCapture.picScreenPanel.BackgroundImage = null;
             objScreemCapture.txtHeader.Text= string.Empty;
             objScreemCapture.txtNote.Text= string.Empty;
@@ -496,7 +487,7 @@ namespace AppFrameWork
         private void BtnReject_Click(object sender, EventArgs e)
         {
             objScreemCapture.Visible=false;
-            m_PlotControl.BtnScreenCapture.Background = System.Windows.Media.Brushes.Transparent;           
+            ResetScreenCaptureButton();
             DockManager.GetBar(ScreenCaptureBarName).BringToFront();
             objScreemCapture.picScreenPanel.BackgroundImage= null;
             objScreemCapture.txtHeader.Text = string.Empty;
@@ -568,7 +559,7 @@ namespace AppFrameWork
                 // the black ElementHost behind it stays dominant.
                 solid.Opacity = 0.1;
                 m_PlotControl = new WPFUC_SignalPlot(this);
-                m_PlotControl.InstantiateObject(400, 200);
+                PlotControl.InstantiateObject(400, 200);
                 PlotControl.Background = solid;
 
                 nostForPlotControl.Child = PlotControl;
@@ -829,7 +820,7 @@ namespace AppFrameWork
         HostState m_HostState;
         DebugModeType m_DebugMode;
         BRIVATRALicenseManager m_LicenseManager;
-        WPFUC_SignalPlot m_PlotControl;
+        object m_PlotControl;               // WPFUC_SignalPlot; typed object so Host loads without WPF
 
         bool m_IsAppLoaded;
         PropertyBag m_PropertyBag;

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using DevComponents.DotNetBar;
 using AppFrameWork.Properties;
 
 namespace AppFrameWork

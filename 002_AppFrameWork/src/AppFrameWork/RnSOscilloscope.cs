@@ -1,7 +1,6 @@
 using System;
 using AppFrameWork.TestEquipmentObj;
 using System.Drawing;
-using VISA.High_Level;
 using System.Collections.Generic;
 using System.Net;
 using System.IO;
@@ -14,6 +13,7 @@ namespace AppFrameWork
     {
         private BRIVATRAVisaIO m_VisaObject = new BRIVATRAVisaIO();
         private bool m_IsConnected = false;
+        private bool m_isVisaSessionOpen = false;
         private int TIME_OUT = 120;
         private string m_ErrorString = "";
 

@@ -95,7 +95,7 @@ namespace AppFrameWork
 
         public System.Windows.Media.Brush ForeColor
         {
-            get { return m_ForeColor; }
+            get { return (System.Windows.Media.Brush)m_ForeColor; }
             set { m_ForeColor = value; }
         }
 
@@ -113,9 +113,22 @@ namespace AppFrameWork
             m_Title = "";
             m_Name = "";
             m_Caption = "";
-            m_ForeColor = System.Windows.Media.Brushes.Violet;
+            // The WPF brush is set in its own method: where WPF can't be loaded (Mono) the call
+            // fails on its own and the element keeps no colour.
+            try
+            {
+                SetDefaultForeColor();
+            }
+            catch (Exception)
+            {
+            }
 
             m_Signal = signal;
+        }
+
+        private void SetDefaultForeColor()
+        {
+            m_ForeColor = System.Windows.Media.Brushes.Violet;
         }
 
         private string                              m_Title;
@@ -123,7 +136,7 @@ namespace AppFrameWork
 
         private string                              m_Name;
 
-        private System.Windows.Media.Brush          m_ForeColor;
+        private object                              m_ForeColor;    // System.Windows.Media.Brush
 
         private ISignal                             m_Signal;
     }

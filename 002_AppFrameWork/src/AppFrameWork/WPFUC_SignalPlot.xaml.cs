@@ -1,4 +1,3 @@
-using HDF5DotNet;
 using System;
 using System.Collections;
 using System.Collections.Generic;

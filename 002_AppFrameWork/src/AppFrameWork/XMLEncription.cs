@@ -5,7 +5,6 @@ using System.IO;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using Microsoft.Win32;
-using DevComponents.DotNetBar;
 
 namespace AppFrameWork
 {

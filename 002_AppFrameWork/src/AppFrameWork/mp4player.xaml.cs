@@ -1,4 +1,3 @@
-using DevComponents.DotNetBar.SuperGrid;
 using Microsoft.Win32;
 using Path = System.IO.Path;
 using System.IO;

@@ -69,6 +69,11 @@ namespace RunScript
 			Linkage
 		}
 
+		public enum HitTest : int
+		{
+			HTCAPTION = 2
+		}
+
 		#region Methods
 
 		// **Overidable
@@ -90,25 +95,25 @@ namespace RunScript
 				
 				int intIndiceSideWidth = myParent.Indice_1.Width / 2;
 				// First Indice
-				myParent.Indice_1.FocusedControl = (object)this;
+				myParent.Indice_1.FocusedControl = this;
 				myParent.Indice_1.Location = new System.Drawing.Point(this.Left - intIndiceSideWidth, this.Top - intIndiceSideWidth);
 				myParent.Indice_1.Visible = true;
 				myParent.Indice_1.BringToFront();
 
 				// Second Indice
-				myParent.Indice_2.FocusedControl = (object)this;
+				myParent.Indice_2.FocusedControl = this;
 				myParent.Indice_2.Location = new System.Drawing.Point(this.Right - intIndiceSideWidth, this.Top - intIndiceSideWidth);
 				myParent.Indice_2.Visible = true;
 				myParent.Indice_2.BringToFront();
 
 				// Third Indice
-				myParent.Indice_3.FocusedControl = (object)this;
+				myParent.Indice_3.FocusedControl = this;
 				myParent.Indice_3.Location = new System.Drawing.Point(this.Left - intIndiceSideWidth, this.Bottom - intIndiceSideWidth);
 				myParent.Indice_3.Visible = true;
 				myParent.Indice_3.BringToFront();
 
 				// Fourth Indice
-				myParent.Indice_4.FocusedControl = (object)this;
+				myParent.Indice_4.FocusedControl = this;
 				myParent.Indice_4.Location = new System.Drawing.Point(this.Right - intIndiceSideWidth, this.Bottom - intIndiceSideWidth);
 				myParent.Indice_4.Visible = true;
 				myParent.Indice_4.BringToFront();
@@ -202,7 +207,7 @@ namespace RunScript
 		protected const int WM_NCLBUTTONDOWN = 161;
 		protected const int HT_CAPTION = 2;		
 		private const int WM_NCHITTEST=0x0084;
-		private const int HTCAPTION = 2;
+		protected const int HTCAPTION = 2;
 
 		[DllImport("user32.dll", EntryPoint = "LoadCursorFromFile")]
 		public static extern IntPtr LoadCursorFromFile(string fileName);
@@ -211,13 +216,56 @@ namespace RunScript
 		public static extern IntPtr SetCursor(IntPtr cursorHandle);
 
 		[DllImport("user32.dll", EntryPoint = "DestroyCursor")]
-		public static extern uint DestroyCursor(IntPtr cursorHandle);
+		private static extern uint NativeDestroyCursor(IntPtr cursorHandle);
 
 		[DllImport("user32.dll", EntryPoint = "SendMessage")]
-		public static extern int SendMessage(IntPtr hWnd, int Msg, int wParam,int lParam);
+		private static extern int NativeSendMessage(IntPtr hWnd, int Msg, int wParam,int lParam);
 
 		[DllImport("user32.dll", EntryPoint = "ReleaseCapture")]
-		public static extern bool ReleaseCapture();
+		private static extern bool NativeReleaseCapture();
+
+		// Mono has no user32: there the caption drag is done here, blocking like the Windows move
+		// loop until the left button is released, the step following the mouse. DestroyCursor
+		// leaves the managed cursor to the runtime there.
+		private static readonly bool blnMono = Type.GetType("Mono.Runtime") != null;
+		private static bool blnManagedDrag = false;
+
+		public static int SendMessage(IntPtr hWnd, int Msg, int wParam, int lParam)
+		{
+			if (!blnMono)
+				return NativeSendMessage(hWnd, Msg, wParam, lParam);
+			Control ctrl = Control.FromHandle(hWnd);
+			if (ctrl == null || Msg != WM_NCLBUTTONDOWN || wParam != HT_CAPTION || blnManagedDrag)
+				return 0;
+			blnManagedDrag = true;
+			try
+			{
+				Point ptLast = Cursor.Position;
+				while (Control.MouseButtons == MouseButtons.Left && !ctrl.IsDisposed)
+				{
+					Application.DoEvents();
+					Point ptNow = Cursor.Position;
+					ctrl.Location = new Point(ctrl.Left + ptNow.X - ptLast.X, ctrl.Top + ptNow.Y - ptLast.Y);
+					ptLast = ptNow;
+					System.Threading.Thread.Sleep(10);
+				}
+			}
+			finally
+			{
+				blnManagedDrag = false;
+			}
+			return 0;
+		}
+
+		public static bool ReleaseCapture()
+		{
+			return blnMono ? true : NativeReleaseCapture();
+		}
+
+		public static uint DestroyCursor(IntPtr cursorHandle)
+		{
+			return blnMono ? 1u : NativeDestroyCursor(cursorHandle);
+		}
 		#endregion
 		
 		#region Attributes

@@ -24,7 +24,6 @@ using Document = MigraDocCore.DocumentObjectModel.Document;
 using Table = MigraDocCore.DocumentObjectModel.Tables.Table;
 using MessageBox = System.Windows.Forms.MessageBox;
 using MigraDocCore.DocumentObjectModel.Shapes.Charts;
-using AppScript;
 using MigraDocCore.DocumentObjectModel.Visitors;
 using PdfSharpCore.Drawing;
 using Point = System.Drawing.Point;
@@ -65,7 +64,7 @@ namespace RunScript
         public MethodInfo method = null;
         public string EquipID = null;
         public string EquipType = null;
-        public TestEquipmentObj.Equipment Equip;               
+        public AppFrameWork.TestEquipmentObj.Equipment Equip;               
     }
 
     public class MethodInfoBox : System.Windows.Forms.Form

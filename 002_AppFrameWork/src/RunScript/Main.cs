@@ -166,6 +166,7 @@ namespace RunScript
 
         public string EquipmentID="";
         public string EquipmentFamily="";
+        public string m_strFamily="";
 
         /// <summary>
         /// Constructor for a subroutine window. Action decides whether it starts blank (NEW), loads

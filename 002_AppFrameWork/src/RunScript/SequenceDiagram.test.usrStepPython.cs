@@ -555,9 +555,9 @@ namespace RunScript
 
         private void deleteToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            // Deletion goes ahead only when mSubroutineAction is NEW, REPLACE or NONE. The links
+            // Deletion goes ahead only when mSubroutineAction is NEW, EDIT or NONE. The links
             // are removed before the control is disposed.
-            if (!(myParent.mSubroutineAction != usrStepSubroutine.SubroutineAction.NEW && myParent.mSubroutineAction != RunScript.usrStepSubroutine.SubroutineAction.REPLACE) || myParent.mSubroutineAction == usrStepSubroutine.SubroutineAction.NONE)
+            if (!(myParent.mSubroutineAction != SubroutineAction.NEW && myParent.mSubroutineAction != SubroutineAction.EDIT) || myParent.mSubroutineAction == SubroutineAction.NONE)
             {
 
                 DeleteState();

@@ -403,9 +403,9 @@ namespace RunScript
 		}
 		private void deleteToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			// Deletion runs only while the parent's action is NEW, RETYPE or NONE. The first test
-			// reduces to "NEW or RETYPE".
-			if (!(myParent.mSubroutineAction != SubroutineAction.NEW && myParent.mSubroutineAction != SubroutineAction.RETYPE) || myParent.mSubroutineAction == SubroutineAction.NONE)
+			// Deletion runs only while the parent's action is NEW, EDIT or NONE. The first test
+			// reduces to "NEW or EDIT".
+			if (!(myParent.mSubroutineAction != SubroutineAction.NEW && myParent.mSubroutineAction != SubroutineAction.EDIT) || myParent.mSubroutineAction == SubroutineAction.NONE)
 			{
 				object objFrom = mStart;
 				object objTo = mEnd;

@@ -731,10 +731,10 @@ namespace RunScript
 
 		private void deleteToolStripMenuItem_Click(object sender, System.EventArgs e)
 		{
-			// Deleting is allowed only in the NEW, NONE and REVISE modes.
+			// Deleting is allowed only in the NEW, NONE and EDIT modes.
 			if ((myParent.mSubroutineAction == RunScript.SubroutineAction.NEW)
 				|| (myParent.mSubroutineAction == RunScript.SubroutineAction.NONE)
-				|| (myParent.mSubroutineAction == RunScript.SubroutineAction.REVISE)	)
+				|| (myParent.mSubroutineAction == RunScript.SubroutineAction.EDIT)	)
 			{
 				DeleteState();
 				this.Dispose();

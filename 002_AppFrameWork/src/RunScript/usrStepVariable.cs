@@ -6,7 +6,6 @@ using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
 using System.Collections.Generic;
 using AppFrameWork;
-using AppXML;
 
 namespace RunScript
 {
@@ -796,7 +795,7 @@ namespace RunScript
                 lblName.Text = strVarName.Replace("%_", "").Replace("_%", "");
                 lblValue.Text = "";
 
-                foreach (TestEquipmentObj.EquipmentInfo eInfo in FWAppObj.EquipmentTable.EquipmentList)
+                foreach (AppFrameWork.TestEquipmentObj.EquipmentInfo eInfo in FWAppObj.EquipmentTable.EquipmentList)
                 {
                     string strShowItem = eInfo.ID;
                     //equipment type

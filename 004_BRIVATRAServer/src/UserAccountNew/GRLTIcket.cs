@@ -14,6 +14,8 @@ using System.Reflection;
 using System.Web;
 using System.Windows;
 using System.Windows.Forms;
+using AppLicense = AppFrameWork.AppLicense;
+using LicenseManager = AppFrameWork.BRIVATRALicenseManager;
 
 namespace BRIVATRA.Server.UserAccountNew
 {
@@ -27,7 +29,7 @@ namespace BRIVATRA.Server.UserAccountNew
 
         #region HTML Ticket
 
-        private string homePage { get; set; } = "https://portal.vendor.example/";
+        private string homePage { get; set; } = ServerSettings.Resolve("https://portal.vendor.example/");
         private string BaseDirectory { get { return "C:\\BRIVATRA\\Server\\"; } }
         private string BaseAppName { get; set; }
         private string BaseAppVersion { get; set; }
@@ -1077,7 +1079,7 @@ namespace BRIVATRA.Server.UserAccountNew
                 using (var client = new HttpClient())
                 {
                     client.DefaultRequestHeaders.Add("signature", strHash);
-                    string APIAttach = "https://access.vendor.example?";
+                    string APIAttach = ServerSettings.Resolve("https://access.vendor.example?");
 
                     byte[] byteArray = File.ReadAllBytes(strZip);
 
@@ -1126,13 +1128,13 @@ namespace BRIVATRA.Server.UserAccountNew
 
         private async System.Threading.Tasks.Task<Boolean> HttpCheckCode(string Code, string AppName, string LicenseType, string ActivationType, string DayLeft, string PCSerialNo, string Version)
         {
-            string APIAttach = "https://access.vendor.example?view=swapi&app_type=debug_code&supportcode=" + Code
+            string APIAttach = ServerSettings.Resolve("https://access.vendor.example?view=swapi&app_type=debug_code&supportcode=" + Code
                        + "&AppName=" + AppName
                        + "&LicenseType=" + LicenseType
                        + "&ActivationType=" + ActivationType
                        + "&DaysLeft=" + DayLeft
                        + "&PCSerial=" + PCSerialNo
-                       + "&Version=" + Version;
+                       + "&Version=" + Version);
 
             try
             {
@@ -1190,7 +1192,7 @@ namespace BRIVATRA.Server.UserAccountNew
                 using (var client = new HttpClient())
                 {
                     client.DefaultRequestHeaders.Add("signature", strHash);
-                    string APIAttach = "https://access.vendor.example?view=swapi&app_type=debug_complete&supportcode=" + this.CurrentSupportCode + "&uuid=" + this.CurrentUUID;
+                    string APIAttach = ServerSettings.Resolve("https://access.vendor.example?view=swapi&app_type=debug_complete&supportcode=" + this.CurrentSupportCode + "&uuid=" + this.CurrentUUID);
                     var responseAttach = await client.GetAsync(APIAttach);
                     client.Dispose();
                     if (responseAttach.IsSuccessStatusCode)
@@ -1229,7 +1231,7 @@ namespace BRIVATRA.Server.UserAccountNew
         {
             try
             {
-                url = "https://access.vendor.example/";
+                url = ServerSettings.Resolve("https://access.vendor.example/");
 
                 HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
                 request.KeepAlive = false;

@@ -22,6 +22,8 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Web;
 using System.Windows.Forms;
+using AppLicense = AppFrameWork.AppLicense;
+using LicenseManager = AppFrameWork.BRIVATRALicenseManager;
 
 
 namespace BRIVATRA.Server.UserAccountNew
@@ -29,7 +31,7 @@ namespace BRIVATRA.Server.UserAccountNew
     public partial class MainLicenseManagement : Form
     {
         
-        private string BaseURL { get; set; } = "https://softwaresuite.vendor.example/";
+        private string BaseURL { get; set; } = ServerSettings.Resolve("https://softwaresuite.vendor.example/");
         public LicensePage currentLicensePage { get; set; } = LicensePage.Login;
         private string homePage { get; set; }
         private string aboutPage { get; set; }
@@ -282,6 +284,7 @@ namespace BRIVATRA.Server.UserAccountNew
                         homePage = GenerateHTMLLicense(AppLicenseList);
                         aboutPage = GenerateHTMLAboutUs(objApp);
                         InitializeBrowser(aboutPage);
+                        mobjApp = objApp;
                         Thread th = new Thread(thrCheckServer);
                         th.Start(objApp);
                         break;
@@ -518,7 +521,7 @@ namespace BRIVATRA.Server.UserAccountNew
             }
             else
             {
-                aboutPage = GenerateHTMLAboutUs(mLicenseList, false);
+                aboutPage = GenerateHTMLAboutUs(objApp, false);
                 try
                 {
                     this.Invoke((MethodInvoker)delegate ()
@@ -1045,7 +1048,7 @@ namespace BRIVATRA.Server.UserAccountNew
         {
             try
             {
-                url = "https://solutionaccess.vendor.example";
+                url = ServerSettings.Resolve("https://solutionaccess.vendor.example");
                 var request = (HttpWebRequest)WebRequest.Create(url);
                 request.KeepAlive = false;
                 request.Timeout = timeoutMs;
@@ -2022,7 +2025,7 @@ namespace BRIVATRA.Server.UserAccountNew
                             bool Invalid = true;
                             if (!string.IsNullOrEmpty(activationProcess) && activationProcess != "Not a valid license key (NE0001)" && activationProcess.ToLower().IndexOf("invalid") < 0)
                             {
-                                Invalid = activationProcess.IndexOf("Not a valid license") >= 0 ? true : false;
+                                Invalid = activationProcess.IndexOf("Not a valid license") >= 0 || activationProcess.StartsWith("Error") ? true : false;
                             }
                             if (Invalid)
                             {
@@ -2102,7 +2105,7 @@ namespace BRIVATRA.Server.UserAccountNew
                             bool Invalid = true;
                             if (!string.IsNullOrEmpty(activationProcess) && activationProcess != "Not a valid license key (NE0001)" && activationProcess.ToLower().IndexOf("invalid") < 0)
                             {
-                                Invalid = activationProcess.IndexOf("Not a valid license") >= 0 ? true : false;
+                                Invalid = activationProcess.IndexOf("Not a valid license") >= 0 || activationProcess.StartsWith("Error") ? true : false;
                             }
                             if (Invalid)
                             {

@@ -1,8 +1,6 @@
 using System.Xml.Serialization;
 using DevComponents.DotNetBar;
 using System.Windows.Forms;
-using System.Windows.Controls;
-using Agilent.Infiniium.Framework.AppPanels;
 
 namespace FenvoDex.AppPanels
 {

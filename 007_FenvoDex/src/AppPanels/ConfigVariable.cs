@@ -9,14 +9,7 @@ using AppFrameWork.TestListObj;
 using AppFrameWork.ControlObjects;
 using AppFrameWork.ReportModuleObj;
 using AppFrameWork.TestImplementation;
-using AppFrameWork.VisaEquipment;
-using AppFrameWork.Reporter;
-using AppFrameWork.DataLog;
-using AppFrameWork.FWConfigFile;
 using DevComponents.DotNetBar;
-using AppFrameWork.AdvancedForms;
-using AppFrameWork.AppPropertyObj;
-using AppFrameWork.MeasurementObj;
 using DevComponents.DotNetBar.SuperGrid;
 
 namespace FenvoDex.AppPanels

@@ -427,7 +427,7 @@ namespace FenvoDex.FWCustomStepModule
             {
                 foreach (Button btn in this.lAllPlayButton)
                 {
-                    btn.BackgroundImage = FenvoDex.Properties.Resources.Pause;
+                    btn.BackgroundImage = global::FenvoDex.Properties.Resources.Pause;
                     btn.Enabled = false;
                 }
             }
@@ -438,7 +438,7 @@ namespace FenvoDex.FWCustomStepModule
             {
                 foreach (Button btn in this.lAllPlayButton)
                 {
-                    btn.BackgroundImage = FenvoDex.Properties.Resources.Play;
+                    btn.BackgroundImage = global::FenvoDex.Properties.Resources.Play;
                     btn.Enabled = true;
                 }
             }

@@ -6,8 +6,6 @@ using AppFrameWork.ReportModuleObj;
 using AppFrameWork.TestEquipmentObj;
 using System.IO;
 using System.Reflection;
-using AppFrameWork.MATLABModuleObj;
-using FenvoDex.FWCustomStepModule.FWCommonCode;
 //This is a Measurement Step that can be used to execute custom measurement scripts and acquire measurement data. 
 namespace FenvoDex.FWCustomStepModule
 {

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.Drawing; 
 using System.Data;
 using AppFrameWork;
-using AppFrameWork.FileIO;
 
 
 namespace AppFrameWork.ControlObjects

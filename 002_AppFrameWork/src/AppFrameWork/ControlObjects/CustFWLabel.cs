@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using AppFrameWork;
-using AppFrameWork.FileIO;
 namespace AppFrameWork.ControlObjects
 {
   	/// <summary>

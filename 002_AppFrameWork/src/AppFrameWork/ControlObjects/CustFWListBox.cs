@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Data;
  
 using AppFrameWork;
-using AppFrameWork.FileIO;
 
 
 

@@ -7,14 +7,12 @@ using System.Reflection;
 using System.Diagnostics;
 
 using AppFrameWork.ControlObjects;
-using AppFrameWork.BasePanelObj;
-using AppFrameWork.PanelObj;
 using AppFrameWork.TestListObj;
 using RunScript;
 
 namespace AppFrameWork.CustomPanelObj
 {
-    public class CustomControPanel : BasePanelObj.BaseBRIVATRAPanel, IAppPanel
+    public class CustomControPanel : BaseBRIVATRAPanel, IAppPanel
     {
         public CustomPages CustomPageContainer = new CustomPages();
 
@@ -238,10 +236,9 @@ namespace AppFrameWork.CustomPanelObj
                                 if (name.Length > 0)
                                     if (name[name.Length - 1].Trim() == strClassName.Trim())
                                     {
-                                        // Loaded types are only known to implement IFWControlImpl;
-                                        // this cast needs each matching type to derive from
-                                        // FWControlWrapper as well.
-                                        FWControlWrapper fwApi = (FWControlWrapper)Activator.CreateInstance(type);
+                                        // Loaded types are only known to implement IFWControlImpl,
+                                        // which is what the cast asks for.
+                                        IFWControlImpl fwApi = (IFWControlImpl)Activator.CreateInstance(type);
                                         fwApi.RunOnClick();
                                     }
                             }

@@ -7,8 +7,6 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using AppFrameWork;
 using AppFrameWork.ControlObjects;
-using AppFrameWork.Json;
-using AppFrameWork.TestObj.Serialization;
 
 namespace AppFrameWork.DistributedProcessObj
 {

@@ -1,9 +1,6 @@
 using AppFrameWork.TestEquipmentObj;
-using DevComponents.DotNetBar.Controls;
-using DevComponents.DotNetBar.SuperGrid;
 using System.Collections.Concurrent;
 using System.Windows.Forms;
-using AppFrameWork.Devices.Inteface;
 using me = AppFrameWork.EquipmentLib.ArtekInjectorParam;
 using AppFrameWork.DebugConsole;
 using DataTable = System.Data.DataTable;

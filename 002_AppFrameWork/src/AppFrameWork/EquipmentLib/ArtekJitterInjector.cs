@@ -4,10 +4,7 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 
 using AppFrameWork;
-using AppFrameWork.DataManager;
 using AppFrameWork.TestEquipmentObj;
-using AppFrameWork.TestLoop;
-using AppFrameWork.ToolWin;
 using AppFrameWork.DebugConsole;
 
 

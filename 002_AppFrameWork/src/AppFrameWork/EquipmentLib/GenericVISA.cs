@@ -1,13 +1,14 @@
 using System;
-using Ivi.Visa.Interop;
 using AppFrameWork.DebugConsole;
-using FrameworkObjs;
 using System.Windows;
 
 namespace AppFrameWork.EquipmentLib
 {
     public class GenericVISA : AppFrameWork.TestEquipmentObj.Equipment, IGenericIO
     {
+        // The VISA session and its connected flag are Equipment's.
+        BRIVATRAVisaIO LinkVisa { get { return dt; } }
+        bool isSimulMode { get { return du; } set { du = value; } }
 
         #region IGenericIO Interface
         /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.IO.Ports;
 using AppFrameWork.DebugConsole;
 using AppFrameWork.TestEquipmentObj;
-using AppFrameWork.BRIVATRADevice;
 
 namespace AppFrameWork.EquipmentLib
 {

@@ -10,7 +10,6 @@ using System.Drawing.Text;
 using AppFrameWork.TestConditionsObj;
 using AppFrameWork.ControlObjects;
 using AppFrameWork.TestListObj;
-using static AppFrameWork.BaseBRIVATRAObj;
 
 
 

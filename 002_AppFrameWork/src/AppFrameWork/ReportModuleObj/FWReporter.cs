@@ -1,5 +1,4 @@
 using AppFrameWork.DebugConsole;
-using AppFrameWork.ResultObj;
 using AppFrameWork.TestConditionsObj;
 using MigraDocCore.DocumentObjectModel;
 using System;

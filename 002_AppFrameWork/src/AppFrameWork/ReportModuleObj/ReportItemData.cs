@@ -11,7 +11,10 @@ namespace AppFrameWork.ReportModuleObj
         Text,
         Data,
         HiddenVar,
-        HyperLink
+        HyperLink,
+        SIXBYTEImageData,
+        ImageExternLocation,
+        ImageIntern
     }
 
     /// <summary>
@@ -22,6 +25,7 @@ namespace AppFrameWork.ReportModuleObj
         Pass,
         Fail,
         InfoOnly,
-        Untested
+        Untested,
+        SkipStressTest
     }
 }

@@ -1,6 +1,4 @@
 using AppFrameWork.DebugConsole;
-using AppFrameWork.MailSenderObj;
-using AppFrameWork.PlugInObj;
 using AppFrameWork.TestConditionsObj;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using AppFrameWork.ConnectionDiagramPanelObj;
 using AppFrameWork.ControlObjects;
 using AppFrameWork.DebugConsole;
-using AppFrameWork.DynamicAssembly;
 using AppFrameWork.EventPanelObj;
 using AppFrameWork.PVTModuleObj;
 using AppFrameWork.ReportModuleObj;
@@ -5076,7 +5075,7 @@ namespace AppFrameWork.RunTestObj
 
             if (m != null)
             {
-                var lEmail = FWAppObj.FWHost.ModuleManager.ActiveModule.GetFrameworkLicenses(FWAppObj.FWHost.ModuleManager.ActiveModule.AppLicenseName);
+                var lEmail = ((BaseBRIVATRAModule)FWAppObj.FWHost.ModuleManager.ActiveModule).GetFrameworkLicenses(FWAppObj.FWHost.ModuleManager.ActiveModule.AppLicenseName);
                 if (lEmail == LicenseType.EXPIRED || FWAppObj.FWHost.ModuleManager.ActiveModule.License == LicenseType.EXPIRED)
                 {
                     FWAppObj.ShowMessage("License Expired. Current feature is not available", "App Error", "OK");

@@ -1,6 +1,4 @@
 using System.Windows.Forms;
-using DevComponents.DotNetBar;
-using DevComponents.DotNetBar.Controls;
 using AppFrameWork;
 using AppFrameWork.TestListObj;
 

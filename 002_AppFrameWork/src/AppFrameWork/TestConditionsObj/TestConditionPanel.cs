@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 using System.Drawing;
-using DevComponents.DotNetBar.SuperGrid;
 using Microsoft.Win32;
 using System.IO;
-using DevComponents.DotNetBar;
 
 namespace AppFrameWork.TestConditionsObj
 {

@@ -1,6 +1,5 @@
 using System;
 using AppFrameWork;
-using AppFrameWork.GRLDBAccess;
 using AppFrameWork.TCPIPServer;
 using AppFrameWork.DebugConsole;
 using System.Collections.Generic;

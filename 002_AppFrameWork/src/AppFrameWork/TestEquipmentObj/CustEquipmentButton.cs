@@ -295,7 +295,7 @@ namespace AppFrameWork.TestEquipmentObj
             NetworkStream serverStream = tcpClient.GetStream();
             ASCIIEncoding asciiEncoding = new ASCIIEncoding();
             
-            string strCommand = AppFrameWork.TCPIPServer.JSONSerializer.Serialize(oCommand);
+            string strCommand = AppFrameWork.JSONSerializer.Serialize(oCommand);
             byte[] outStream = asciiEncoding.GetBytes(strCommand);
             
             serverStream.Write(outStream, 0, outStream.Length);

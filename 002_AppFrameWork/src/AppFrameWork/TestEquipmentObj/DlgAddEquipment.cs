@@ -131,7 +131,7 @@ namespace AppFrameWork.TestEquipmentObj
         {
             try
             {
-                Dictionary<string, string> LicenseNameList = ((TestSetupBaseClasses.BaseBRIVATRAModule)FWAppObj.FWCurrentAppModule).GetEndcodedLS();
+                Dictionary<string, string> LicenseNameList = ((BaseBRIVATRAModule)FWAppObj.FWCurrentAppModule).GetEndcodedLS();
 
                 if (LicenseNameList == null)
                 {

@@ -4,13 +4,9 @@ using System.Linq;
 using AppFrameWork.DebugConsole;
 using System.IO;
 using System.Windows.Forms;
-using AppFrameWork.Main;
-using AppFrameWork.Script;
-using AppFrameWork.Script.DataProcessing;
 using System.Reflection;
 using System.Net.Http;
 using AppFrameWork.TCPIPServer;
-using AppFrameWork.CommandLineParser;
 
 namespace AppFrameWork.TestEquipmentObj
 {

@@ -7,7 +7,6 @@ using System.Linq;
 using System.Windows.Forms;
 using AppFrameWork;
 using AppFrameWork.ControlObjects;
-using AppFrameWork.TestMethod;
 
 
 

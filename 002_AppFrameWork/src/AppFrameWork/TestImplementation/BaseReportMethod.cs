@@ -1,5 +1,4 @@
 using AppFrameWork.ReportModuleObj;
-using AppFrameWork.TestMethod;
 
 namespace AppFrameWork.TestImplementation
 {
@@ -12,6 +11,13 @@ namespace AppFrameWork.TestImplementation
         public FWReporter FWReporter = null;
 
         public BaseReportMethod()
+        {
+        }
+
+        /// <summary>
+        /// Adds this method's part to the report of FWReporter; a plain report method adds nothing.
+        /// </summary>
+        public virtual void GenerateReport()
         {
         }
     }

@@ -22,6 +22,12 @@ namespace AppFrameWork.TestImplementation
         Incomplete,
         Wait,
         Pass,
-        Fail
+        Fail,
+        ReRunable,
+        INPROGRESS_ON_THREAD,
+        NOT_EXECUTED,
+        Complete = Completed,
+        PASS = Pass,
+        FAIL = Fail
     }
 }

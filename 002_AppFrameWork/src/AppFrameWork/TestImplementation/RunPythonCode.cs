@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using AppFrameWork.ReportModuleObj;
 using System.Runtime.Serialization.Json;
 using AppFrameWork.DebugConsole;
-using AppFrameWork.TestMethod;
 
 namespace AppFrameWork.TestImplementation
 {

@@ -1,8 +1,6 @@
 using System.Windows.Forms;
 using AppFrameWork.TestListObj;
 using AppFrameWork.TestEquipmentObj;
-using AppFrameWork.TestMethod;
-using BRIVATRA.DataAquisitionFiles;
 using AppFrameWork; 
 
 namespace AppFrameWork.TestImplementation

@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using DevComponents.DotNetBar;
-using AppFrameWork.TestConfigurations;
-using AppFrameWork.QueryTestOperationObj;
 using System.IO;
 using System.Diagnostics;
 
@@ -210,18 +207,18 @@ namespace AppFrameWork.TestListObj
         }
 
 
-        public AppFrameWork.QueryTestOperationObj.TestType TestMethodType
+        public TestType TestMethodType
         {
             get
             {
                 if(this.rbCSharp.Checked)
-                    return AppFrameWork.QueryTestOperationObj.TestType.CSharp;
+                    return TestType.CSharp;
                 else if(this.rbPython.Checked)
-                    return AppFrameWork.QueryTestOperationObj.TestType.Python;
+                    return TestType.Python;
                 else if (this.rbVisual.Checked)
-                    return AppFrameWork.QueryTestOperationObj.TestType.Visual;
+                    return TestType.Visual;
                 else
-                    return AppFrameWork.QueryTestOperationObj.TestType.Module;
+                    return TestType.Module;
             }
         }
 
@@ -369,10 +366,10 @@ namespace AppFrameWork.TestListObj
 
             switch (oNode.TestType)
             {
-                case QueryTestOperationObj.TestType.CSharp: rbCSharp.Checked = true; break;
-                case QueryTestOperationObj.TestType.Python: rbPython.Checked = true; break;
-                case QueryTestOperationObj.TestType.Visual: rbVisual.Checked = true; break;
-                case QueryTestOperationObj.TestType.Module:
+                case TestType.CSharp: rbCSharp.Checked = true; break;
+                case TestType.Python: rbPython.Checked = true; break;
+                case TestType.Visual: rbVisual.Checked = true; break;
+                case TestType.Module:
                     rbLoadModule.Checked = true;
                     cbBoxModule.SelectedIndex = cbBoxModule.Items.IndexOf(oNode.CustomModuleName);
                     break;
@@ -443,7 +440,7 @@ namespace AppFrameWork.TestListObj
             oNode.TestType = TestMethodType;
             // The custom module name is only written for Module steps, so other types keep any
             // earlier value.
-            if (oNode.TestType == QueryTestOperationObj.TestType.Module)
+            if (oNode.TestType == TestType.Module)
                 oNode.CustomModuleName = cbBoxModule.Text;
             oNode.RunCommad = TextTestImplMethod.Text;
             oNode.IsConditional = IsTieCondition.Checked;

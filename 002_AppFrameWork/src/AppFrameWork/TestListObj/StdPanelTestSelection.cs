@@ -5,7 +5,6 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using RDIO;
 using AppFrameWork.ReportModuleObj;
 using AppFrameWork.ConnectionDiagramPanelObj;
 using AppFrameWork.ReportModuleObj.Beta_Impl_Files;

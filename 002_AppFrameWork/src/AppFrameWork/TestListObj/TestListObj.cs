@@ -21,6 +21,15 @@ namespace AppFrameWork.TestListObj
         GreaterThanEqual,
         Equal,
         TrueFalse,
-        Dynamic
+        Dynamic,
+        CUSTOMTEXT,
+        NONE,
+        PassFailOnly,
+        Constant,
+        STRLIST,
+        BOOL = TrueFalse,
+        Boolean = TrueFalse,
+        None = NONE,
+        NoLimit = NONE
     }
 }

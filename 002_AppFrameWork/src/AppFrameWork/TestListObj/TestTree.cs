@@ -56,7 +56,7 @@ namespace AppFrameWork.TestListObj
         public bool TestSelected { get; set; }
         public List<TestNode> ListTreeNode;
 
-        public AppFrameWork.ComplianceLimitsPanelObj.ComplianceLimit ComplianceLimit;
+        public AppFrameWork.TestListObj.ComplianceLimit ComplianceLimit;
         public TestNode() { }
 
         /// <summary>

@@ -8,13 +8,8 @@ using AppFrameWork;
 using AppFrameWork.TestEquipmentObj;
 using AppFrameWork.TestListObj;
 using AppFrameWork.ReportModuleObj;
-using AppFrameWork.DataLog;
-using AppFrameWork.Reporter;
-using AppFrameWork.FWConfigFile;
 using AppFrameWork.ControlObjects;
 using AppFrameWork.TestImplementation;
-using AppFrameWork.AppPropertyObj;
-using AppFrameWork.MeasurementObj;
 using DevComponents.DotNetBar;
 using DevComponents.DotNetBar.SuperGrid;
 
@@ -242,7 +237,7 @@ namespace FenvoDex.FWCustomStepModule.StandardSigtestMeasurementStepModule
     /// </summary>
     public class SigTestMeasTestImpl : TestWrapper
     {
-        protected FenvoDex.MeasurementLib.SigTestLib oLastSigTestMeas = null;
+        protected global::FenvoDex.MeasurementLib.SigTestLib oLastSigTestMeas = null;
         public SigTestMeasurementStepModule StepModule = new SigTestMeasurementStepModule();
 
         /// <summary>
@@ -361,7 +356,7 @@ namespace FenvoDex.FWCustomStepModule.StandardSigtestMeasurementStepModule
                 if (!System.IO.File.Exists(strWaveformFileName))
                     throw new Exception("Waveform does not exist Sigtest measurement");
 
-                FenvoDex.MeasurementLib.SigTestLib oSigTest = new FenvoDex.MeasurementLib.SigTestLib();
+                global::FenvoDex.MeasurementLib.SigTestLib oSigTest = new global::FenvoDex.MeasurementLib.SigTestLib();
                 oSigTest.SetProperty("SigVersion", "SigTest " + strSigTestVersion.Trim());
                 FWAppObj.UpdateRunStats("Sigtest template:" + TemplateFile + "\n");
                 oSigTest.SetWaveformFile(strWaveformFileName);

@@ -1,0 +1,254 @@
+using System;
+using System.Collections.Generic;
+using System.Xml.Serialization;
+using AppFrameWork.TestListObj;
+
+namespace AppFrameWork.TestConditionsObj
+{
+    /// <summary>
+    /// The test conditions of an application (TestConditions.xml). Each TestCondition is one
+    /// group (its ConditionTag) with its values (lTestVars); a ConditionIteration holds one value
+    /// per group. The run loop sets CurrentConditionInteration to the combination being run.
+    /// </summary>
+    [Serializable]
+    public class TestConditionContainer
+    {
+        public List<TestCondition> lTestConditon = new List<TestCondition>();
+
+        /// <summary>
+        /// Set to the super developer ID by TestConditionPanel.SavePanel when the file is stamped.
+        /// </summary>
+        public string EncodeKey = "";
+
+        /// <summary>
+        /// The combination the run loop is running now; null when no conditional test runs.
+        /// </summary>
+        [XmlIgnore]
+        public static ConditionIteration CurrentConditionInteration = null;
+
+        /// <summary>
+        /// The condition group that holds the value strVariable, or null.
+        /// </summary>
+        public TestCondition GetConditionParentVar(string strVariable)
+        {
+            if (lTestConditon == null)
+                return null;
+
+            foreach (TestCondition oCondition in lTestConditon)
+            {
+                if (oCondition == null || oCondition.lTestVars == null)
+                    continue;
+
+                foreach (TestVar oVar in oCondition.lTestVars)
+                {
+                    if (oVar != null && oVar.Variable == strVariable)
+                    {
+                        return oCondition;
+                    }
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The condition group found by its description (as the panel's tab text) or by its tag.
+        /// </summary>
+        public TestCondition GetCondition(string strName)
+        {
+            if (lTestConditon == null)
+                return null;
+
+            foreach (TestCondition oCondition in lTestConditon)
+            {
+                if (oCondition != null && oCondition.Description == strName)
+                    return oCondition;
+            }
+            foreach (TestCondition oCondition in lTestConditon)
+            {
+                if (oCondition != null && oCondition.ConditionTag == strName)
+                    return oCondition;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The values of the group whose tag is strParentVar, or null when there is no such group.
+        /// The list is the container's own, so Selected reads the current check state.
+        /// </summary>
+        public List<TestVar> GetConditionsByParent(string strParentVar)
+        {
+            TestCondition oCondition = GetConditionByTag(strParentVar);
+            if (oCondition == null)
+                return null;
+            return oCondition.lTestVars;
+        }
+
+        private TestCondition GetConditionByTag(string strTag)
+        {
+            if (lTestConditon == null)
+                return null;
+
+            foreach (TestCondition oCondition in lTestConditon)
+            {
+                if (oCondition != null && oCondition.ConditionTag == strTag)
+                    return oCondition;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The selected values of a group, in list order.
+        /// </summary>
+        private List<TestVar> GetSelectedVars(TestCondition oCondition)
+        {
+            List<TestVar> lSelected = new List<TestVar>();
+            if (oCondition == null || oCondition.lTestVars == null)
+                return lSelected;
+
+            foreach (TestVar oVar in oCondition.lTestVars)
+            {
+                if (oVar == null)
+                    continue;
+                if (oVar.ParentVar == null || oVar.ParentVar == "")
+                    oVar.ParentVar = oCondition.ConditionTag;
+                if (oVar.Selected)
+                    lSelected.Add(oVar);
+            }
+            return lSelected;
+        }
+
+        /// <summary>
+        /// Every combination of the selected values, one value per group, groups in list order:
+        /// with {A,B} and {X,Y} selected the order is A,X A,Y B,X B,Y. The TestVar objects are the
+        /// container's own. A group with no selected value gives no combination at all.
+        /// </summary>
+        public List<ConditionIteration> GetAllPossibleConditions()
+        {
+            List<ConditionIteration> lAll = new List<ConditionIteration>();
+            if (lTestConditon == null || lTestConditon.Count == 0)
+                return lAll;
+
+            List<List<TestVar>> lGroups = new List<List<TestVar>>();
+            foreach (TestCondition oCondition in lTestConditon)
+            {
+                if (oCondition == null)
+                    continue;
+                lGroups.Add(GetSelectedVars(oCondition));
+            }
+
+            GenerateConditionList(lAll, lGroups, 0, new List<TestVar>());
+            return lAll;
+        }
+
+        private void GenerateConditionList(List<ConditionIteration> lAll, List<List<TestVar>> lGroups, int iIndex, List<TestVar> listVar)
+        {
+            if (iIndex >= lGroups.Count)
+            {
+                ConditionIteration oIter = new ConditionIteration();
+                oIter.lTestVars.AddRange(listVar);
+                lAll.Add(oIter);
+                return;
+            }
+
+            foreach (TestVar oVar in lGroups[iIndex])
+            {
+                listVar.Add(oVar);
+                GenerateConditionList(lAll, lGroups, iIndex + 1, listVar);
+                listVar.RemoveAt(listVar.Count - 1);
+            }
+        }
+
+        /// <summary>
+        /// Turns a combination that may hold the special values into real values of the current
+        /// selection: "Lowest" and "Any" become the first selected value of the group, "Highest"
+        /// the last. "All" and real values stay. Groups missing from oIteration are not added.
+        /// The result holds copies, so the caller may change them.
+        /// </summary>
+        public ConditionIteration GetPermutationVar(ConditionIteration oIteration)
+        {
+            ConditionIteration oResult = new ConditionIteration();
+            if (oIteration == null || oIteration.lTestVars == null)
+                return oResult;
+
+            foreach (TestVar oVar in oIteration.lTestVars)
+            {
+                if (oVar == null)
+                    continue;
+
+                TestVar oNewVar = oVar.Clone();
+                oNewVar.MappedValue = oVar.MappedValue;
+
+                if (oVar.Variable == "Highest" || oVar.Variable == "Lowest" || oVar.Variable == "Any")
+                {
+                    List<TestVar> lSelected = GetSelectedVars(GetConditionByTag(oVar.ParentVar));
+                    if (lSelected.Count > 0)
+                    {
+                        TestVar oPick = (oVar.Variable == "Highest") ? lSelected[lSelected.Count - 1] : lSelected[0];
+                        oNewVar = oPick.Clone();
+                        oNewVar.MappedValue = oPick.MappedValue;
+                        oNewVar.ParentVar = oVar.ParentVar;
+                    }
+                }
+                oResult.lTestVars.Add(oNewVar);
+            }
+
+            if (oIteration.ComplianceLimit != null)
+            {
+                oResult.ComplianceLimit = oIteration.ComplianceLimit.Clone();
+            }
+            return oResult;
+        }
+
+        /// <summary>
+        /// The combinations a test runs in, in real values of the current selection. A test with
+        /// no combinations of its own runs in every possible one; a non-conditional test gives an
+        /// empty list. A combination that names an unselected value, or repeats an earlier one, is
+        /// left out.
+        /// </summary>
+        public List<ConditionIteration> GetSupportedIterationsbyTestNode(TestNode oNode)
+        {
+            List<ConditionIteration> lSupported = new List<ConditionIteration>();
+            if (oNode == null)
+                return lSupported;
+
+            List<ConditionIteration> lNodeConditions = oNode.GetTestConditions();
+            if (lNodeConditions == null)
+                return lSupported;
+
+            List<ConditionIteration> lPossible = GetAllPossibleConditions();
+
+            foreach (ConditionIteration oIteration in lNodeConditions)
+            {
+                if (oIteration == null)
+                    continue;
+
+                ConditionIteration oResolved = GetPermutationVar(oIteration);
+
+                bool bPossible = false;
+                foreach (ConditionIteration oPossible in lPossible)
+                {
+                    if (oPossible.Compare(oResolved))
+                    {
+                        bPossible = true;
+                        break;
+                    }
+                }
+                if (!bPossible)
+                    continue;
+
+                bool bExist = false;
+                foreach (ConditionIteration oIter in lSupported)
+                {
+                    if (oIter.Compare(oResolved))
+                    {
+                        bExist = true;
+                        break;
+                    }
+                }
+                if (!bExist)
+                    lSupported.Add(oResolved);
+            }
+            return lSupported;
+        }
+    }
+}
