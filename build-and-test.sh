@@ -6,12 +6,12 @@ cd "$(dirname "$0")"
 dotnet build Program.sln -nologo -v quiet
 runner=$(find "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3" -path '*net48/xunit.console.exe' | head -1)
 status=0
-xvfb-run -a env LD_PRELOAD="$PWD/out/winpath.so" \
-    mono "$runner" out/Tests.dll -noshadow -parallel none -xml out/test-results.xml "$@" || status=$?
-if [ -f out/test-results.xml ]; then
+xvfb-run -a env LD_PRELOAD="$PWD/out/bin/winpath.so" \
+    mono "$runner" out/bin/Tests.dll -noshadow -parallel none -xml out/bin/test-results.xml "$@" || status=$?
+if [ -f out/bin/test-results.xml ]; then
     python3 - <<'PY'
 import xml.etree.ElementTree as ET
-a = ET.parse("out/test-results.xml").getroot().find("assembly")
+a = ET.parse("out/bin/test-results.xml").getroot().find("assembly")
 print(f"{a.get('passed')} passed, {int(a.get('failed')) + int(a.get('errors', 0))} failed, {a.get('skipped')} skipped")
 PY
 fi

@@ -9,6 +9,7 @@ using DevComponents.DotNetBar.Metro;
 using AppFrameWork;
 using AppFrameWork.ProjectInfo;
 using BRIVATRA.Server;
+using BRIVATRA.Server.UserAccountNew;
 using System.Collections.Concurrent;
 
 namespace HostApplication
@@ -219,7 +220,7 @@ namespace HostApplication
         {
             List<AppVersionInfo> versions = new List<AppVersionInfo>();
             foreach (ModuleInfo info in m_Host.ModuleManager.Modules)
-                versions.Add(new AppVersionInfo { appName = info.AppLicenseName, currentVersion = m_Host.ModuleManager.GetVersionInfo(info.AppDisplayName) });
+                versions.Add(new AppVersionInfo { appName = info.AppLicenseName, currentVersion = m_Host.ModuleManager.GetVersionInfo(info.AppDisplayName), license = BRIVATRALicenseManager.GetLicenseTypeString(info.License), license_duration_remaining = "" });
             new MainLicenseManagement(LicensePage.About, versions).ShowDialog(this);
         }
         #endregion
@@ -241,9 +242,9 @@ namespace HostApplication
             m_Host.WriteToDebugLogger(DebugModeType.STATUS, logMessage);
         }
 
-        private void OnPlotFormatChange(string strFormatName)
+        private void OnPlotFormatChange(BusDisplayFormat format)
         {
-            m_Host.WriteToDebugLogger(DebugModeType.DEBUG, "Plot format: " + strFormatName);
+            m_Host.WriteToDebugLogger(DebugModeType.DEBUG, "Plot format: " + format);
         }
 
         /// <summary>Adds a frame to the cineloop strip, or updates the one already showing that location.</summary>
@@ -385,7 +386,7 @@ namespace HostApplication
             m_Host.DockManager.ClearDockWindow();
             m_ModulePanel.Controls.Clear();
             if (!m_Host.PropertyBag.IsExists(HostPropertyItem.ACTIVE_APP.ToString()))
-                m_Host.PropertyBag.AddProperty(HostPropertyItem.ACTIVE_APP.ToString(), new AppProperty(projectInfo.BaseAppName));
+                m_Host.PropertyBag.AddProperty(HostPropertyItem.ACTIVE_APP.ToString(), new AppProperty(HostPropertyItem.ACTIVE_APP.ToString(), projectInfo.BaseAppName, PropertyType.STRING, false, null));
 
             manager.LoadModule(projectInfo.BaseAppName);
             IModule module = manager.ActiveModule;

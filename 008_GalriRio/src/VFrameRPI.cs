@@ -14,7 +14,6 @@ using AppFrameWork.TCPIPServer;
 using System.Text.RegularExpressions;
 using System.Net.Sockets;
 using System.Net;
-using BitifEye.ValiFrame.Sequence;
 using BitifEye.ValiFrame;
 
 

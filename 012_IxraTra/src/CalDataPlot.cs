@@ -1,12 +1,10 @@
 using AppFrameWork;
 using System;
-using FWObject;
 using System.Collections.Generic;
 using System.Windows.Forms.DataVisualization.Charting;
 using System.IO;
 
 using System.Windows.Forms;
-using Utilities;
 
 
 namespace IxraTra

@@ -1,8 +1,6 @@
 using AppFrameWork;
-using AppFrameWork.PropertyPanel;
 using AppFrameWork.TestImplementation;
 using AppFrameWork.ReportModuleObj;
-using AppFrameWork.TestUIFramework;
 using AppFrameWork.TestListObj;
 using System;
 using System.Collections.Generic;
@@ -83,7 +81,7 @@ namespace IxraTra
                     // "Foo\Foo.BRIVATRASinkProj".
                     string Filepath = directory + "\\" + _SubFolder + "." + GetFileExtention();
 
-                    ProjectInfo.ProjectInfoContainer elem =
+                    AppFrameWork.ProjectInfo.ProjectInfoContainer elem =
                         AppFrameWork.ProjectInfo.ProjectInfoContainer.Load(Filepath);
 
                     elem.Path = Filepath;
@@ -304,7 +302,7 @@ namespace IxraTra
             return ret;
         }
 
-        public override bool CreateNewProject(ProjectInfo.ProjectInfoContainer ProjectInfo)
+        public override bool CreateNewProject(AppFrameWork.ProjectInfo.ProjectInfoContainer ProjectInfo)
         {
             this.ProjectInfo = ProjectInfo;
             // A new project always starts at these fixed base and project versions.

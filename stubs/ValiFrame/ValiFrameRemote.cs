@@ -17,10 +17,6 @@ namespace BitifEye.ValiFrame
     }
 }
 
-namespace BitifEye.ValiFrame.Sequence
-{
-}
-
 namespace BitifEye.ValiFrame.ValiFrameRemote
 {
     public enum ResultFormatE { Xml, Text }

@@ -19,7 +19,7 @@ namespace AppFrameWork
         private const string LICENSE_LIST_KEY = "LICENSE_KEY_PLACEHOLDER";
 
         public Host HostRef = null;
-        public BRIVATRADockingWindow MainDock = null;
+        public DevComponents.DotNetBar.Bar MainDock = null;   // the dock bar of the module's panels
         public BaseBRIVATRAPanel mTestPanel = null;
         public bool ShowRunButton = true;
         public DelegateModuleEventMessage DelegateModuleMessage = null;

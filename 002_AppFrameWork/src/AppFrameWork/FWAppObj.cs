@@ -416,7 +416,7 @@ namespace AppFrameWork
         /// </summary>
         [RunScriptAttribute(true)]
         [MethodDescription("ShowMessage", "strMessage:string, strTitle:string, strButtons:string", new string[] { "Shows a message and returns the button pressed (OK, Cancel, Yes, No ...)." })]
-        public static string ShowMessage(string strMessage, string strTitle, string strButtons)
+        public static string ShowMessage(string strMessage, string strTitle, string strButtons = "OK")
         {
             MessageBoxButtons buttons = MessageBoxButtons.OK;
             try

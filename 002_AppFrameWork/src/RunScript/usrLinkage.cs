@@ -351,8 +351,10 @@ namespace RunScript
 			{
 				this.BackColor = Color.White;
 			}
-			// Keeps the arrow above sibling controls such as the step boxes.
-			this.BringToFront();
+			// Keeps the arrow above sibling controls such as the step boxes. Mono does not limit
+			// mouse input to the region, so there the canvas-wide arrow goes behind the steps,
+			// which can then still be picked and moved.
+			if (Type.GetType("Mono.Runtime") == null) this.BringToFront(); else this.SendToBack();
 		}
 		#region Event Handlers
 		/// <summary>

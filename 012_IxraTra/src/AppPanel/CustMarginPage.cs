@@ -2,9 +2,7 @@ using System;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
-using DevComponents.DotNetBar;
 using AppFrameWork.TestConditionsObj;
-using AppFrameWork.ObjectConfigurationBase;
 using AppFrameWork.ControlObjects;
 using IxraTra.AppPanel;
 using AppFrameWork;

@@ -30,6 +30,8 @@ namespace IxraTra.AppPanel
         [DllImport("user32.dll")]
         private static extern int SendMessage(IntPtr hWnd, int wMsg, bool wParam, int lParam);
         private const int WM_SETREDRAW = 0x000B;
+        // user32 (SendMessage) exists only on Windows; elsewhere the tabs are rebuilt without it.
+        private static readonly bool IsWindows = Environment.OSVersion.Platform == PlatformID.Win32NT;
 
 
         public MarginSearchTestPannel()
@@ -359,7 +361,7 @@ namespace IxraTra.AppPanel
         /// </summary>
         private void CreateMarginControls()
         {
-            SendMessage(this.Handle, WM_SETREDRAW, false, 0);
+            if (IsWindows) SendMessage(this.Handle, WM_SETREDRAW, false, 0);
 
             try
             {
@@ -415,7 +417,7 @@ namespace IxraTra.AppPanel
             }
             finally
             {
-                SendMessage(this.Handle, WM_SETREDRAW, true, 0);
+                if (IsWindows) SendMessage(this.Handle, WM_SETREDRAW, true, 0);
                 Refresh();
             }
         }

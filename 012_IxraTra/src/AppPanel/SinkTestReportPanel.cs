@@ -3,13 +3,10 @@ using System.IO;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using AppFrameWork;
-using AppFrameWork.DataTypesObj;
-using AppFrameWork.AminoTypes;
 using AppFrameWork.ReportModuleObj;
 using System.Drawing;
 using AppFrameWork.ControlObjects;
 using System.ComponentModel;
-using AppFrameWork.ObjectConfigurationBase;
 using IxraTra.TestImplementation;
 
 namespace IxraTra.AppPanel

@@ -4,10 +4,8 @@ using System.Windows.Forms;
 using AppFrameWork;
 using AppFrameWork.DebugConsole;
 using AppFrameWork.TestEquipmentObj;
-using AppFrameWork.TestResultUtilityObj;
 using AppFrameWork.TestImplementation;
 using System.IO;
-using AppFrameWork.TestMethodUtilityObj;
 using FenvoDex.FWCustomStepModule;
 
 namespace IxraTra.CustomStepModule
@@ -15,7 +13,7 @@ namespace IxraTra.CustomStepModule
     /// <summary>
     /// Passes every CalMethod hook straight to the base behaviour.
     /// </summary>
-    public class RxCalibrationStepImpl : IxraTra.TestImplementation.CalMethod 
+    public class RxCalibrationStepImpl : global::IxraTra.TestImplementation.CalMethod 
     {
         public CalibrationStepModule oStep = null;
         public override void ActionAfterAutoScale()
@@ -343,7 +341,7 @@ namespace IxraTra.CustomStepModule
     /// through the framework variables CalModuleNextSetting and CalModuleMeasValue.
     /// </summary>
     public class CalibrationStepTestImpl 
-        :IxraTra.TestImplementation.CalMethod
+        :global::IxraTra.TestImplementation.CalMethod
     {
         
         public CalibrationStepModule StepModule = new CalibrationStepModule();

@@ -4,7 +4,6 @@ namespace IxraTra.TestImplementation
     using AppFrameWork.ReportModuleObj;
     using AppFrameWork.TestEquipmentObj;
     using AppFrameWork.TestImplementation;
-    using AppFrameWork.Util;
     using System;
     using System.Collections.Generic;
     using System.Drawing;

@@ -1,13 +1,8 @@
 using System;
 using System.Windows.Forms;
 using System.Threading;
-using AppFrameWork.ReportTemplate;
-using AppFrameWork.DatabaseUtility;
 using AppFrameWork.TestImplementation;
 using AppFrameWork;
-using BRIVATRADataAccessLibrary.DatabaseFunction;
-using BRIVATRADataAccessLibrary.ConditionReport;
-using AppFrameWork.ReportModule;
 
 namespace IxraTra.TestImplementation
 {

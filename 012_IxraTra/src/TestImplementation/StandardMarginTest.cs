@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using AppFrameWork.ReportTemplate;
-using AppFrameWork.DatabaseUtility;
 using AppFrameWork.TestImplementation;
 using AppFrameWork;
-using BRIVATRADataAccessLibrary.DatabaseFunction;
-using BRIVATRADataAccessLibrary.ConditionReport;
-using AppFrameWork.ReportModule;
 using System.IO;
 
 namespace IxraTra.TestImplementation

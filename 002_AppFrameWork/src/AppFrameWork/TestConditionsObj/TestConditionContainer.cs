@@ -118,11 +118,18 @@ namespace AppFrameWork.TestConditionsObj
         }
 
         /// <summary>
-        /// Every combination of the selected values, one value per group, groups in list order:
-        /// with {A,B} and {X,Y} selected the order is A,X A,Y B,X B,Y. The TestVar objects are the
-        /// container's own. A group with no selected value gives no combination at all.
+        /// Every combination of the values, one value per group, groups in list order: with {A,B}
+        /// and {X,Y} the order is A,X A,Y B,X B,Y. Unselected values are included; the run loop
+        /// runs only the combinations whose values are all selected. The TestVar objects are the
+        /// container's own, so Selected reads the current check state. A group with no value gives
+        /// no combination at all.
         /// </summary>
         public List<ConditionIteration> GetAllPossibleConditions()
+        {
+            return GetCombinations(false);
+        }
+
+        private List<ConditionIteration> GetCombinations(bool bSelectedOnly)
         {
             List<ConditionIteration> lAll = new List<ConditionIteration>();
             if (lTestConditon == null || lTestConditon.Count == 0)
@@ -133,7 +140,20 @@ namespace AppFrameWork.TestConditionsObj
             {
                 if (oCondition == null)
                     continue;
-                lGroups.Add(GetSelectedVars(oCondition));
+                List<TestVar> lVars = new List<TestVar>();
+                if (oCondition.lTestVars != null)
+                {
+                    foreach (TestVar oVar in oCondition.lTestVars)
+                    {
+                        if (oVar == null)
+                            continue;
+                        if (oVar.ParentVar == null || oVar.ParentVar == "")
+                            oVar.ParentVar = oCondition.ConditionTag;
+                        if (oVar.Selected || !bSelectedOnly)
+                            lVars.Add(oVar);
+                    }
+                }
+                lGroups.Add(lVars);
             }
 
             GenerateConditionList(lAll, lGroups, 0, new List<TestVar>());
@@ -203,7 +223,7 @@ namespace AppFrameWork.TestConditionsObj
         /// The combinations a test runs in, in real values of the current selection. A test with
         /// no combinations of its own runs in every possible one; a non-conditional test gives an
         /// empty list. A combination that names an unselected value, or repeats an earlier one, is
-        /// left out.
+        /// left out, as the run loop never runs it.
         /// </summary>
         public List<ConditionIteration> GetSupportedIterationsbyTestNode(TestNode oNode)
         {
@@ -215,7 +235,8 @@ namespace AppFrameWork.TestConditionsObj
             if (lNodeConditions == null)
                 return lSupported;
 
-            List<ConditionIteration> lPossible = GetAllPossibleConditions();
+            // Only combinations the run loop runs (all values selected) are supported.
+            List<ConditionIteration> lPossible = GetCombinations(true);
 
             foreach (ConditionIteration oIteration in lNodeConditions)
             {
