@@ -25,8 +25,9 @@ namespace Tests
                 Assert.IsType<BeltaraScope>(instrument);
                 Assert.True(instrument.IsConnected);
                 instrument.SetVerticalScalePerDiv(1, 0.25);
-                Assert.Equal("0.25", scope.GetValue("CH1:SCALE"));
+                // The query answers only after the instrument has taken the setting before it.
                 Assert.Equal(0.25, instrument.GetVerticalScalePerDiv(1));
+                Assert.Equal("0.25", scope.GetValue("CH1:SCALE"));
                 instrument.Disconnect();
             }
             }
