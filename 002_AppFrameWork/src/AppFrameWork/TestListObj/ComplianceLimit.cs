@@ -37,19 +37,19 @@ namespace AppFrameWork.TestListObj
                     Output = EqualLimit;
                     break;
                 case LimitType.GreaterThan:
-                    Output = UpperLimit;
+                    Output = LowerLimit;
                     break;
                 case LimitType.LessThan:
-                    Output = LowerLimit;
+                    Output = UpperLimit;
                     break;
                 case LimitType.Range:
                     Output = LowerLimit + "," + UpperLimit;
                     break;
                 case LimitType.GreaterThanEqual:
-                    Output = UpperLimit;
+                    Output = LowerLimit;
                     break;
                 case LimitType.LessThanEqual:
-                    Output = LowerLimit;
+                    Output = UpperLimit;
                     break;
                 case LimitType.RangeEqual:
                     Output = LowerLimit + "," + UpperLimit;

@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Serialization;
+using AppFrameWork;
+using AppFrameWork.ProjectInfo;
+using AppFrameWork.ReportModuleObj;
+using AppFrameWork.TestListObj;
+using ExpressionEvaluation;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The framework's (002) own rules that the jobs rest on: its settings files, project files, licence refusals, limits and evaluator.</summary>
+    public class FrameworkRulesTests : IDisposable
+    {
+        private readonly string work = Path.Combine(Path.GetTempPath(), "fwrules-" + Guid.NewGuid().ToString("N"));
+        private readonly string oldDir = Environment.CurrentDirectory;
+        private readonly Host oldHost = FWAppObj.FWHost;
+
+        public FrameworkRulesTests()
+        {
+            Directory.CreateDirectory(work);
+            Environment.CurrentDirectory = work;   // the host writes to C:\BRIVATRA\
+        }
+
+        public void Dispose()
+        {
+            FWAppObj.FWHost = oldHost;
+            Environment.CurrentDirectory = oldDir;
+            try { Directory.Delete(work, true); } catch (IOException) { }
+        }
+
+        /// <summary>Runs the action with the given text as the AppConfig.cfg beside the program, then puts the old one back.</summary>
+        private static void WithAppConfig(string text, Action action)
+        {
+            string cfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AppConfig.cfg");
+            byte[] old = File.Exists(cfg) ? File.ReadAllBytes(cfg) : null;
+            File.WriteAllText(cfg, text);
+            try { action(); }
+            finally
+            {
+                if (old != null) File.WriteAllBytes(cfg, old); else File.Delete(cfg);
+            }
+        }
+
+        [Fact]
+        public void AppConfigSetsModuleFolderAndStyleUntilTheFirstLineThatIsNoSetting()
+        {
+            Host host = new Host();
+            FWAppObj.FWHost = host;
+            string modules = Directory.CreateDirectory(Path.Combine(work, "mods")).FullName;
+            string missing = Path.Combine(work, "missing");
+
+            // Keys in any case and with spaces; BASELIB wins over the folder passed in.
+            WithAppConfig(" BaseLib =" + modules + "\nFrameworkStyle= dock \n", () =>
+            {
+                Assert.True(host.ModuleManager.Initialize(missing));
+                Assert.Equal(FrameworkStyle.DockStyle, host.FrameworkStyle);
+                Assert.True(host.ModuleManager.LoadModule("none"));   // scans the BASELIB folder
+            });
+
+            // A line that is no KEY=VALUE ends the reading: the settings after it are not applied,
+            // and the missing folder falls back to C:\BRIVATRA\Libraries (absent here).
+            host.FrameworkStyle = FrameworkStyle.FormStyle;
+            WithAppConfig("NOTE=a=b\nBASELIB=" + modules + "\nFRAMEWORKSTYLE=DOCK\n", () =>
+            {
+                Assert.True(host.ModuleManager.Initialize(missing));
+                Assert.Equal(FrameworkStyle.FormStyle, host.FrameworkStyle);
+                Assert.Throws<DirectoryNotFoundException>(() => host.ModuleManager.LoadModule("none"));
+            });
+        }
+
+        [Fact]
+        public void PropertyFileRecallsEscapedValuesOfKnownPropertiesOnly()
+        {
+            Host host = (Host)FormatterServices.GetUninitializedObject(typeof(Host));
+            host.PropertyBag = new PropertyBag();
+            FWAppObj.FWHost = host;
+            PropertyBag bag = host.PropertyBag;
+            string value = "1,5\r\nmV";
+            bag.AddProperty("Amplitude", new AppProperty("Amplitude", value, PropertyType.STRING, false, null));
+            bag.AddProperty("ACTIVE_APP", new AppProperty("ACTIVE_APP", "Other", PropertyType.STRING, false, null));
+            bag.AddProperty("Extra", new AppProperty("Extra", "x", PropertyType.STRING, false, null));
+            string file = Path.Combine(work, "props.txt");
+            Assert.True(bag.SaveProperty(file));
+            // A line after the end of the properties is not read.
+            File.AppendAllText(file, "Amplitude,9,STRING,False,,,,\n");
+
+            bag.UpdateProperty("Amplitude", "0");
+            bag.UpdateProperty("ACTIVE_APP", "Mine");
+            bag.RemoveProperty("Extra");
+            Assert.True(bag.RecallProperty(file));
+
+            Assert.Equal(value, bag.GetValue("Amplitude"));
+            Assert.Equal("Mine", bag.GetValue("ACTIVE_APP"));   // never taken from a property file
+            Assert.False(bag.IsExists("Extra"));                 // unknown names are not added
+            Assert.False(FWAppObj.LoadingProperties);
+        }
+
+        [Fact]
+        public void ActiveAppFileGivesBackTheAppAndProjectTheHostReopens()
+        {
+            string dir = FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData";
+            string ini = dir + "\\ActiveApp.ini";
+            bool hadDir = Directory.Exists(dir);
+            byte[] old = File.Exists(ini) ? File.ReadAllBytes(ini) : null;
+            try
+            {
+                PropertyBag bag = new PropertyBag();
+                if (old != null) File.Delete(ini);
+                Assert.Equal("", bag.GetActiveApp());
+                Assert.Equal("", bag.GetProjectInfo());
+
+                bag.AddProperty("ACTIVE_APP", new AppProperty("ACTIVE_APP", "Rx Test Solution", PropertyType.STRING, false, null));
+                bag.AddProperty("Other", new AppProperty("Other", "x", PropertyType.STRING, false, null));
+                bag.SaveActiveApp(new ProjectInfoContainer { Path = "D:\\Projects", ProjectName = "Card1", FileExtension = "prj" });
+                Assert.Equal("Rx Test Solution", bag.GetActiveApp());
+                Assert.Equal("D:\\Projects\\Card1\\Card1.prj", bag.GetProjectInfo().Trim());   // as HostApplication reads it
+            }
+            finally
+            {
+                if (old != null) File.WriteAllBytes(ini, old); else if (File.Exists(ini)) File.Delete(ini);
+                if (!hadDir) Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void ProjectFileRoundTripsSettingsButNeverTheLicence()
+        {
+            string file = Path.Combine(work, "Card1.prj");
+            ProjectInfoContainer info = new ProjectInfoContainer
+            {
+                AppName = "Rx Test Solution", AppLicenseName = "", Path = work, ProjectName = "Card1",
+                lRequiredLicenseNames = new List<List<string>> { new List<string> { "A", "B" } },
+            };
+            info.SetLicense(LicenseType.PERM);
+            info.Save(file);
+
+            ProjectInfoContainer loaded = ProjectInfoContainer.Load(file);
+            Assert.Equal("Rx Test Solution", loaded.AppLicenseName);   // empty name falls back to the app
+            Assert.Equal(new[] { "A", "B" }, loaded.GetRequiredLicenseOption()[0]);
+            Assert.Equal(LicenseType.DEMO, loaded.GetLicense());
+
+            Assert.Null(ProjectInfoContainer.Load(Path.Combine(work, "none.prj")));
+            File.WriteAllText(file, "<not a project");
+            Assert.Null(ProjectInfoContainer.Load(file));
+        }
+
+        [Fact]
+        public void LicenceManagerRefusesMadeUpKeysAndAddsNoLicence()
+        {
+            BRIVATRALicenseManager manager = new BRIVATRALicenseManager();
+            Assert.Equal("Not a valid license key (NE0001)", manager.ActivateLicense("ABC"));
+            string said = manager.ActivateLicense("QUJDREVGR0hJSktMTU5PUFFSU1RVVldY");
+            Assert.True(said.StartsWith("Not a valid license key") || said == "Error in intepreting license key", said);
+            Assert.Empty(manager.AppLicenseList);
+        }
+
+        [Fact]
+        public void ResultsArePassedOrFailedAgainstTheLimitTheDialogFills()
+        {
+            Func<LimitType, string, string, string, ResultValue> judge = (type, lower, upper, value) =>
+            {
+                ResultsContainer r = new ResultsContainer { Limits = new ComplianceLimit { LimitType = type, LowerLimit = lower, UpperLimit = upper, EqualLimit = upper } };
+                r.Value = value;
+                return r.Result;
+            };
+            Assert.Equal(ResultValue.Pass, judge(LimitType.GreaterThan, "5", "0", "6"));
+            Assert.Equal(ResultValue.Fail, judge(LimitType.GreaterThan, "5", "0", "5"));
+            Assert.Equal(ResultValue.Pass, judge(LimitType.GreaterThanEqual, "5", "0", "5"));
+            Assert.Equal(ResultValue.Fail, judge(LimitType.LessThan, "0", "5", "5"));
+            Assert.Equal(ResultValue.Pass, judge(LimitType.LessThanEqual, "0", "5", "5"));
+            Assert.Equal(ResultValue.Fail, judge(LimitType.Range, "1", "5", "5"));
+            Assert.Equal(ResultValue.Pass, judge(LimitType.RangeEqual, "1", "5", "5"));
+            Assert.Equal(ResultValue.Pass, judge(LimitType.Equal, "", "3", "3"));
+            Assert.Equal(ResultValue.Fail, judge(LimitType.TrueFalse, "", "", "False"));
+            Assert.Equal(ResultValue.Untested, judge(LimitType.GreaterThan, "5", "0", "n/a"));
+            Assert.Equal(ResultValue.Untested, judge(LimitType.GreaterThan, "5", "0", ""));
+
+            // The limit the CSV report prints is the one the result is judged against.
+            Assert.Equal("5", new ComplianceLimit { LimitType = LimitType.GreaterThan, LowerLimit = "5" }.GetLimits());
+            Assert.Equal("5", new ComplianceLimit { LimitType = LimitType.LessThanEqual, UpperLimit = "5" }.GetLimits());
+            Assert.Equal("1,5", new ComplianceLimit { LimitType = LimitType.RangeEqual, LowerLimit = "1", UpperLimit = "5" }.GetLimits());
+        }
+
+        [Fact]
+        public void EvaluatorComparesTextAndHandsUnknownFunctionsToItsSubscribers()
+        {
+            ExpressionEval eval = ExpressionEval.GetInstance();
+            eval.Expression = "PASS == PASS && 2.5 >= 2";
+            Assert.Equal((object)true, eval.Evaluate());
+            eval.Expression = "7 / 2";
+            Assert.Equal((object)3.5, eval.Evaluate());
+
+            AdditionalFunctionEventHandler twice = (s, e) =>
+            {
+                if (e.Name == "Twice") e.ReturnValue = Convert.ToDouble(e.GetParameters()[0]) * 2;
+            };
+            eval.AdditionalFunctionEventHandler += twice;
+            try
+            {
+                eval.Expression = "Twice(4) + 1";
+                Assert.Equal((object)9.0, eval.Evaluate());
+            }
+            finally
+            {
+                eval.AdditionalFunctionEventHandler -= twice;
+            }
+        }
+
+        [Fact]
+        public void VisaOpenOfAnAddressTheStandInCannotReachLeavesNoSession()
+        {
+            BRIVATRAVisaIO io = new BRIVATRAVisaIO();
+            Assert.NotEqual(0, io.Open("GPIB0::1::INSTR", AccessMode.NO_LOCK, 1000));
+            Assert.Equal(0, io.VI);
+            Assert.Equal(0, io.Sesssion);
+            Assert.Equal(0, io.Close());   // nothing to close
+        }
+    }
+}
