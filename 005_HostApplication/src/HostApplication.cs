@@ -372,7 +372,11 @@ namespace HostApplication
             IModule module = GetActiveModule();
             if (module is DummyModule)
                 return;
-            m_Host.PropertyBag.UpdateProperty(HostPropertyItem.ACTIVE_APP.ToString(), module.AppDisplayName);
+            string key = HostPropertyItem.ACTIVE_APP.ToString();
+            if (m_Host.PropertyBag.IsExists(key))
+                m_Host.PropertyBag.UpdateProperty(key, module.AppDisplayName);
+            else
+                m_Host.PropertyBag.AddProperty(key, new AppProperty(key, module.AppDisplayName, PropertyType.STRING, false, null));
             ProjectInfoContainer project = module.ProjectInfo;
             m_Host.PropertyBag.SaveActiveApp(project != null && !string.IsNullOrEmpty(project.ProjectName) ? project : null);
             m_Host.PropertyBag.SaveProperty(FWAppObj.GetAppAppDataPath() + "//PropertyFile.ini");
@@ -385,8 +389,6 @@ namespace HostApplication
             manager.UnLoadModule(manager.GetActiveApp());
             m_Host.DockManager.ClearDockWindow();
             m_ModulePanel.Controls.Clear();
-            if (!m_Host.PropertyBag.IsExists(HostPropertyItem.ACTIVE_APP.ToString()))
-                m_Host.PropertyBag.AddProperty(HostPropertyItem.ACTIVE_APP.ToString(), new AppProperty(HostPropertyItem.ACTIVE_APP.ToString(), projectInfo.BaseAppName, PropertyType.STRING, false, null));
 
             manager.LoadModule(projectInfo.BaseAppName);
             IModule module = manager.ActiveModule;

@@ -4,5 +4,4 @@ global using DebugConsole = AppFrameWork.DebugConsole;
 global using EventPanelObj = AppFrameWork.EventPanelObj;
 global using PVTModuleObj = AppFrameWork.PVTModuleObj;
 global using ReportModuleObj = AppFrameWork.ReportModuleObj;
-global using TestEquipmentObj = AppFrameWork.TestEquipmentObj;
 global using TestListObj = AppFrameWork.TestListObj;

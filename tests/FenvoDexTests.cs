@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using AppFrameWork;
+using AppFrameWork.ProjectInfo;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The framework started as the host starts it, with the module folder that AppConfig.cfg
+    /// beside the program names, and the base module (007) found, loaded and initialised in it.
+    /// </summary>
+    public class FenvoDexTests
+    {
+        /// <summary>Closes the dialogs a module shows while it starts (the DEMO notice), keeping their text.</summary>
+        internal static Timer CloseDialogs(List<string> shown)
+        {
+            var closer = new Timer { Interval = 300 };
+            closer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    shown.Add(f.Text);
+                    f.Close();
+                }
+            };
+            closer.Start();
+            return closer;
+        }
+
+        [Fact]
+        public void FrameworkFindsLoadsAndInitialisesFrameworkTestSolution()
+        {
+            Host previous = FWAppObj.FWHost;
+            var shown = new List<string>();
+            Timer closer = CloseDialogs(shown);
+            try
+            {
+                Host host = new Host();
+                FWAppObj.FWHost = host;
+                // A folder that isn't there: BASELIB in AppConfig.cfg names the real one.
+                Assert.True(host.ModuleManager.Initialize(Path.Combine(Path.GetTempPath(), "no-such-module-folder")));
+                ModuleInfo info = host.ModuleManager.Modules.Single(m => m.AppDisplayName == "Framework Test Solution");
+                Assert.Equal("FenvoDex.dll", Path.GetFileName(info.ModulePath));
+                Assert.Equal(LicenseType.DEMO, info.License);
+
+                Assert.True(host.ModuleManager.LoadModule("Framework Test Solution"));
+                IModule module = host.ModuleManager.ActiveModule;
+                Assert.Equal("FenvoDex.FenvoDex", module.GetType().FullName);
+                module.ProjectInfo = new ProjectInfoContainer { AppName = "Framework Test Solution", BaseAppName = "Framework Test Solution", Path = "", ProjectName = "" };
+                Assert.True(module.Initiaize(host));
+                string[] panels = module.Panels.Select(p => p.GetType().Name).ToArray();
+                Assert.Contains("PanelEquipmentSetup", panels);
+                Assert.Contains("StdPanelTestSelection", panels);
+                Assert.Contains("RunTestPanel", panels);
+                Assert.Contains("ReportModulePanel", panels);
+            }
+            finally
+            {
+                closer.Dispose();
+                FWAppObj.FWHost = previous;
+            }
+        }
+    }
+}
