@@ -69,7 +69,7 @@ namespace Tests
                     System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
                     closer.Tick += (s, e) =>
                     {
-                        Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != screen && f.Visible);
+                        Form box = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != screen && f.Visible && f.Modal);
                         if (box == null)
                             return;
                         FieldInfo text = box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);

@@ -311,7 +311,7 @@ namespace HostApplication
         {
             try
             {
-                m_Host.ModuleManager.Initialize(AppDomain.CurrentDomain.BaseDirectory + "Modules");
+                m_Host.ModuleManager.Initialize(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Modules"));
                 ProjectInfoContainer project = null;
                 string projectFile = m_Host.PropertyBag.GetProjectInfo().Trim();
                 if (projectFile != "" && File.Exists(projectFile))

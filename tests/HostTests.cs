@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using AppFrameWork;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The program's window, started as Program.Main starts it.</summary>
+    public class HostTests
+    {
+        private static void Pump(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(120);
+            while (!done() && DateTime.Now < end)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            Assert.True(done());
+        }
+
+        [Fact]
+        public void HostListsInstalledModulesLoadsOneAndSavesItOnClose()
+        {
+            Host previous = FWAppObj.FWHost;
+            string activeApp = FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData\\ActiveApp.ini";
+            File.Delete(activeApp);
+            var shown = new System.Collections.Generic.List<string>();
+            var closer = FenvoDexTests.CloseDialogs(shown);
+            try
+            {
+                var form = new HostApplication.HostApplication();
+                form.Show();
+                Host host = FWAppObj.FWHost;
+                Assert.NotNull(host);
+                Assert.NotSame(previous, host);
+
+                // With no last application, start-up ends on the list of installed modules.
+                ListBox list = null;
+                Pump(() => (list = form.Controls.Find("lstModules", true).FirstOrDefault() as ListBox) != null);
+                string[] installed = host.ModuleManager.Modules.Select(m => m.AppDisplayName).ToArray();
+                Assert.Contains("Rx Test Solution", installed);
+                Assert.Equal(installed, list.Items.Cast<string>().ToArray());
+
+                list.SelectedItem = "Rx Test Solution";
+                typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
+                Pump(() => host.ModuleManager.ActiveModule.AppDisplayName == "Rx Test Solution");
+                Assert.Equal("Rx Test Solution", form.Text);
+
+                form.Close();
+                Assert.Equal("Rx Test Solution", host.PropertyBag.GetActiveApp());
+            }
+            finally
+            {
+                closer.Dispose();
+                FWAppObj.FWHost = previous;
+            }
+        }
+    }
+}
