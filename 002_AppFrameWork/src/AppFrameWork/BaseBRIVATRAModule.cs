@@ -97,16 +97,7 @@ namespace AppFrameWork
         public virtual bool Initiaize(Host host)
         {
             HostRef = host;
-            bool bResult = true;
-            if (Panels != null)
-            {
-                foreach (IAppPanel panel in Panels)
-                {
-                    if (panel != null && !panel.Initiaize(host))
-                        bResult = false;
-                }
-            }
-            return bResult;
+            return AllPanels(panel => panel.Initiaize(host));
         }
 
         /// <summary>
@@ -165,26 +156,26 @@ namespace AppFrameWork
 
         public virtual bool UpdateProperties()
         {
-            bool bResult = true;
-            if (Panels != null)
-            {
-                foreach (IAppPanel panel in Panels)
-                {
-                    if (panel != null && !panel.UpdateProperties())
-                        bResult = false;
-                }
-            }
-            return bResult;
+            return AllPanels(panel => panel.UpdateProperties());
         }
 
         public virtual bool UpdateUI()
+        {
+            return AllPanels(panel => panel.UpdateUI());
+        }
+
+        /// <summary>
+        /// Hands the call to every panel; true unless a panel answers false (the panels after it
+        /// are still called).
+        /// </summary>
+        private bool AllPanels(Func<IAppPanel, bool> call)
         {
             bool bResult = true;
             if (Panels != null)
             {
                 foreach (IAppPanel panel in Panels)
                 {
-                    if (panel != null && !panel.UpdateUI())
+                    if (panel != null && !call(panel))
                         bResult = false;
                 }
             }

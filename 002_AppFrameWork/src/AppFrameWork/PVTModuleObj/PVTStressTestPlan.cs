@@ -49,31 +49,8 @@ namespace AppFrameWork.PVTModuleObj
             if (lGroups.Count == 0)
                 return lAll;
 
-            GenerateConditionList(lAll, lGroups, 0, new List<TestVar>());
+            TestConditionContainer.GenerateConditionList(lAll, lGroups, 0, new List<TestVar>(), true);
             return lAll;
-        }
-
-        private static void GenerateConditionList(List<ConditionIteration> lAll, List<List<TestVar>> lGroups, int iIndex, List<TestVar> listVar)
-        {
-            if (iIndex >= lGroups.Count)
-            {
-                ConditionIteration oIter = new ConditionIteration();
-                foreach (TestVar oVar in listVar)
-                {
-                    TestVar oCopy = oVar.Clone();
-                    oCopy.MappedValue = oVar.MappedValue;
-                    oIter.lTestVars.Add(oCopy);
-                }
-                lAll.Add(oIter);
-                return;
-            }
-
-            foreach (TestVar oVar in lGroups[iIndex])
-            {
-                listVar.Add(oVar);
-                GenerateConditionList(lAll, lGroups, iIndex + 1, listVar);
-                listVar.RemoveAt(listVar.Count - 1);
-            }
         }
 
         /// <summary>

@@ -156,16 +156,30 @@ namespace AppFrameWork.TestConditionsObj
                 lGroups.Add(lVars);
             }
 
-            GenerateConditionList(lAll, lGroups, 0, new List<TestVar>());
+            GenerateConditionList(lAll, lGroups, 0, new List<TestVar>(), false);
             return lAll;
         }
 
-        private void GenerateConditionList(List<ConditionIteration> lAll, List<List<TestVar>> lGroups, int iIndex, List<TestVar> listVar)
+        /// <summary>
+        /// Adds to lAll one iteration per combination of one value from each group, groups in list
+        /// order. With bCopy the iterations hold copies of the values (mapped values kept), else
+        /// the values themselves.
+        /// </summary>
+        internal static void GenerateConditionList(List<ConditionIteration> lAll, List<List<TestVar>> lGroups, int iIndex, List<TestVar> listVar, bool bCopy)
         {
             if (iIndex >= lGroups.Count)
             {
                 ConditionIteration oIter = new ConditionIteration();
-                oIter.lTestVars.AddRange(listVar);
+                foreach (TestVar oVar in listVar)
+                {
+                    TestVar oItem = oVar;
+                    if (bCopy)
+                    {
+                        oItem = oVar.Clone();
+                        oItem.MappedValue = oVar.MappedValue;
+                    }
+                    oIter.lTestVars.Add(oItem);
+                }
                 lAll.Add(oIter);
                 return;
             }
@@ -173,7 +187,7 @@ namespace AppFrameWork.TestConditionsObj
             foreach (TestVar oVar in lGroups[iIndex])
             {
                 listVar.Add(oVar);
-                GenerateConditionList(lAll, lGroups, iIndex + 1, listVar);
+                GenerateConditionList(lAll, lGroups, iIndex + 1, listVar, bCopy);
                 listVar.RemoveAt(listVar.Count - 1);
             }
         }

@@ -53,6 +53,24 @@ namespace AppFrameWork.TestEquipmentObj
             return oEquipment;
         }
 
+        /// <summary>
+        /// Runs one exchange with the window's equipment; an exception is logged in red.
+        /// </summary>
+        private void Exchange(Action<Equipment> exchange)
+        {
+            Equipment oEquipment = GetEquipment();
+            if (oEquipment == null)
+                return;
+            try
+            {
+                exchange(oEquipment);
+            }
+            catch (Exception ex)
+            {
+                Log(ex.Message, Color.Red);
+            }
+        }
+
         private void Log(string strText, Color oColor)
         {
             txtLog.SelectionStart = txtLog.TextLength;
@@ -76,19 +94,12 @@ namespace AppFrameWork.TestEquipmentObj
             string strCommand = TakeCommand();
             if (strCommand == "")
                 return;
-            Equipment oEquipment = GetEquipment();
-            if (oEquipment == null)
-                return;
-            try
+            Exchange(oEquipment =>
             {
                 Log("> " + strCommand, Color.Blue);
                 if (!oEquipment.WriteCmd(strCommand))
                     Log("Write failed.", Color.Red);
-            }
-            catch (Exception ex)
-            {
-                Log(ex.Message, Color.Red);
-            }
+            });
         }
 
         private void btnQuery_Click(object sender, EventArgs e)
@@ -96,37 +107,23 @@ namespace AppFrameWork.TestEquipmentObj
             string strCommand = TakeCommand();
             if (strCommand == "")
                 return;
-            Equipment oEquipment = GetEquipment();
-            if (oEquipment == null)
-                return;
-            try
+            Exchange(oEquipment =>
             {
                 Log("> " + strCommand, Color.Blue);
                 Log(oEquipment.Query(strCommand), Color.Black);
-            }
-            catch (Exception ex)
-            {
-                Log(ex.Message, Color.Red);
-            }
+            });
         }
 
         private void btnRead_Click(object sender, EventArgs e)
         {
-            Equipment oEquipment = GetEquipment();
-            if (oEquipment == null)
-                return;
-            try
+            Exchange(oEquipment =>
             {
                 string strResponse = "";
                 if (oEquipment.ReadCmd(ref strResponse))
                     Log(strResponse, Color.Black);
                 else
                     Log("Read failed.", Color.Red);
-            }
-            catch (Exception ex)
-            {
-                Log(ex.Message, Color.Red);
-            }
+            });
         }
 
         private void btnClear_Click(object sender, EventArgs e)

@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using AppFrameWork;
+using AppFrameWork.ProjectInfo;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The PCIe CEM Rx test-method DLL (011) under the receiver-test module (012), loaded as the host loads it.</summary>
+    public class PCIECEMRxTests : IDisposable
+    {
+        private readonly string work = Path.Combine(Path.GetTempPath(), "rxtest-" + Guid.NewGuid().ToString("N"));
+        private readonly string oldDir = Environment.CurrentDirectory;
+
+        public PCIECEMRxTests()
+        {
+            Directory.CreateDirectory(work);
+            Environment.CurrentDirectory = work;   // C:\BRIVATRA\ lands here
+        }
+
+        public void Dispose()
+        {
+            Environment.CurrentDirectory = oldDir;
+            try { Directory.Delete(work, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+        }
+
+        [Fact]
+        public void RxTestSolutionFindsTheRxTestMethodsAndUsesTheRxPlugin()
+        {
+            // With no project loaded the app path is the framework's C:\BRIVATRA; the module and the
+            // framework read the test-method DLLs from its TestMethodDll folder.
+            string dllDir = FWAppObj.GetAppPath() + "\\TestMethodDll";
+            Directory.CreateDirectory(dllDir);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestMethodDll", "PCIECEM6RxTestPlugin.dll"), dllDir + "\\PCIECEM6RxTestPlugin.dll");
+
+            Host previous = FWAppObj.FWHost;
+            var shown = new List<string>();
+            Timer closer = FenvoDexTests.CloseDialogs(shown);
+            try
+            {
+                Host host = new Host();
+                FWAppObj.FWHost = host;
+                Assert.True(host.ModuleManager.Initialize(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Modules")));
+                Assert.True(host.ModuleManager.LoadModule("Rx Test Solution"));
+                IModule module = host.ModuleManager.ActiveModule;
+                module.ProjectInfo = new ProjectInfoContainer { AppName = "Rx Test Solution", BaseAppName = "Rx Test Solution", Path = "", ProjectName = "" };
+                Assert.True(module.Initiaize(host));
+
+                // The test methods the run panel matches by class name (TestMethodCollections is internal).
+                var collected = (List<Type>)typeof(FWAppObj).Assembly.GetType("AppFrameWork.TestImplementation.TestMethodCollections")
+                    .GetField("TestListCollections").GetValue(null);
+                string[] rx = collected.Where(t => t.Assembly.GetName().Name == "PCIECEM6RxTestPlugin").Select(t => t.FullName).ToArray();
+                Assert.Equal(41, rx.Length);
+                Assert.Contains("PCIECEM6RxTestPlugin.PCIECEMComplianceTest", rx);
+                Assert.Contains("PCIECEM6RxTestPlugin.TestImpl.PCIEEHEWFinalCal", rx);
+
+                // The module's plug-in is the DLL's, not the module's default.
+                object plugin = module.GetType().GetField("Plugin").GetValue(module);
+                Assert.Equal("PCIECEM6RxTestPlugin.PCIECEMRxPlugin", plugin.GetType().FullName);
+            }
+            finally
+            {
+                closer.Dispose();
+                FWAppObj.FWHost = previous;
+            }
+        }
+    }
+}
