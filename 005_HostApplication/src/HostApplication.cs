@@ -341,11 +341,11 @@ namespace HostApplication
                 m_ModuleList.DoubleClick += delegate { LoadSelectedModule(); };
                 m_ModuleList.KeyDown += (s, e) => { if (e.KeyCode == Keys.Enter) LoadSelectedModule(); };
             }
+            m_ModulePanel.Controls.Clear();
+            m_ModulePanel.Controls.Add(m_ModuleList);
             m_ModuleList.Items.Clear();
             foreach (ModuleInfo info in m_Host.ModuleManager.Modules)
                 m_ModuleList.Items.Add(info.AppDisplayName);
-            m_ModulePanel.Controls.Clear();
-            m_ModulePanel.Controls.Add(m_ModuleList);
             m_Host.StatusMessage = m_ModuleList.Items.Count + " application(s) installed: double-click one to start it";
         }
 
