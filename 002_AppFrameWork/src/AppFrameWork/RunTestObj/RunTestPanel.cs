@@ -3419,6 +3419,15 @@ namespace AppFrameWork.RunTestObj
                             FWAppObj.ShowMessage("Error Code L3: Tests cannot be executed.\nError in validating application license.\nPlease retrieve the latest installer from BRIVATRA if this is not intended.", "Invalid License", "OK");
                             return;
                         }
+
+                        // A run that passes the checks above uses one trial run of the active
+                        // application's licence; the run that uses up the trial is refused.
+                        AppLicense license = FWAppObj.FWHost.LicenseManager.AppLicenseList.FirstOrDefault(l => l.AppLicenseName == FWAppObj.GetAppLicenseName());
+                        if (license != null && !license.ConsumeTrialAndCheckLicense())
+                        {
+                            FWAppObj.ShowMessage("License Expired. Current feature is not available", "App Error", "OK");
+                            return;
+                        }
                     }
 
                     if (PVTStressTestPlan.IsRunStressTest)
