@@ -1,4 +1,5 @@
-using System.Runtime.Serialization;
+using System.Collections.Generic;
+using System.IO;
 using AppFrameWork;
 using AppFrameWork.TestEquipmentObj;
 using ScpiInstrument;
@@ -7,47 +8,58 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The equipment scan over the built EquipmentLib folder, then drivers created from it by
-    /// Equipment.GetEquipment as the Equipment Setup panel does: the simulated BERT, and a VISA
-    /// scope driver against the SCPI instrument stand-in.
+    /// The equipment scan over the built EquipmentLib folder, run by the program's start, then
+    /// drivers created from it by Equipment.GetEquipment as the Equipment Setup panel does: the
+    /// simulated BERT, and a VISA scope driver against the SCPI instrument stand-in.
     /// </summary>
     public class EquipmentTests
     {
         [Fact]
-        public void ScanFindsEquipmentLibrariesAndCreatesDummyBertAndVisaScope()
+        public void StartRegistersEquipmentLibrariesAndCreatesDummyBertAndVisaScope()
         {
-            // A bare host: its property bag holds the <ID>Lib and <ID>EquipmentAddress settings.
-            Host host = (Host)FormatterServices.GetUninitializedObject(typeof(Host));
-            host.DelegateStatus = delegate (bool b) { };
-            host.PropertyBag = new PropertyBag();
-            FWAppObj.FWHost = host;
-            // Initialize fills static tables, once per process.
-            if (!Equipment.EquipmentDictionary.ContainsKey("AgilentScope"))
-                Equipment.Initialize();
-
-            Assert.Contains("DummyBertScope", Equipment.EquipmentDictionary.Keys);         // EquipmentLib.dll
-            Assert.Contains("KeysightInfiniiumScope", Equipment.EquipmentDictionary.Keys); // EquipmentScopeExtLib.dll
-            Assert.Contains("UnigrafDPT200", Equipment.EquipmentDictionary.Keys);          // DisplayPortAUXController.dll
-
-            FWAppObj.SetProperty("BERTLib", "DummyBertScope");
-            FWAppObj.SetProperty("BERTEquipmentAddress", "");
-            Equipment bert = Equipment.GetEquipment("BERT");
-            Assert.Equal("DummyBERT", bert.GetType().Name);
-            Assert.True(bert.Connect());
-
-            using (ScpiResponder instrument = new ScpiResponder("AGILENT TECHNOLOGIES,DSO-X 3034A,MY00000000,02.50").Start())
+            Host previous = FWAppObj.FWHost;
+            File.Delete(FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData\\ActiveApp.ini");
+            var closer = FenvoDexTests.CloseDialogs(new List<string>());
+            // The tables are process-wide: emptied here, so that this start must fill them.
+            Equipment.EquipmentDictionary.Clear();
+            Equipment.SupportedEquipmentTable.Clear();
+            var form = new HostApplication.HostApplication();
+            try
             {
-                FWAppObj.SetProperty("ScopeLib", "AgilentInfiniVisionScope");
-                FWAppObj.SetProperty("ScopeEquipmentAddress", "127.0.0.1:" + instrument.Port);
-                Equipment scope = Equipment.GetEquipment("Scope");
+                form.Show();
+                Host host = FWAppObj.FWHost;
+                HostTests.Pump(() => host.IsAppLoaded);
 
-                Assert.Equal("AgilentInfiniVisionScope", scope.GetType().Name);
-                Assert.True(scope.Connect());
-                Assert.True(scope.CheckDevice(scope.GetVendorName()));
-                IOscilloscope oscilloscope = (IOscilloscope)scope;
-                oscilloscope.SetVerticalScalePerDiv(1, 0.25);
-                Assert.Equal(0.25, oscilloscope.GetVerticalScalePerDiv(1));
-                Assert.Equal("0.25", instrument.GetValue("CHANNEL1:SCALE"));
+                Assert.Contains("DummyBertScope", Equipment.EquipmentDictionary.Keys);         // EquipmentLib.dll
+                Assert.Contains("KeysightInfiniiumScope", Equipment.EquipmentDictionary.Keys); // EquipmentScopeExtLib.dll
+                Assert.Contains("UnigrafDPT200", Equipment.EquipmentDictionary.Keys);          // DisplayPortAUXController.dll
+
+                FWAppObj.SetProperty("BERTLib", "DummyBertScope");
+                FWAppObj.SetProperty("BERTEquipmentAddress", "");
+                Equipment bert = Equipment.GetEquipment("BERT");
+                Assert.Equal("DummyBERT", bert.GetType().Name);
+                Assert.True(bert.Connect());
+
+                using (ScpiResponder instrument = new ScpiResponder("AGILENT TECHNOLOGIES,DSO-X 3034A,MY00000000,02.50").Start())
+                {
+                    FWAppObj.SetProperty("ScopeLib", "AgilentInfiniVisionScope");
+                    FWAppObj.SetProperty("ScopeEquipmentAddress", "127.0.0.1:" + instrument.Port);
+                    Equipment scope = Equipment.GetEquipment("Scope");
+
+                    Assert.Equal("AgilentInfiniVisionScope", scope.GetType().Name);
+                    Assert.True(scope.Connect());
+                    Assert.True(scope.CheckDevice(scope.GetVendorName()));
+                    IOscilloscope oscilloscope = (IOscilloscope)scope;
+                    oscilloscope.SetVerticalScalePerDiv(1, 0.25);
+                    Assert.Equal(0.25, oscilloscope.GetVerticalScalePerDiv(1));
+                    Assert.Equal("0.25", instrument.GetValue("CHANNEL1:SCALE"));
+                }
+            }
+            finally
+            {
+                form.Close();
+                closer.Dispose();
+                FWAppObj.FWHost = previous;
             }
         }
     }

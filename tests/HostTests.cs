@@ -12,7 +12,7 @@ namespace Tests
     /// <summary>The program's window, started as Program.Main starts it.</summary>
     public class HostTests
     {
-        private static void Pump(Func<bool> done)
+        internal static void Pump(Func<bool> done)
         {
             DateTime end = DateTime.Now.AddSeconds(120);
             while (!done() && DateTime.Now < end)

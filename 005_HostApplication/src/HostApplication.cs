@@ -311,6 +311,11 @@ namespace HostApplication
         {
             try
             {
+                // The framework's drivers, built in and from bin\EquipmentLib, registered once per
+                // process; and the config folder the panels write into before a project is loaded.
+                if (AppFrameWork.TestEquipmentObj.Equipment.EquipmentDictionary.Count == 0)
+                    AppFrameWork.TestEquipmentObj.Equipment.Initialize();
+                Directory.CreateDirectory(FWAppObj.GetAppConfigPath());
                 m_Host.ModuleManager.Initialize(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Modules"));
                 ProjectInfoContainer project = null;
                 string projectFile = m_Host.PropertyBag.GetProjectInfo().Trim();

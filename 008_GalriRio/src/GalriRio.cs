@@ -57,6 +57,8 @@ namespace GalriRio
         {
             FWTCPIPServer.RemoteClientDlg = this;
             FWRPIObj.oDlgStatus.Show();
+            // The drivers the proxied equipment is created from, registered before the server serves.
+            AppFrameWork.TestEquipmentObj.Equipment.Initialize();
             oServer = new FWTCPIPServer();
             oServer.ServerPort = txtServerPort.Text;
             oServer.RunServerThread();
