@@ -18,7 +18,7 @@ namespace Tests
     {
         private const string MAIN = "&_Main_&";
 
-        private static StateInfo Step(int no, string type, string command, string stateOut, string stateOutFalse = "")
+        internal static StateInfo Step(int no, string type, string command, string stateOut, string stateOutFalse = "")
         {
             return new StateInfo { StateName = no.ToString(), IOType = type, CommandName = command, StateOut = stateOut, StateOut_False = stateOutFalse, Location = new Point(20, 10 + 70 * no) };
         }
@@ -28,7 +28,7 @@ namespace Tests
             return new StateInfo { IOType = "VARIABLE", lstParam = new List<ParamInfo> { new ParamInfo { ParamName = name, ParamValueType = "DOUBLE", ParamValue = value } } };
         }
 
-        private static void SaveScript(string path, List<StateInfo> vars, List<StateInfo> steps)
+        internal static void SaveScript(string path, List<StateInfo> vars, List<StateInfo> steps)
         {
             List<Entry> entries = new List<Entry>();
             if (vars != null) entries.Add(new Entry("VAR", "Variables", vars));

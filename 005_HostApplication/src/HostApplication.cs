@@ -108,7 +108,7 @@ namespace HostApplication
             buttonItem1.Text = "Save";
 
             btnStartTest.Click += btnStartTest_Click;
-            btnStopTest.Click += delegate { m_Host.StopRunSequence = true; };
+            btnStopTest.Click += delegate { m_Host.StopRunSequence = true; FWAppObj.StopTest(); };
             btnNewTest.Click += (s, e) => RunProjectCommand(m_ProjectSetup.OnNewProject, s, e);
             btnBrowse.Click += (s, e) => RunProjectCommand(m_ProjectSetup.OnLoadProject, s, e);
             buttonItem1.Click += (s, e) => RunProjectCommand(m_ProjectSetup.OnSaveProject, s, e);

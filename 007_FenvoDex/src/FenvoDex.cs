@@ -1436,6 +1436,11 @@ namespace FenvoDex
             bool success = true;
             try
             {
+                // The host's Start runs the RUN panel's tests and returns when the run ends.
+                RunTestPanel runPanel = (RunTestPanel)Panels.Find(p => p is RunTestPanel);
+                runPanel.Invoke((MethodInvoker)runPanel.RunTest);
+                while (FWAppObj.IsTestRunning())
+                    Thread.Sleep(200);
             }
             catch (Exception e)
             {

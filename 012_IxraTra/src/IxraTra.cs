@@ -292,7 +292,7 @@ namespace IxraTra
             bool ret = true;
             try
             {
-
+                ret = base.WorkerMethod();
             }
             catch (Exception)
             {

@@ -1,0 +1,105 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using AppFrameWork;
+using AppFrameWork.ReportModuleObj;
+using AppFrameWork.RunTestObj;
+using AppFrameWork.TestListObj;
+using RunScript;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The RUN panel of Framework Test Solution, started by its Run Tests handler.</summary>
+    public class RunTests
+    {
+        /// <summary>A Standard Measurement test whose step, saved as its dialog saves it, uses the given instruments.</summary>
+        private static TestNode MeasurementTest(string name, string tag, string scopeId, string bertId)
+        {
+            // The step type is the one the loaded module registered (FenvoDex.dll is loaded from the module folder).
+            Type type = FWAppObj.lCustomStepModule.Single(t => t.Name == "StandardMeasurementStepModule");
+            object step = Activator.CreateInstance(type);
+            Action<object, string, object> set = (o, field, value) => o.GetType().GetField(field).SetValue(o, value);
+            set(step, "ScriptName", tag);
+            set(step, "TestTag", tag);
+            object script = type.GetField("ModuleScript").GetValue(step);
+            set(script, "TestTag", tag);
+            set(script, "ScopeID", scopeId);
+            set(script, "Channels", "CH1");
+            set(script, "AcquireWaveform", false); // the simulated scope does not acquire waveforms
+            set(script, "UseBERT", bertId != "");
+            set(script, "BERTID", bertId);
+            // Its ReadMeasurementAction is a visual script that sets MeasValue, as the step's own scripts do.
+            object containers = script.GetType().GetField("ScriptContainers").GetValue(script);
+            var userScripts = (System.Collections.IList)containers.GetType().GetField("UserScripts").GetValue(containers);
+            object read = Activator.CreateInstance(userScripts.GetType().GetGenericArguments()[0]);
+            set(read, "ScriptEvent", "ReadMeasurementAction");
+            set(read, "ScriptType", "Visual");
+            set(read, "ScriptName", "ReadMeasValue");
+            userScripts.Add(read);
+            type.GetMethod("SaveStep").Invoke(step, null);
+            return new TestNode { TestNodeName = name, Tag = tag, GroupTag = "RX", TestType = TestType.Module, CustomModuleName = "StandardMeasurementStepModule", RunCommad = tag, ComplianceLimit = new ComplianceLimit { LimitType = LimitType.Range, LowerLimit = "0", UpperLimit = "1", Unit = "V" }, TestSelected = true };
+        }
+
+        [Fact]
+        public void RunTestsRunsTwoMeasurementsOnSimulatedInstrumentsAndUsesOneTrialRun()
+        {
+            Host previous = FWAppObj.FWHost;
+            File.Delete(FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData\\ActiveApp.ini");
+            var shown = new List<string>();
+            Timer closer = FenvoDexTests.CloseDialogs(shown);
+            var form = new HostApplication.HostApplication();
+            try
+            {
+                form.Show();
+                Host host = FWAppObj.FWHost;
+                ListBox list = null;
+                HostTests.Pump(() => (list = form.Controls.Find("lstModules", true).FirstOrDefault() as ListBox) != null);
+                list.SelectedItem = "Framework Test Solution";
+                typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
+                HostTests.Pump(() => host.ModuleManager.ActiveModule?.AppDisplayName == "Framework Test Solution");
+                AppLicense license = host.LicenseManager.AppLicenseList.Single(l => l.AppLicenseName == "Framework Test Solution");
+                int trialsLeft = license.NumberOfTrialsLeft;
+
+                Directory.CreateDirectory(FWAppObj.GetAppPath() + "\\visualscripts");
+                StateInfo setMeasValue = RunScriptTests.Step(1, "COMMON_FUNCTION", "FWAppObj.SetVar", "2");
+                setMeasValue.lstParam = new List<ParamInfo>
+                {
+                    new ParamInfo { ParamName = "strName", ParamValue = "MeasValue", ParamType = "USERINPUT", ParamValueType = "System.String" },
+                    new ParamInfo { ParamName = "strValue", ParamValue = "0.42", ParamType = "USERINPUT", ParamValueType = "System.String" },
+                };
+                RunScriptTests.SaveScript(FWAppObj.GetAppPath() + "\\visualscripts\\ReadMeasValue.xml", null,
+                    new List<StateInfo> { RunScriptTests.Step(0, "START", "", "1"), setMeasValue, RunScriptTests.Step(2, "STOP", "", "") });
+                FWAppObj.SetProperty("ScopeLib", "DummyScope");
+                FWAppObj.SetProperty("ScopeEquipmentAddress", "");
+                FWAppObj.SetProperty("BERTLib", "DummyBertScope");
+                FWAppObj.SetProperty("BERTEquipmentAddress", "");
+                TestNode group = new TestNode { TestNodeName = "Receiver", Tag = "RX", IsGroup = true, ListTreeNode = new List<TestNode>
+                {
+                    MeasurementTest("Eye on scope", "EYE", "Scope", ""),
+                    MeasurementTest("Eye with BERT pattern", "EYEBERT", "Scope", "BERT"),
+                } };
+                var selection = host.ModuleManager.ActiveModule.Panels.OfType<StdPanelTestSelection>().Single();
+                FWAppObj.TestTree = new TestTree { Node = group };
+                selection.SavePanel();
+                ResultReport.AllResults.listResults?.Clear();
+
+                var run = host.ModuleManager.ActiveModule.Panels.OfType<RunTestPanel>().Single();
+                run.GetType().GetMethod("btnRun_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(run, new object[] { run, EventArgs.Empty });
+                HostTests.Pump(() => shown.Contains("Tests completed") && !run.IsBusy());
+
+                Assert.Equal(new[] { "EYE:0.42:Pass", "EYEBERT:0.42:Pass" }, ResultReport.AllResults.listResults.Select(r => r.TestTag + ":" + r.Value + ":" + r.Result).ToArray());
+                Assert.Equal(trialsLeft - 1, license.NumberOfTrialsLeft);
+            }
+            finally
+            {
+                closer.Dispose();
+                form.Close();
+                FWAppObj.FWHost = previous;
+            }
+        }
+    }
+}
