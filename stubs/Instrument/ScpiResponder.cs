@@ -1,6 +1,7 @@
 // Instrument stand-in (no device is rebuilt): a small SCPI responder on 127.0.0.1 for the VISA drivers.
 // It answers *IDN? with the identity it is given, keeps the values written as "HEADER value" and
-// returns them to "HEADER?"; a query of a header never written answers 0. Messages end with '\n';
+// returns them to "HEADER?" ("HEADER param,value" to "HEADER? param"; VBS 'name=value' to
+// VBS? 'Return = name'); a query of a header never written answers 0. Messages end with '\n';
 // several commands in one message are separated by ';'.
 // Start: ScpiInstrument.exe [port] [identity]   e.g. mono ScpiInstrument.exe 5025 "TEKTRONIX,DPO70804C,B000000,CF:91.1CT FV:10.0"
 using System;
@@ -114,9 +115,20 @@ namespace ScpiInstrument
                 string header = space < 0 ? cmd : cmd.Substring(0, space);
                 string arg = space < 0 ? "" : cmd.Substring(space + 1).Trim();
                 string key = Normalize(header);
+                if (key.TrimEnd('?') == "VBS")
+                {
+                    // VBS 'app.X=0.25' keeps app.X; VBS? 'Return = app.X' reads it back.
+                    string[] assign = arg.Trim('\'', ' ').Split(new[] { '=' }, 2);
+                    bool query = key.EndsWith("?");
+                    string name = query && assign.Length == 2 ? assign[1] : assign[0];
+                    arg = !query && assign.Length == 2 ? assign[1].Trim().Trim('"') : "";
+                    key = "VBS " + Normalize(name) + (query ? "?" : "");
+                }
                 if (key.EndsWith("?"))
                 {
-                    key = key.TrimEnd('?');
+                    // A query's parameter names what is read: "FREQ? 'M1.ClkGen'" reads what
+                    // "FREQ 'M1.ClkGen',8E9" set.
+                    key = key.TrimEnd('?') + (arg == "" ? "" : " " + Normalize(arg));
                     switch (key)
                     {
                         case "*IDN": replies.Add(Identity); break;
@@ -141,8 +153,13 @@ namespace ScpiInstrument
                 }
                 else if (arg != "")
                 {
+                    int comma = arg.IndexOf(',');
                     lock (values)
+                    {
                         values[key] = arg;
+                        if (comma > 0)
+                            values[key + " " + Normalize(arg.Substring(0, comma))] = arg.Substring(comma + 1).Trim();
+                    }
                 }
             }
             return replies.Count > 0 ? string.Join(";", replies) : null;
