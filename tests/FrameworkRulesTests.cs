@@ -210,6 +210,43 @@ namespace Tests
         }
 
         [Fact]
+        public void WaveformFilesReadBackThroughTheContainerWhatWasWritten()
+        {
+            Host host = new Host();
+            host.DelegateStatus = delegate (bool b) { };
+            FWAppObj.FWHost = host;
+            Func<string, BaseSignal> read = file =>
+            {
+                BaseSignal signal = (BaseSignal)new BrivatraFileFormat(file).GetSignalObject();
+                signal.ReadWaveform();
+                return signal;
+            };
+            double[] data = new double[1200];
+            for (int i = 0; i < data.Length; i++) data[i] = i * 0.25 - 7;
+
+            // A record shorter than 1000 samples, and one written from an index past the start.
+            string shortFile = Path.Combine(work, "short.gwfm"), offsetFile = Path.Combine(work, "offset.gwfm");
+            new BRIVATRAWfm(shortFile, false, true).WriteData(ref data, 0, 9, 1e-9, 0);
+            new BRIVATRAWfm(offsetFile, false, true).WriteData(ref data, 100, 1199, 1e-9, 0);
+            BaseSignal shortSignal = read(shortFile), offsetSignal = read(offsetFile);
+            Assert.IsType<BRIVATRAWfm>(shortSignal);
+            Assert.Equal(10, shortSignal.RecordLength);
+            Assert.Equal(new ArraySegment<double>(data, 0, 10), new ArraySegment<double>(shortSignal.DataChunkBuffer, 0, 10));
+            Assert.Equal(1100, offsetSignal.RecordLength);
+            Assert.Equal(new ArraySegment<double>(data, 100, 1100), new ArraySegment<double>(offsetSignal.DataChunkBuffer, 0, 1100));
+
+            // A scope-saved CSV: header rows, then time and value columns.
+            string csv = Path.Combine(work, "scope.csv");
+            File.WriteAllText(csv, "Record Length,4,Points\r\nSample Interval,2E-10,s\r\nTime,Ampl\r\n" +
+                "-4E-10,0.125\r\n-2E-10,-0.5\r\n0,0.75\r\n2E-10,1.5\r\n");
+            BaseSignal csvSignal = read(csv);
+            Assert.IsType<CsvWfmFormat>(csvSignal);
+            Assert.Equal(4, csvSignal.RecordLength);
+            Assert.Equal(2E-10, csvSignal.SampleRate);
+            Assert.Equal(new[] { 0.125, -0.5, 0.75, 1.5 }, new ArraySegment<double>(csvSignal.DataChunkBuffer, 0, 4));
+        }
+
+        [Fact]
         public void VisaOpenOfAnAddressTheStandInCannotReachLeavesNoSession()
         {
             BRIVATRAVisaIO io = new BRIVATRAVisaIO();

@@ -54,7 +54,7 @@ namespace AppFrameWork
             {
                 OpenFileForWriting();
                 m_WfmHeader.FmtVersion = "##BRIVATRA:001##";
-                m_WfmHeader.RecordLength = 1000;
+                m_WfmHeader.RecordLength = 0;
                 m_WfmHeader.SampleIntervel = sampleIntervel;
                 m_WfmHeader.TriggerPosition = TriggerPosition;
                 m_WfmHeader.WriteHeaderInBuffer();
@@ -119,7 +119,7 @@ namespace AppFrameWork
             }
             byte[] readHeaderBytes = m_FileReader.ReadBytes(50);
             m_WfmHeader.ParseHeader(readHeaderBytes);
-            return isAllFine;
+            return isAllFine && m_WfmHeader.FmtVersion.StartsWith("##BRIVATRA");
 
         }
 
@@ -468,7 +468,7 @@ namespace AppFrameWork
             for(int i=0;i<=(arrayEndIndex-arrayStartIndex);i++)
             {
 
-                m_FileWriter.Write(data[i]);
+                m_FileWriter.Write(data[arrayStartIndex + i]);
 
             }
 
