@@ -113,7 +113,14 @@ namespace HostApplication
             btnBrowse.Click += (s, e) => RunProjectCommand(m_ProjectSetup.OnLoadProject, s, e);
             buttonItem1.Click += (s, e) => RunProjectCommand(m_ProjectSetup.OnSaveProject, s, e);
             btnSetting.Click += delegate { ShowModuleList(); };
-            btnDesignAnalysis.Click += delegate { m_Host.ShowDock(); };
+            btnDesignAnalysis.Click += delegate
+            {
+                // ShowDock brings the dock sites in front of the module's panel; HideDock sends them behind it.
+                if (Controls.GetChildIndex(m_ModulePanel) > 0)
+                    m_Host.HideDock();
+                else
+                    m_Host.ShowDock();
+            };
             btnDisplayReport.Click += delegate { GetActiveModule().GenerateReport(); };
             btnAbout.Click += btnAbout_Click;
 
@@ -450,7 +457,7 @@ namespace HostApplication
             Size size = new Size(height * 4 / 3, height);
             for (int i = 0; i < m_Frames.Count; i++)
             {
-                m_Frames[i].ProgressSize = size;
+                m_Frames[i].Scale(new SizeF((float)size.Width / m_Frames[i].Width, (float)size.Height / m_Frames[i].Height));
                 m_Frames[i].Visible = i >= m_Frames.Count - m_WindowSize;
             }
         }

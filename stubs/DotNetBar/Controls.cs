@@ -119,10 +119,21 @@ namespace DevComponents.DotNetBar.Controls
         }
     }
 
+    /// <summary>Combo box that draws its own items when owner-drawn, as the real control does.</summary>
     public class ComboBoxEx : ComboBox
     {
         public eDotNetBarStyle Style { get; set; }
         public string WatermarkText { get; set; }
+
+        protected override void OnDrawItem(DrawItemEventArgs e)
+        {
+            e.DrawBackground();
+            if (e.Index >= 0)
+                TextRenderer.DrawText(e.Graphics, GetItemText(Items[e.Index]), e.Font, e.Bounds, e.ForeColor,
+                    TextFormatFlags.Left | TextFormatFlags.VerticalCenter | TextFormatFlags.NoPrefix);
+            e.DrawFocusRectangle();
+            base.OnDrawItem(e);
+        }
     }
 
     public class RichTextBoxEx : RichTextBox

@@ -26,7 +26,7 @@ namespace FenvoDex.AppPanels
             // names (case ignored).
             oConfig.ConfigVarType = (ConfigType)Enum.Parse(typeof(ConfigType), comboConfigType.Items[comboConfigType.SelectedIndex].ToString(), true);
             // One choice per line; blank lines are dropped, so "a\r\n\r\nb" gives two choices.
-            String[] temparr = this.txtConfigChoices.Text.Split(new String[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
+            String[] temparr = this.txtConfigChoices.Text.Split(new String[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
             oConfig.ConfigChoices = new List<string>();
             oConfig.ConfigChoices.AddRange(temparr);
             oConfig.ConfigDefaultChoice = txtConfigDefaultChoice.Text;
