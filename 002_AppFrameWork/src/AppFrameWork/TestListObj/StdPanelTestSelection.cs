@@ -38,6 +38,10 @@ namespace AppFrameWork.TestListObj
         /// </summary>
         private Point GetTreeViewScrollPos(TreeView treeView)
         {
+            // A view without a window has not scrolled; reading Handle would create its window
+            // before the panel's, and Mono then never shows it once it is hidden and shown again.
+            if (!treeView.IsHandleCreated)
+                return Point.Empty;
             return new Point(GetScrollPos(treeView.Handle, SB_HORZ), GetScrollPos(treeView.Handle, SB_VERT));
         }
 
