@@ -1373,6 +1373,15 @@ namespace FenvoDex
             bool result = true;
             try
             {
+                // The properties and the tests ticked in SELECT, as the last close or run saved them.
+                string strPropertyFile = FWAppObj.GetAppAppDataPath() + "//PropertyFile.ini";
+                HostRef.PropertyBag.RecallProperty(strPropertyFile);
+                HostRef.PropertyBag.RecallSavedTestListState(strPropertyFile);
+                foreach (IAppPanel panel in Panels)
+                {
+                    if (panel.PanelName == "SELECT")
+                        panel.UpdateUI();
+                }
             }
             catch (Exception e)
             {
