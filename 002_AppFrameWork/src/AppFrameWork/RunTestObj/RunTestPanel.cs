@@ -3421,13 +3421,12 @@ namespace AppFrameWork.RunTestObj
                         }
 
                         // A run that passes the checks above uses one trial run of the active
-                        // application's licence; the run that uses up the trial is refused.
+                        // application's licence. The run that uses the last one leaves the licence
+                        // expired (ConsumeTrialAndCheckLicense returns false), and the checks
+                        // refuse every run after it.
                         AppLicense license = FWAppObj.FWHost.LicenseManager.AppLicenseList.FirstOrDefault(l => l.AppLicenseName == FWAppObj.GetAppLicenseName());
-                        if (license != null && !license.ConsumeTrialAndCheckLicense())
-                        {
-                            FWAppObj.ShowMessage("License Expired. Current feature is not available", "App Error", "OK");
-                            return;
-                        }
+                        if (license != null)
+                            license.ConsumeTrialAndCheckLicense();
                     }
 
                     if (PVTStressTestPlan.IsRunStressTest)
