@@ -161,6 +161,8 @@ namespace FenvoDex
         {
             if (Plugin != null)
             {
+                // The plug-in judges the licences as they stand now: a run may have used up the trial.
+                Plugin.SetLicenseType(GetInstalledLicenses());
                 return Plugin.ValidateLicense();
             }
             return (base.ValidateLicense());
