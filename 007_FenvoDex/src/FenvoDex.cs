@@ -1373,6 +1373,8 @@ namespace FenvoDex
             bool result = true;
             try
             {
+                // The properties the host saved for the active project (or the framework folder).
+                result = HostRef.PropertyBag.RecallProperty(FWAppObj.GetAppAppDataPath() + "//PropertyFile.ini");
             }
             catch (Exception e)
             {

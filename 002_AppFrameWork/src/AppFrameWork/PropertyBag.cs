@@ -242,8 +242,9 @@ namespace AppFrameWork
                                     if (m_Properties[propertyName].PropertyObject is Control oControl)
                                     {
                                         // Off the UI thread the refresh is queued and this call
-                                        // returns before it runs; on the UI thread Invoke runs it
-                                        // at once.
+                                        // returns before it runs; on the UI thread it runs at
+                                        // once, also before the control has a window (a module
+                                        // recalling its saved properties while it loads).
                                         if (oControl.InvokeRequired == true)  //Async call
                                         {
                                              oControl.BeginInvoke(
@@ -257,12 +258,7 @@ namespace AppFrameWork
                                         }
                                         else
                                         {
-                                            oControl.Invoke(
-                                            (System.Windows.Forms.MethodInvoker)(
-                                                () => {
-                                               ((ControlObjects.IFWControls)oControl).UpdateControlValue(true);
-                                              }
-                                            ));
+                                            ((ControlObjects.IFWControls)oControl).UpdateControlValue(true);
                                         }
                                     }
                                     break;

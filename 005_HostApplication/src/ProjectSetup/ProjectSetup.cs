@@ -49,6 +49,9 @@ namespace HostApplication.ProjectSetup
                     // The app path is the project folder, formed as Path + "\\" + ProjectName,
                     // e.g. "D:\Work" and "P1" give "D:\Work\P1".
                     FWAppObj.SetAppPath(nProjInfoObj.Path + "\\" + nProjInfoObj.ProjectName);
+                    // The project folder, its AppData and Config folders, which the project file,
+                    // the properties and the module's settings are written into.
+                    Directory.CreateDirectory(FWAppObj.GetAppConfigPath());
                     // ReLoadModule may replace the active module, so the reference is fetched
                     // again before the project is created on it.
                     ModuleObj = HostApplication.GetActiveModule();
