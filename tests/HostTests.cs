@@ -60,5 +60,76 @@ namespace Tests
                 FWAppObj.FWHost = previous;
             }
         }
+
+        private static object Field(object o, string name) =>
+            o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+
+        /// <summary>Clicks a button of the host's menu bar.</summary>
+        private static void Click(Form form, string button) =>
+            ((ToolStripMenuItem)Field(Field(form, button), "MenuItem")).PerformClick();
+
+        private static Control DutManufacturer(Host host) =>
+            host.ModuleManager.ActiveModule.Panels.OfType<SessionInfoPanel>().Single().Controls["DUTManufacturer"];
+
+        [Fact]
+        public void NewProjectKeepsItsSessionValueThroughSaveAndTheNextStart()
+        {
+            Host previous = FWAppObj.FWHost;
+            string previousPath = FWAppObj.GetAppPath();
+            string activeApp = FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData\\ActiveApp.ini";
+            File.Delete(activeApp);
+            string location = Path.Combine(Path.GetTempPath(), "projects-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(location);
+            // The New dialog is answered; any other modal form (the demo notice) is closed.
+            var answer = new System.Windows.Forms.Timer { Interval = 200 };
+            answer.Tick += delegate
+            {
+                foreach (Form dlg in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
+                {
+                    if (dlg is HostApplication.ProjectSetup.DlgNewProjectSource)
+                    {
+                        ((Control)Field(dlg, "txtApplicationName")).Text = "AppA";
+                        ((Control)Field(dlg, "txtDirectory")).Text = location;
+                        ((Control)Field(dlg, "txtProjectName")).Text = "ProjA";
+                        ((Button)dlg.AcceptButton).PerformClick();
+                    }
+                    else
+                        dlg.Close();
+                }
+            };
+            answer.Start();
+            try
+            {
+                var form = new HostApplication.HostApplication();
+                form.Show();
+                Host host = FWAppObj.FWHost;
+                ListBox list = null;
+                Pump(() => (list = form.Controls.Find("lstModules", true).FirstOrDefault() as ListBox) != null);
+                list.SelectedItem = "Framework Test Solution";
+                typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
+                Pump(() => host.ModuleManager.ActiveModule?.AppDisplayName == "Framework Test Solution");
+
+                Click(form, "btnNewTest");
+                Assert.Equal("AppA", form.Text);
+                DutManufacturer(host).Text = "AcmeA";
+                Click(form, "buttonItem1");
+                form.Close();
+
+                var restarted = new HostApplication.HostApplication();
+                restarted.Show();
+                host = FWAppObj.FWHost;
+                Pump(() => host.ModuleManager.ActiveModule?.ProjectInfo?.ProjectName == "ProjA" && host.IsAppLoaded);
+                Assert.Equal("AcmeA", DutManufacturer(host).Text);
+                restarted.Close();
+            }
+            finally
+            {
+                answer.Dispose();
+                File.Delete(activeApp);
+                FWAppObj.SetAppPath(previousPath);
+                FWAppObj.FWHost = previous;
+                Directory.Delete(location, true);
+            }
+        }
     }
 }

@@ -81,6 +81,12 @@ namespace AppFrameWork.ProjectInfo
                 {
                     oADSX.AppLicenseName = oADSX.AppName;
                 }
+                // A project saved with no panel list (null, not written) reads back as an empty
+                // list; it loads as it was saved, with every panel.
+                if (oADSX.lIncludedPanels != null && oADSX.lIncludedPanels.Count == 0)
+                {
+                    oADSX.lIncludedPanels = null;
+                }
 
             }
             catch (Exception )
