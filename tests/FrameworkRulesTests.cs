@@ -5,6 +5,7 @@ using System.Runtime.Serialization;
 using AppFrameWork;
 using AppFrameWork.ProjectInfo;
 using AppFrameWork.ReportModuleObj;
+using AppFrameWork.TCPIPServer;
 using AppFrameWork.TestListObj;
 using ExpressionEvaluation;
 using Xunit;
@@ -217,6 +218,21 @@ namespace Tests
             Assert.Equal(0, io.VI);
             Assert.Equal(0, io.Sesssion);
             Assert.Equal(0, io.Close());   // nothing to close
+        }
+
+        [Fact]
+        public void FrameworkServerAnswersARemoteIsTestRunning()
+        {
+            // The program's start binds the framework port; where another run holds it, or no host
+            // was started here, the same server is started on a free port.
+            if (!FrameworkTCPIPServer.ServerStarted)
+            {
+                FrameworkTCPIPServer.ServerPort = "0";
+                FrameworkTCPIPServer.StartServer();
+            }
+            TCPIPCommand command = new TCPIPCommand { Command = new List<object> { "FWAppObj", "IsTestRunning" } };
+            string reply = FWAppObj.SendJSONCommandToRemoteServer("127.0.0.1", FWAppObj.CurrentTCPServerPort.ToString(), command);
+            Assert.Equal("False", TCPIPCommand.Deserialize(reply).Command[0]);
         }
     }
 }

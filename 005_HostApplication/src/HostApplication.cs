@@ -61,6 +61,7 @@ namespace HostApplication
             InitializeComponent();
             m_Host = new Host();
             FWAppObj.FWHost = m_Host;
+            AppFrameWork.TCPIPServer.FrameworkTCPIPServer.StartServer();
             m_Host.DelegateStatus = OnStatusMessage;
             m_Host.DelegateLogger = OnStatusLogger;
             m_Host.DelegateTestResultLogger = OnTestResultLog;

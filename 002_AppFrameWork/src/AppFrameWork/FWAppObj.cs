@@ -375,11 +375,87 @@ namespace AppFrameWork
             if (oNode == null)
                 return;
             oNode.Hide = bHide;
+            UpdateTestPanel();
+        }
+
+        /// <summary>
+        /// Clears the selection of every test of the test tree.
+        /// </summary>
+        public static void DeSelectAllTests()
+        {
+            foreach (TestNode oNode in TestTree.GetSelectedTests(TestTree.Node))
+                oNode.TestSelected = false;
+            UpdateTestPanel();
+        }
+
+        private static void UpdateTestPanel()
+        {
             BaseBRIVATRAModule oModule = FWCurrentAppModule;
             if (oModule != null && oModule.mTestPanel != null)
             {
                 RunOnUIThread(oModule.mTestPanel, delegate () { ((IAppPanel)oModule.mTestPanel).UpdateUI(); });
             }
+        }
+        #endregion
+
+        #region Run list
+        /// <summary>
+        /// Set by a Master station around its remote run of a test on this station.
+        /// </summary>
+        public static bool RemoteCallEnabled = false;
+
+        public static void EnableRemoteCall(bool bEnable)
+        {
+            RemoteCallEnabled = bEnable;
+        }
+
+        /// <summary>
+        /// Empties both run sequences of the RUN panel.
+        /// </summary>
+        public static void DeleteRuntimeList()
+        {
+            RunTestPanel oPanel = GetRunPanel();
+            if (oPanel != null)
+                oPanel.DeleteRuntimeList();
+        }
+
+        /// <summary>
+        /// Adds the test of that tag, under that condition, to run sequence iSequence (1, or 2 on
+        /// a Master) of the RUN panel.
+        /// </summary>
+        public static void AddRuntimeTest(string strTag, string strCondition, int iSequence, bool bForceRun, bool bDeleteResultIfExist)
+        {
+            RunTestPanel oPanel = GetRunPanel();
+            TestNode oNode = TestTree.GetNode(TestTree.Node, strTag, "Tag");
+            if (oPanel == null || oNode == null)
+                throw new AppFrameworkException("No test " + strTag + " to run.");
+            oPanel.AddTestToRun(oNode, strCondition, -1, iSequence, bForceRun, bDeleteResultIfExist);
+        }
+
+        /// <summary>
+        /// Starts a run of the RUN panel, as its Run button does, and returns at once.
+        /// </summary>
+        public static void RunTests()
+        {
+            RunTestPanel oPanel = GetRunPanel();
+            if (oPanel != null)
+                oPanel.BeginInvoke((MethodInvoker)delegate () { oPanel.RunTest(); });
+        }
+
+        private static RunTestPanel GetRunPanel()
+        {
+            IModule oModule = GetActiveModule();
+            if (oModule == null || oModule.Panels == null)
+                return null;
+            return oModule.Panels.OfType<RunTestPanel>().FirstOrDefault();
+        }
+
+        /// <summary>
+        /// Runs a script of the application's script folder in the shared Python process.
+        /// </summary>
+        public static void LaunchPythonProcess(string strPythonScript, string Arguments)
+        {
+            PythonEventHandler.LaunchPythonProcess(strPythonScript, Arguments);
         }
         #endregion
 
@@ -549,6 +625,15 @@ namespace AppFrameWork
         #endregion
 
         #region Remote server
+        /// <summary>
+        /// Answers a command of the framework's TCP/IP server: Command[1] names a public method of
+        /// this class, the rest are its parameters.
+        /// </summary>
+        public static string SendCommand(TCPIPCommand oCommand)
+        {
+            return ReportModuleObj.ResultReport.SendCommand(oCommand, typeof(FWAppObj).GetMethods());
+        }
+
         /// <summary>
         /// Sends a command to a framework TCP server (one JSON command per connection) and returns
         /// its reply; the server ends the reply by closing the connection.

@@ -1833,6 +1833,14 @@ namespace AppFrameWork.ReportModuleObj
         /// </summary>
         public static string SendCommand(TCPIPServer.TCPIPCommand oCommand)
         {
+            return SendCommand(oCommand, lMethods);
+        }
+
+        /// <summary>
+        /// Calls the static method of lMethods named in the command, as above.
+        /// </summary>
+        public static string SendCommand(TCPIPServer.TCPIPCommand oCommand, MethodInfo[] lMethods)
+        {
             try
             {
                 if (oCommand.Command.Count == 1) { return null; }
