@@ -109,12 +109,19 @@ namespace HostApplication
             buttonItem1.Text = "Save";
 
             btnStartTest.Click += btnStartTest_Click;
-            btnStopTest.Click += delegate { m_Host.StopRunSequence = true; };
+            btnStopTest.Click += delegate { m_Host.StopRunSequence = true; FWAppObj.StopTest(); };
             btnNewTest.Click += (s, e) => RunProjectCommand(m_ProjectSetup.OnNewProject, s, e);
             btnBrowse.Click += (s, e) => RunProjectCommand(m_ProjectSetup.OnLoadProject, s, e);
             buttonItem1.Click += (s, e) => RunProjectCommand(m_ProjectSetup.OnSaveProject, s, e);
             btnSetting.Click += delegate { ShowModuleList(); };
-            btnDesignAnalysis.Click += delegate { m_Host.ShowDock(); };
+            btnDesignAnalysis.Click += delegate
+            {
+                // ShowDock brings the dock sites in front of the module's panel; HideDock sends them behind it.
+                if (Controls.GetChildIndex(m_ModulePanel) > 0)
+                    m_Host.HideDock();
+                else
+                    m_Host.ShowDock();
+            };
             btnDisplayReport.Click += delegate { GetActiveModule().GenerateReport(); };
             btnAbout.Click += btnAbout_Click;
 
@@ -456,7 +463,7 @@ namespace HostApplication
             Size size = new Size(height * 4 / 3, height);
             for (int i = 0; i < m_Frames.Count; i++)
             {
-                m_Frames[i].ProgressSize = size;
+                m_Frames[i].Scale(new SizeF((float)size.Width / m_Frames[i].Width, (float)size.Height / m_Frames[i].Height));
                 m_Frames[i].Visible = i >= m_Frames.Count - m_WindowSize;
             }
         }

@@ -1373,6 +1373,15 @@ namespace FenvoDex
             bool result = true;
             try
             {
+                // The properties and the tests ticked in SELECT, as the last close or run saved them.
+                string strPropertyFile = FWAppObj.GetAppAppDataPath() + "//PropertyFile.ini";
+                HostRef.PropertyBag.RecallProperty(strPropertyFile);
+                HostRef.PropertyBag.RecallSavedTestListState(strPropertyFile);
+                foreach (IAppPanel panel in Panels)
+                {
+                    if (panel.PanelName == "SELECT")
+                        panel.UpdateUI();
+                }
             }
             catch (Exception e)
             {
@@ -1436,6 +1445,11 @@ namespace FenvoDex
             bool success = true;
             try
             {
+                // The host's Start runs the RUN panel's tests and returns when the run ends.
+                RunTestPanel runPanel = (RunTestPanel)Panels.Find(p => p is RunTestPanel);
+                runPanel.Invoke((MethodInvoker)runPanel.RunTest);
+                while (FWAppObj.IsTestRunning())
+                    Thread.Sleep(200);
             }
             catch (Exception e)
             {
