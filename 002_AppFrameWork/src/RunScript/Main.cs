@@ -1111,6 +1111,8 @@ namespace RunScript
             this.toolStrip1.RenderMode = System.Windows.Forms.ToolStripRenderMode.System;
             this.toolStrip1.Size = new System.Drawing.Size(848, 35);
             this.toolStrip1.TabIndex = 1;
+            // The top panel holds both strips, one row each; Mono sizes it to the taller one alone.
+            this.toolStripContainer1.TopToolStripPanel.MinimumSize = new System.Drawing.Size(0, this.toolMenu.Height + this.toolStrip1.Height);
             // 
             // toolStripButton1
             // 
@@ -2609,7 +2611,7 @@ namespace RunScript
             // docked over the canvas edge instead of floating.
             IsMdiContainer = true;
 
-            formVar.MdiParent = this;
+            formVar.TopLevel = false;
 
             formVar.Location = new System.Drawing.Point(0, 0);
             formVar.AutoScrollPosition = new System.Drawing.Point(0, 0); ;
@@ -2663,7 +2665,7 @@ namespace RunScript
 
             IsMdiContainer = true;
             
-            formVar.MdiParent = this;
+            formVar.TopLevel = false;
             formVar.Location = new System.Drawing.Point(0, 0);
             formVar.AutoScrollPosition = new System.Drawing.Point(0, 0);;
             formVar.Height = pnlVariable.Height;

@@ -335,13 +335,16 @@ namespace RunScript
 			// Only the pen's width, dash style and end cap shape the outline, so a follower
 			// linkage yields a dotted region. The contiguous AddLine calls form one open figure
 			// ending at pt2, so the arrowhead lands there.
-			gp.Widen(mPen);
+			// libgdiplus has no GdipWidenPath, so the pen strokes the path into a mask and the
+			// mask's pixels give the widened outline.
+			Rectangle rcBox;
 			// The control's visible and clickable shape is just this widened path: lines,
 			// arrowhead and any T/F label. What shows on screen is BackColor, not the pen colour.
-			this.Region = new Region(gp);
-			// Filling the parent lines up the path points, given in parent client coordinates,
-			// with this control; the region then clips it to the arrow.
-			this.Dock = DockStyle.Fill;
+			this.Region = RegionOfStroke(gp, mPen, out rcBox);
+			// The control covers the box of the arrow, given in parent client coordinates; the
+			// region then clips it to the arrow. Mono sends mouse input to the whole box, not to
+			// the region, so the box keeps the steps beside the arrow reachable.
+			this.Bounds = rcBox;
 
 			if (myParent.bBrightScheme)
 			{
@@ -351,10 +354,55 @@ namespace RunScript
 			{
 				this.BackColor = Color.White;
 			}
-			// Keeps the arrow above sibling controls such as the step boxes. Mono does not limit
-			// mouse input to the region, so there the canvas-wide arrow goes behind the steps,
-			// which can then still be picked and moved.
-			if (Type.GetType("Mono.Runtime") == null) this.BringToFront(); else this.SendToBack();
+			// Keeps the arrow above sibling controls such as the step boxes.
+			this.BringToFront();
+		}
+
+		/// <summary>
+		/// The region the pen covers when it strokes the path, in the coordinates of the box
+		/// returned: the path's bounds with room for the pen and the arrowhead.
+		/// </summary>
+		private static Region RegionOfStroke(GraphicsPath gp, Pen pen, out Rectangle box)
+		{
+			box = Rectangle.Inflate(Rectangle.Ceiling(gp.GetBounds()), 8, 8);
+			Region region = new Region();
+			region.MakeEmpty();
+			int[] pixels = new int[box.Width * box.Height];
+			using (Bitmap bmp = new Bitmap(box.Width, box.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb))
+			{
+				using (Graphics g = Graphics.FromImage(bmp))
+				{
+					g.TranslateTransform(-box.X, -box.Y);
+					g.DrawPath(pen, gp);
+				}
+				System.Drawing.Imaging.BitmapData data = bmp.LockBits(new Rectangle(Point.Empty, box.Size), System.Drawing.Imaging.ImageLockMode.ReadOnly, bmp.PixelFormat);
+				for (int y = 0; y < box.Height; y++)
+					System.Runtime.InteropServices.Marshal.Copy(data.Scan0 + y * data.Stride, pixels, y * box.Width, box.Width);
+				bmp.UnlockBits(data);
+			}
+			// Each row's runs of drawn pixels; a run that repeats the one above lengthens it.
+			List<Rectangle> runs = new List<Rectangle>();
+			Dictionary<long, int> open = new Dictionary<long, int>();
+			for (int y = 0; y < box.Height; y++)
+			{
+				for (int x = 0; x < box.Width; x++)
+				{
+					if (pixels[y * box.Width + x] == 0) continue;
+					int x0 = x;
+					while (x < box.Width && pixels[y * box.Width + x] != 0) x++;
+					long key = ((long)x0 << 32) | (uint)x;
+					int i;
+					if (open.TryGetValue(key, out i) && runs[i].Bottom == y)
+						runs[i] = new Rectangle(x0, runs[i].Y, x - x0, runs[i].Height + 1);
+					else
+					{
+						open[key] = runs.Count;
+						runs.Add(new Rectangle(x0, y, x - x0, 1));
+					}
+				}
+			}
+			foreach (Rectangle run in runs) region.Union(run);
+			return region;
 		}
 		#region Event Handlers
 		/// <summary>

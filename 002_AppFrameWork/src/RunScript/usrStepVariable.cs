@@ -443,6 +443,16 @@ namespace RunScript
             }
         }
 
+        /// <summary>
+        /// Mono's drop-down menus take the Enter key before a text box in them gets its KeyPress,
+        /// and click the box's item instead; there that click hands '\r' to the KeyPress handler.
+        /// </summary>
+        private static void EnterOnClick(ToolStripTextBox box, KeyPressEventHandler handler)
+        {
+            if (Type.GetType("Mono.Runtime") == null) return;
+            box.Click += (sender, e) => handler(sender, new KeyPressEventArgs('\r'));
+        }
+
         private void usrStepVariable_Load(object sender, System.EventArgs e)
         {
 
@@ -667,6 +677,7 @@ namespace RunScript
             this.toolStripTextBox1.Name = "toolStripTextBox1";
             this.toolStripTextBox1.Size = new System.Drawing.Size(100, 23);
             this.toolStripTextBox1.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.toolStripTextBox1_KeyPress);
+            EnterOnClick(this.toolStripTextBox1, this.toolStripTextBox1_KeyPress);
             // 
             // variableValueToolStripMenuItem
             // 
@@ -682,6 +693,7 @@ namespace RunScript
             this.toolStripTextBox2.Name = "toolStripTextBox2";
             this.toolStripTextBox2.Size = new System.Drawing.Size(100, 23);
             this.toolStripTextBox2.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.toolStripTextBox2_KeyPress);
+            EnterOnClick(this.toolStripTextBox2, this.toolStripTextBox2_KeyPress);
             this.toolStripTextBox2.MouseLeave += new System.EventHandler(this.toolStripTextBox2_MouseLeave);
             // 
             // getVarToolStripMMGetVar
@@ -697,6 +709,7 @@ namespace RunScript
             this.toolStripTxtGetVar.Name = "toolStripTxtGetVar";
             this.toolStripTxtGetVar.Size = new System.Drawing.Size(100, 23);
             this.toolStripTxtGetVar.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.toolStripTxtGetVar_KeyPress);
+            EnterOnClick(this.toolStripTxtGetVar, this.toolStripTxtGetVar_KeyPress);
             // 
             // toolStripSeparator2
             // 
