@@ -360,7 +360,7 @@ namespace RunScript
 
 		/// <summary>
 		/// The region the pen covers when it strokes the path, in the coordinates of the box
-		/// returned: the path's bounds with room for the pen and the arrowhead.
+		/// returned: the bounds of what the pen draws.
 		/// </summary>
 		private static Region RegionOfStroke(GraphicsPath gp, Pen pen, out Rectangle box)
 		{
@@ -401,7 +401,15 @@ namespace RunScript
 					}
 				}
 			}
-			foreach (Rectangle run in runs) region.Union(run);
+			// The box shrinks to the drawn pixels, so it reaches no further into the steps.
+			Rectangle drawn = Rectangle.Empty;
+			foreach (Rectangle run in runs)
+			{
+				region.Union(run);
+				drawn = drawn.IsEmpty ? run : Rectangle.Union(drawn, run);
+			}
+			region.Translate(-drawn.X, -drawn.Y);
+			box = new Rectangle(box.X + drawn.X, box.Y + drawn.Y, drawn.Width, drawn.Height);
 			return region;
 		}
 		#region Event Handlers
