@@ -356,6 +356,15 @@ namespace RunScript
 			}
 			// Keeps the arrow above sibling controls such as the step boxes.
 			this.BringToFront();
+			// Mono clips neither the look nor the mouse input of a control to its region, so there
+			// the steps that the arrow's box overlaps come back above it and stay in sight.
+			if (Type.GetType("Mono.Runtime") != null && Parent != null)
+			{
+				List<Control> overlapped = new List<Control>();
+				foreach (Control step in Parent.Controls)
+					if (step is CStepControl && step.Bounds.IntersectsWith(Bounds)) overlapped.Add(step);
+				foreach (Control step in overlapped) step.BringToFront();
+			}
 		}
 
 		/// <summary>
