@@ -1377,7 +1377,7 @@ namespace FenvoDex
             {
                 // The properties and the tests ticked in SELECT, as the last close or run saved them.
                 string strPropertyFile = FWAppObj.GetAppAppDataPath() + "//PropertyFile.ini";
-                HostRef.PropertyBag.RecallProperty(strPropertyFile);
+                result = HostRef.PropertyBag.RecallProperty(strPropertyFile);
                 HostRef.PropertyBag.RecallSavedTestListState(strPropertyFile);
                 foreach (IAppPanel panel in Panels)
                 {
