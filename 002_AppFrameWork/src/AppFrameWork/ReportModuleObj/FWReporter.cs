@@ -1637,6 +1637,8 @@ namespace AppFrameWork.ReportModuleObj
 
 			try
 			{
+				// The report folder, as the result writers create it: absent until results are saved.
+				Directory.CreateDirectory( FWAppObj.GetAppReportPath() );
 				if( ( ( BaseBRIVATRAModule )FWAppObj.FWHost.ModuleManager.ActiveModule ).GetFrameworkLicenses( FWAppObj.FWHost.ModuleManager.ActiveModule.AppLicenseName ) == LicenseType.DEMO ||
 					FWAppObj.FWHost.ModuleManager.ActiveModule.License == LicenseType.DEMO )
 				{
