@@ -23,6 +23,19 @@ namespace Tests
             Assert.True(done());
         }
 
+        /// <summary>Shows the program's window and double-clicks an application in its list, as a user loads one.</summary>
+        internal static Host LoadApplication(HostApplication.HostApplication form, string app)
+        {
+            form.Show();
+            Host host = FWAppObj.FWHost;
+            ListBox list = null;
+            Pump(() => (list = form.Controls.Find("lstModules", true).FirstOrDefault() as ListBox) != null);
+            list.SelectedItem = app;
+            typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
+            Pump(() => host.ModuleManager.ActiveModule?.AppDisplayName == app);
+            return host;
+        }
+
         [Fact]
         public void HostListsInstalledModulesLoadsOneAndSavesItOnClose()
         {

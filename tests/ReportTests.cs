@@ -2,54 +2,64 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Windows.Forms.DataVisualization.Charting;
+using System.Reflection;
+using System.Windows.Forms;
 using AppFrameWork;
+using AppFrameWork.ReportModuleObj;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>A PDF report written by the framework's report writer from a small results table and a chart.</summary>
+    /// <summary>The REPORT panel's Generate Report, in the program as it starts: the PDF it writes.</summary>
     public class ReportTests : IDisposable
     {
         private readonly string work = Path.Combine(Path.GetTempPath(), "reptest-" + Guid.NewGuid().ToString("N"));
+        private readonly string oldDir = Environment.CurrentDirectory;
 
-        public ReportTests() { Directory.CreateDirectory(work); }
+        public ReportTests()
+        {
+            Directory.CreateDirectory(work);
+            Environment.CurrentDirectory = work;   // the report lands in C:\BRIVATRA\AppData\Report
+        }
 
-        public void Dispose() { Directory.Delete(work, true); }
+        public void Dispose()
+        {
+            Environment.CurrentDirectory = oldDir;
+            Directory.Delete(work, true);
+        }
 
         [Fact]
-        public void PdfReportHoldsResultsTableTextAndChartImage()
+        public void GenerateReportWritesTheDemoWatermarkedPdf()
         {
-            string png = Path.Combine(work, "trend.png");
-            using (Chart chart = new Chart())
+            Host previous = FWAppObj.FWHost;
+            File.Delete(FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData\\ActiveApp.ini");
+            var shown = new List<string>();
+            Timer closer = FenvoDexTests.CloseDialogs(shown);
+            HostApplication.HostApplication form = null;
+            try
             {
-                chart.ChartAreas.Add(new ChartArea());
-                chart.Series.Add("Measured").ChartType = SeriesChartType.Line;
-                chart.Series["Measured"].Points.AddXY(1, 0.25);
-                chart.Series["Measured"].Points.AddXY(2, 0.5);
-                chart.SaveImage(png, System.Drawing.Imaging.ImageFormat.Png);
+                form = new HostApplication.HostApplication();
+                Host host = HostTests.LoadApplication(form, "Framework Test Solution");
+
+                ReportModulePanel panel = host.ModuleManager.ActiveModule.Panels.OfType<ReportModulePanel>().Single();
+                Control generate = panel.Controls.Find("btnGenerateReport", true).Single();
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(generate, new object[] { EventArgs.Empty });
+
+                string pdf = FWAppObj.GetAppReportPath() + "\\report.pdf";
+                Assert.True(File.Exists(pdf));
+                using (var doc = UglyToad.PdfPig.PdfDocument.Open(pdf))
+                {
+                    string text = string.Concat(doc.GetPages().Select(p => p.Text)).Replace(" ", "");
+                    Assert.Contains("FrameworkTestSolutionReport", text);
+                    Assert.Contains("DEMO", text);
+                }
             }
-
-            ReportTable table = new ReportTable();
-            table.TableHeader = "Calibration Results";
-            table.TableHeadingRequired = true;
-            table.AddHeader("Parameter", 50);
-            table.AddHeader("Result", 50);
-            table.AddTableRow(new List<string> { "Amplitude", "PASS" });
-
-            ReportModule_PDF report = new ReportModule_PDF();
-            Assert.True(report.AddReportTable(table));
-            Assert.True(report.AddSavedImages(new ReportImage { ImagePath = png, ImageTitle = "Trend", AutoSize = true }));
-            string pdf = Path.Combine(work, "report.pdf");
-            Assert.True(report.SaveReportToFile(pdf));
-
-            using (var doc = UglyToad.PdfPig.PdfDocument.Open(pdf))
+            finally
             {
-                string text = string.Concat(doc.GetPages().Select(p => p.Text));
-                Assert.Contains("CalibrationResults", text.Replace(" ", ""));
-                Assert.Contains("Amplitude", text);
-                Assert.Contains("PASS", text);
-                Assert.True(doc.GetPages().Sum(p => p.GetImages().Count()) >= 1);
+                closer.Dispose();
+                if (form != null)
+                    form.Close();
+                FWAppObj.FWHost = previous;
             }
         }
     }

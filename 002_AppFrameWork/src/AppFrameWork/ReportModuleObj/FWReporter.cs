@@ -1147,7 +1147,8 @@ namespace AppFrameWork.ReportModuleObj
 			objPdfWriter.AddHeaderInfo( Header );
 
 			ReportImage imageReport = new ReportImage();
-			imageReport.ImagePath = AppDomain.CurrentDomain.BaseDirectory + "Resources\\BRIVATRA_Logo.png";
+			// Combined: Mono's BaseDirectory may lack the trailing separator .NET gives it.
+			imageReport.ImagePath = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "Resources\\BRIVATRA_Logo.png" );
 			imageReport.ImageTitle = "BRIVATRA";
 			objPdfWriter.AddBrivatraLogo( imageReport );
 		}
