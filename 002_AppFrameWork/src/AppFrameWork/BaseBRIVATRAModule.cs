@@ -239,8 +239,15 @@ namespace AppFrameWork
         {
         }
 
+        /// <summary>The PDF of the results selected in the REPORT panel, as IxraTra writes it less its plot filter.</summary>
         public virtual void GenerateSelectedTestReport(List<ResultsContainer> lReportToGenerate)
         {
+            GenerateGeneralInfo();
+            FWReporter oReporter = new FWReporter();
+            oReporter.CreateNewReport();
+            oReporter.GenerateGeneralItemsSimpleReport(oReporter.GetPdfWriter());
+            oReporter.GenerateSelectedTestReport(lReportToGenerate);
+            oReporter.CompleteAndViewReport();
         }
 
         public virtual int GetHeight()
