@@ -6,11 +6,12 @@ using System.Reflection;
 using System.Windows.Forms;
 using AppFrameWork;
 using AppFrameWork.ReportModuleObj;
+using AppFrameWork.TestListObj;
 using Xunit;
 
 namespace Tests
 {
-    /// <summary>The REPORT panel's Generate Report, in the program as it starts: the PDF it writes.</summary>
+    /// <summary>The REPORT panel's Generate Report, in the program as it starts: the PDF it writes of the results.</summary>
     public class ReportTests : IDisposable
     {
         private readonly string work = Path.Combine(Path.GetTempPath(), "reptest-" + Guid.NewGuid().ToString("N"));
@@ -29,7 +30,7 @@ namespace Tests
         }
 
         [Fact]
-        public void GenerateReportWritesTheDemoWatermarkedPdf()
+        public void GenerateReportWritesBothTestsResultsUnderTheDemoWatermark()
         {
             Host previous = FWAppObj.FWHost;
             File.Delete(FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData\\ActiveApp.ini");
@@ -41,6 +42,17 @@ namespace Tests
                 form = new HostApplication.HostApplication();
                 Host host = HostTests.LoadApplication(form, "Framework Test Solution");
 
+                // Two tests with a range limit; their results written as a test method writes them.
+                Func<string, string, TestNode> test = (name, tag) => new TestNode { TestNodeName = name, Tag = tag, GroupTag = "RX", IsConditional = false,
+                    ComplianceLimit = new ComplianceLimit { LimitType = LimitType.Range, LowerLimit = "0", UpperLimit = "1", Unit = "V" } };
+                FWAppObj.TestTree = new TestTree { Node = new TestNode { TestNodeName = "Receiver", Tag = "RX", IsGroup = true,
+                    ListTreeNode = new List<TestNode> { test("Eye Height", "EYEH"), test("Eye Width", "EYEW") } } };
+                ResultReport.AllResults.listResults?.Clear();
+                ResultReport.WriteMeasValue("EYEH", "Amplitude", 0.25, "V", 0.001);
+                ResultReport.WriteResult("EYEH", "0.42");
+                ResultReport.WriteMeasValue("EYEW", "Opening", 0.5, "V", 0.001);
+                ResultReport.WriteResult("EYEW", "1.5");
+
                 ReportModulePanel panel = host.ModuleManager.ActiveModule.Panels.OfType<ReportModulePanel>().Single();
                 Control generate = panel.Controls.Find("btnGenerateReport", true).Single();
                 typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(generate, new object[] { EventArgs.Empty });
@@ -51,6 +63,10 @@ namespace Tests
                 {
                     string text = string.Concat(doc.GetPages().Select(p => p.Text)).Replace(" ", "");
                     Assert.Contains("FrameworkTestSolutionReport", text);
+                    Assert.Contains("1.EyeHeightPass/FailStats:PassTestLimits", text);
+                    Assert.Contains("Amplitude:250.0000mV", text);
+                    Assert.Contains("2.EyeWidthPass/FailStats:FailTestLimits", text);
+                    Assert.Contains("Opening:500.0000mV", text);
                     Assert.Contains("DEMO", text);
                 }
             }
