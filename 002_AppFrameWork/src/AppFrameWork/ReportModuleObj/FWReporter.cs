@@ -1147,7 +1147,8 @@ namespace AppFrameWork.ReportModuleObj
 			objPdfWriter.AddHeaderInfo( Header );
 
 			ReportImage imageReport = new ReportImage();
-			imageReport.ImagePath = AppDomain.CurrentDomain.BaseDirectory + "Resources\\BRIVATRA_Logo.png";
+			// Combined: Mono's BaseDirectory may lack the trailing separator .NET gives it.
+			imageReport.ImagePath = Path.Combine( AppDomain.CurrentDomain.BaseDirectory, "Resources\\BRIVATRA_Logo.png" );
 			imageReport.ImageTitle = "BRIVATRA";
 			objPdfWriter.AddBrivatraLogo( imageReport );
 		}
@@ -1637,6 +1638,8 @@ namespace AppFrameWork.ReportModuleObj
 
 			try
 			{
+				// The report folder, as the result writers create it: absent until results are saved.
+				Directory.CreateDirectory( FWAppObj.GetAppReportPath() );
 				if( ( ( BaseBRIVATRAModule )FWAppObj.FWHost.ModuleManager.ActiveModule ).GetFrameworkLicenses( FWAppObj.FWHost.ModuleManager.ActiveModule.AppLicenseName ) == LicenseType.DEMO ||
 					FWAppObj.FWHost.ModuleManager.ActiveModule.License == LicenseType.DEMO )
 				{
