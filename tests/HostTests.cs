@@ -114,13 +114,7 @@ namespace Tests
             try
             {
                 var form = new HostApplication.HostApplication();
-                form.Show();
-                Host host = FWAppObj.FWHost;
-                ListBox list = null;
-                Pump(() => (list = form.Controls.Find("lstModules", true).FirstOrDefault() as ListBox) != null);
-                list.SelectedItem = "Framework Test Solution";
-                typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
-                Pump(() => host.ModuleManager.ActiveModule?.AppDisplayName == "Framework Test Solution");
+                Host host = LoadApplication(form, "Framework Test Solution");
 
                 Click(form, "btnNewTest");
                 Assert.Equal("AppA", form.Text);

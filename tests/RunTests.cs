@@ -54,13 +54,7 @@ namespace Tests
             var form = new HostApplication.HostApplication();
             try
             {
-                form.Show();
-                Host host = FWAppObj.FWHost;
-                ListBox list = null;
-                HostTests.Pump(() => (list = form.Controls.Find("lstModules", true).FirstOrDefault() as ListBox) != null);
-                list.SelectedItem = "Framework Test Solution";
-                typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
-                HostTests.Pump(() => host.ModuleManager.ActiveModule?.AppDisplayName == "Framework Test Solution");
+                Host host = HostTests.LoadApplication(form, "Framework Test Solution");
                 AppLicense license = host.LicenseManager.AppLicenseList.Single(l => l.AppLicenseName == "Framework Test Solution");
                 int trialsLeft = license.NumberOfTrialsLeft;
 
