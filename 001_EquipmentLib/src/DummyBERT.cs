@@ -736,7 +736,7 @@ namespace EquipmentLib
 
         void IBertScope.DefaultSetup()
         {
-            throw new NotImplementedException();
+            DefaultSetup();
         }
 
         string IBertScope.GetSavedFilePath()

@@ -505,10 +505,13 @@ namespace AppFrameWork
         }
 
         /// <summary>
-        /// Shows a control in the live window of that title, in place of what it showed before.
+        /// Shows a control in the live window of that title, in place of what it showed before;
+        /// no control (a plot that could not be drawn) leaves the window as it is.
         /// </summary>
         public static void LiveUpdateFormControl(string strTitle, Control oControl)
         {
+            if (oControl == null)
+                return;
             RunOnUIThread(null, delegate ()
             {
                 Form oForm;
