@@ -874,6 +874,7 @@ namespace IxraTra.TestImplementation
 
             BertID = "BERT"; // Controlled by Sink;
             ScopeID = "Scope";
+            BertScope = (IBertScope)TestEquipmentObj.Equipment.GetEquipment(BertID);
 
             //Bert Setup
             FWAppObj.SetCheckCancelPoint();

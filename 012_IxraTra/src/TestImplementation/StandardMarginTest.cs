@@ -15,6 +15,14 @@ namespace IxraTra.TestImplementation
     public class StandardMarginTest : StandardComplianceTest
     {
         /// <summary>
+        /// A margin test runs as a compliance step (RunComplianceStep below).
+        /// </summary>
+        public StandardMarginTest()
+        {
+            IsComplianceStep = true;
+        }
+
+        /// <summary>
         /// When true, lower stress values are the harder ones. The search then moves the percentage
         /// the other way and tracks the minimum passing value instead of the maximum.
         /// </summary>
@@ -94,6 +102,7 @@ namespace IxraTra.TestImplementation
             string strTestCondition = PropertyName + "=" + FWAppObj.GetProperty(PropertyName);
 
             BertID = "BERT";
+            BertScope = (IBertScope)TestEquipmentObj.Equipment.GetEquipment(BertID);
             FWAppObj.SetCheckCancelPoint();
 
             Initialization();
