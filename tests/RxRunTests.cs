@@ -1,0 +1,123 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using AppFrameWork;
+using AppFrameWork.ReportModuleObj;
+using AppFrameWork.TestListObj;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Rx Test Solution's calibration and margin tests run from the RUN panel on the simulated
+    /// BERT and scope, with a project configuration written with the program's own types.
+    /// </summary>
+    public class RxRunTests
+    {
+        private static object New(Assembly asm, string type, Dictionary<string, object> values)
+        {
+            object o = Activator.CreateInstance(asm.GetType(type));
+            foreach (var kv in values)
+            {
+                FieldInfo f = o.GetType().GetField(kv.Key);
+                if (f != null)
+                    f.SetValue(o, kv.Value);
+                else
+                    o.GetType().GetProperty(kv.Key).SetValue(o, kv.Value);
+            }
+            return o;
+        }
+
+        [Fact]
+        public void RunPanelCalibratesAndMarginTestsOnTheSimulatedInstruments()
+        {
+            Host previous = FWAppObj.FWHost;
+            File.Delete(FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData\\ActiveApp.ini");
+            var shown = new List<string>();
+            var closer = new System.Windows.Forms.Timer { Interval = 300 };
+            closer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    // The message box keeps its text in a private field.
+                    shown.Add(f.Text + ": " + string.Join(" ", f.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Where(x => x.FieldType == typeof(string)).Select(x => x.GetValue(f))));
+                    f.Close();
+                }
+            };
+            closer.Start();
+            var form = new HostApplication.HostApplication();
+            try
+            {
+                form.Show();
+                Host host = FWAppObj.FWHost;
+                ListBox list = null;
+                HostTests.Pump(() => (list = form.Controls.Find("lstModules", true).FirstOrDefault() as ListBox) != null);
+
+                // The project: a group with a calibration (CalMethod reads the settings of tag ISI)
+                // and a margin test, and the calibration settings the CALIBRATION panel loads.
+                string config = FWAppObj.GetAppConfigPath();
+                var root = new TestNode { GroupName = "ROOT", TestNodeName = "Rx", Tag = "RX", IsGroup = true, ListTreeNode = new List<TestNode>() };
+                root.ListTreeNode.Add(new TestNode { TestNodeName = "ISI Cal", Tag = "ISI", GroupTag = "RX", RunCommad = "CalMethod", IsConditional = false, ComplianceLimit = new ComplianceLimit { LimitType = LimitType.TrueFalse } });
+                root.ListTreeNode.Add(new TestNode { TestNodeName = "Sj Margin", Tag = "MARG", GroupTag = "RX", RunCommad = "StandardMarginTest", IsConditional = false, ComplianceLimit = new ComplianceLimit { LimitType = LimitType.TrueFalse } });
+                new XmlEncription().Serialize(new TestTree { Node = root, AppName = "Rx Test Solution", AppLicenseName = "Rx Test Solution" }, config + "\\TestTree.xml");
+                Assembly ixra = Assembly.LoadFrom(host.ModuleManager.Modules.Single(m => m.AppDisplayName == "Rx Test Solution").ModulePath);
+                object defaults = New(ixra, "IxraTra.AppPanel.CalConfigDefault", new Dictionary<string, object>
+                {
+                    ["DefaultCalInput"] = "1", ["DefaultControlGain"] = "1", ["DefaultTargetValue"] = "0.05",
+                    ["DefaultMinLimit"] = "-0.1", ["DefaultMaxLimit"] = "0.1", ["CalMethod"] = "LINEAR",
+                });
+                object cal = New(ixra, "IxraTra.AppPanel.CalSettingContainer", new Dictionary<string, object>());
+                ((IList)cal.GetType().GetField("listCalConfiguration").GetValue(cal)).Add(New(ixra, "IxraTra.AppPanel.CalConfiguration",
+                    new Dictionary<string, object> { ["TestTag"] = "ISI", ["TestName"] = "ISI Cal", ["CalDefaultConfig"] = defaults }));
+                new XmlEncription().Serialize(cal, config + "\\CalSettings.xml");
+
+                list.SelectedItem = "Rx Test Solution";
+                typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
+                HostTests.Pump(() => host.ModuleManager.ActiveModule?.AppDisplayName == "Rx Test Solution");
+                // The equipment table's choices: the sink's BERT, CalMethod's BertScope and the scope.
+                foreach (var id in new[] { "BERT", "BertScope", "Scope" })
+                {
+                    FWAppObj.SetProperty(id + "Lib", id == "Scope" ? "DummyScope" : "DummyBertScope");
+                    FWAppObj.SetProperty(id + "EquipmentAddress", "");
+                }
+                ResultReport.AllResults.listResults?.Clear();
+
+                var select = host.ModuleManager.ActiveModule.Panels.OfType<StdPanelTestSelection>().Single();
+                select.Controls.Find("TestListTreeView", true).OfType<TreeView>().Single().Nodes[0].Checked = true;
+                var run = host.ModuleManager.ActiveModule.Panels.OfType<AppFrameWork.RunTestObj.RunTestPanel>().Single();
+                run.GetType().GetMethod("btnRun_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(run, new object[] { run, EventArgs.Empty });
+                // The run ends on the run thread, which then hands its last steps to this one.
+                HostTests.Pump(() => shown.Any(m => m.StartsWith("Tests completed")));
+                DateTime settle = DateTime.Now.AddSeconds(5);
+                HostTests.Pump(() => DateTime.Now > settle);
+                Assert.DoesNotContain(shown, m => m.StartsWith("Run Test") || m.StartsWith("Cal Error"));
+
+                // The calibration found its setting within the limits: the BERT setting read back
+                // and the scope's measurement are the result row's values.
+                ResultsContainer calibration = ResultReport.GetResultContainerByTag("ISI");
+                Assert.Equal(ResultValue.Pass, calibration.Result);
+                Assert.Equal("1", calibration.listResultItem.Single(i => i.Description == "ISI Settings").Value);
+                Assert.Equal("0", calibration.listResultItem.Single(i => i.Description == "Measured Value").Value);
+
+                // The base margin test applies no stress, so its search stops at once and ends in
+                // the code's own "Margin not Found": failed, with its table written.
+                ResultsContainer margin = ResultReport.GetResultContainerByTag("MARG");
+                Assert.Equal(ResultValue.Fail, margin.Result);
+                string table = margin.listResultItem.Single(i => i.ItemType == ReportItemType.Data).Value;
+                Assert.Contains("Results, FAIL", File.ReadAllText(FWAppObj.GetAppReportPath() + table));
+            }
+            finally
+            {
+                closer.Dispose();
+                form.Close();
+                FWAppObj.FWHost = previous;
+            }
+        }
+    }
+}
