@@ -44,6 +44,8 @@ namespace IxraTra
             // can already see it.
             FWAppObj.lCustomStepModule.Add(typeof(CalibrationStepModule));
             base.AddEvenHandler();
+            // The base handler starts the list afresh; the application's own handler joins it.
+            FWAppObj.listEvenHandler.Add(new SinkTestAppEvent());
 
             // This runs after the base handler, which is expected to have set Plugin. The cast
             // throws if Plugin is not a GenericSinkTestPlugin. The value is static, so the last
