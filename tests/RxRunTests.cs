@@ -76,10 +76,15 @@ namespace Tests
                 ((IList)cal.GetType().GetField("listCalConfiguration").GetValue(cal)).Add(New(ixra, "IxraTra.AppPanel.CalConfiguration",
                     new Dictionary<string, object> { ["TestTag"] = "ISI", ["TestName"] = "ISI Cal", ["CalDefaultConfig"] = defaults }));
                 new XmlEncription().Serialize(cal, config + "\\CalSettings.xml");
+                // The properties saved last hold "Use Default Value" and an older limit.
+                File.WriteAllLines(FWAppObj.GetAppAppDataPath() + "\\PropertyFile.ini",
+                    new[] { "DefaultCalValue,True,CONTROL,False,,,,", "ISI_MaxLimit,0.5,CONTROL,False,,,," });
 
                 list.SelectedItem = "Rx Test Solution";
                 typeof(Control).GetMethod("OnDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, new object[] { EventArgs.Empty });
                 HostTests.Pump(() => host.ModuleManager.ActiveModule?.AppDisplayName == "Rx Test Solution");
+                // With "Use Default Value" the project's default wins over the saved limit.
+                Assert.Equal("0.1", FWAppObj.GetProperty("ISI_MaxLimit"));
                 // The equipment table's choices: the sink's BERT, CalMethod's BertScope and the scope.
                 foreach (var id in new[] { "BERT", "BertScope", "Scope" })
                 {
