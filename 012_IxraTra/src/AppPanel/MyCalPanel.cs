@@ -14,7 +14,7 @@ namespace IxraTra.AppPanel
     /// Calibration panel: one tab (CustCalPage) per test with calibration settings, nested tabs per
     /// test condition. Each tab holds the setting boxes the calibration methods read as properties:
     /// &lt;Tag&gt;[_&lt;condition with "__"&gt;]_CalSettingInt, _Target, _MinLimit, _MaxLimit, _Gain
-    /// (and _Unit, set as a plain property). The settings are saved as CalSettings.xml in the
+    /// (and _Unit and _CalMethod, set as plain properties). The settings are saved as CalSettings.xml in the
     /// application's config folder. Counterpart of MarginSearchTestPannel.
     /// </summary>
     public class MyCalPanel : BaseBRIVATRAPanel, IAppPanel
@@ -577,6 +577,7 @@ namespace IxraTra.AppPanel
             AddSettingRow(oPage, "Max Limit: ", strPrefix + "_MaxLimit", oConfigDefault.DefaultMaxLimit, oConfigDefault.Unit, ref iRow);
 
             FWAppObj.SetProperty(strPrefix + "_Unit", oConfigDefault.Unit);
+            FWAppObj.SetProperty(strPrefix + "_CalMethod", oConfigDefault.CalMethod);
         }
 
         private void AddSettingRow(TabPage oPage, string strLabel, string strName, string strValue, string strUnit, ref int iRow)

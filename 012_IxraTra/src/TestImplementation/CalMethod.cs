@@ -227,6 +227,10 @@ namespace IxraTra.TestImplementation
                             Calibration.MinLimit = Double.Parse(FWAppObj.GetProperty(CalTag + tempCondition + "_MinLimit"));
                             Calibration.MaxLimit = Double.Parse(FWAppObj.GetProperty(CalTag + tempCondition + "_MaxLimit"));
                             Calibration.PIDGain = Double.Parse(FWAppObj.GetProperty(CalTag + tempCondition + "_Gain"));
+                            // The calibration method of the settings (DlgCalDefinition); AppDefined keeps the test's own.
+                            String strCalMethod = FWAppObj.GetProperty(CalTag + tempCondition + "_CalMethod");
+                            if (!String.IsNullOrEmpty(strCalMethod) && strCalMethod != "AppDefined")
+                                SearchMethod = strCalMethod.ToUpper().Replace("BINARY_TREE", "BINARYTREE");
                         }
                     }
                 }
