@@ -502,7 +502,11 @@ namespace AppFrameWork
             catch (Exception)
             {
             }
-            return MessageBox.Show(strMessage, strTitle, buttons).ToString();
+            // Shown on the UI thread: a box drawn on a run thread while the UI thread draws too
+            // dead-locks Mono's X11 driver.
+            string strPressed = "";
+            RunOnUIThread(null, delegate () { strPressed = MessageBox.Show(strMessage, strTitle, buttons).ToString(); });
+            return strPressed;
         }
 
         /// <summary>
