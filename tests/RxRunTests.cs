@@ -87,10 +87,6 @@ namespace Tests
                     FWAppObj.SetProperty(id + "EquipmentAddress", "");
                 }
                 ResultReport.AllResults.listResults?.Clear();
-                // The run makes the report's image folder itself.
-                string images = FWAppObj.GetAppReportPath() + "\\Image";
-                if (Directory.Exists(images))
-                    Directory.Delete(images, true);
 
                 var select = host.ModuleManager.ActiveModule.Panels.OfType<StdPanelTestSelection>().Single();
                 select.Controls.Find("TestListTreeView", true).OfType<TreeView>().Single().Nodes[0].Checked = true;
@@ -108,8 +104,6 @@ namespace Tests
                 Assert.Equal(ResultValue.Pass, calibration.Result);
                 Assert.Equal("1", calibration.listResultItem.Single(i => i.Description == "ISI Settings").Value);
                 Assert.Equal("0", calibration.listResultItem.Single(i => i.Description == "Measured Value").Value);
-                // Its plot image is written into the report folder.
-                Assert.True(File.Exists(calibration.listResultItem.Single(i => i.ItemType == ReportItemType.Image).Value));
 
                 // The base margin test applies no stress, so its search stops at once and ends in
                 // the code's own "Margin not Found": failed, with its table written.

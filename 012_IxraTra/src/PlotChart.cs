@@ -386,7 +386,6 @@ namespace IxraTra
 
                 string outFolder = FWAppObj.GetAppReportPath() + "\\Image";
                 string fname = outFolder + "\\" + this.TestTag + ".png";
-                Directory.CreateDirectory(outFolder); // on Mono "\\" is no path separator: fInfo.Directory below is not this folder
 
                 FileInfo fInfo = new FileInfo(fname);
                 if (!fInfo.Directory.Exists)
