@@ -1,7 +1,9 @@
 /* Stand-in for the Windows file system's path rules, for running the program under Mono on Linux.
  * Loaded with LD_PRELOAD: in the file-system calls Mono makes, '\' becomes '/', so a path the code
  * joins with '\' (C:\BRIVATRA\...) lands in real folders under the working folder (C:/BRIVATRA/...);
- * mkdir also creates the missing parents that a Windows path names, as Windows does. */
+ * mkdir also creates the missing parents that a Windows path names, as Windows does, and so does
+ * creating a file there: Mono sees no folder in such a path (Path.GetDirectoryName gives "",
+ * FileInfo.Directory the working folder), so the code's own "create the file's folder" step misses it. */
 #define _GNU_SOURCE
 #include <dlfcn.h>
 #include <dirent.h>
@@ -34,18 +36,29 @@ static const char *fix(const char *path, char *buf)
 
 #define NEXT(name) static __typeof__(name) *real; if (!real) real = dlsym(RTLD_NEXT, #name)
 
+/* Creates the missing parents of b, a path fix() turned from '\' into '/'. */
+static void parents(char *b, mode_t m)
+{
+    static __typeof__(mkdir) *mk; if (!mk) mk = dlsym(RTLD_NEXT, "mkdir");
+    for (char *s = b + 1; *s; s++)
+        if (*s == '/') { *s = '\0'; mk(b, m); *s = '/'; }
+}
+#define CREATING(p, path, b, creat) if ((p) != (path) && (creat)) parents(b, 0777)
+
 int open(const char *path, int flags, ...)
 {
     char b[PATH_MAX]; mode_t mode = 0; NEXT(open);
     if (flags & (O_CREAT | O_TMPFILE)) { va_list ap; va_start(ap, flags); mode = va_arg(ap, mode_t); va_end(ap); }
-    return real(fix(path, b), flags, mode);
+    const char *p = fix(path, b); CREATING(p, path, b, flags & O_CREAT);
+    return real(p, flags, mode);
 }
 
 int open64(const char *path, int flags, ...)
 {
     char b[PATH_MAX]; mode_t mode = 0; NEXT(open64);
     if (flags & (O_CREAT | O_TMPFILE)) { va_list ap; va_start(ap, flags); mode = va_arg(ap, mode_t); va_end(ap); }
-    return real(fix(path, b), flags, mode);
+    const char *p = fix(path, b); CREATING(p, path, b, flags & O_CREAT);
+    return real(p, flags, mode);
 }
 
 int openat(int dirfd, const char *path, int flags, ...)
@@ -55,8 +68,18 @@ int openat(int dirfd, const char *path, int flags, ...)
     return real(dirfd, fix(path, b), flags, mode);
 }
 
-FILE *fopen(const char *path, const char *mode) { char b[PATH_MAX]; NEXT(fopen); return real(fix(path, b), mode); }
-FILE *fopen64(const char *path, const char *mode) { char b[PATH_MAX]; NEXT(fopen64); return real(fix(path, b), mode); }
+FILE *fopen(const char *path, const char *mode)
+{
+    char b[PATH_MAX]; NEXT(fopen);
+    const char *p = fix(path, b); CREATING(p, path, b, mode[0] == 'w' || mode[0] == 'a');
+    return real(p, mode);
+}
+FILE *fopen64(const char *path, const char *mode)
+{
+    char b[PATH_MAX]; NEXT(fopen64);
+    const char *p = fix(path, b); CREATING(p, path, b, mode[0] == 'w' || mode[0] == 'a');
+    return real(p, mode);
+}
 int stat(const char *path, struct stat *st) { char b[PATH_MAX]; NEXT(stat); return real(fix(path, b), st); }
 int lstat(const char *path, struct stat *st) { char b[PATH_MAX]; NEXT(lstat); return real(fix(path, b), st); }
 int stat64(const char *path, struct stat64 *st) { char b[PATH_MAX]; NEXT(stat64); return real(fix(path, b), st); }
@@ -105,7 +128,6 @@ int mkdir(const char *path, mode_t m)
     char b[PATH_MAX]; NEXT(mkdir);
     const char *p = fix(path, b);
     if (p != path)
-        for (char *s = b + 1; *s; s++)
-            if (*s == '/') { *s = '\0'; real(b, m); *s = '/'; }
+        parents(b, m);
     return real(p, m);
 }
