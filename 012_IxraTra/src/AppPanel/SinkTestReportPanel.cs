@@ -68,10 +68,10 @@ namespace IxraTra.AppPanel
             {
                 foreach (ResultItem theItem in reportObj.listResultItem)
                 {
-                    if (theItem.ItemType == ReportItemType.SIXBYTEImageData)
+                    if (theItem.ItemType == ReportItemType.Text)
                     {
-                        // Only six-byte image items described exactly "Cal Parameter" pass their
-                        // Value to CalVariableStorage.DeleteParam.
+                        // Only text items described exactly "Cal Parameter" (CalMethod's WriteText)
+                        // pass their Value to CalVariableStorage.DeleteParam.
                         if (theItem.Description == "Cal Parameter")
                         {
                             CalVariableStorage.DeleteParam(theItem.Value);

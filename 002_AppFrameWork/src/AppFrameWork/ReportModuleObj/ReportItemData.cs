@@ -12,7 +12,6 @@ namespace AppFrameWork.ReportModuleObj
         Data,
         HiddenVar,
         HyperLink,
-        SIXBYTEImageData,
         ImageExternLocation,
         ImageIntern
     }
