@@ -1104,7 +1104,8 @@ namespace AppFrameWork.ReportModuleObj
             {
                 if (System.IO.File.Exists(strValue))
                 {
-                    string sFileName = System.IO.Path.GetFileName(strValue).Replace("/", "\\");
+                    // The file's name after its last '\' or '/', as on Windows (Mono's Path splits at '/' only).
+                    string sFileName = System.IO.Path.GetFileName(strValue.Replace("\\", "/")).Replace("/", "\\");
                     string sDirName = System.IO.Path.GetDirectoryName(strValue).Replace("/", "\\");
 
                     if (!System.IO.Directory.Exists(System.IO.Path.Combine(FWAppObj.GetAppReportPath(), "Image")))
