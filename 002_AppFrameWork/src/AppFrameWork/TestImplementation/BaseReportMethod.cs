@@ -15,9 +15,16 @@ namespace AppFrameWork.TestImplementation
         }
 
         /// <summary>
-        /// Adds this method's part to the report of FWReporter; a plain report method adds nothing.
+        /// Adds this method's part to the report of FWReporter through IReportImpl, which a report
+        /// method that names the interface again maps to its own GenerateReport; a plain report
+        /// method adds nothing.
         /// </summary>
-        public virtual void GenerateReport()
+        public void GenerateReport()
+        {
+            ((IReportImpl)this).GenerateReport();
+        }
+
+        void IReportImpl.GenerateReport()
         {
         }
     }
