@@ -111,6 +111,22 @@ namespace Tests
                 Assert.Equal(ResultValue.Fail, margin.Result);
                 string table = margin.listResultItem.Single(i => i.ItemType == ReportItemType.Data).Value;
                 Assert.Contains("Results, FAIL", File.ReadAllText(FWAppObj.GetAppReportPath() + table));
+
+                // The REPORT panel lists both; deleting the calibration's row also deletes its plot
+                // and its value in the calibration file.
+                string plot = FWAppObj.GetAppReportPath() + "\\Image\\" + calibration.listResultItem.Single(i => i.ItemType == ReportItemType.Image).Value;
+                string calFile = FWAppObj.GetAppAppDataPath() + "\\Calibration\\DummyBertScope\\Calibration.cal";
+                Assert.True(File.Exists(plot));
+                Assert.Contains("=1", File.ReadAllText(calFile));
+                var report = host.ModuleManager.ActiveModule.Panels.OfType<ReportModulePanel>().Single();
+                report.UpdateResultList();
+                ListView rows = report.Controls.Find("listViewReport", true).OfType<ListView>().Single();
+                Assert.Equal(new[] { "ISI Cal", "Sj Margin" }, rows.Items.Cast<ListViewItem>().Select(r => r.SubItems[1].Text));
+                rows.Items[0].Selected = true;
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(report.Controls.Find("btnDelete", true).Single(), new object[] { EventArgs.Empty });
+                Assert.Null(ResultReport.GetResultContainerByTag("ISI"));
+                Assert.False(File.Exists(plot));
+                Assert.DoesNotContain("=1", File.ReadAllText(calFile));
             }
             finally
             {
