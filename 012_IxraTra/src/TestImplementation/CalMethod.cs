@@ -377,6 +377,8 @@ namespace IxraTra.TestImplementation
                 Calibration.ComplexMeasurement = true;
 
                 Calibration.TestTag = CalTag;
+                Calibration.CalTag = CalTag;
+                Calibration.lUnit = lMeasUnit;
                 Calibration.lQueryParam = lQueryParam;
                 Calibration.lSetParam = lSetParam;
                 Calibration.lPermutationVar = lPermutationVar;
@@ -403,7 +405,7 @@ namespace IxraTra.TestImplementation
                     }
                 }
 
-                for (int i = 0; i < lCalParam.Count; i++)
+                for (int i = 0; i < lCalParam.Count && i < Calibration.lCalResult.Count; i++)
                 {
                     CalVariableStorage.WriteToStream(CalParam + "_" + lPermutationVar[i], Calibration.lCalResult[i].ToString());
                 }

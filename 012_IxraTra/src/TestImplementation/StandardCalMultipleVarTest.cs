@@ -170,10 +170,10 @@ namespace IxraTra.TestImplementation
                         bool CalPass = false;
                         double MatchedMeasValue = 9E+36;
                         double FinalMatchSetting = 9E+36;
-                        // Every parameter starts from m_lInitialSettings, even when lSetting was
-                        // filled from properties. The list therefore has to be filled when
-                        // CalParamOverride is false as well.
-                        lSetting = m_lInitialSettings;
+                        // Every parameter starts from m_lInitialSettings once it holds a setting
+                        // for each parameter; until then from the settings read above.
+                        if (m_lInitialSettings.Count == lPermutationVar.Count)
+                            lSetting = m_lInitialSettings;
                         j = 0;
                         CalDataPlot newData = new CalDataPlot();
                         newData.TestConditionTag = lPermutationVar[p];
