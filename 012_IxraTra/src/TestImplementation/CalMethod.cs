@@ -381,6 +381,8 @@ namespace IxraTra.TestImplementation
                 Calibration.ComplexMeasurement = true;
 
                 Calibration.TestTag = CalTag;
+                Calibration.CalTag = CalTag;
+                Calibration.lUnit = lMeasUnit;
                 Calibration.lQueryParam = lQueryParam;
                 Calibration.lSetParam = lSetParam;
                 Calibration.lPermutationVar = lPermutationVar;
@@ -407,7 +409,7 @@ namespace IxraTra.TestImplementation
                     }
                 }
 
-                for (int i = 0; i < lCalParam.Count; i++)
+                for (int i = 0; i < lCalParam.Count && i < Calibration.lCalResult.Count; i++)
                 {
                     CalVariableStorage.WriteToStream(CalParam + "_" + lPermutationVar[i], Calibration.lCalResult[i].ToString());
                 }
