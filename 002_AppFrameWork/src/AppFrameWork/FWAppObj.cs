@@ -516,13 +516,19 @@ namespace AppFrameWork
         [MethodDescription("Ask", "strQuestion:string, strTitle:string", new string[] { "Asks the user for a value and returns it." })]
         public static string Ask(string strQuestion, string strTitle)
         {
-            using (AskDialog oDlg = new AskDialog())
+            // On the UI thread, as ShowMessage's box.
+            string strAnswer = "";
+            RunOnUIThread(null, delegate ()
             {
-                oDlg.Text = strTitle;
-                oDlg.txtQuestionBox.Text = strQuestion;
-                oDlg.ShowDialog();
-                return oDlg.txtAnswer.Text;
-            }
+                using (AskDialog oDlg = new AskDialog())
+                {
+                    oDlg.Text = strTitle;
+                    oDlg.txtQuestionBox.Text = strQuestion;
+                    oDlg.ShowDialog();
+                    strAnswer = oDlg.txtAnswer.Text;
+                }
+            });
+            return strAnswer;
         }
 
         /// <summary>

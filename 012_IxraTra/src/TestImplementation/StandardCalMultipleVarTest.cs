@@ -346,7 +346,7 @@ namespace IxraTra.TestImplementation
                                     if (invalidCount > 3)
                                     {
                                         DialogResult dr = DialogResult.No;
-                                        dr = MessageBox.Show("Attempts to read measurement results are not successful after 4 trials.\nWould you like to continue calibration", "Invalid trials", MessageBoxButtons.YesNo);
+                                        dr = (DialogResult)Enum.Parse(typeof(DialogResult), FWAppObj.ShowMessage("Attempts to read measurement results are not successful after 4 trials.\nWould you like to continue calibration", "Invalid trials", "YesNo"));
                                         if (dr == DialogResult.No)
                                         {
                                             throw new AppFrameWork.AppFrameworkException("User has cancelled the test.");
@@ -481,7 +481,7 @@ namespace IxraTra.TestImplementation
                             if (j >= iMaxIteration || SameSetting > 3)
                             {
                                 DialogResult dr = DialogResult.No;
-                                dr = MessageBox.Show(result, "Trials Limit", MessageBoxButtons.YesNo);
+                                dr = (DialogResult)Enum.Parse(typeof(DialogResult), FWAppObj.ShowMessage(result, "Trials Limit", "YesNo"));
                                 double smallestDiff = (double)9E+36;
                                 int smallestVal = 0;
                                 if (dr == DialogResult.Yes)
@@ -740,7 +740,7 @@ namespace IxraTra.TestImplementation
             }
             catch (Exception e)
             {
-                MessageBox.Show(e.Message);
+                FWAppObj.ShowMessage(e.Message, "");
                 throw (new AppFrameWork.AppFrameworkException(e.Message));
             }
             finally
