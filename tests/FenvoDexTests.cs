@@ -64,5 +64,51 @@ namespace Tests
                 FWAppObj.FWHost = previous;
             }
         }
+
+        [Fact]
+        public void NewSessionLeavesTheApplicationFoldersAsAtStart()
+        {
+            Host previous = FWAppObj.FWHost;
+            string previousPath = FWAppObj.GetAppPath();
+            string app = Path.Combine(Path.GetTempPath(), "session-" + Guid.NewGuid().ToString("N"));
+            // The New Session question is answered OK; other boxes (the demo notice) are closed.
+            var answer = new Timer { Interval = 300 };
+            answer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
+                {
+                    Button ok = f.Controls.OfType<Button>().FirstOrDefault(b => b.Text == "OK");
+                    if (f.Text == "" && ok != null)
+                        ok.PerformClick();
+                    else
+                        f.Close();
+                }
+            };
+            answer.Start();
+            try
+            {
+                FWAppObj.SetAppPath(app);
+                Directory.CreateDirectory(FWAppObj.GetAppConfigPath());
+                Host host = new Host();
+                FWAppObj.FWHost = host;
+                host.ModuleManager.Initialize(Path.Combine(Path.GetTempPath(), "no-such-module-folder"));
+                host.ModuleManager.LoadModule("Framework Test Solution");
+                IModule module = host.ModuleManager.ActiveModule;
+                module.ProjectInfo = new ProjectInfoContainer { AppName = "Framework Test Solution", BaseAppName = "Framework Test Solution", Path = "", ProjectName = "" };
+                module.Initiaize(host);
+                File.WriteAllText(FWAppObj.GetAppAppDataPath() + "\\Old.txt", "last session");
+
+                module.GetType().GetMethod("NewSession").Invoke(module, null);
+                Assert.False(File.Exists(FWAppObj.GetAppAppDataPath() + "\\Old.txt"));
+                Assert.True(Directory.Exists(FWAppObj.GetAppConfigPath()));
+            }
+            finally
+            {
+                answer.Dispose();
+                FWAppObj.SetAppPath(previousPath);
+                FWAppObj.FWHost = previous;
+                Directory.Delete(app, true);
+            }
+        }
     }
 }

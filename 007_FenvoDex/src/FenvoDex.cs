@@ -724,6 +724,7 @@ namespace FenvoDex
                     }
                     break;
                 }
+                Directory.CreateDirectory(FWAppObj.GetAppConfigPath());
                 ResultReport.DeleteAllResults();
                 //clear TestTree
                 FWAppObj.TestTree = new TestTree();
