@@ -85,6 +85,35 @@ namespace Tests
             host.ModuleManager.ActiveModule.Panels.OfType<SessionInfoPanel>().Single().Controls["DUTManufacturer"];
 
         [Fact]
+        public void AnApplicationChosenFromTheListLeavesTheOpenProjectsFolder()
+        {
+            Host previous = FWAppObj.FWHost;
+            string previousPath = FWAppObj.GetAppPath();
+            string activeApp = FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData\\ActiveApp.ini";
+            File.Delete(activeApp);
+            string project = Path.Combine(Path.GetTempPath(), "ProjA-" + Guid.NewGuid().ToString("N"));
+            var closer = FenvoDexTests.CloseDialogs(new System.Collections.Generic.List<string>());
+            try
+            {
+                // The folder of the project open before the application is chosen.
+                FWAppObj.SetAppPath(project);
+                var form = new HostApplication.HostApplication();
+                LoadApplication(form, "Rx Test Solution");
+                form.Close();
+                Assert.Equal(@"C:\BRIVATRA", FWAppObj.GetAppPath());
+                Assert.False(File.Exists(project + "\\AppData\\PropertyFile.ini"));
+            }
+            finally
+            {
+                closer.Dispose();
+                File.Delete(activeApp);
+                FWAppObj.SetAppPath(previousPath);
+                FWAppObj.FWHost = previous;
+                Directory.Delete(project, true);
+            }
+        }
+
+        [Fact]
         public void NewProjectKeepsItsSessionValueThroughSaveAndTheNextStart()
         {
             Host previous = FWAppObj.FWHost;

@@ -411,8 +411,7 @@ namespace HostApplication
                 return;
             }
             module.ProjectInfo = projectInfo;
-            if (!string.IsNullOrEmpty(projectInfo.ProjectName))
-                FWAppObj.SetAppPath(projectInfo.Path + "\\" + projectInfo.ProjectName);
+            FWAppObj.SetAppPath(string.IsNullOrEmpty(projectInfo.ProjectName) ? @"C:\BRIVATRA" : projectInfo.Path + "\\" + projectInfo.ProjectName);
             module.Initiaize(m_Host);
             if (m_Host.FrameworkStyle == FrameworkStyle.DockStyle || m_Host.FrameworkStyle == FrameworkStyle.dockingStyle)
             {
