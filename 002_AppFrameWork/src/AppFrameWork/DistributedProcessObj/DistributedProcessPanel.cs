@@ -420,10 +420,6 @@ namespace AppFrameWork.DistributedProcessObj
             // 
             // pnlSecondary
             // 
-            this.pnlSecondary.Controls.Add(this.distributed_secondary_port);
-            this.pnlSecondary.Controls.Add(this.distributed_secondary_IP);
-            this.pnlSecondary.Controls.Add(this.label1);
-            this.pnlSecondary.Controls.Add(this.label2);
             this.pnlSecondary.Location = new System.Drawing.Point(87, 141);
             this.pnlSecondary.Name = "pnlSecondary";
             this.pnlSecondary.Size = new System.Drawing.Size(506, 163);
@@ -457,11 +453,6 @@ namespace AppFrameWork.DistributedProcessObj
             // 
             // pnlMaster
             // 
-            this.pnlMaster.Controls.Add(this.distributed_secondary_redirect_message);
-            this.pnlMaster.Controls.Add(this.distributed_master_port);
-            this.pnlMaster.Controls.Add(this.label4);
-            this.pnlMaster.Controls.Add(this.label5);
-            this.pnlMaster.Controls.Add(this.distributed_master_IP);
             this.pnlMaster.Location = new System.Drawing.Point(84, 140);
             this.pnlMaster.Name = "pnlMaster";
             this.pnlMaster.Size = new System.Drawing.Size(506, 161);
@@ -561,6 +552,16 @@ namespace AppFrameWork.DistributedProcessObj
             this.distributed_secondary_redirect_message.TabIndex = 22;
             this.distributed_secondary_redirect_message.Text = "Redirect Message";
             this.distributed_secondary_redirect_message.UseVisualStyleBackColor = true;
+            // Added once named: a box registers its property under its name when it is added.
+            this.pnlSecondary.Controls.Add(this.distributed_secondary_port);
+            this.pnlSecondary.Controls.Add(this.distributed_secondary_IP);
+            this.pnlSecondary.Controls.Add(this.label1);
+            this.pnlSecondary.Controls.Add(this.label2);
+            this.pnlMaster.Controls.Add(this.distributed_secondary_redirect_message);
+            this.pnlMaster.Controls.Add(this.distributed_master_port);
+            this.pnlMaster.Controls.Add(this.label4);
+            this.pnlMaster.Controls.Add(this.label5);
+            this.pnlMaster.Controls.Add(this.distributed_master_IP);
             // 
             // DistributedProcessPanel
             // 
