@@ -64,5 +64,30 @@ namespace Tests
                 FWAppObj.FWHost = previous;
             }
         }
+
+        [Fact]
+        public void SignalProcessorAnswersMinusOneForAWaveformFileItCannotRead()
+        {
+            Host previous = FWAppObj.FWHost;
+            var shown = new List<string>();
+            Timer closer = CloseDialogs(shown);
+            try
+            {
+                Host host = new Host();
+                FWAppObj.FWHost = host;
+                host.ModuleManager.Initialize(Path.Combine(Path.GetTempPath(), "no-such-module-folder"));
+                Type processor = System.Reflection.Assembly.LoadFrom(host.ModuleManager.Modules.Single(m => m.AppDisplayName == "Framework Test Solution").ModulePath)
+                    .GetType("FenvoDex.BRIVATRASignalProcessor");
+                object sp = processor.GetMethod("LaunchSignalProcessor").Invoke(null, new object[] { "Tests" });
+                object[] args = { "Channel1", Path.Combine(Path.GetTempPath(), "no-such-waveform.wfm") };
+                Assert.Equal(-1, processor.GetMethod("LoadSignalFromFile", new[] { typeof(string), typeof(string) }).Invoke(sp, args));
+                Assert.Contains("Read Waveform", shown);
+            }
+            finally
+            {
+                closer.Dispose();
+                FWAppObj.FWHost = previous;
+            }
+        }
     }
 }

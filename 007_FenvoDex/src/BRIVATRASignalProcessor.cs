@@ -166,8 +166,7 @@ namespace FenvoDex
             try
             {
                 BRIVATRASignal oChan = GetBRIVATRASignal(strChanName);
-                oChan.LoadSignalFromFile(strWaveformFile);
-                return 0;
+                return oChan.LoadSignalFromFile(strWaveformFile);
             }
             catch (Exception e)
             {
