@@ -198,7 +198,6 @@ namespace IxraTra.TestImplementation
                 Calibration.FastAutoScaleFactor = FastAutoScaleFactor;
 
                 Calibration.MeasUnit = MeasUnit;
-                Calibration.Unit = CalSettingUnit;
 
                 if (CalSettingName == "")
                 {
