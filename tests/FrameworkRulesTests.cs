@@ -248,6 +248,20 @@ namespace Tests
         }
 
         [Fact]
+        public void CsvReadStopsAtTheRecordLengthAndItsExtremesTakeTheLastSample()
+        {
+            FWAppObj.FWHost = new Host { DelegateStatus = delegate (bool b) { } };
+            // Six samples under "Record Length,4": the fourth, the last read, is the largest.
+            string csv = Path.Combine(work, "long.csv");
+            File.WriteAllText(csv, "Record Length,4,Points\r\nTime,Ampl\r\n0,0.5\r\n1,-1\r\n2,0.25\r\n3,2\r\n4,3\r\n5,-4\r\n");
+            BaseSignal signal = (BaseSignal)new BrivatraFileFormat(csv).GetSignalObject();
+            signal.ReadWaveform();
+            Assert.Equal(4, signal.RecordLength);
+            Assert.Equal(2, signal.MaxValue);
+            Assert.Equal(-1, signal.MinValue);
+        }
+
+        [Fact]
         public void VisaOpenOfAnAddressTheStandInCannotReachLeavesNoSession()
         {
             BRIVATRAVisaIO io = new BRIVATRAVisaIO();

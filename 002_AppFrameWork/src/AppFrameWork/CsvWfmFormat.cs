@@ -479,8 +479,8 @@ namespace AppFrameWork
             return (ReadWaveform(ChunkEndIndex, DataChunkBuffer.Length));
         }
         /// <summary>
-        /// Reads from readStartIndex to the end of the file or until more than ChunkEndIndex
-        /// samples are stored. RecordLength and ChunkLength are then replaced by the count actually
+        /// Reads from readStartIndex to the end of the file or until ChunkEndIndex samples are
+        /// stored. RecordLength and ChunkLength are then replaced by the count actually
         /// read.
         /// </summary>
         public override bool ReadWaveform(long readStartIndex, long readLength)
@@ -578,14 +578,13 @@ namespace AppFrameWork
                     }
                     // arrayCount is compared with ChunkEndIndex, an absolute index, while it
                     // counts rows read since the seek.
-                    if (arrayCount > this.ChunkEndIndex)
+                    if (arrayCount >= this.ChunkEndIndex)
                         break;
                 }
 
                 this.RecordLength = arrayCount;
                 this.ChunkLength = arrayCount;
-                // ct is one less than the count, so the min/max loop skips the last sample read.
-                ct = arrayCount - 1;
+                ct = arrayCount;
                 CloseFile();
 
                 bool updateDisp = false;
