@@ -262,6 +262,19 @@ namespace Tests
         }
 
         [Fact]
+        public void GwfmReadThroughTheContainerTakesTheIntervalAndTriggerOfItsHeader()
+        {
+            FWAppObj.FWHost = new Host { DelegateStatus = delegate (bool b) { } };
+            string file = Path.Combine(work, "interval.gwfm");
+            double[] data = { 1, 2, 3, 4 };
+            new BRIVATRAWfm(file, false, true).WriteData(ref data, 0, 3, 2e-10, 3);
+            BaseSignal signal = (BaseSignal)new BrivatraFileFormat(file).GetSignalObject();
+            signal.ReadWaveform();
+            Assert.Equal(2e-10, signal.SampleRate);
+            Assert.Equal(3, signal.TriggerPosition);
+        }
+
+        [Fact]
         public void VisaOpenOfAnAddressTheStandInCannotReachLeavesNoSession()
         {
             BRIVATRAVisaIO io = new BRIVATRAVisaIO();

@@ -148,6 +148,8 @@ namespace AppFrameWork
                 this.ReadFileHeader();
                  
                 this.RecordLength = m_WfmHeader.RecordLength;
+                this.SampleRate = m_WfmHeader.SampleIntervel;
+                this.TriggerPosition = m_WfmHeader.TriggerPosition;
                 if (readStartIndex >= this.RecordLength)
                 {
                     this.CloseFile();
