@@ -2786,7 +2786,10 @@ namespace RunScript
             else
             {
                 // Reaching Stop closes a single-step subroutine window, or reports completion in
-                // the main window. The Stop step itself is still executed by RunNext below.
+                // the main window. The Stop step itself is still executed by RunNext below; in the
+                // main window the run is then marked stopped, as a finished Run is, so the next
+                // Step or Run resets variables first.
+                bool bCompleted = false;
                 if (StateOperation.NextToExecute.GetType() == typeof(usrStepStop))
                 {
                     if (mSubroutineAction == SubroutineAction.RUN_SINGESTEP)
@@ -2796,11 +2799,12 @@ namespace RunScript
                     else
                     {
                         MessageBox.Show("Completed Run");
-                        StateOperation.StoppedTest = true;
+                        bCompleted = true;
                         
                     }
                 }
                 StateOperation.RunNext(StateOperation.NextToExecute);
+                if (bCompleted) StateOperation.StoppedTest = true;
             }
         }
         /// <summary>
