@@ -1686,9 +1686,9 @@ namespace AppFrameWork.RunTestObj
                         else
                         {
                             List<ConditionIteration> oITrationcol = FWAppObj.TestConditionContainer.GetAllPossibleConditions();
-                            // An empty condition tag falls back to the first possible condition.
-                            // This throws if the container reports no conditions.
-                            oCurrentITration = oITrationcol[0];
+                            // An empty condition tag falls back to the first possible condition,
+                            // or runs with no condition when none is defined.
+                            if (oITrationcol.Count > 0) oCurrentITration = oITrationcol[0];
                         }
 
                         TestConditionContainer.CurrentConditionInteration = oCurrentITration;
