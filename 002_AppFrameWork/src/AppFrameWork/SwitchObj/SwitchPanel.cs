@@ -145,11 +145,6 @@ namespace AppFrameWork.SwitchObj
             string strEquipment = CellText(dgvSwitch.CurrentRow, 1);
             string strCommand = CellText(dgvSwitch.CurrentRow, 2);
             Equipment oEquipment = Equipment.GetEquipment(strEquipment);
-            if (oEquipment == null)
-            {
-                FWAppObj.ShowMessage("Equipment " + strEquipment + " is not defined.", "Switch", "OK");
-                return;
-            }
             if (!oEquipment.WriteCmd(strCommand))
             {
                 FWAppObj.ShowMessage("Switching to " + strName + " failed.", "Switch", "OK");
