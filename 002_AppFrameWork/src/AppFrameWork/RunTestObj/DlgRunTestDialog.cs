@@ -22,6 +22,9 @@ namespace AppFrameWork.RunTestObj
         public DlgRunTestDialog()
         {
             InitializeComponent();
+            // The window is made here, on the UI thread: the run thread may write to the log
+            // before Show, and then goes through BeginInvoke.
+            CreateHandle();
         }
 
         /// <summary>
