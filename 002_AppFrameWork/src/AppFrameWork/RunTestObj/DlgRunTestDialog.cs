@@ -18,6 +18,7 @@ namespace AppFrameWork.RunTestObj
         private Button btnPause;
         private Button btnStop;
         private bool bPaused = false;
+        private bool bCloseAsked = false;
 
         public DlgRunTestDialog()
         {
@@ -25,6 +26,16 @@ namespace AppFrameWork.RunTestObj
             // The window is made here, on the UI thread: the run thread may write to the log
             // before Show, and then goes through BeginInvoke.
             CreateHandle();
+        }
+
+        /// <summary>
+        /// Closes the window. A close asked while the Stop question is open is ignored there (the
+        /// window is disabled); the window then closes when the question is answered.
+        /// </summary>
+        public new void Close()
+        {
+            bCloseAsked = true;
+            base.Close();
         }
 
         /// <summary>
@@ -93,7 +104,10 @@ namespace AppFrameWork.RunTestObj
 
         private void btnStop_Click(object sender, EventArgs e)
         {
-            if (FWAppObj.ShowMessage("Would you like to stop the test?", "Stop Test", "OKCancel") != "OK")
+            string strAnswer = FWAppObj.ShowMessage("Would you like to stop the test?", "Stop Test", "OKCancel");
+            if (bCloseAsked)
+                Close();
+            if (strAnswer != "OK" || bCloseAsked)
                 return;
 
             btnStop.Enabled = false;
