@@ -95,5 +95,36 @@ namespace Tests
                 FWAppObj.FWHost = previous;
             }
         }
+
+        [Fact]
+        public void RunTestsWithNothingTickedUsesNoTrialRun()
+        {
+            Host previous = FWAppObj.FWHost;
+            File.Delete(FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData\\ActiveApp.ini");
+            var shown = new List<string>();
+            Timer closer = FenvoDexTests.CloseDialogs(shown);
+            var form = new HostApplication.HostApplication();
+            try
+            {
+                Host host = HostTests.LoadApplication(form, "Framework Test Solution");
+                AppLicense license = host.LicenseManager.AppLicenseList.Single(l => l.AppLicenseName == "Framework Test Solution");
+                int trialsLeft = license.NumberOfTrialsLeft;
+                TestNode test = new TestNode { TestNodeName = "Eye on scope", Tag = "EYE", GroupTag = "RX", TestSelected = false };
+                FWAppObj.TestTree = new TestTree { Node = new TestNode { TestNodeName = "Receiver", Tag = "RX", IsGroup = true, ListTreeNode = new List<TestNode> { test } },
+                    AppName = FWAppObj.GetAppName(), AppLicenseName = FWAppObj.GetAppLicenseName() };
+
+                var run = host.ModuleManager.ActiveModule.Panels.OfType<RunTestPanel>().Single();
+                run.GetType().GetMethod("btnRun_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(run, new object[] { run, EventArgs.Empty });
+                HostTests.Pump(() => shown.Contains("Run Test") && !run.IsBusy());
+
+                Assert.Equal(trialsLeft, license.NumberOfTrialsLeft);
+            }
+            finally
+            {
+                closer.Dispose();
+                form.Close();
+                FWAppObj.FWHost = previous;
+            }
+        }
     }
 }

@@ -3389,6 +3389,7 @@ namespace AppFrameWork.RunTestObj
                 {
                     List<ConditionIteration> CNew = PVTStressTestPlan.GetAllPossibleConditions();
                     int iRNo = 1;
+                    AppLicense license = null;
 
                     if (FWAppObj.TestTree != null)
                     {
@@ -3421,11 +3422,12 @@ namespace AppFrameWork.RunTestObj
                         }
 
                         // A run that passes the checks above uses one trial run of the active
-                        // application's licence. The run that uses the last one leaves the licence
-                        // expired (ConsumeTrialAndCheckLicense returns false), and the checks
-                        // refuse every run after it.
-                        AppLicense license = FWAppObj.FWHost.LicenseManager.AppLicenseList.FirstOrDefault(l => l.AppLicenseName == FWAppObj.GetAppLicenseName());
-                        if (license != null)
+                        // application's licence: a manual sequence here, any other run once it is
+                        // past the "No tests are being selected" check below. The run that uses
+                        // the last one leaves the licence expired (ConsumeTrialAndCheckLicense
+                        // returns false), and the checks refuse every run after it.
+                        license = FWAppObj.FWHost.LicenseManager.AppLicenseList.FirstOrDefault(l => l.AppLicenseName == FWAppObj.GetAppLicenseName());
+                        if (license != null && FWAppObj.ManualTestSequence)
                             license.ConsumeTrialAndCheckLicense();
                     }
 
@@ -3750,6 +3752,9 @@ namespace AppFrameWork.RunTestObj
                                 else
                                 {
                                     bSelectedTest = true;
+                                    if (license != null)
+                                        license.ConsumeTrialAndCheckLicense();
+                                    license = null;
 
                                     TestConditionContainer oTestConditionContainer = FWAppObj.TestConditionContainer;
 
