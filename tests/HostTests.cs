@@ -92,6 +92,7 @@ namespace Tests
             string activeApp = FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData\\ActiveApp.ini";
             File.Delete(activeApp);
             string project = Path.Combine(Path.GetTempPath(), "ProjA-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(project);
             var closer = FenvoDexTests.CloseDialogs(new System.Collections.Generic.List<string>());
             try
             {
@@ -100,8 +101,15 @@ namespace Tests
                 var form = new HostApplication.HostApplication();
                 LoadApplication(form, "Rx Test Solution");
                 form.Close();
-                Assert.Equal(@"C:\BRIVATRA", FWAppObj.GetAppPath());
+                string rxFolder = FWAppObj.GetAppPath();
                 Assert.False(File.Exists(project + "\\AppData\\PropertyFile.ini"));
+
+                // Another application without a project keeps a folder of its own.
+                File.Delete(activeApp);
+                form = new HostApplication.HostApplication();
+                LoadApplication(form, "Framework Test Solution");
+                form.Close();
+                Assert.NotEqual(rxFolder, FWAppObj.GetAppPath());
             }
             finally
             {

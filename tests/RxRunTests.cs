@@ -61,7 +61,10 @@ namespace Tests
 
                 // The project: a group with a calibration (CalMethod reads the settings of tag ISI)
                 // and a margin test, and the calibration settings the CALIBRATION panel loads.
+                // Rx's own folder, which the program gives Rx when it is loaded without a project.
+                FWAppObj.SetAppPath(@"C:\BRIVATRA\Rx Test Solution");
                 string config = FWAppObj.GetAppConfigPath();
+                Directory.CreateDirectory(config);
                 var root = new TestNode { GroupName = "ROOT", TestNodeName = "Rx", Tag = "RX", IsGroup = true, ListTreeNode = new List<TestNode>() };
                 root.ListTreeNode.Add(new TestNode { TestNodeName = "ISI Cal", Tag = "ISI", GroupTag = "RX", RunCommad = "CalMethod", IsConditional = false, ComplianceLimit = new ComplianceLimit { LimitType = LimitType.TrueFalse } });
                 root.ListTreeNode.Add(new TestNode { TestNodeName = "Sj Margin", Tag = "MARG", GroupTag = "RX", RunCommad = "StandardMarginTest", IsConditional = false, ComplianceLimit = new ComplianceLimit { LimitType = LimitType.TrueFalse } });

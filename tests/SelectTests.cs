@@ -42,6 +42,8 @@ namespace Tests
         {
             Host previous = FWAppObj.FWHost;
             File.Delete(FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData\\ActiveApp.ini");
+            // The Framework's own folder, which the program gives it when it is loaded without a project.
+            FWAppObj.SetAppPath(@"C:\BRIVATRA\Framework Test Solution");
             string saved = FWAppObj.GetAppConfigPath() + "\\TestTree.xml";
             File.Delete(saved);
             File.Delete(saved + ".BRIVATRACrypt");

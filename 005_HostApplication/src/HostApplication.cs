@@ -319,11 +319,9 @@ namespace HostApplication
         {
             try
             {
-                // The framework's drivers, built in and from bin\EquipmentLib, registered once per
-                // process; and the config folder the panels write into before a project is loaded.
+                // The framework's drivers, built in and from bin\EquipmentLib, registered once per process.
                 if (AppFrameWork.TestEquipmentObj.Equipment.EquipmentDictionary.Count == 0)
                     AppFrameWork.TestEquipmentObj.Equipment.Initialize();
-                Directory.CreateDirectory(FWAppObj.GetAppConfigPath());
                 m_Host.ModuleManager.Initialize(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Modules"));
                 ProjectInfoContainer project = null;
                 string projectFile = m_Host.PropertyBag.GetProjectInfo().Trim();
@@ -411,7 +409,10 @@ namespace HostApplication
                 return;
             }
             module.ProjectInfo = projectInfo;
-            FWAppObj.SetAppPath(string.IsNullOrEmpty(projectInfo.ProjectName) ? @"C:\BRIVATRA" : projectInfo.Path + "\\" + projectInfo.ProjectName);
+            // With no project, each application keeps its own folder, C:\BRIVATRA\<display name>;
+            // its config folder is made for the panels, which write into it.
+            FWAppObj.SetAppPath(string.IsNullOrEmpty(projectInfo.ProjectName) ? @"C:\BRIVATRA\" + module.AppDisplayName : projectInfo.Path + "\\" + projectInfo.ProjectName);
+            Directory.CreateDirectory(FWAppObj.GetAppConfigPath());
             module.Initiaize(m_Host);
             if (m_Host.FrameworkStyle == FrameworkStyle.DockStyle || m_Host.FrameworkStyle == FrameworkStyle.dockingStyle)
             {
