@@ -363,8 +363,11 @@ namespace HostApplication
         private void LoadSelectedModule()
         {
             string name = m_ModuleList.SelectedItem as string;
-            if (name != null)
-                ReLoadModule(new ProjectInfoContainer { AppName = name, BaseAppName = name, Path = "", ProjectName = "" });
+            if (name == null)
+                return;
+            // The outgoing application's properties are saved in its own folder first, as the project commands do.
+            SaveProperty();
+            ReLoadModule(new ProjectInfoContainer { AppName = name, BaseAppName = name, Path = "", ProjectName = "" });
         }
 
         public IModule GetActiveModule()

@@ -709,10 +709,14 @@ namespace AppFrameWork
 
         /// <summary>
         /// Clears what the previous application left: event handlers, custom step modules, run
-        /// variables, live windows and the per-application tables.
+        /// variables, live windows, the per-application tables and the distribution role (the
+        /// DISTRIBUTE panel sets it only when its saved values change the boxes).
         /// </summary>
         public static void DisposeFWAppObj()
         {
+            EnableDistributedRun = false;
+            ManualTestSequence = false;
+            DistributedRole = "";
             listEvenHandler.Clear();
             lCustomStepModule.Clear();
             ClearVars();
