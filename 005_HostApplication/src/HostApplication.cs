@@ -404,6 +404,11 @@ namespace HostApplication
             m_Host.DockManager.ClearDockWindow();
             m_ModulePanel.Controls.Clear();
 
+            // The folder is set first, as loading reads its TestMethodDll. With no project, each
+            // application keeps its own folder, C:\BRIVATRA\<display name>; its config folder is
+            // made for the panels, which write into it.
+            FWAppObj.SetAppPath(string.IsNullOrEmpty(projectInfo.ProjectName) ? @"C:\BRIVATRA\" + projectInfo.BaseAppName : projectInfo.Path + "\\" + projectInfo.ProjectName);
+            Directory.CreateDirectory(FWAppObj.GetAppConfigPath());
             manager.LoadModule(projectInfo.BaseAppName);
             IModule module = manager.ActiveModule;
             if (module is DummyModule)
@@ -412,10 +417,6 @@ namespace HostApplication
                 return;
             }
             module.ProjectInfo = projectInfo;
-            // With no project, each application keeps its own folder, C:\BRIVATRA\<display name>;
-            // its config folder is made for the panels, which write into it.
-            FWAppObj.SetAppPath(string.IsNullOrEmpty(projectInfo.ProjectName) ? @"C:\BRIVATRA\" + module.AppDisplayName : projectInfo.Path + "\\" + projectInfo.ProjectName);
-            Directory.CreateDirectory(FWAppObj.GetAppConfigPath());
             module.Initiaize(m_Host);
             if (m_Host.FrameworkStyle == FrameworkStyle.DockStyle || m_Host.FrameworkStyle == FrameworkStyle.dockingStyle)
             {
