@@ -393,7 +393,7 @@ namespace EquipmentLib
 
         public bool AcquireWaveform(int iNoAcquisition)
         {
-            throw new NotImplementedException();
+            return true;
         }
 
         public bool SetAcqMode(AcqMode mode)
