@@ -16,11 +16,11 @@ namespace Tests
     /// <summary>The RUN panel of Framework Test Solution, started by its Run Tests handler.</summary>
     public class RunTests
     {
-        /// <summary>A Standard Measurement test whose step, saved as its dialog saves it, uses the given instruments.</summary>
-        private static TestNode MeasurementTest(string name, string tag, string scopeId, string bertId)
+        /// <summary>A Standard Measurement (or the given module's) test whose step, saved as its dialog saves it, uses the given instruments; fields are further script field/value pairs.</summary>
+        private static TestNode MeasurementTest(string name, string tag, string scopeId, string bertId, string module = "StandardMeasurementStepModule", params object[] fields)
         {
             // The step type is the one the loaded module registered (FenvoDex.dll is loaded from the module folder).
-            Type type = FWAppObj.lCustomStepModule.Single(t => t.Name == "StandardMeasurementStepModule");
+            Type type = FWAppObj.lCustomStepModule.Single(t => t.Name == module);
             object step = Activator.CreateInstance(type);
             Action<object, string, object> set = (o, field, value) => o.GetType().GetField(field).SetValue(o, value);
             set(step, "ScriptName", tag);
@@ -29,9 +29,11 @@ namespace Tests
             set(script, "TestTag", tag);
             set(script, "ScopeID", scopeId);
             set(script, "Channels", "CH1");
-            set(script, "AcquireWaveform", false); // the simulated scope does not acquire waveforms
+            set(script, "AcquireWaveform", false); // no waveform acquisition unless the fields ask for it
             set(script, "UseBERT", bertId != "");
             set(script, "BERTID", bertId);
+            for (int i = 0; i < fields.Length; i += 2)
+                set(script, (string)fields[i], fields[i + 1]);
             // Its ReadMeasurementAction is a visual script that sets MeasValue, as the step's own scripts do.
             object containers = script.GetType().GetField("ScriptContainers").GetValue(script);
             var userScripts = (System.Collections.IList)containers.GetType().GetField("UserScripts").GetValue(containers);
@@ -41,7 +43,21 @@ namespace Tests
             set(read, "ScriptName", "ReadMeasValue");
             userScripts.Add(read);
             type.GetMethod("SaveStep").Invoke(step, null);
-            return new TestNode { TestNodeName = name, Tag = tag, GroupTag = "RX", TestType = TestType.Module, CustomModuleName = "StandardMeasurementStepModule", RunCommad = tag, ComplianceLimit = new ComplianceLimit { LimitType = LimitType.Range, LowerLimit = "0", UpperLimit = "1", Unit = "V" }, TestSelected = true };
+            return new TestNode { TestNodeName = name, Tag = tag, GroupTag = "RX", TestType = TestType.Module, CustomModuleName = module, RunCommad = tag, ComplianceLimit = new ComplianceLimit { LimitType = LimitType.Range, LowerLimit = "0", UpperLimit = "1", Unit = "V" }, TestSelected = true };
+        }
+
+        /// <summary>The visual script ReadMeasValue the steps' ReadMeasurementAction runs: MeasValue = 0.42.</summary>
+        private static void SaveReadMeasValue()
+        {
+            Directory.CreateDirectory(FWAppObj.GetAppPath() + "\\visualscripts");
+            StateInfo setMeasValue = RunScriptTests.Step(1, "COMMON_FUNCTION", "FWAppObj.SetVar", "2");
+            setMeasValue.lstParam = new List<ParamInfo>
+            {
+                new ParamInfo { ParamName = "strName", ParamValue = "MeasValue", ParamType = "USERINPUT", ParamValueType = "System.String" },
+                new ParamInfo { ParamName = "strValue", ParamValue = "0.42", ParamType = "USERINPUT", ParamValueType = "System.String" },
+            };
+            RunScriptTests.SaveScript(FWAppObj.GetAppPath() + "\\visualscripts\\ReadMeasValue.xml", null,
+                new List<StateInfo> { RunScriptTests.Step(0, "START", "", "1"), setMeasValue, RunScriptTests.Step(2, "STOP", "", "") });
         }
 
         [Fact]
@@ -58,15 +74,7 @@ namespace Tests
                 AppLicense license = host.LicenseManager.AppLicenseList.Single(l => l.AppLicenseName == "Framework Test Solution");
                 int trialsLeft = license.NumberOfTrialsLeft;
 
-                Directory.CreateDirectory(FWAppObj.GetAppPath() + "\\visualscripts");
-                StateInfo setMeasValue = RunScriptTests.Step(1, "COMMON_FUNCTION", "FWAppObj.SetVar", "2");
-                setMeasValue.lstParam = new List<ParamInfo>
-                {
-                    new ParamInfo { ParamName = "strName", ParamValue = "MeasValue", ParamType = "USERINPUT", ParamValueType = "System.String" },
-                    new ParamInfo { ParamName = "strValue", ParamValue = "0.42", ParamType = "USERINPUT", ParamValueType = "System.String" },
-                };
-                RunScriptTests.SaveScript(FWAppObj.GetAppPath() + "\\visualscripts\\ReadMeasValue.xml", null,
-                    new List<StateInfo> { RunScriptTests.Step(0, "START", "", "1"), setMeasValue, RunScriptTests.Step(2, "STOP", "", "") });
+                SaveReadMeasValue();
                 FWAppObj.SetProperty("ScopeLib", "DummyScope");
                 FWAppObj.SetProperty("ScopeEquipmentAddress", "");
                 FWAppObj.SetProperty("BERTLib", "DummyBertScope");
@@ -93,6 +101,63 @@ namespace Tests
                 closer.Dispose();
                 form.Close();
                 FWAppObj.FWHost = previous;
+            }
+        }
+
+        [Fact]
+        public void SigTestStepReportsTheDataRateOfTheScopesWaveform()
+        {
+            Host previous = FWAppObj.FWHost;
+            File.Delete(FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData\\ActiveApp.ini");
+            // The stand-in where the step looks for SigTest "Tests": under the working folder for its
+            // File.Exists check (path stand-in), and at the root, where Mono's shell start runs it.
+            string[] places = { "C:\\Program Files (x86)\\SigTest Tests", "/Program Files (x86)/SigTest Tests" };
+            foreach (string place in places)
+            {
+                Directory.CreateDirectory(place);
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SigTest.exe"), place + "/SigTest.exe", true);
+            }
+            // DummyScope's saved waveform, C:\Temp\a.txt: random bits at 2.5 Gb/s (400 ps), 10 samples a bit, two-sample edges.
+            var rows = new List<string>();
+            var random = new Random(7);
+            for (int ui = 0, bit = 0, next; ui < 2000; ui++, bit = next)
+            {
+                next = random.Next(2);
+                for (int s = 0; s < 10; s++)
+                    rows.Add(FormattableString.Invariant($"{ui * 400e-12 + s * 40e-12:R},{(next != bit && s < 2 ? bit - 0.5 + (next - bit) * (s + 0.5) / 2 : next - 0.5):R}"));
+            }
+            Directory.CreateDirectory("C:\\Temp");
+            File.WriteAllLines("C:\\Temp\\a.txt", rows);
+            File.WriteAllText("C:\\Temp\\Template.dat", "[common]\n");
+            var shown = new List<string>();
+            Timer closer = FenvoDexTests.CloseDialogs(shown);
+            var form = new HostApplication.HostApplication();
+            try
+            {
+                Host host = HostTests.LoadApplication(form, "Framework Test Solution");
+                SaveReadMeasValue();
+                FWAppObj.SetProperty("ScopeLib", "DummyScope");
+                FWAppObj.SetProperty("ScopeEquipmentAddress", "");
+                TestNode test = MeasurementTest("SigTest on scope", "SIG", "Scope", "", "SigTestMeasurementStepModule",
+                    "AcquireWaveform", true, "SigTestVersion", "Tests", "SigTestTemplate", "C:\\Temp\\Template.dat");
+                test.IsConditional = false; // as the test dialog saves it with no condition tied
+                FWAppObj.TestTree = new TestTree { Node = new TestNode { TestNodeName = "Receiver", Tag = "RX", IsGroup = true, ListTreeNode = new List<TestNode> { test } } };
+                host.ModuleManager.ActiveModule.Panels.OfType<StdPanelTestSelection>().Single().SavePanel();
+                ResultReport.AllResults.listResults?.Clear();
+
+                var run = host.ModuleManager.ActiveModule.Panels.OfType<RunTestPanel>().Single();
+                run.GetType().GetMethod("btnRun_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(run, new object[] { run, EventArgs.Empty });
+                HostTests.Pump(() => shown.Contains("Tests completed") && !run.IsBusy());
+
+                ResultItem rate = ResultReport.GetResultContainerByTag("SIG").listResultItem.Single(i => i.Description == "Average Data Rate");
+                Assert.Equal(2.5, double.Parse(rate.Value), 6);
+            }
+            finally
+            {
+                closer.Dispose();
+                form.Close();
+                FWAppObj.FWHost = previous;
+                Directory.Delete(places[1], true);
             }
         }
 

@@ -334,7 +334,8 @@ namespace FenvoDex.FWCustomStepModule.StandardSigtestMeasurementStepModule
                 String strScreenShotPath = "";
                 FWAppObj.UpdateRunStats("Initializing Sigtest\n");
 
-                String strWaveformDir = System.IO.Path.GetDirectoryName(strWaveformFileName);
+                // The folder before its last '\' or '/', as on Windows (Mono's Path splits at '/' only).
+                String strWaveformDir = System.IO.Path.GetDirectoryName(strWaveformFileName.Replace("\\", "/"));
                 if (!System.IO.Directory.Exists(strWaveformDir))
                     System.IO.Directory.CreateDirectory(strWaveformDir);
 
