@@ -19,8 +19,9 @@ namespace Tests
         private static void Click(object panel, string handler) =>
             panel.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(panel, new object[] { panel, EventArgs.Empty });
 
-        /// <summary>Fills the next modal dialog's text fields (field name to text) and presses its OK.</summary>
-        private static Timer Answer(Dictionary<string, string> fields)
+        /// <summary>Fills the next modal dialog's text fields (field name to text), then lets
+        /// <paramref name="more"/> set its other controls, and presses its OK.</summary>
+        private static Timer Answer(Dictionary<string, string> fields, Action<Form> more = null)
         {
             var timer = new Timer { Interval = 200 };
             timer.Tick += delegate
@@ -31,6 +32,7 @@ namespace Tests
                 timer.Stop();
                 foreach (var kv in fields)
                     ((Control)Field(dlg, kv.Key)).Text = kv.Value;
+                more?.Invoke(dlg);
                 ((Button)Field(dlg, "btnOK")).PerformClick();
             };
             timer.Start();
@@ -60,14 +62,20 @@ namespace Tests
                     Click(panel, "btnAddGroup_Click");
                 using (Answer(new Dictionary<string, string> { ["TextAddTestName"] = "Jitter Tolerance", ["TextTestTag"] = "JTOL", ["TextTestImplMethod"] = "RunJtol" }))
                     Click(panel, "btnAddTest_Click");
+                // A Load Module test with a module that is not the list's first.
+                using (Answer(new Dictionary<string, string> { ["TextAddTestName"] = "SigTest Eye", ["TextTestTag"] = "SIGEYE", ["TextTestImplMethod"] = "Eye" },
+                    dlg => { ((RadioButton)Field(dlg, "rbLoadModule")).Checked = true; ((ComboBox)Field(dlg, "cbBoxModule")).SelectedItem = "SigTestMeasurementStepModule"; }))
+                    Click(panel, "btnAddTest_Click");
                 Click(panel, "btnSave_Click");
 
                 FWAppObj.TestTree = null;
                 panel.LoadTemplate();
                 TestNode root = FWAppObj.TestTree.Node;
                 Assert.Equal(new[] { "Receiver", "RX" }, new[] { root.TestNodeName, root.Tag });
-                TestNode test = root.ListTreeNode.Single();
+                TestNode test = root.ListTreeNode[0];
                 Assert.Equal(new[] { "Jitter Tolerance", "JTOL", "RunJtol", "RX" }, new[] { test.TestNodeName, test.Tag, test.RunCommad, test.GroupTag });
+                TestNode module = root.ListTreeNode[1];
+                Assert.Equal(new object[] { "SIGEYE", TestType.Module, "SigTestMeasurementStepModule" }, new object[] { module.Tag, module.TestType, module.CustomModuleName });
             }
             finally
             {

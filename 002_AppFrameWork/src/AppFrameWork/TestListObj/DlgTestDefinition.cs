@@ -67,6 +67,7 @@ namespace AppFrameWork.TestListObj
         public string UpperLimit{get;set;}
         public string LowerLimit{get;set;}
         public string Unit{get;set;}
+        public string CustomModuleName{get;set;}
         
         private TestTree TestTree = FWAppObj.TestTree;
 
@@ -237,6 +238,7 @@ namespace AppFrameWork.TestListObj
             UpperLimit = txtUpperLimit.Text;
             LowerLimit = txtLowerLimit.Text;
             Unit = txtUnit.Text;
+            CustomModuleName = cbBoxModule.Text;
 
 
         }
@@ -426,7 +428,7 @@ namespace AppFrameWork.TestListObj
 
 
             // TestLimitType is set by comboTestLimit_SelectedIndexChanged, and UpperLimit,
-            // LowerLimit and Unit only by btnOK_Click. OK must therefore be pressed before this
+            // LowerLimit, Unit and CustomModuleName only by btnOK_Click. OK must therefore be pressed before this
             // copy, or the limit fields keep whatever they held before.
             NewLimit.LimitType = TestLimitType;
             NewLimit.UpperLimit = UpperLimit;
@@ -439,9 +441,10 @@ namespace AppFrameWork.TestListObj
             oNode.Tag = TextTestTag.Text;
             oNode.TestType = TestMethodType;
             // The custom module name is only written for Module steps, so other types keep any
-            // earlier value.
+            // earlier value. It is the one chosen when OK was pressed, since the rebuild above
+            // clears the list's choice.
             if (oNode.TestType == TestType.Module)
-                oNode.CustomModuleName = cbBoxModule.Text;
+                oNode.CustomModuleName = CustomModuleName;
             oNode.RunCommad = TextTestImplMethod.Text;
             oNode.IsConditional = IsTieCondition.Checked;
             // Post-test is stored as not pre-test. The two radio buttons form one pair, so exactly
