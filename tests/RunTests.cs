@@ -97,6 +97,44 @@ namespace Tests
         }
 
         [Fact]
+        public void RunTestsRunsPythonTestsOnPython3WithTheirParameters()
+        {
+            Host previous = FWAppObj.FWHost;
+            File.Delete(FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData\\ActiveApp.ini");
+            // The link the README gives, in the working folder: C:\Python27\python.exe is Debian's python3.
+            Directory.CreateDirectory(@"C:\Python27");
+            System.Diagnostics.Process.Start("ln", "-sfn /usr/bin/python3 C:/Python27/python.exe").WaitForExit();
+            string written = Path.Combine(Path.GetTempPath(), "python-test-" + Guid.NewGuid().ToString("N") + ".txt");
+            var shown = new List<string>();
+            Timer closer = FenvoDexTests.CloseDialogs(shown);
+            var form = new HostApplication.HostApplication();
+            try
+            {
+                Host host = HostTests.LoadApplication(form, "Framework Test Solution");
+                Directory.CreateDirectory(FWAppObj.GetAppScriptPath());
+                File.WriteAllText(FWAppObj.GetAppScriptPath() + "\\Multiply.py",
+                    "import sys\nwith open(sys.argv[1], 'a') as f:\n    print(f'{sys.argv[2]}*{sys.argv[3]}={int(sys.argv[2]) * int(sys.argv[3])}', file=f)\n");
+                Func<string, string, TestNode> python = (tag, param) => new TestNode { TestNodeName = tag, Tag = tag, GroupTag = "PY", TestType = TestType.Python, RunCommad = "Multiply", TestParam = written + " " + param, ComplianceLimit = new ComplianceLimit { LimitType = LimitType.TrueFalse }, TestSelected = true };
+                FWAppObj.TestTree = new TestTree { Node = new TestNode { TestNodeName = "Python", Tag = "PY", IsGroup = true, ListTreeNode = new List<TestNode> { python("SIX", "2 3"), python("TWENTY", "4 5") } } };
+                host.ModuleManager.ActiveModule.Panels.OfType<StdPanelTestSelection>().Single().SavePanel();
+
+                var run = host.ModuleManager.ActiveModule.Panels.OfType<RunTestPanel>().Single();
+                run.GetType().GetMethod("btnRun_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(run, new object[] { run, EventArgs.Empty });
+                HostTests.Pump(() => shown.Contains("Tests completed") && !run.IsBusy());
+
+                // Each test's script ran with its parameters, the second after the first.
+                Assert.Equal(new[] { "2*3=6", "4*5=20" }, File.ReadAllLines(written));
+            }
+            finally
+            {
+                closer.Dispose();
+                form.Close();
+                FWAppObj.FWHost = previous;
+                File.Delete(written);
+            }
+        }
+
+        [Fact]
         public void RunTestsWithNothingTickedUsesNoTrialRun()
         {
             Host previous = FWAppObj.FWHost;
