@@ -428,8 +428,8 @@ namespace AppFrameWork.TestListObj
 
 
             // TestLimitType is set by comboTestLimit_SelectedIndexChanged, and UpperLimit,
-            // LowerLimit, Unit and CustomModuleName only by btnOK_Click. OK must therefore be pressed before this
-            // copy, or the limit fields keep whatever they held before.
+            // LowerLimit, Unit and CustomModuleName only by btnOK_Click. OK must therefore be
+            // pressed before this copy, or the limit fields keep whatever they held before.
             NewLimit.LimitType = TestLimitType;
             NewLimit.UpperLimit = UpperLimit;
             NewLimit.LowerLimit = LowerLimit;
