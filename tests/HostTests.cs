@@ -36,6 +36,16 @@ namespace Tests
             return host;
         }
 
+        /// <summary>Opens the RUN tab and clicks Run Tests, as a user does. The panel's window is made
+        /// when its tab shows; until then Mono runs its Invoke calls on the run thread itself.</summary>
+        internal static void ClickRunTests(AppFrameWork.RunTestObj.RunTestPanel run)
+        {
+            TabPage page = (TabPage)run.Parent;
+            ((TabControl)page.Parent).SelectedTab = page;
+            Pump(() => run.IsHandleCreated);
+            run.GetType().GetMethod("btnRun_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(run, new object[] { run, EventArgs.Empty });
+        }
+
         [Fact]
         public void HostListsInstalledModulesLoadsOneAndSavesItOnClose()
         {

@@ -90,7 +90,7 @@ namespace Tests
                 ResultReport.AllResults.listResults?.Clear();
 
                 var run = host.ModuleManager.ActiveModule.Panels.OfType<RunTestPanel>().Single();
-                run.GetType().GetMethod("btnRun_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(run, new object[] { run, EventArgs.Empty });
+                HostTests.ClickRunTests(run);
                 HostTests.Pump(() => shown.Contains("Tests completed") && !run.IsBusy());
 
                 Assert.Equal(new[] { "EYE:0.42:Pass", "EYEBERT:0.42:Pass" }, ResultReport.AllResults.listResults.Select(r => r.TestTag + ":" + r.Value + ":" + r.Result).ToArray());
@@ -146,7 +146,7 @@ namespace Tests
                 ResultReport.AllResults.listResults?.Clear();
 
                 var run = host.ModuleManager.ActiveModule.Panels.OfType<RunTestPanel>().Single();
-                run.GetType().GetMethod("btnRun_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(run, new object[] { run, EventArgs.Empty });
+                HostTests.ClickRunTests(run);
                 HostTests.Pump(() => shown.Contains("Tests completed") && !run.IsBusy());
 
                 ResultItem rate = ResultReport.GetResultContainerByTag("SIG").listResultItem.Single(i => i.Description == "Average Data Rate");
@@ -184,7 +184,7 @@ namespace Tests
                 host.ModuleManager.ActiveModule.Panels.OfType<StdPanelTestSelection>().Single().SavePanel();
 
                 var run = host.ModuleManager.ActiveModule.Panels.OfType<RunTestPanel>().Single();
-                run.GetType().GetMethod("btnRun_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(run, new object[] { run, EventArgs.Empty });
+                HostTests.ClickRunTests(run);
                 HostTests.Pump(() => shown.Contains("Tests completed") && !run.IsBusy());
 
                 // Each test's script ran with its parameters, the second after the first.
@@ -217,7 +217,7 @@ namespace Tests
                     AppName = FWAppObj.GetAppName(), AppLicenseName = FWAppObj.GetAppLicenseName() };
 
                 var run = host.ModuleManager.ActiveModule.Panels.OfType<RunTestPanel>().Single();
-                run.GetType().GetMethod("btnRun_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(run, new object[] { run, EventArgs.Empty });
+                HostTests.ClickRunTests(run);
                 HostTests.Pump(() => shown.Contains("Run Test") && !run.IsBusy());
 
                 Assert.Equal(trialsLeft, license.NumberOfTrialsLeft);

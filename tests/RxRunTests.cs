@@ -99,7 +99,7 @@ namespace Tests
                 var select = host.ModuleManager.ActiveModule.Panels.OfType<StdPanelTestSelection>().Single();
                 select.Controls.Find("TestListTreeView", true).OfType<TreeView>().Single().Nodes[0].Checked = true;
                 var run = host.ModuleManager.ActiveModule.Panels.OfType<AppFrameWork.RunTestObj.RunTestPanel>().Single();
-                run.GetType().GetMethod("btnRun_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(run, new object[] { run, EventArgs.Empty });
+                HostTests.ClickRunTests(run);
                 // The run ends on the run thread, which then hands its last steps to this one.
                 HostTests.Pump(() => shown.Any(m => m.StartsWith("Tests completed")));
                 DateTime settle = DateTime.Now.AddSeconds(5);
