@@ -2,9 +2,11 @@
 // a console program taking the arguments FenvoDex's SigTestLib.RunSigTest gives it,
 //   [/e ][/C n ][/SM ][/Rj v ]/f  /s "<waveform>" /t "<template>" /o "<result file>"
 // It reads the waveform as rows of "time,value" (seconds, volts) and measures it at its threshold
-// crossings (threshold = middle of the swing): the unit interval is the slope of the least-squares
-// line through the crossing times against their unit-interval counts, and each crossing's distance
-// from that grid gives Rj (RMS; /Rj v gives v instead) and Dj_dd (peak-to-peak);
+// crossings (threshold = middle of the swing): each gap between crossings is counted in unit intervals
+// of the estimate that the sum of the gaps over the sum of their counts returns unchanged (the first
+// estimate: the mean of the gaps shorter than 1.5 x the shortest); the unit interval is the slope of
+// the least-squares line through the crossing times against their unit-interval counts, and each
+// crossing's distance from that grid gives Rj (RMS; /Rj v gives v instead) and Dj_dd (peak-to-peak);
 // Tj@E-12 = Dj_dd + 14.069 x Rj. A unit interval whose centre lies in the middle tenth of the swing
 // is an eye violation, a "Transition" one where a crossing starts it. The template must exist and is
 // not read. The result file is what SigTestLib.ComputeResult reads: a tab-separated line of item
@@ -83,13 +85,21 @@ namespace SigTest
             if (crossings.Count < 2)
                 throw new InvalidDataException("Waveform has fewer than two threshold crossings");
 
-            // Unit-interval count of each crossing from the first: each gap in unit intervals, taking the
-            // mean of the gaps of one unit interval (those within half the shortest gap of it).
+            // Unit-interval count of each crossing from the first: each gap in unit intervals. The first
+            // estimate of one unit interval is the mean of the gaps shorter than 1.5 x the shortest; then,
+            // until it no longer changes, the sum of the gaps over the sum of their counts.
             var gaps = Enumerable.Range(1, crossings.Count - 1).Select(k => crossings[k] - crossings[k - 1]).ToList();
-            double shortest = gaps.Min(), single = gaps.Where(g => g < 1.5 * shortest).Average();
+            double shortest = gaps.Min(), single = gaps.Where(g => g < 1.5 * shortest).Average(), previous;
+            List<double> gapCounts;
+            do
+            {
+                previous = single;
+                gapCounts = gaps.Select(g => Math.Max(1, Math.Round(g / previous))).ToList();
+                single = gaps.Sum() / gapCounts.Sum();
+            } while (single != previous);
             var counts = new List<double> { 0 };
-            foreach (double gap in gaps)
-                counts.Add(counts[counts.Count - 1] + Math.Max(1, Math.Round(gap / single)));
+            foreach (double count in gapCounts)
+                counts.Add(counts[counts.Count - 1] + count);
             // Least-squares line time = phase + ui * count.
             double n = crossings.Count, mx = counts.Average(), my = crossings.Average();
             double sxy = 0, sxx = 0;

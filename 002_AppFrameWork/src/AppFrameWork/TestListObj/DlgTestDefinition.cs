@@ -595,6 +595,7 @@ namespace AppFrameWork.TestListObj
             if (TextTestImplMethod.Text == "")
             {
                 System.Windows.Forms.MessageBox.Show("You must defined a python script to be able to edit");
+                return;
             }
             // First check whether the text has .py.
             string strFile = FWAppObj.GetAppScriptPath() + "\\" + TextTestImplMethod.Text;
