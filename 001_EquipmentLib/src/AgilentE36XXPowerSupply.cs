@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO.Ports;
 using System.Threading;
 using AppFrameWork;
@@ -158,7 +159,7 @@ namespace EquipmentLib
             Thread.Sleep(100);
             // The range is set to P8V before the protection level and its enable are sent.
             WriteCmd("VOLTage:RANGe P8V");
-            WriteCmd("VOLTage:PROTection " + dOvrV1);
+            WriteCmd("VOLTage:PROTection " + dOvrV1.ToString(CultureInfo.InvariantCulture));
             WriteCmd("VOLTage:PROTection:STATe ON");
         }
 
@@ -178,21 +179,21 @@ namespace EquipmentLib
 
         public void SetVoltage(double dVoltage)
         {
-            WriteCmd("VOLT " + dVoltage);
+            WriteCmd("VOLT " + dVoltage.ToString(CultureInfo.InvariantCulture));
         }
 
         public void SetVoltage(int iChannel, double dVoltage)
         {
             WriteCmd("INSTrument:SELect OUTPut" + iChannel);
             Thread.Sleep(100);
-            WriteCmd("VOLT " + dVoltage);
+            WriteCmd("VOLT " + dVoltage.ToString(CultureInfo.InvariantCulture));
         }
 
         public void SetCurrent(int iChannel, double dCurrent)
         {
             WriteCmd("INSTrument:SELect OUTPut" + iChannel);
             Thread.Sleep(100);
-            WriteCmd("CURR " + dCurrent);
+            WriteCmd("CURR " + dCurrent.ToString(CultureInfo.InvariantCulture));
         }
 
         public double GetCurrent(int iChannel)
@@ -215,7 +216,7 @@ namespace EquipmentLib
         {
             WriteCmd("INSTrument:SELect OUTPut" + iChannel);
             Thread.Sleep(100);
-            WriteCmd("APPLY " + Voltage + "," + Current);
+            WriteCmd("APPLY " + Voltage.ToString(CultureInfo.InvariantCulture) + "," + Current.ToString(CultureInfo.InvariantCulture));
         }
 
         public double GetVoltage()
