@@ -123,7 +123,7 @@ namespace EquipmentLib
 
         public string SaveTrace(string strFile)
         {
-            string destinationFile = GetSavedTracePath() + @"\" + strFile;
+            string destinationFile = strFile.ToUpper().EndsWith(".CSV") ? strFile : strFile + ".csv";
 
             if (!strFile.ToUpper().EndsWith(".CSV"))
                 strFile = strFile + ".csv";
