@@ -459,7 +459,7 @@ namespace EquipmentLib
             // Any modulation other than PAM3 or PAM4 throws. The millivolt wrapper SetOutputLevel1
             // swallows that exception.
             if (str.Contains("PAM3")||str.Contains("PAM4"))
-                WriteCmd(":OUTPut:PAM4:LEVel1:VOLTage " + dTmp.ToString("F3"));
+                WriteCmd(":OUTPut:PAM3:LEVel1:VOLTage " + dTmp.ToString("F3"));
             else
                 throw new NotSupportedException();
         }
