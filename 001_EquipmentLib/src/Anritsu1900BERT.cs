@@ -1290,7 +1290,7 @@ namespace EquipmentLib
                 WriteCmd(":MODule:ID " + iPPG_ID);
                 WriteCmd(":PORT:ID 1");
 
-                return double.Parse(Query(":OUTPut:DATA:OFFSet? DATA"));
+                return double.Parse(Query(":OUTPut:DATA:OFFSet? DATA")) * 1000;
             }
             catch (Exception)
             {

@@ -257,7 +257,7 @@ namespace EquipmentLib
                 WriteString(":" + "MODule:ID 6");
                 WriteString(":" + "PORT:ID 1");
                 WriteCmd(":" + "SOURce:JITTer:BUJ:ENABle ON");
-                WriteCmd(":" + "SOURce:JITTer:BUJ:AMPLitude " + dBuj.ToString());
+                WriteCmd(":" + "SOURce:JITTer:BUJ:AMPLitude " + (dBuj / 100).ToString());
             }
             catch { }
         }
@@ -847,9 +847,9 @@ namespace EquipmentLib
         {
             try
             {
-                // Truncated to a multiple of 4 mV before sending. For example 0.0155 V gives 15
-                // and then 12 mV, so 0.012 is sent.
-                double temp = ((int)(dOffset * 1000.0)) / 4 * 4 / 1000.0;
+                // Given in millivolts and truncated to a multiple of 4 mV before sending in volts.
+                // For example 15.5 mV gives 15 and then 12 mV, so 0.012 is sent.
+                double temp = ((int)dOffset) / 4 * 4 / 1000.0;
                 SetOffset(temp);
             }
             catch (Exception ex)
@@ -1263,14 +1263,14 @@ namespace EquipmentLib
         }
 
         /// <summary>
-        /// This reads cursor 2 in dB and returns 10^(100/dB). It is not the inverse of SetPreShoot,
-        /// which sends 20·log10(100/percent), and a reading of 0 dB gives infinity.
+        /// This reads cursor 2 in dB and returns 100/10^(dB/20), the inverse of SetPreShoot,
+        /// which sends 20·log10(100/percent).
         /// </summary>
         public double GetCurrentPreShoot()
         {
             double deinDB = GetCurrentPreShootInDB();
 
-            return (Math.Pow(10, 100 / (deinDB)));
+            return (100 / Math.Pow(10, deinDB / 20));
         }
 
         public void SetPreShoot(double dPreshootInPercent)
@@ -1281,13 +1281,12 @@ namespace EquipmentLib
         }
 
         /// <summary>
-        /// This reads cursor 2, which is the pre-shoot value, not the de-emphasis cursor 1 that
-        /// SetDeEmphasis writes.
+        /// This reads cursor 1, the de-emphasis cursor that SetDeEmphasis writes.
         /// </summary>
         public double GetCurrentDeEmphasis()
         {
-            double deinDB = GetCurrentPreShootInDB();
-            return (Math.Pow(10, deinDB / 100));
+            double deinDB = GetCurrentDeEmphasisInDB();
+            return (100 * Math.Pow(10, deinDB / 20));
         }
 
         /// <summary>
