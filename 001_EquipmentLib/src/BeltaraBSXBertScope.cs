@@ -216,7 +216,7 @@ namespace EquipmentLib
         }
         public void SetEQOffset(double dOffset)
         {
-            SetClockCommonModeOffset(dOffset);
+            SetCommonModeOffset(dOffset);
         }
         public double GetEQOffset()
         {
