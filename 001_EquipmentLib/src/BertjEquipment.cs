@@ -101,6 +101,7 @@ namespace EquipmentLib
             }
             catch (Exception)
             {
+                throw;
             }
         }
 
@@ -319,8 +320,7 @@ namespace EquipmentLib
         }
 
         /// <summary>
-        /// The level is given in millivolts. Any failure in setting it is swallowed, so the caller
-        /// gets no signal that the level was not applied.
+        /// The level is given in millivolts. Any failure in setting it is passed on to the caller.
         /// </summary>
         public void SetOutputLevel(double dLevel) 
         {
@@ -330,6 +330,7 @@ namespace EquipmentLib
             }
             catch (Exception ae)
             {
+                throw;
 
             }
         }
@@ -351,7 +352,7 @@ namespace EquipmentLib
         }
         public void SetOutputLevelInVolt(double dLevel) 
         {
-            WriteCmd(":SOURce:VOLTage:AMPLitude 'M1.DataOut1'," + dLevel.ToString());
+            WriteCmd(":SOURce:VOLTage:AMPLitude 'M1.DataOut1'," + dLevel.ToString(System.Globalization.CultureInfo.InvariantCulture));
             Wait();
 
         }
@@ -360,7 +361,7 @@ namespace EquipmentLib
         {
 
             string strValue = Query(":SOURce:VOLTage:AMPLitude? 'M1.DataOut1'");
-            return double.Parse(strValue);
+            return double.Parse(strValue, System.Globalization.CultureInfo.InvariantCulture);
 
         }
         public void SetClockOutputLevel(double dLevel) 
@@ -954,8 +955,8 @@ namespace EquipmentLib
 
         public double GetCarrierFreqOfModulatedRefClock()
         {
-            // This query targets 'M1.ClkGen', but the matching setter writes to 'M3.DataOut1'.
-            string strValue = Query(":SOURce:MODulated:CLOCk:CFRequency? 'M1.ClkGen'");
+            // This query targets 'M3.DataOut1', the same port the matching setter writes to.
+            string strValue = Query(":SOURce:MODulated:CLOCk:CFRequency? 'M3.DataOut1'");
             return double.Parse(strValue);
         }
         #endregion

@@ -116,6 +116,7 @@ namespace EquipmentLib
             }
             catch (Exception)
             {                
+                throw;
             }
         }
 
@@ -430,8 +431,7 @@ namespace EquipmentLib
             throw new NotImplementedException();
         }
         /// <summary>
-        /// The input is in mV. Example: 800 sends 0.8 V. Any failure is swallowed, so the caller
-        /// gets no error when the level was not applied.
+        /// The input is in mV. Example: 800 sends 0.8 V. Any failure is passed on to the caller.
         /// </summary>
         public void SetOutputLevel(double dLevel)
         {
@@ -441,6 +441,7 @@ namespace EquipmentLib
             }
             catch (Exception)
             {
+                throw;
             }
         }
         /// <summary>
@@ -460,12 +461,12 @@ namespace EquipmentLib
         }
         public void SetOutputLevelInVolt(double dLevel)
         {
-            WriteCmd(@":SOURce:VOLTage:AMPLitude 'M1.DataOut1'," + dLevel.ToString());
+            WriteCmd(@":SOURce:VOLTage:AMPLitude 'M1.DataOut1'," + dLevel.ToString(System.Globalization.CultureInfo.InvariantCulture));
             Wait();
         }
         public double GetCurrentOutputLevelInVolt()
         {
-            return (double.Parse(Query(@":SOURce:VOLTage:AMPLitude? 'M1.DataOut1'")));
+            return (double.Parse(Query(@":SOURce:VOLTage:AMPLitude? 'M1.DataOut1'"), System.Globalization.CultureInfo.InvariantCulture));
         }
         public void SetClockOutputLevel(double dLevel)
         {
