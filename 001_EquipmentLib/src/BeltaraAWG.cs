@@ -1132,16 +1132,16 @@ namespace EquipmentLib
         }
 
         /// <summary>
-        /// UI times 100 is passed on to SetRj, so it is clamped to SetRj's range of 0.5 to 80.
+        /// UI times 1000 is passed on to SetRj, so it is clamped to SetRj's range of 0.5 to 80.
         /// </summary>
         public void SetRjInUI(double dRj)
         {
-            SetRj(dRj * 100);
+            SetRj(dRj * 1000);
         }
 
         public double GetCurrentRjInUI()
         {
-            return GetCurrentRj() / 100.0;
+            return GetCurrentRj() / 1000.0;
         }
         public void SetBuj(double dBuj)
         {

@@ -893,9 +893,8 @@ namespace EquipmentLib
             FWAppObj.SetVar(FWAppObj.GetVar("TestMethod") + "BitRateInit" + FWAppObj.GetProperty("DataRate"), "Done");
         }
         /// <summary>
-        /// Writes the keys that LoadPreset reads. RJStart and RJEnd lack the "1" suffix that
-        /// LoadPreset expects, and WAVEFORM has no loader branch. ISI holds the scaling value, not
-        /// the table value.
+        /// Writes the keys that LoadPreset reads. WAVEFORM has no loader branch. ISI holds the
+        /// current ISI setting.
         /// </summary>
         public override void SavePreset(string strFile)
         {
@@ -924,11 +923,11 @@ namespace EquipmentLib
 
             sw1.WriteLine("RJ1Enable=" + Query("SXPRESS:RJ1:ENABLE?"));
             sw1.WriteLine("RJ1=" + Query("SXPRESS:RJ1:MAGN?"));
-            sw1.WriteLine("RJStart=" + Query("SXPRESS:RJ1:FREQUENCY:START?"));
-            sw1.WriteLine("RJEnd=" + Query("SXPRESS:RJ1:FREQUENCY:END?"));
+            sw1.WriteLine("RJ1Start=" + Query("SXPRESS:RJ1:FREQUENCY:START?"));
+            sw1.WriteLine("RJ1End=" + Query("SXPRESS:RJ1:FREQUENCY:END?"));
 
             sw1.WriteLine("ISIEnable=" + Query("SXPRESS:SPARAM:ENABLE?"));
-            sw1.WriteLine("ISI=" + Query("SXPRESS:SPARAM:SCALING?"));
+            sw1.WriteLine("ISI=" + GetISI());
 
             sw1.WriteLine("DataRAte=" + GetDataRate());
 
@@ -1383,17 +1382,17 @@ namespace EquipmentLib
         }
 
         /// <summary>
-        /// The UI value is multiplied by 100 and passed to SetRj, which then divides by 1000. The
-        /// instrument therefore receives UI/10. The getter reverses both steps.
+        /// The UI value is multiplied by 1000 and passed to SetRj, which then divides by 1000. The
+        /// instrument therefore receives the UI value. The getter reverses both steps.
         /// </summary>
         public void SetRjInUI(double dRj)
         {
-            SetRj(dRj * 100);
+            SetRj(dRj * 1000);
         }
 
         public double GetCurrentRjInUI()
         {
-            return GetCurrentRj() / 100;
+            return GetCurrentRj() / 1000;
         }
 
         #endregion Private Method
