@@ -140,7 +140,7 @@ namespace EquipmentLib
 						command = command + TerminationChar.ToString();
 					}
 				}
-				// A false Connect skips the write but still returns true.
+				// A false Connect skips the write and returns false.
 				if (Connect())
 				{
 					FWDebug.Print("CMD: "+command +"\n");
@@ -151,6 +151,10 @@ namespace EquipmentLib
 					Thread.Sleep(500);
 					mSerialPort.Close();
 					Thread.Sleep(300);
+				}
+				else
+				{
+					return false;
 				}
 			}
 			catch (Exception)
