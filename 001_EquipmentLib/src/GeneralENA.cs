@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Globalization;
 using AppFrameWork;
 
 namespace EquipmentLib
@@ -174,12 +175,12 @@ namespace EquipmentLib
             Query(":SYST:ERR?");
         }
         /// <summary>
-        /// double.Parse uses the current culture, so a reply such as "1.5E+09" can fail to parse on
-        /// a machine whose decimal separator is a comma.
+        /// double.Parse uses the invariant culture, so a reply such as "1.5E+09" parses the same on
+        /// every machine regardless of its decimal separator.
         /// </summary>
         public virtual double GetMarkerX(string strChannel, string strMarker)
         {
-            return double.Parse(Query(":CALC" + strChannel + ":MARK" + strMarker + ":X?"));
+            return double.Parse(Query(":CALC" + strChannel + ":MARK" + strMarker + ":X?"), CultureInfo.InvariantCulture);
         }
         public virtual void SetPortZConvert(string strChannel, string strPort, double dValue)
         {
@@ -190,17 +191,17 @@ namespace EquipmentLib
             Query(":SYST:ERR?");
         }
         /// <summary>
-        /// dValue.ToString() is also culture dependent; on comma-decimal systems the instrument
-        /// receives "-10,5" instead of "-10.5".
+        /// dValue is formatted with the invariant culture, so the instrument always receives "-10.5"
+        /// rather than "-10,5".
         /// </summary>
         public virtual void SetPower(string strChannel, string strPort, double dValue)
         {
-            WriteCmd(":SOUR" + strChannel + ":POW:PORT" + strPort + " " + dValue.ToString());
+            WriteCmd(":SOUR" + strChannel + ":POW:PORT" + strPort + " " + dValue.ToString(CultureInfo.InvariantCulture));
             Query(":SYST:ERR?");
         }
         public virtual void SetTraceYReference(string strChannel, string strTrace, double dValue)
         {
-            WriteCmd(":DISP:WIND" + strChannel + ":TRAC" + strTrace + ":Y:RLEV " + dValue.ToString());
+            WriteCmd(":DISP:WIND" + strChannel + ":TRAC" + strTrace + ":Y:RLEV " + dValue.ToString(CultureInfo.InvariantCulture));
             Query(":SYST:ERR?");
         }
         public virtual void SetTimeDomainResponse(string strChannel, string strResponse)
@@ -293,11 +294,11 @@ namespace EquipmentLib
         }
         /// <summary>
         /// Not virtual, so subclasses cannot replace this query; the reply is parsed with the
-        /// current culture.
+        /// invariant culture.
         /// </summary>
         public double GetTraceYScale(string strChannel, string strTrace)
         {
-            return double.Parse(Query(":DISP:WIND" + strChannel + ":TRAC" + strTrace + ":Y:PDIV?"));
+            return double.Parse(Query(":DISP:WIND" + strChannel + ":TRAC" + strTrace + ":Y:PDIV?"), CultureInfo.InvariantCulture);
         }
         public virtual string GetLimitTestFail(string strChannel)
          {

@@ -421,7 +421,7 @@ namespace EquipmentLib
         {
             // The reply is comma-separated and only the first field is parsed. A reply that is not
             // numeric makes Double.Parse throw.
-            return Double.Parse(Query(":CALC" + strChannel + ":MARK" + strMarker + ":Y?").Split(new char[]{ ',' })[0]);
+            return Double.Parse(Query(":CALC" + strChannel + ":MARK" + strMarker + ":Y?").Split(new char[]{ ',' })[0], System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public override string GetLimitTestFail(string strChannel, string strTrace)
