@@ -54,6 +54,18 @@ namespace Tests
                     Assert.Equal(0.25, oscilloscope.GetVerticalScalePerDiv(1));
                     Assert.Equal("0.25", instrument.GetValue("CHANNEL1:SCALE"));
                 }
+
+                // A statistic that is the last key of a result block other than the last one.
+                using (ScpiResponder instrument = new ScpiResponder("KEYSIGHT TECHNOLOGIES,N1000A,MY00000000,A.01.00").Start())
+                {
+                    FWAppObj.SetProperty("ScopeLib", "KeysightDCAScope");
+                    FWAppObj.SetProperty("ScopeEquipmentAddress", "127.0.0.1:" + instrument.Port);
+                    Equipment scope = Equipment.GetEquipment("Scope");
+
+                    Assert.Equal("KeysightDCAScope", scope.GetType().Name);
+                    scope.WriteCmd(":MEAS:RESULTS Name=VAMP,Current=0.4,Mean=0.5,Name=FREQ,Current=2E9,Mean=1E9");
+                    Assert.Equal(0.5, ((IOscilloscope)scope).GetMeasurementByStats("VAMP", "MEAN"));
+                }
             }
             finally
             {

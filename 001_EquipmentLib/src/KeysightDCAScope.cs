@@ -221,9 +221,9 @@ namespace EquipmentLib
 
 				if (iEnd == -1)
 				{
-					iEnd = results.Count() + 1;
+					iEnd = results.Count();
 				}
-				int arrSize = iEnd - iStart - 1;
+				int arrSize = iEnd - iStart;
 				string[] resultSet = new string[arrSize];
 				// Blocks are copied from the start of the reply up to one entry before the next
 				// "Name=".
@@ -236,9 +236,14 @@ namespace EquipmentLib
 				// requested type is taken.
 				if (namevalpair.Any(x => x[0].ToUpper().StartsWith("NAME") && x[1].ToUpper().StartsWith(strMeasType.ToUpper())))
 				{
-					// Single throws when a block has no key for the requested statistic, or more
-					// than one.
-					smeasResult = namevalpair.Single(x => x[0].ToUpper().StartsWith(strStatsType.ToUpper()))[1];
+					// The first key starting with the requested statistic is taken; when none is
+					// found, the invalid marker is returned.
+					var statPair = namevalpair.FirstOrDefault(x => x[0].ToUpper().StartsWith(strStatsType.ToUpper()));
+					if (statPair == null)
+					{
+						break;
+					}
+					smeasResult = statPair[1];
 					FWDebug.PrintLine("Measurement result: " + smeasResult);
 					// A failed parse sets the result to 0, not to the invalid marker.
 					Double.TryParse(smeasResult, out idMeasResult);
@@ -362,10 +367,11 @@ namespace EquipmentLib
 						{
 							Thread.Sleep(100);
 							nCount += 1;
-							// After 60 polls of roughly 700 ms each the loop gives up, yet the
-							// method still returns true.
+							// After 60 polls of roughly 700 ms each the loop gives up, and the
+							// method returns false.
 							if (nCount >= TIME_OUT_SECONDS)
 							{
+								bReturn = false;
 								break;
 							}
 						}
@@ -424,7 +430,7 @@ namespace EquipmentLib
 			{
 				//Added for save the Waveform data from Oscilloscope to Local drive.
 				WriteCmd(":DISK:WAVeform:FName " + absLocation);
-				WriteCmd(":DISK:WAVeform:SAVE:FTYPe? WPINternal");
+				WriteCmd(":DISK:WAVeform:SAVE:FTYPe WPINternal");
 				// The save source sent is the wfmSource argument as given, not the converted
 				// strChannel.
 				WriteCmd(":DISK:WAVeform:SAVE:SOURce " + wfmSource);
