@@ -264,7 +264,7 @@ namespace EquipmentLib
         public override string SaveTraceData(string strFile)
         {
             // This first value is overwritten below whenever strFile has no ":".
-            string saveFile = GetSavedTracePath() + "\\" + strFile;
+            string saveFile = strFile;
 
             if (strFile.ToUpper().EndsWith(".CSV") == false)
             {
@@ -288,7 +288,7 @@ namespace EquipmentLib
                  saveFile = FWAppObj.GetAppReportPath() + "\\Data\\CSV\\" + strFile;
              }
 
-            if (strFile.ToUpper().EndsWith(".CSV") == false)
+            if (saveFile.ToUpper().EndsWith(".CSV") == false)
             {
                 saveFile += ".csv";
             }
@@ -377,7 +377,7 @@ namespace EquipmentLib
 
         public override void SetPortZConvert(string strChannel, string strPort, double dValue)
         {
-            WriteCmd(":SOUR" + strChannel + ":POW:PORT" + strPort + " " + dValue.ToString());
+            WriteCmd(":CALC" + strChannel + ":FSIM:SEND:ZCON:PORT" + strPort + ":Z0 " + dValue.ToString());
             Query(":SYST:ERR?");
         }
 
