@@ -240,7 +240,7 @@ namespace EquipmentLib
         public override string SaveTraceData(string strFile)
         {
             // This first value is overwritten below whenever strFile has no ":".
-            string saveFile = GetSavedTracePath() + "\\" + strFile;
+            string saveFile = strFile;
 
             if (strFile.ToUpper().EndsWith(".CSV") == false)
             {
@@ -267,7 +267,7 @@ namespace EquipmentLib
                  saveFile = FWAppObj.GetAppReportPath() + "\\Data\\CSV\\" + strFile;
              }
 
-            if (strFile.ToUpper().EndsWith(".CSV") == false)
+            if (saveFile.ToUpper().EndsWith(".CSV") == false)
             {
                 saveFile += ".csv";
             }
@@ -392,7 +392,7 @@ namespace EquipmentLib
 
         public override void SetPortZConvert(string strChannel, string strPort, double dValue)
         {
-            WriteCmd(":SOUR" + strChannel + ":POW:PORT" + strPort + " " + dValue.ToString());
+            WriteCmd(":CALC" + strChannel + ":FSIM:SEND:ZCON:PORT" + strPort + ":Z0 " + dValue.ToString());
             Query(":SYST:ERR?");
         }
 
