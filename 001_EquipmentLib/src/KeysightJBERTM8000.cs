@@ -993,8 +993,8 @@ namespace EquipmentLib
         }
         public double GetCarrierFreqOfModulatedRefClock()
         {
-            // The query reads from 'M1.ClkGen', while the setter writes to 'M3.DataOut1'.
-            return (double.Parse(Query(@":SOURce:MODulated:CLOCk:CFRequency? 'M1.ClkGen'")));
+            // The query reads from 'M3.DataOut1', the same target the setter writes to.
+            return (double.Parse(Query(@":SOURce:MODulated:CLOCk:CFRequency? 'M3.DataOut1'")));
         }
         public void EnableErrorInsertion(bool bEnable)
         {
