@@ -2,6 +2,7 @@ using AppFrameWork;
 using AppFrameWork.DebugConsole;
 using AppFrameWork.TestEquipmentObj;
 using System;
+using System.Globalization;
 
 
 namespace EquipmentLib
@@ -162,39 +163,39 @@ namespace EquipmentLib
 
         public void TDRSetTraceXPerDiv(string strTrace, double dValue)
         {
-            // The value goes through double.ToString, which follows the current culture; a comma
-            // decimal separator would reach the instrument as written.
-            WriteCmd(":DISPlay:TRACe" + strTrace + ":X:SCALe:PDIVision " + dValue.ToString());
+            // The value goes through double.ToString with the invariant culture, so the decimal
+            // separator sent to the instrument is always a point.
+            WriteCmd(":DISPlay:TRACe" + strTrace + ":X:SCALe:PDIVision " + dValue.ToString(CultureInfo.InvariantCulture));
             Query(":SYST:ERR?");
         }
 
         public void TDRSetTraceXRefLine(string strTrace, double dValue)
         {
-            WriteCmd(":DISPlay:TRACe" + strTrace + ":X:SCALe:RLEVel " + dValue.ToString());
+            WriteCmd(":DISPlay:TRACe" + strTrace + ":X:SCALe:RLEVel " + dValue.ToString(CultureInfo.InvariantCulture));
             Query(":SYST:ERR?");
         }
 
         public void TDRSetTraceYPerDiv(string strTrace, double dValue)
         {
-            WriteCmd(":DISPlay:TRACe" + strTrace + ":Y:SCALe:PDIVision " + dValue.ToString());
+            WriteCmd(":DISPlay:TRACe" + strTrace + ":Y:SCALe:PDIVision " + dValue.ToString(CultureInfo.InvariantCulture));
             Query(":SYST:ERR?");
         }
 
         public void TDRSetTraceYRefLine(string strTrace, double dValue)
         {
-            WriteCmd(":DISPlay:TRACe" + strTrace + ":Y:SCALe:RLEVel " + dValue.ToString());
+            WriteCmd(":DISPlay:TRACe" + strTrace + ":Y:SCALe:RLEVel " + dValue.ToString(CultureInfo.InvariantCulture));
             Query(":SYST:ERR?");
         }
 
         public void TDRSetRefImp(double dValue)
         {
-            WriteCmd(":SENSe:CORRection:RIMPedance " + dValue.ToString());
+            WriteCmd(":SENSe:CORRection:RIMPedance " + dValue.ToString(CultureInfo.InvariantCulture));
             Query(":SYST:ERR?");
         }
 
         public void TDRSetPower(double dValue)
         {
-            WriteCmd(":SOURce:POWer " + dValue.ToString());
+            WriteCmd(":SOURce:POWer " + dValue.ToString(CultureInfo.InvariantCulture));
             Query(":SYST:ERR?");
         }
 
