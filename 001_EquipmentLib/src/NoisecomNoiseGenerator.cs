@@ -1,3 +1,4 @@
+using System.Globalization;
 using AppFrameWork;
 using AppFrameWork.DebugConsole;
 using AppFrameWork.TestEquipmentObj;
@@ -46,7 +47,7 @@ namespace EquipmentLib
         {
             try
             {
-                return double.Parse(Query(":SIGNal:ATTenuation?"));
+                return double.Parse(Query(":SIGNal:ATTenuation?"), CultureInfo.InvariantCulture);
             }
             catch(System.Exception p_e)
             {
@@ -62,7 +63,7 @@ namespace EquipmentLib
         {
             try
             {
-                return double.Parse(Query(":NOISe:ATTenuation?"));
+                return double.Parse(Query(":NOISe:ATTenuation?"), CultureInfo.InvariantCulture);
             }
             catch(System.Exception p_e)
             {
@@ -78,7 +79,7 @@ namespace EquipmentLib
         {
             try
             {
-                return double.Parse(Query(":OUTPut:ATTenuation?"));
+                return double.Parse(Query(":OUTPut:ATTenuation?"), CultureInfo.InvariantCulture);
             }
             catch( System.Exception p_e )
             {
@@ -90,19 +91,19 @@ namespace EquipmentLib
 
         public void SetInputAttenuation( double attn )
         {
-            // The value is formatted with the current culture through string concatenation.
-            WriteCmd(":SIGNal:ATTenuation " + attn);
+            // The value is formatted with the invariant culture.
+            WriteCmd(":SIGNal:ATTenuation " + attn.ToString(CultureInfo.InvariantCulture));
         }
 
         public void SetNoiseAttenuation( double attn )
         {
-            var cmd = ":NOISe:ATTenuation " + attn;
+            var cmd = ":NOISe:ATTenuation " + attn.ToString(CultureInfo.InvariantCulture);
             WriteCmd( cmd );
         }
 
         public void SetOutputAttenuation( double attn )
         {
-            WriteCmd(":OUTPut:ATTenuation " + attn);
+            WriteCmd(":OUTPut:ATTenuation " + attn.ToString(CultureInfo.InvariantCulture));
         }
 
         public void TurnOnOutput( bool on )
