@@ -75,7 +75,7 @@ namespace EquipmentLib
                 try
                 {
                     // Directory creation failure is only logged; the save is still attempted.
-                    string absDirLocation = System.IO.Path.GetDirectoryName(savedFileAbsLocation);
+                    string absDirLocation = System.IO.Path.GetDirectoryName(savedFileAbsLocation.Replace("S:", "C:"));
                     if (!System.IO.Directory.Exists(absDirLocation))
                         System.IO.Directory.CreateDirectory(absDirLocation);
                 }
