@@ -59,6 +59,8 @@ namespace EquipmentLib
                         mSerialPort.Close();
                         Thread.Sleep(300);
                     }
+                    else
+                        return false;
                 }
                 catch (Exception)
                 {

@@ -58,6 +58,8 @@ namespace EquipmentLib
                     System.Threading.Thread.Sleep(300);
 
                 }
+                else
+                    return false;
             }
             catch (Exception Ex)
             {
