@@ -4,6 +4,7 @@ using AppFrameWork.DebugConsole;
 using AppFrameWork.EquipmentLib;
 using AppFrameWork;
 using System.Threading;
+using System.Globalization;
 
 namespace EquipmentLib
 {
@@ -61,22 +62,22 @@ namespace EquipmentLib
 
         public void SetAmplitude(double dSetting)
         {
-            this.WriteCmd(":SOUR:VOLT:AMPL " + dSetting.ToString());
+            this.WriteCmd(":SOUR:VOLT:AMPL " + dSetting.ToString(CultureInfo.InvariantCulture));
         }
 
         public double GetAmplitude()
         {
-            return double.Parse(this.Query(":SOUR:VOLT:AMPL?"));
+            return double.Parse(this.Query(":SOUR:VOLT:AMPL?"), CultureInfo.InvariantCulture);
         }
 
         public void SetOffset(double dSetting)
         {
-            this.WriteCmd(":SOUR:VOLT:OFFS " + dSetting.ToString());
+            this.WriteCmd(":SOUR:VOLT:OFFS " + dSetting.ToString(CultureInfo.InvariantCulture));
         }
 
         public void SetSamplingRate(double dSetting)
         {
-            this.WriteCmd(":SOUR:FREQ:RAST " + dSetting.ToString());
+            this.WriteCmd(":SOUR:FREQ:RAST " + dSetting.ToString(CultureInfo.InvariantCulture));
         }
 
         public void SelectSegment(int iSegment)
@@ -86,13 +87,13 @@ namespace EquipmentLib
 
         public double GetSamplingRate()
         {
-            return double.Parse(this.Query(":SOUR:FREQ:RAST?"));
+            return double.Parse(this.Query(":SOUR:FREQ:RAST?"), CultureInfo.InvariantCulture);
         }
 
         public double GetOffset()
         {
             // Queries without the SOUR prefix, unlike the other getters.
-            return double.Parse(this.Query(":VOLT:OFFS?"));
+            return double.Parse(this.Query(":VOLT:OFFS?"), CultureInfo.InvariantCulture);
         }
 
         /// <summary>
