@@ -585,8 +585,8 @@ namespace EquipmentLib
 
                 //Set the Scale and offset
                 WriteVBSCmd("app.Math." + strCh + ".Zoom.VerScale= " + strCh + "Scale");
-                // This always writes the centre of F1, whatever the value of strCh.
-                WriteVBSCmd("app.Math.F1.Zoom.VerCenter = -" + strCh + "Offset");
+                // This writes the centre of the math channel named by strCh.
+                WriteVBSCmd("app.Math." + strCh + ".Zoom.VerCenter = -" + strCh + "Offset");
             }
 
             Wait();
