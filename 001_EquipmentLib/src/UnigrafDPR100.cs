@@ -25,18 +25,18 @@ namespace EquipmentLib
         public int BytesPerData = 8;
         public string HandShakeType = "None";
         /// <summary>
-        /// These are compared with BytesToString output, which is upper case, so NACK as written
-        /// with "7e" never matches; only the ACK comparison can succeed.
+        /// These are compared with BytesToString output, which is upper case, so both are written
+        /// in upper case.
         /// </summary>
         string ACK = "04 73 0C 7D";
-        string NACK = "04 73 0B 7e";
+        string NACK = "04 73 0B 7E";
         public SerialPort mSerialPort = null;
         public String m_PortNum = "COM1";
         private int m_iLaneNo = 4;
 
         /// <summary>
-        /// The address must be "port;baud". The baud field is read but not applied, so the port
-        /// keeps the SerialPort default settings.
+        /// The address must be "port;baud". The baud field sets the port speed, and reads use a
+        /// 10 s timeout.
         /// </summary>
         public override bool Connect()
         {
@@ -71,7 +71,8 @@ namespace EquipmentLib
                     FWDebug.Print("COMPORT: " + strIP + "\n");
 
 
-                    mSerialPort = new SerialPort(strIP);
+                    mSerialPort = new SerialPort(strIP, int.Parse(strBaud));
+                    mSerialPort.ReadTimeout = 10000;
                     mSerialPort.DtrEnable = true;
                     mSerialPort.RtsEnable = true;
 
@@ -635,7 +636,7 @@ namespace EquipmentLib
 
             if (!File.Exists(strFile))
             {
-                strFile = "D:\\DisplayPort\\Automation\\DefaultEDID.ED";
+                return -1;
             }
 
             StreamReader fileReader = new StreamReader(strFile);
@@ -902,8 +903,8 @@ namespace EquipmentLib
 
             bool bResult = BytesToString(ReadBytes()).Trim() == ACK;
 
-            // Always returns 0, whether or not the reply was an ACK.
-            return 0;
+            // Returns 0 only when the reply was an ACK.
+            return bResult ? 0 : uint.MaxValue;
         }
 
         public uint InitiateAutomatedTestLinkTraining(string strDPCTSVersion, string strLinkRate, string strLaneCount,
@@ -947,15 +948,14 @@ namespace EquipmentLib
 
             WriteDPCD(0x00000260, 0x00);
 
-            // Removes the reply to the WriteDPCD above before sending the next command.
-            ReadBytes();
+            // WriteDPCD above has already read its own reply.
 
             WriteComPort("0C 73 38 " + strData);
             Thread.Sleep(2000);
 
-            bool bRet = ReadBytes() == null;
+            bool bRet = BytesToString(ReadBytes()).Trim() == ACK;
 
-            return 0;
+            return bRet ? 0 : uint.MaxValue;
         }
 
         public uint InitiateAutomatedTestPhyRequest(string strDPCTSVersion, string strVSwing, string strPreEmphasis, string strPostCursor2, string strTestPattern)
@@ -1017,19 +1017,17 @@ namespace EquipmentLib
 
             WriteDPCD(0x00000260, 0x00);
 
-            ReadBytes();
-
             WriteComPort("09 73 3A " + strData);
             Thread.Sleep(2000);
 
-            bool bRet = ReadBytes()== null;
+            bool bRet = BytesToString(ReadBytes()).Trim() == ACK;
 
-            return 0;
+            return bRet ? 0 : uint.MaxValue;
         }
 
         /// <summary>
         /// The level is sent as two little-endian bytes. The fourth reply byte is parsed as a
-        /// decimal digit, and 1 gives a result of 1. An empty or short reply throws.
+        /// hex byte, and 1 gives a result of 1. An empty or short reply gives -1.
         /// </summary>
         public int SensitivityTest(uint AUXLevel)
         {
@@ -1038,12 +1036,12 @@ namespace EquipmentLib
             WriteComPort("06 73 35 " + strLowByte + " " + strHighByte);
             Thread.Sleep(8);
             string strData = BytesToString(ReadBytes());
-            if (strData.Trim() == NACK)
+            if (strData.Trim() == NACK || strData.Split(' ').Length < 4)
             {
                 return -1;
             }
 
-            int nValue = int.Parse(strData.Split(' ')[3]);
+            int nValue = Convert.ToInt32(strData.Split(' ')[3], 16);
 
             if (nValue == 1)
             {
