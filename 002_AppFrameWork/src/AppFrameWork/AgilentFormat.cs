@@ -427,7 +427,7 @@ namespace AppFrameWork
                 }
                 else
                 {
-                    ChunkEndIndex = ChunkStartIndex + chunkData.Length;
+                    ChunkEndIndex = ChunkStartIndex + Math.Min(readLength, (long)chunkData.Length);
                 }
                 // This is the number of samples actually read into the buffer for this call.
                 ChunkLength = ChunkEndIndex - ChunkStartIndex;

@@ -183,7 +183,7 @@ namespace AppFrameWork
                 }
                 else
                 {
-                    ChunkEndIndex = ChunkStartIndex + dataChunk.Length;
+                    ChunkEndIndex = ChunkStartIndex + Math.Min(readLength, (long)dataChunk.Length);
                 }
 
                 this.ChunkLength= ChunkEndIndex - ChunkStartIndex;

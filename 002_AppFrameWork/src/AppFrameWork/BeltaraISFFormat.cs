@@ -366,7 +366,7 @@ namespace AppFrameWork
                 }
                 else
                 {
-                    ChunkEndIndex = ChunkStartIndex + signalDataPtr.Length;
+                    ChunkEndIndex = ChunkStartIndex + Math.Min(readLength, (long)signalDataPtr.Length);
                 }
 
                 ChunkLength = ChunkEndIndex - ChunkStartIndex;

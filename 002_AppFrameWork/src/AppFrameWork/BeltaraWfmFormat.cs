@@ -256,7 +256,7 @@ namespace AppFrameWork
                 }
                 else
                 {
-                    ChunkEndIndex = ChunkStartIndex + DataChunk.Length;
+                    ChunkEndIndex = ChunkStartIndex + Math.Min(readLength, (long)DataChunk.Length);
                 }
                 ChunkLength = ChunkEndIndex - ChunkStartIndex;
 

@@ -528,9 +528,9 @@ namespace AppFrameWork
                 }
                 else
                 {
-                    // Unless the record is shorter than the chunk, the end is always start plus
-                    // buffer length, regardless of readLength.
-                    ChunkEndIndex = ChunkStartIndex + signalArray.Length;
+                    // Unless the record is shorter than the chunk, the end is start plus
+                    // readLength, at most one buffer length.
+                    ChunkEndIndex = ChunkStartIndex + Math.Min(readLength, (long)signalArray.Length);
                 }
 
                 ChunkLength = ChunkEndIndex - ChunkStartIndex;

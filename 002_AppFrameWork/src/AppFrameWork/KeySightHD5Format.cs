@@ -278,8 +278,8 @@ namespace AppFrameWork
                     ChunkEndIndex = ChunkStartIndex + readLength;
                 }
 
-                // Clamps the chunk end to the record end. Otherwise the end is reset to one full
-                // buffer past the start, whatever readLength asked for.
+                // Clamps the chunk end to the record end. Otherwise the end is start plus
+                // readLength, at most one full buffer.
                 if (RecordLength < ChunkEndIndex)
                 {
                     ChunkEndIndex = RecordLength - ChunkStartIndex;
@@ -287,7 +287,7 @@ namespace AppFrameWork
                 }
                 else
                 {
-                    ChunkEndIndex = ChunkStartIndex + tempArray.Length;
+                    ChunkEndIndex = ChunkStartIndex + Math.Min(readLength, (long)tempArray.Length);
                 }
 
                 ChunkLength = ChunkEndIndex - ChunkStartIndex;
