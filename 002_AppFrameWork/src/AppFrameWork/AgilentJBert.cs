@@ -18,6 +18,8 @@ namespace AppFrameWork
         #region //////////////////////General Settings /////////////////////
 
         private double dCurrentDataRate = 0.0;
+        private double? dClockLevelBeforeOff = null;
+        private double? dClockOffsetBeforeOff = null;
 
         public override string GetEquipmentTypeName()
         {
@@ -218,8 +220,8 @@ namespace AppFrameWork
         {
             string strNewFile=strFile;
 
-            // A name without path separators is resolved under the Patterns folder. Full paths get
-            // no handling at all, so nothing is sent for them.
+            // A name without path separators is resolved under the Patterns folder. Full paths are
+            // selected as given.
             if (!strFile.Contains("\\") && !strFile.Contains("/"))
             {
                 //not full path 
@@ -270,6 +272,15 @@ namespace AppFrameWork
 
 
                 
+            }
+            else
+            {
+                if (!strNewFile.ToUpper().EndsWith(".PTRN"))
+                {
+                    strNewFile += ".ptrn";
+                }
+                WriteCmd("SOURce1:PATTern:SELect FILENAME,\"" + strNewFile + "\"");
+                Wait();
             }
         }
 
@@ -469,15 +480,19 @@ namespace AppFrameWork
             //SOURce9:SSClocking:DEViation:PROFile TRIangle
             if (strShape.ToUpper().Contains("TRI"))
             {
-                WriteCmd("SOURCE9:SSCLOCKING:DEV:PROF:TRI");
+                WriteCmd("SOURCE9:SSCLOCKING:DEV:PROF TRI");
                 Wait();
             }
         }
         public void SetPPM(double dPPM)
         {
-            // The offset is taken from the cached rate, while the base rate is read live. For
-            // example, with 8e9 cached and dPPM of 100, the rate rises by 800000.
-            double dNewDataRate = this.GetDataRate() + dPPM/1E6*dCurrentDataRate;
+            // Both the base rate and the offset come from the cached rate, read live if none is
+            // cached. For example, with 8e9 cached and dPPM of 100, the rate rises by 800000.
+            if (dCurrentDataRate == 0.0)
+            {
+                dCurrentDataRate = this.GetDataRate();
+            }
+            double dNewDataRate = dCurrentDataRate + dPPM/1E6*dCurrentDataRate;
             WriteCmd("SOURce9:FREQuency " + dNewDataRate.ToString());
             Wait();
         }
@@ -571,11 +586,23 @@ namespace AppFrameWork
 
         public void TurnOnClock(bool bOn)
         {
-            // Only turning the clock off sends commands; a true argument does nothing.
+            // Turning the clock off saves its level and offset; turning it on restores them.
             if (!bOn)
             {
+                if (!dClockLevelBeforeOff.HasValue)
+                {
+                    dClockLevelBeforeOff = double.Parse(Query("SOURce3:TRIGger:VOLTage?"));
+                    dClockOffsetBeforeOff = double.Parse(Query("SOURce3:TRIGger:VOLTage:OFFSet?"));
+                }
                 WriteCmd("SOURce3:TRIGger:VOLTage 0");
                 WriteCmd("SOURce3:TRIGger:VOLTage:OFFSet 0");
+            }
+            else if (dClockLevelBeforeOff.HasValue)
+            {
+                WriteCmd("SOURce3:TRIGger:VOLTage " + dClockLevelBeforeOff.Value.ToString());
+                WriteCmd("SOURce3:TRIGger:VOLTage:OFFSet " + dClockOffsetBeforeOff.Value.ToString());
+                dClockLevelBeforeOff = null;
+                dClockOffsetBeforeOff = null;
             }
         }
 
@@ -600,7 +627,7 @@ namespace AppFrameWork
 
         /// <summary>
         /// Mirrors LoadPatternFile, but file patterns go to the SENSe1 (detector) side. The PRBS
-        /// branch still selects the SOURce1 pattern.
+        /// branch also selects the SENSe1 pattern.
         /// </summary>
         public void EDLoadPattern(string strPattern)
         {
@@ -627,7 +654,7 @@ namespace AppFrameWork
                     if (bIsPRBS)
                     {
                         string strNewPattern = strPattern.ToUpper().Replace("PRBS", "").Trim();
-                        WriteCmd("SOURce1:PATTern:SELect PRBS" + strNewPattern);
+                        WriteCmd("SENSe1:PATTern:SELect PRBS" + strNewPattern);
                         Wait();
                         return;
                     }
@@ -653,6 +680,15 @@ namespace AppFrameWork
 
 
 
+            }
+            else
+            {
+                if (!strNewFile.ToUpper().EndsWith(".PTRN"))
+                {
+                    strNewFile += ".ptrn";
+                }
+                WriteCmd("SENSe1:PATTern:SELect FILENAME,\"" + strNewFile + "\"");
+                Wait();
             }
         }
 
