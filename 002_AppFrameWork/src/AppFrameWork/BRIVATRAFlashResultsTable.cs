@@ -165,7 +165,7 @@ namespace AppFrameWork
                 m_RowData.Add(rowData);
                 // Rows are buffered in memory until a full chunk of m_ChunkLength rows builds up.
                 // Only then is the chunk written to file.
-                if (m_RowData.Count == m_ChunkLength)
+                if (m_RowData.Count >= m_ChunkLength)
                 {
                     // The buffer is cleared only if the write succeeds, so a failed write leaves
                     // the rows in memory.
