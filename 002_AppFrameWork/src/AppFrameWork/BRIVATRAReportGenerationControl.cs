@@ -152,6 +152,9 @@ namespace AppFrameWork
             m_UpdateProgressBar = new DelegateUpdateProgressBar(UpdateProgressBarValue);
             m_UpdateStatusMsgDelegate = new DelegateUpdateStatus(UpdateReportGenerationStatus);
             m_EndReportGeneration = new DelegateEndReportGeneration(StopReportGeneration);
+            m_SelectCSV = chkBoxCSV.Checked;
+            m_SelectPDF = chkBoxPDF.Checked;
+            m_SelectXML = chkBoxXML.Checked;
             // XML stays hidden until XMLSupported is set, even though the checkbox starts checked.
             m_XMLSupported = false;
             chkBoxXML.Visible = this.m_XMLSupported;
