@@ -100,6 +100,7 @@ namespace AppFrameWork
                 {
                     rBtnDuration.Checked = true;
                     string strValue = objProBag.GetValue(SCOPEPROPERTIES.PROPERTY_SET_DURATION_STRING.ToString());
+                    txtBoduration.Text = strValue;
                     int iValue = 0;
                     int.TryParse(objProBag.GetValue(SCOPEPROPERTIES.PROPERTY_SET_DURATION_UNIT.ToString()), out iValue);
                     // The index must lie within the three combo items. A stored value outside that
@@ -116,6 +117,7 @@ namespace AppFrameWork
                 {
                     rBtnSampleRateManual.Checked = true;
                     string strValue = objProBag.GetValue(SCOPEPROPERTIES.PROPERTY_SAMPLE_RATE_STRING.ToString());
+                    txtBoxSampleRate.Text = strValue;
                     int iValue = 0;
                     int.TryParse(objProBag.GetValue(SCOPEPROPERTIES.PROPERTY_SAMPLE_RATE_UNIT.ToString()), out iValue);
                     comBoxSampleRate.SelectedIndex = iValue;
