@@ -106,6 +106,8 @@ namespace AppFrameWork
                 m_PreviousFilterName.Clear();
                 m_FilterName = "";
                 m_ClickedColumnName = "";
+                m_FilteredRowIndex.Clear();
+                m_PrevIndex = 0;
 
                 // Kept last because m_RowsArrayList is null until a list-based load. The resulting
                 // NullReferenceException reaches the catch only after all other state has been
@@ -598,7 +600,7 @@ namespace AppFrameWork
 
                 if (values != null)
                 {
-                    for (int i = 0; i < values.Count - 1; i++)
+                    for (int i = 0; i < values.Count; i++)
                     {
 
                         // Values are shown as text here, unlike in the unfiltered loader.
@@ -832,6 +834,8 @@ namespace AppFrameWork
 
                 if (VirtulaMode)
                 {
+                    BRIVATRAGrid.LoadVirtualRow -= new EventHandler<GridVirtualRowEventArgs>(LoadVirtualRowsIntoGridFromBusSegments);
+                    BRIVATRAGrid.LoadVirtualRow -= new EventHandler<GridVirtualRowEventArgs>(FilterVirtualRowsFromBusSegments);
                     BRIVATRAGrid.LoadVirtualRow += new EventHandler<GridVirtualRowEventArgs>(LoadVirtualRowsIntoGridFromBusSegments);
                     BRIVATRAGrid.PrimaryGrid.VirtualMode = true;
                     BRIVATRAGrid.PrimaryGrid.VirtualRowCount = TotalRowCount;
@@ -1059,6 +1063,10 @@ namespace AppFrameWork
                         for (int i = preIdx; i < preIdx + TotalItemCountToCollectAtOnce; i++)
                         {
                             IBusElement ele = busSegment.GetBusElement(i);
+                            if (ele == null)
+                            {
+                                continue;
+                            }
 
                             // Keys stored here are bus element indices, the same indices
                             // FilterVirtualRowsFromBusSegments passes to GetBusElement.
@@ -1145,7 +1153,7 @@ namespace AppFrameWork
                     // is element 3 of m_RowsArrayList[RowCount]. This matches how
                     // LoadVirtualRowFromRowIndexArray fills extra columns when m_IndexofRowIndex
                     // is 0.
-                    if (rowData.Count < columnIndex)
+                    if (rowData.Count <= columnIndex)
                     {
                         if (ColumnDictionary.ContainsKey(((ArrayList)m_RowsArrayList[RowCount])[columnIndex - (rowData.Count - 1)].ToString()))
                         {
@@ -1333,30 +1341,29 @@ namespace AppFrameWork
                                     if (orOperation && !handleOnlyShowAllButton)
                                     {
 
-                                        // An OR pick takes the union of all stored selections plus
-                                        // the new value.
+                                        // An OR pick unions the stored values within each column,
+                                        // the new value included in its own column, and
+                                        // intersects the columns.
+                                        SortedSet<long> orRows = null;
                                         foreach (var panel in m_PreviousFilterPanel)
                                         {
                                             columnData = m_FilterColumnData[panel.Name];
+                                            var temp = new HashSet<long>();
                                             foreach (var filterName in m_PreviousFilterName)
                                             {
                                                 if (columnData.ContainsKey(filterName))
-                                                {
-                                                    var temp = new HashSet<long>(columnData[filterName]);
-                                                    if (m_FilteredRowIndex.Count == 0)
-                                                        m_FilteredRowIndex = new SortedSet<long>(temp);
-                                                    else
-                                                        m_FilteredRowIndex.UnionWith(temp);
-                                                }
+                                                    temp.UnionWith(columnData[filterName]);
                                             }
+                                            if (panel.Name == filterPopup.Name)
+                                                temp.UnionWith(columnData[m_FilterName]);
+                                            if (temp.Count == 0)
+                                                continue;
+                                            if (orRows == null)
+                                                orRows = new SortedSet<long>(temp);
+                                            else
+                                                orRows.IntersectWith(temp);
                                         }
-
-                                        var values = new HashSet<long>(columnData[m_FilterName]);
-
-                                        if (orOperation)
-                                            m_FilteredRowIndex.UnionWith(values);
-                                        else
-                                            m_FilteredRowIndex.IntersectWith(values);
+                                        m_FilteredRowIndex = orRows ?? new SortedSet<long>();
                                     }
                                     else if (handleOnlyShowAllButton && m_PreviousFilterPanel.Count != 0)
                                     {
@@ -1407,12 +1414,12 @@ namespace AppFrameWork
                                 }
                                 else if (m_PreviousFilterPanel.Count != 0)
                                 {
-                                    // A pick in a new column keeps its keys only where they also
-                                    // belong to an earlier selection.
+                                    // A pick in a new column keeps its keys only where they match
+                                    // an earlier selection in every other filtered column.
                                     m_FilteredRowIndex = new SortedSet<long>(columnData[m_FilterName]);
-                                    SortedSet<long> temp2 = new SortedSet<long>();
                                     foreach (var panel in m_PreviousFilterPanel)
                                     {
+                                        SortedSet<long> temp2 = new SortedSet<long>();
                                         columnData = m_FilterColumnData[panel.Name];
                                         foreach (var filterName in m_PreviousFilterName)
                                         {
@@ -1422,7 +1429,8 @@ namespace AppFrameWork
                                                 temp2.UnionWith(temp);
                                             }
                                         }
-                                        m_FilteredRowIndex.IntersectWith(temp2);
+                                        if (temp2.Count != 0)
+                                            m_FilteredRowIndex.IntersectWith(temp2);
                                     }
 
                                 }
