@@ -41,7 +41,7 @@ namespace AppFrameWork
         public bool ExpandRows = false;
         private int RowIndex = 0;
         /// <summary>
-        /// Holds the sub-table of the last row built with one. UpdateCellValue appends to it.
+        /// Holds the sub-table of the last row built with one.
         /// </summary>
         private SubTable m_objSubTable;
         #endregion
@@ -195,9 +195,9 @@ namespace AppFrameWork
             m_Busy = true;
             try
             {
-                // A row of -1, and any row below the table's row count, resolve to the last row.
-                // With 3 rows, rows -1, 0, 1 and 2 all become row 2.
-                if (m_objTable.GetTotalRows() > row || row == -1)
+                // A row of -1 resolves to the last row.
+                // With 3 rows, row -1 becomes row 2.
+                if (row == -1)
                 {
                     row = (int)m_objTable.GetTotalRows() - 1;
                 }
@@ -242,7 +242,7 @@ namespace AppFrameWork
                                 }
                             }
                             gp.Rows.Add(rw);
-                            m_objSubTable.Rows.Add(rw);
+                            ((SubTable)m_objTable.GetTableRow(row)[cell + 1]).Rows.Add(temprows);
                         }
                     }
                 }
