@@ -547,9 +547,9 @@ namespace AppFrameWork
                 }
 
 
-                // Scanning starts at 1 because each step reads sample i-1. i never reaches
-                // ChunkLength inside the loop body, so the chunk-reload block at the end of the
-                // loop is never entered and the scan stops at the end of the buffer.
+                // Scanning starts at 1 because each step reads sample i-1. At the last sample the
+                // chunk-reload block at the end of the loop loads the next chunk, and the scan
+                // goes on from its second sample.
                 for (long i = 1; i < ChunkLength && reqNumberOfEdges > iEdges; i++)
                 {
 
@@ -648,10 +648,10 @@ namespace AppFrameWork
 
                     }
 
-                    if (i == ChunkLength)
+                    if (i == ChunkLength - 1)
                     {
                         if (!ReadNextChunk()) { break; }
-                        i = -1;
+                        i = 0;
                     }
                 }
             }
@@ -1235,7 +1235,7 @@ namespace AppFrameWork
 
                 // The reload starts 10 % of a buffer before startIndex so that earlier samples are
                 // available for the backward state search.
-                if (startIndex > ChunkEndIndex)
+                if (startIndex < ChunkStartIndex || startIndex >= ChunkEndIndex)
                 {
                     if (startIndex > RecordLength)
                     {
@@ -1331,27 +1331,27 @@ namespace AppFrameWork
                         {
                             return false;
                         }
-                        lCEd = 0;
+                        i = 0;
                         lCEd = endIndex - ChunkStartIndex;
                     }
 
                     // IsEdgeFound is false on entry, so the first sample that reaches Reference in
-                    // the armed direction returns at once, even when the edge type is filtered
-                    // out. In that case edgeType is still set but edgeCrossing is left as it was.
+                    // the armed direction returns at once when that edge type is requested. A
+                    // crossing of a filtered-out type is passed over and the search goes on.
                     if (m_NextEdgeType == EdgeType.RISING && samples[i] >= Vmid)
                     {
                         if (!IsEdgeFound)
                         {
                             if (edgeRef.Type == EdgeType.BOTH || edgeRef.Type == EdgeType.RISING)
                             {
-                                // At i = lCSt = 0 this reads samples[-1], so a crossing at the
-                                // very first sample of a chunk raises an exception.
-                                dInterpolationFactor = (Vmid - samples[i - 1]) / (samples[i] - samples[i - 1]);
+                                // At i = 0 no earlier sample is held in the buffer, so a crossing
+                                // there is placed at the first sample of the chunk.
+                                dInterpolationFactor = (i > 0) ? (Vmid - samples[i - 1]) / (samples[i] - samples[i - 1]) : 1.0;
                                 edgeCrossing = ChunkStartIndex + i + dInterpolationFactor - 1.0;
+                                edgeType = EdgeType.RISING;
+                                IsEdgeFound = true;
+                                break;
                             }
-                            edgeType = EdgeType.RISING;
-                            IsEdgeFound = true;
-                            break;
                         }
                         else
                         {
@@ -1369,12 +1369,12 @@ namespace AppFrameWork
                             {
                                 if (edgeRef.Type == EdgeType.BOTH || edgeRef.Type == EdgeType.FALLING)
                                 {
-                                    dInterpolationFactor = (Vmid - samples[i - 1]) / (samples[i] - samples[i - 1]);
+                                    dInterpolationFactor = (i > 0) ? (Vmid - samples[i - 1]) / (samples[i] - samples[i - 1]) : 1.0;
                                     edgeCrossing = ChunkStartIndex + i + dInterpolationFactor - 1.0;
+                                    edgeType = EdgeType.FALLING;
+                                    IsEdgeFound = true;
+                                    break;
                                 }
-                                edgeType = EdgeType.FALLING;
-                                IsEdgeFound = true;
-                                break;
                             }
                             else
                             {
@@ -1463,6 +1463,7 @@ namespace AppFrameWork
                 {
                     return EdgeType.NO_EDGE;
                 }
+                lCSt = (long)signalIndex - m_ChunkStartIndex + 1;
             }
 
 
@@ -1511,6 +1512,16 @@ namespace AppFrameWork
 
                 for (; i < lCEd; i++)
                 {
+                    if (!(i < m_ChunkLength))
+                    {
+                        if (!ReadNextChunk())
+                        {
+                            return EdgeType.NO_EDGE;
+                        }
+                        lCEd = m_RecordLength - m_ChunkStartIndex;
+                        i = 0;
+                    }
+
                     if (nextType == EdgeType.RISING && m_DataChunkBuffer[i] >= m_Edge.Reference)
                     {
                         if (m_Edge.Type == EdgeType.BOTH || m_Edge.Type == EdgeType.RISING)
