@@ -57,9 +57,9 @@ namespace EquipmentLib
         public override void LoadPreset(string strFile)
         {
             string strPreset = strFile;
-            // A bare name resolves to the saved-setup folder with ".cfg" appended. Anything
-            // containing a slash or backslash is used as given.
-            if (!strFile.Contains("\\") && !strFile.Contains("/"))
+            // A name that is not a full path (no drive, no leading backslash) resolves to the
+            // saved-setup folder with ".cfg" appended, as SavePreset writes it.
+            if (!strFile.Contains(":") && !strFile.StartsWith("\\"))
             {
                 strPreset = GetSavedFilePath() + "\\" + strFile + ".cfg";
             }

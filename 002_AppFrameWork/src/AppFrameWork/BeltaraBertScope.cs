@@ -93,6 +93,10 @@ namespace AppFrameWork
                 Query("SYST:ERR?");
                 return true;
             }
+            catch (AppFrameworkUserStopException)
+            {
+                throw;
+            }
             catch (Exception e)
             {
                 throw new AppFrameworkException("WriteCmd Command Error: " + e.Message);
@@ -402,9 +406,9 @@ namespace AppFrameWork
         public override void LoadPreset(string strFile)
         {
             string strSetupFile = strFile;
-            // A bare name is resolved to a .cfg file in the saved-file folder. Any path separator
-            // means the name is used as given.
-            if (!strFile.Contains("\\") && !strFile.Contains("/"))
+            // A name that is not a full path (no drive, no leading backslash) is resolved to a .cfg
+            // file in the saved-file folder. A full path is used as given.
+            if (!strFile.Contains(":") && !strFile.StartsWith("\\"))
             {
                 strSetupFile = GetSavedFilePath() + "\\" + strFile + ".cfg";
             }
