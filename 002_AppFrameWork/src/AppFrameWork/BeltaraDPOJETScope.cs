@@ -875,14 +875,15 @@ namespace AppFrameWork
         /// <returns></returns>
         public bool SaveAllChannel(string absLocation)
         {
-            // The result of each SaveChannel is ignored, so this always returns true. Every
-            // channel is written to the same absLocation, each save replacing the previous file.
+            // Returns false if any SaveChannel fails. Each channel is written to absLocation with
+            // "_CH" and the channel number appended.
             bool rtn = true;
 
             for (int i = 1; i <= 4; i++)
             {
                 string strtempLocation;
-                SaveChannel(i.ToString(), absLocation, out strtempLocation);
+                if (!SaveChannel(i.ToString(), absLocation + "_CH" + i, out strtempLocation))
+                    rtn = false;
             }
             return rtn;
         }
@@ -2543,8 +2544,8 @@ namespace AppFrameWork
             SetSampleRate((long)dReqSampleRate);
 
             System.Threading.Thread.Sleep(200);
-            // Reads a pending response. If it is not numeric, 1e8 is used as the record length.
-            ReadCmd(ref strData);
+            // Queries the record length. If it is not numeric, 1e8 is used as the record length.
+            strData = Query("HORizontal:MODE:RECOrdlength?");
 
             if (!double.TryParse(strData, out dDataRate))
             {

@@ -1680,9 +1680,9 @@ namespace AppFrameWork
             SetSampleRate((long)dFastAcqSampleRate);
 
             System.Threading.Thread.Sleep(200);
-            // This reads a pending response from the session without issuing a query first. When
-            // the read does not parse as a number, the record length falls back to 1e8 points.
-            ReadCmd(ref strResponse);
+            // Queries the record length. When the reply does not parse as a number, the record
+            // length falls back to 1e8 points.
+            strResponse = Query("HORizontal:MODE:RECOrdlength?");
             if (!double.TryParse(strResponse, out dRecordLength))
             {
                 dRecordLength = 1.0e8;
