@@ -245,6 +245,16 @@ namespace Tests
             Assert.Equal(4, csvSignal.RecordLength);
             Assert.Equal(2E-10, csvSignal.SampleRate);
             Assert.Equal(new[] { 0.125, -0.5, 0.75, 1.5 }, new ArraySegment<double>(csvSignal.DataChunkBuffer, 0, 4));
+
+            // A scope-saved ISF: the Y offset is in digitizing levels, taken off before scaling.
+            string isf = Path.Combine(work, "scope.isf");
+            File.WriteAllText(isf, ":WFMPRE:BYT_NR 1;ENCDG BIN;NR_PT 10;XINCR 2.0E-10;YMULT 0.5;YOFF 10.0;:CURVE #210");
+            using (FileStream stream = new FileStream(isf, FileMode.Append))
+                stream.Write(new byte[] { 10, 12, 8, 20, 10, 10, 10, 10, 10, 10 }, 0, 10);
+            BaseSignal isfSignal = read(isf);
+            Assert.IsType<BeltaraISFFormat>(isfSignal);
+            Assert.Equal(10, isfSignal.RecordLength);
+            Assert.Equal(new[] { 0.0, 1, -1, 5 }, new ArraySegment<double>(isfSignal.DataChunkBuffer, 0, 4));
         }
 
         [Fact]

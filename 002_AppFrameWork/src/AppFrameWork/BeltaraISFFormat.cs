@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Text;
 using System.IO;
+using System.Globalization;
 
 namespace AppFrameWork
 {
@@ -212,7 +213,7 @@ namespace AppFrameWork
                     if (fieldValue.Length > 1)
                     {
                         double yMult = 1.0;
-                        double.TryParse(fieldValue, out yMult);
+                        double.TryParse(fieldValue, NumberStyles.Float, CultureInfo.InvariantCulture, out yMult);
                         this.m_FileDescriptor.YMult = yMult;
                     }
                 }
@@ -223,7 +224,7 @@ namespace AppFrameWork
                     if (fieldValue.Length > 1)
                     {
                         double sampleInterval = 1.0;
-                        double.TryParse(fieldValue, out sampleInterval);
+                        double.TryParse(fieldValue, NumberStyles.Float, CultureInfo.InvariantCulture, out sampleInterval);
                         this.m_FileDescriptor.SampleInterval = sampleInterval;
                     }
                 }
@@ -234,7 +235,7 @@ namespace AppFrameWork
                     if (fieldValue.Length > 1)
                     {
                         double yOffset = 1.0;
-                        double.TryParse(fieldValue, out yOffset);
+                        double.TryParse(fieldValue, NumberStyles.Float, CultureInfo.InvariantCulture, out yOffset);
                         this.m_FileDescriptor.YOffset = yOffset;
                     }
                 }
@@ -245,7 +246,7 @@ namespace AppFrameWork
                     this.GetValue(fields[i], out fieldValue);
                     if (fieldValue.Length > 1)
                     {
-                        double.TryParse(fieldValue, out triggerPosition);
+                        double.TryParse(fieldValue, NumberStyles.Float, CultureInfo.InvariantCulture, out triggerPosition);
                         this.m_FileDescriptor.TriggerPosition = triggerPosition;
                     }
                 }
@@ -256,7 +257,7 @@ namespace AppFrameWork
                     if (fieldValue.Length > 1)
                     {
                         double triggerDelay = 0.0;
-                        double.TryParse(fieldValue, out triggerDelay);
+                        double.TryParse(fieldValue, NumberStyles.Float, CultureInfo.InvariantCulture, out triggerDelay);
                         this.m_FileDescriptor.TriggerDelay = triggerDelay;
                     }
                 }
@@ -420,7 +421,7 @@ namespace AppFrameWork
                         // Two-byte samples are combined low byte first as an unsigned value from 0
                         // to 65535.
                         returnValue = (byteDataPtr[listIndex] + (byteDataPtr[listIndex + 1] << 8));
-                        signalDataPtr[index] = returnValue * yMult + yZero;
+                        signalDataPtr[index] = (returnValue - yZero) * yMult;
                         listIndex = listIndex + 2;
                     }
                 }
@@ -431,7 +432,7 @@ namespace AppFrameWork
                         // Four bytes are combined low byte first. A top byte of 128 or more
                         // overflows int, so the value turns negative.
                         returnValue = byteDataPtr[listIndex] + (byteDataPtr[listIndex + 1] << 8) + (byteDataPtr[listIndex + 2] << 16) + (byteDataPtr[listIndex + 3] << 24);
-                        signalDataPtr[index] = returnValue * yMult + yZero;
+                        signalDataPtr[index] = (returnValue - yZero) * yMult;
                        listIndex = listIndex + 4;
                     }
                 }
@@ -443,7 +444,7 @@ namespace AppFrameWork
                         // One-byte samples are signed two's complement, so the raw byte 200
                         // becomes -56 before scaling.
                         if (returnValue >= 128) returnValue = -(256 - returnValue);
-                        signalDataPtr[index] = returnValue * yMult + yZero;
+                        signalDataPtr[index] = (returnValue - yZero) * yMult;
                     }
                 }
 
