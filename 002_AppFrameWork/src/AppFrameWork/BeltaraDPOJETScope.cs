@@ -150,7 +150,7 @@ namespace AppFrameWork
 
         /// <summary>
         /// Sets the capture duration from the data rate: sample rate 5 × data rate (or dSampleRate
-        /// when IsSetSampleRate), record length duration × 5 × data rate, 10 horizontal divisions.
+        /// when IsSetSampleRate), record length duration × that sample rate, 10 horizontal divisions.
         /// </summary>
         public void SetAutoHorizontalScale(double duration, double signalDataRate, bool IsSetSampleRate, double dSampleRate)
         {
@@ -158,7 +158,8 @@ namespace AppFrameWork
             double dSampleRateSetup = signalDataRate * 5;
             if (IsSetSampleRate)
             {
-                SetSampleRate(dSampleRate);
+                dSampleRateSetup = dSampleRate;
+                SetSampleRate(dSampleRateSetup);
             }
             else
             {
@@ -2532,7 +2533,10 @@ namespace AppFrameWork
             double dDataRateMeas = 0;
             string strData = "";
 
-            GetDataRate(channel[0], out dDataRateMeas);
+            if (!GetDataRate(channel[0], out dDataRateMeas) || dDataRateMeas <= 0)
+            {
+                throw new AppFrameworkException("Error in autoscaling.");
+            }
             // For example, a measured 1e9 gives a requested sample rate of 5e9.
             double dReqSampleRate = (dDataRateMeas * 5);
 

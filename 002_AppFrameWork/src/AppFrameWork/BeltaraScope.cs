@@ -637,7 +637,7 @@ namespace AppFrameWork
                     throw new AppFrameworkException("Error in autoscaling.");
                 }
                 // The first pass uses 1.4 × peak-to-peak over 10 divisions. For example, a 2 V
-                // swing gives 0.28 V/div. The second pass tightens this to the 1.15 factor.
+                // swing gives 0.28 V/div. The second pass tightens this to dScaleFactor (1.15 by default).
                 double vertScale = (dMax - dMin) * 1.4 / 10.0;
                 double hpos = (dMax + dMin) / 2.0;
                 // 5 mV/div is the floor. Hitting it ends the method early after restoring the
@@ -698,9 +698,8 @@ namespace AppFrameWork
                 Thread.Sleep(400);
                 dMax = ReadMeasurement("MEASUrement:MEAS" + iMeasStart.ToString() + ":MAXIMUM?");
                 dMin = ReadMeasurement("MEASUrement:MEAS" + iMeasEnd.ToString() + ":MINI?");
-                // The 1.15 factor here is fixed, so the dScaleFactor argument does not affect the
-                // result.
-                vertScale = (dMax - dMin) * 1.15 / 10.0;
+                // The dScaleFactor argument sets the factor used for the final scale.
+                vertScale = (dMax - dMin) * dScaleFactor / 10.0;
                 hpos = (dMax + dMin) / 2.0;
                 if ((dMax > (9E+35)) || (dMin > (9E+35)))
                 {
@@ -832,9 +831,12 @@ namespace AppFrameWork
             for (int i = 1; i <= 4; i++)
             {
                 string tmpSavedFile = "";
-                SaveChannel(i.ToString(), absLocation, out tmpSavedFile);
+                if (!SaveChannel(i.ToString(), absLocation + "_CH" + i, out tmpSavedFile))
+                {
+                    bStatus = false;
+                }
             }
-            return true;
+            return bStatus;
         }
         /// <summary>
         /// Save channel data from oscilloscope to PC in the .wfm format. Ensure that shared memory path ("My_Data_Folder") is available on the scope as well as the PC side.
@@ -1498,13 +1500,12 @@ namespace AppFrameWork
             string absLocation = strFileName;
             if (!strFileName.Contains("\\") && !strFileName.Contains("/"))
             {
-                // The defaulted absLocation is overwritten by the out argument on the next line,
-                // and SaveWaveform receives strFileName. As a result, the Waveform folder path
-                // built here is never used.
-                absLocation = FWAppObj.GetAppAppDataPath() + @"\Waveform\" + strFileName + ".wfm";
+                // A bare file name is placed in the Waveform folder; SaveWaveform appends the
+                // extension.
+                absLocation = FWAppObj.GetAppAppDataPath() + @"\Waveform\" + strFileName;
             }
 
-            SaveWaveform(channel, strFileName, out absLocation);
+            SaveWaveform(channel, absLocation, out absLocation);
             return absLocation;
         }
         /// <summary>
@@ -1666,9 +1667,11 @@ namespace AppFrameWork
             double dDataRate = 0, dRecordLength = 0;
             string strResponse = "";
             //Get the signal data rate.
-            this.GetDataRate(channel[0], out dDataRate);
-            // The sample rate is set to five times the measured data rate. It stays zero when
-            // GetDataRate fails, because dDataRate is left at 0.
+            if (!this.GetDataRate(channel[0], out dDataRate) || dDataRate <= 0)
+            {
+                throw new AppFrameworkException("Error in autoscaling.");
+            }
+            // The sample rate is set to five times the measured data rate.
             double dFastAcqSampleRate = dDataRate * 5;
 
             for (int i = 0; i < channel.Length; i++)
@@ -1701,9 +1704,8 @@ namespace AppFrameWork
             double dVertScale = (dMax - dMin) * 1.4 / 10.0;
             for (int i = 0; i < channel.Length; i++)
             {
-                // The loop index starts at 0, so the int overload receives channel numbers
-                // starting at 0 rather than the names passed in.
-                SetVerticalScalePerDiv(i, dVertScale);
+                // Each requested channel name is scaled through the string overload.
+                SetVerticalScalePerDiv(channel[i], dVertScale);
             }
             SetRecordLength((long)dRecordLength);
         }
@@ -1718,10 +1720,10 @@ namespace AppFrameWork
 
             if (IsSetSampleRate)
             {
-                // With IsSetSampleRate true the scope runs at dSampleRate, but the record length
-                // below is still computed from dSampleRateSetup (5 × signalDataRate), so the
-                // captured duration only matches when the two rates agree.
-                SetSampleRate(dSampleRate);
+                // With IsSetSampleRate true the scope runs at dSampleRate, and the record length
+                // below is computed from that rate.
+                dSampleRateSetup = dSampleRate;
+                SetSampleRate(dSampleRateSetup);
             }
             else
             {

@@ -691,9 +691,9 @@ namespace AppFrameWork
 				dMax = ReadMeasurement("MEASUrement:MEAS" + maxnumber.ToString() + ":MAXIMUM?");
 				dMin = ReadMeasurement("MEASUrement:MEAS" + minnumber.ToString() + ":MINI?");
 
-				// Second pass uses a tighter 1.15 factor now that the signal is on screen at a
-				// known scale, e.g. 3 V peak-to-peak gives 0.345 V/div.
-				dScalePerDiv = ((dMax - dMin) * 1.15) / 10;
+				// Second pass uses the tighter dScaleFactor (1.15 by default) now that the signal is
+				// on screen at a known scale, e.g. 3 V peak-to-peak gives 0.345 V/div at 1.15.
+				dScalePerDiv = ((dMax - dMin) * dScaleFactor) / 10;
 				dScaleFactorOffset = (dMax + dMin) / 2;
 				if ((dMax > (9e+35)) || (dMin > (9e+35)))
 				{
