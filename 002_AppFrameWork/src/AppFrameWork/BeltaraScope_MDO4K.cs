@@ -821,10 +821,11 @@ namespace AppFrameWork
 			{
 
 				string savedFileAbsLocation = "";
-				this.SaveChannel(iCnt.ToString(), absLocation, out savedFileAbsLocation);
+				if (!this.SaveChannel(iCnt.ToString(), absLocation + "_CH" + iCnt.ToString(), out savedFileAbsLocation))
+					retVal = false;
 			}
 
-			return true;
+			return retVal;
 		}
 		/// <summary>
 		/// Saves the Waveform in oscilloscope and download the saved file in the specified local location.
