@@ -26,7 +26,7 @@ namespace AppFrameWork
             bool blnResult = true;
             try
             {
-                m_RawFileStream = new FileStream(m_FileName, FileMode.Open);
+                m_RawFileStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                 m_FileReader = new BinaryReader(m_RawFileStream);
             }
             catch (System.Exception ex1)
@@ -280,7 +280,7 @@ namespace AppFrameWork
                 {
                     for (long i = 0; i < lngItemsToRead; i++)
                     {
-                        value = (ushort)((ValArray[header_idx + 1] << 8) + (ValArray[header_idx]));
+                        value = m_LittleEndian ? (ushort)((ValArray[header_idx + 1] << 8) + (ValArray[header_idx])) : (ushort)((ValArray[header_idx] << 8) + (ValArray[header_idx + 1]));
                         if (value >= 32768)
                             value -= 65536;
                         DataChunk[i] = value * YMult + YOffset;
@@ -300,6 +300,8 @@ namespace AppFrameWork
                         floatHolder[1] = (ValArray[header_idx + 1]);
                         floatHolder[2] = (ValArray[header_idx + 2]);
                         floatHolder[3] = (ValArray[header_idx + 3]);
+                        if (BitConverter.IsLittleEndian != m_LittleEndian)
+                            Array.Reverse(floatHolder);
                         value = BitConverter.ToSingle(floatHolder, 0);
                         if (!validStart && Double.IsNaN(value))
                         {
