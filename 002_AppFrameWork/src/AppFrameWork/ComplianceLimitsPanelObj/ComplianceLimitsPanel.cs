@@ -480,9 +480,11 @@ namespace AppFrameWork.ComplianceLimitsPanelObj
      comboBoxAllTests.Items.Add(t);
     }
    }
-   // With no conditional test in the list there is no index 0, and this throws; the callers here
-   // catch it and return false.
-   comboBoxAllTests.SelectedIndex = 0;
+   // With no conditional test in the list there is no index 0, so the selection stays empty.
+   if (comboBoxAllTests.Items.Count > 0)
+   {
+    comboBoxAllTests.SelectedIndex = 0;
+   }
   }
 
   IAppPanel IAppPanel.GetUI()
