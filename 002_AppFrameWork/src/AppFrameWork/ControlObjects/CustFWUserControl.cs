@@ -133,12 +133,15 @@ namespace AppFrameWork.ControlObjects
         }
 
         /// <summary>
-        /// Clears the tooltip on any mouse release, so the hint set by a right click does not
-        /// persist.
+        /// Clears the tooltip on any mouse release other than the right button, so the hint set
+        /// by a right click lasts until another button is released.
         /// </summary>
         protected override void OnMouseUp(MouseEventArgs e)
         {
-            toolFWControlTip.SetToolTip(this, "");
+            if (e.Button != System.Windows.Forms.MouseButtons.Right)
+            {
+                toolFWControlTip.SetToolTip(this, "");
+            }
             base.OnMouseUp(e);
         }
 
