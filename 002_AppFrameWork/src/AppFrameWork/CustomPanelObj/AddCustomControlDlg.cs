@@ -49,6 +49,7 @@ namespace AppFrameWork.CustomPanelObj
         public void GetControlFromCustomUI(SharedControlComponent oUI)
         {
             ControlName = oUI.ControlName;
+            ControlType = oUI.ControlType;
             txtControlName.Text = oUI.ControlName;
             if (oUI.ControlType.ToUpper() == "TEXTBOX")
             {
@@ -111,7 +112,10 @@ namespace AppFrameWork.CustomPanelObj
 
         private void btnAddControl_Click(object sender, EventArgs e)
         {
-            ControlType = comboBoxControType.Items[comboBoxControType.SelectedIndex].ToString();
+            if (comboBoxControType.SelectedIndex >= 0)
+            {
+                ControlType = comboBoxControType.Items[comboBoxControType.SelectedIndex].ToString();
+            }
             ControlName = txtControlName.Text;
             ControlDefaultText = txtDefaultText.Text;
             ControlDescription = txtControlDescription.Text;
