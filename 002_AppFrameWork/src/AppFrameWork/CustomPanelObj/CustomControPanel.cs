@@ -277,15 +277,17 @@ namespace AppFrameWork.CustomPanelObj
                                             return;
                                         }
                                     }
-                                    // Output and error are redirected with no window, and the
-                                    // process object is not kept, so nothing here waits for the
-                                    // program or reads what it writes.
+                                    // Output and error are redirected with no window and read in
+                                    // the background so the program never stalls on a full pipe;
+                                    // nothing here waits for the program to finish.
                                     processInfo.UseShellExecute = false;
                                     processInfo.RedirectStandardOutput = true;
                                     processInfo.RedirectStandardError = true;
                                     processInfo.CreateNoWindow = true;
                                     processInfo.Verb = "runas";
                                     Process process = Process.Start(processInfo);
+                                    process.BeginOutputReadLine();
+                                    process.BeginErrorReadLine();
                                 }));
                             break;
 
@@ -691,6 +693,8 @@ namespace AppFrameWork.CustomPanelObj
             if (lastFocusedControl != null)
             {
                 CustomGUI cGUI = GetCustomPage(tabControlCustomUI.TabPages[tabControlCustomUI.SelectedIndex].Text);
+                if (cGUI.listControls == null)
+                    return;
                 foreach (SharedControlComponent oSenderData in cGUI.listControls)
                 {
                     if (oSenderData.ControlName == lastFocusedControl.Name)
@@ -933,6 +937,7 @@ namespace AppFrameWork.CustomPanelObj
                     }
                 }
                 tabControlCustomUI.TabPages[tabControlCustomUI.SelectedIndex].Text = dlg.PageName;
+                tabControlCustomUI.TabPages[tabControlCustomUI.SelectedIndex].Name = dlg.PageName;
             }
 
         }
@@ -945,6 +950,8 @@ namespace AppFrameWork.CustomPanelObj
             if (lastFocusedControl != null)
             {
                 CustomGUI cGUI = GetCustomPage(tabControlCustomUI.TabPages[tabControlCustomUI.SelectedIndex].Text);
+                if (cGUI.listControls == null)
+                    return;
                 foreach (SharedControlComponent oSenderData in cGUI.listControls)
                 {
                     if (oSenderData.ControlName == lastFocusedControl.Name)
