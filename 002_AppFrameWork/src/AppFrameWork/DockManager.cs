@@ -158,12 +158,17 @@ namespace AppFrameWork
                     m_dnBarManager.BottomDockSite.GetDocumentUIManager().SetBarHeight(obj, 100);
                 }
 
-                // Layout suspension is cleared here only when the whole method completes; the
-                // empty catch below swallows any exception.
+                // Layout suspension is also cleared in the finally block below, so it is cleared
+                // even when an exception occurs; the catch logs the exception.
                 BarManager.SuspendLayout = false;
             }
-            catch(Exception)
+            catch(Exception ex)
             {
+                FWAppObj.FWHost.WriteToDebugLogger(DebugModeType.DEBUG, "SetLayoutForBars " + ex.ToString());
+            }
+            finally
+            {
+                BarManager.SuspendLayout = false;
             }
         }
 
@@ -188,10 +193,12 @@ namespace AppFrameWork
                 m_dnBarManager = barManager;
 
                 // An existing bar with the same name is removed first, so the name stays unique in
-                // the manager. Its BarList entry and menu item are left in place.
+                // the manager. Its BarList entry is dropped too; its menu item is left in place.
                 if(m_dnBarManager.Bars[FormName] != null)
                 {
-                    m_dnBarManager.RemoveBar(m_dnBarManager.Bars[FormName]);
+                    Bar oldBar = m_dnBarManager.Bars[FormName];
+                    BarList.RemoveAll(b => b.WindowHandel == oldBar);
+                    m_dnBarManager.RemoveBar(oldBar);
                 }
 
                 windowHandle.TabStripStyleChanged += new EventHandler(windowHandle_TabStripStyleChanged);
