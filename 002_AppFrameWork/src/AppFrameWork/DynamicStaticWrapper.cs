@@ -22,9 +22,9 @@ namespace AppFrameWork
 
 
         /// <summary>
-        /// Fields are tried first. A field that is missing or null returns false. If the field
-        /// lookup throws, static public properties are tried, and a null property value still
-        /// counts as success.
+        /// Fields are tried first. A field whose value is null returns false. If no field is found
+        /// or the field lookup throws, static public properties are tried, and a null property
+        /// value still counts as success.
         /// </summary>
         public override bool TryGetMember(GetMemberBinder binder, out object result)
 
@@ -41,8 +41,14 @@ namespace AppFrameWork
                 }
                 else
                 {
-                    result = null;
-                    return false;
+                    var pi = _type.GetProperty(binder.Name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.FlattenHierarchy);
+                    if (pi == null)
+                    {
+                        result = null;
+                        return false;
+                    }
+                    result = pi.GetValue(null, null);
+                    return true;
                 }
                 if (result == null)
                     return false;
@@ -121,9 +127,8 @@ namespace AppFrameWork
                     result = null;
                     return false;
                 }
-                // The whole args array is passed as a single argument, so this path works only for
-                // a method taking one array parameter.
-                object[] argCopy = new object[] { args };
+                // The args are copied so that by-ref results can be copied back afterwards.
+                object[] argCopy = (object[])args.Clone();
 
                 result = mi.Invoke(null, argCopy);
 
