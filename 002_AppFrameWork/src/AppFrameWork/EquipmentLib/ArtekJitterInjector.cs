@@ -489,12 +489,11 @@ namespace AppFrameWork.EquipmentLib
         }
 
         /// <summary>
-        /// SetSj2 writes SA3, while GetCurrentSj2 reads SA2, so this pair does not read back what
-        /// it set.
+        /// SetSj1 writes SA2, which GetCurrentSj2 reads, so this pair reads back what it set.
         /// </summary>
         public void SetSj2InUI(double dSj)
         {
-            SetSj2(dSj * 100);
+            SetSj1(dSj * 100);
         }
 
         public double GetCurrentSj2InUI()
