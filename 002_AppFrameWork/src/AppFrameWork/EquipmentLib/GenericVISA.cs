@@ -80,7 +80,7 @@ namespace AppFrameWork.EquipmentLib
                 if (FWAppObj.ShowMessage(msg, "VISA Error",
                     "OKCancel") == "OK")
                 {
-                    WriteCmd(command);
+                    flag = WriteCmd(command);
                 }
                 else
                 {
@@ -245,11 +245,13 @@ namespace AppFrameWork.EquipmentLib
                     "VISA Error",
                     "OKCancel") == "OK")
                 {
-                    // The operator's retry writes directly inside the catch, without reconnecting
-                    // or prompting again. A second failure here propagates to the caller after the
+                    // The operator's retry reconnects and writes directly inside the catch, without
+                    // prompting again. A second failure here propagates to the caller after the
                     // finally block closes the session.
+                    Connect();
                     LinkVisa.WriteString(cmd);
                     LinkVisa.WriteByte(data);
+                    flag = true;
                 }
                 else
                 {

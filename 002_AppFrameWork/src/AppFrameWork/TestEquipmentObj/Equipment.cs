@@ -445,7 +445,7 @@ namespace AppFrameWork.TestEquipmentObj
                 {
                     if (FWAppObj.ShowMessage("Error: VISA communication is lost. Please Ok to retry, Cancel to exit", "VISA Error", "OKCancel") == "OK")
                     {
-                        WriteCmd(command);
+                        lbResult = WriteCmd(command);
                     }
                     else
                     {
