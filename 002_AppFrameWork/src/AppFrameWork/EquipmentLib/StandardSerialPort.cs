@@ -161,7 +161,7 @@ namespace AppFrameWork.EquipmentLib
                         command += TerminationChar.ToString();
                     }
                 }
-                // A failed Connect skips the write yet still returns true.
+                // A failed Connect skips the write and returns false.
                 if (Connect())
                 {
                     FWDebug.Print("CMD: " + command + "\n");
@@ -172,6 +172,10 @@ namespace AppFrameWork.EquipmentLib
                     System.Threading.Thread.Sleep(500);
                     mSerialPort.Close();
                     System.Threading.Thread.Sleep(300);
+                }
+                else
+                {
+                    return (false);
                 }
 
             }
