@@ -105,14 +105,16 @@ namespace AppFrameWork.EventPanelObj
             }
             catch (Exception)
             {
-                // Any failure closes the shared process handle. Note that Close only releases the
-                // handle; it does not kill cmd.exe.
+                // Any failure stops the shared cmd process and releases its handle, so the next
+                // launch starts a fresh one.
                 if (PythonProcess != null)
                 {
                     if (!PythonProcess.HasExited)
                     {
-                        PythonProcess.Close();
+                        try { PythonProcess.Kill(); } catch (Exception) { }
                     }
+                    PythonProcess.Close();
+                    PythonProcess = null;
                 }
 
             }
@@ -180,8 +182,7 @@ namespace AppFrameWork.EventPanelObj
                                     processStartInfo.FileName = strCmdExe;
 
                                     // Default target: <scripts>\<name>.py. A command containing a
-                                    // slash and ending in .py is passed as a path and left
-                                    // unquoted.
+                                    // slash and ending in .py is passed as a quoted path.
                                     processStartInfo.Arguments = "\"" + FWAppObj.GetAppScriptPath() + "\\" + oTest.Command + ".py\"";
                                     Boolean PythonScript = false;
                                     bool EXE = false;
@@ -190,7 +191,7 @@ namespace AppFrameWork.EventPanelObj
                                     {
                                         if (oTest.Command.ToUpper().EndsWith(".PY"))
                                         {
-                                            processStartInfo.Arguments = oTest.Command;
+                                            processStartInfo.Arguments = "\"" + oTest.Command + "\"";
                                             PythonScript = true;
                                         }
                                     }
@@ -234,7 +235,7 @@ namespace AppFrameWork.EventPanelObj
                                     {
                                         if (!File.Exists(FWAppObj.GetAppPath() + "\\bin\\" + oTest.Command + ".exe"))
                                         {
-                                            if (File.Exists(FWAppObj.GetAppPath() + "\\scripts\\" + oTest.Command + ".py"))
+                                            if (PythonScript || File.Exists(FWAppObj.GetAppPath() + "\\scripts\\" + oTest.Command + ".py"))
                                             {
                                                 RunPython = true;
                                             }
@@ -276,6 +277,10 @@ namespace AppFrameWork.EventPanelObj
                                     processStartInfo.CreateNoWindow = true;
                                     processStartInfo.Verb = "runas";
                                     Process p = Process.Start(processStartInfo);
+                                    p.OutputDataReceived += PythonProcess_OutputDataReceived;
+                                    p.ErrorDataReceived += PythonProcess_ErrorDataReceived;
+                                    p.BeginErrorReadLine();
+                                    p.BeginOutputReadLine();
                                     System.Threading.Thread.Sleep(100);
 
                                     // Polls every 500 ms until the child exits, so the event
