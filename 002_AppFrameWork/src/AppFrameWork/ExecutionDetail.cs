@@ -318,7 +318,7 @@ namespace AppFrameWork
             string encript = "<" + m_TagEncription + " >" + m_Encripted.ToString().ToUpper() + "</" + m_TagEncription + ">";
             string xml = script + encript + "<" + m_TagCondition + ">";
 
-            xml = xml + " <" + m_TagCondition + ">";
+            xml = xml + " <" + m_TagOperation + ">";
 
             // EXECUTE_UNTIL is written as REPEATE_UNTIL, the same text the reader maps back. Any
             // other enum value adds nothing.
@@ -351,7 +351,7 @@ namespace AppFrameWork
                     }
             }
 
-            xml = xml + "</" + m_TagCondition + ">";
+            xml = xml + "</" + m_TagOperation + ">";
             xml = xml + "<" + m_TagVariableName + ">";
 
             xml = xml + m_Variable;
@@ -365,6 +365,7 @@ namespace AppFrameWork
             // The type is written as the enum name, for example "NUMBER", which is the form the
             // reader compares against.
             xml = xml + m_VariableType.ToString() + "</" + m_TagVariableType + ">";
+            xml = xml + "<" + m_TagConditionOperator + ">" + m_Operator.ToString() + "</" + m_TagConditionOperator + ">";
             xml = xml + " </" + m_TagCondition + ">";
 
             return xml;
