@@ -144,9 +144,8 @@ namespace AppFrameWork
 
                 m_SignalMaxVoltage = voltageData.m_SignalMaxVoltage;
                 m_SignalMinVoltage = voltageData.m_SignalMinVoltage;
-                // This is the mean of the absolute values, not the midpoint of the two levels. A
-                // max of 0.4 and a min of -0.4 give 0.4.
-                m_SignalMidVoltage = (Math.Abs(m_SignalMaxVoltage) + Math.Abs(m_SignalMinVoltage)) / 2;
+                // This is the midpoint of the two levels. A max of 0.4 and a min of -0.4 give 0.
+                m_SignalMidVoltage = (m_SignalMaxVoltage + m_SignalMinVoltage) / 2;
                 labYaxisMidSignalVoltage.Text = m_SignalMidVoltage.ToString("0.##");
 
                 m_MaskMidVoltage = (Math.Abs(m_MaskMaxVoltage) + Math.Abs(m_MaskMinVoltage)) / 2;
@@ -223,7 +222,7 @@ namespace AppFrameWork
                 labYaxisMaxSignalVoltage.Location = new Point(YAxisVoltageLableY, panYaxisLab.Height - m_SignalMaxVoltageIndex - labYaxisMaxSignalVoltage.Height);
                 // The mid label is placed at the average of the min and max label tops, not at
                 // m_SignalMidVoltageIndex.
-                labYaxisMidSignalVoltage.Location = new Point(YAxisVoltageLableY, panYaxisLab.Height - labYaxisMidSignalVoltage.Height - Math.Abs((labYaxisMinSignalVoltage.Location.Y + labYaxisMaxSignalVoltage.Location.Y) / 2));
+                labYaxisMidSignalVoltage.Location = new Point(YAxisVoltageLableY, (labYaxisMinSignalVoltage.Location.Y + labYaxisMaxSignalVoltage.Location.Y) / 2);
             }
             catch (Exception)
             {
