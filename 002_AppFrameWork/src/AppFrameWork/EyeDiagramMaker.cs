@@ -396,13 +396,13 @@ namespace AppFrameWork
                             for (int j = 0; j < m_MatrixHeightPixels; j++)
                             {
                                 // Shrinking maps several source cells onto one target cell, and
-                                // the later source cell overwrites the earlier one. Example: with
+                                // their hit counts are added together. Example: with
                                 // xD = 2, source columns 4 and 5 both land in column 2.
                                 int k = (int)Math.Floor(j / yD);
                                 int p = (int)Math.Floor(i / xD);
                                 try
                                 {
-                                    eyePlot[p, k] = m_EyeDiagramHitMatrix[i, j];
+                                    eyePlot[p, k] += m_EyeDiagramHitMatrix[i, j];
                                 }
                                 catch (Exception ex)
                                 {
