@@ -140,6 +140,9 @@ namespace HDF5DotNet
         [DllImport(Lib)] public static extern int H5Tget_class(long type);
         [DllImport(Lib)] public static extern UIntPtr H5Tget_size(long type);
         [DllImport(Lib)] public static extern int H5Tenum_nameof(long type, byte[] value, byte[] name, UIntPtr size);
+        [DllImport(Lib)] public static extern long H5Tcopy(long type);
+        [DllImport("libdl.so.2")] public static extern IntPtr dlopen(string file, int mode);
+        [DllImport("libdl.so.2")] public static extern IntPtr dlsym(IntPtr handle, string name);
         [DllImport(Lib)] public static extern long H5Aopen(long obj, string name, long aapl);
         [DllImport(Lib)] public static extern int H5Aclose(long attr);
         [DllImport(Lib)] public static extern long H5Aget_type(long attr);
@@ -314,6 +317,22 @@ namespace HDF5DotNet
             INTEGER = 0,
             FLOAT = 1,
             STRING = 3
+        }
+
+        public enum H5Type
+        {
+            NATIVE_DOUBLE
+        }
+
+        /// <summary>A copy of the predefined type; the library keeps its id in the global
+        /// H5T_NATIVE_DOUBLE_g, set by H5open.</summary>
+        public static H5DataTypeId copy(H5Type type)
+        {
+            H5.Open();
+            IntPtr global = Native.dlsym(Native.dlopen("libhdf5_serial.so.103", 1), "H5T_" + type + "_g");
+            if (global == IntPtr.Zero)
+                throw new HDFException("H5T_" + type + " not found");
+            return new H5DataTypeId(Native.Check(Native.H5Tcopy(Marshal.ReadInt64(global)), "H5Tcopy"));
         }
 
         public static H5TClass getClass(H5DataTypeId typeId)

@@ -42,7 +42,7 @@ namespace AppFrameWork
             {
                 double[] attrData = new double[1];
                 H5Array<double> attrArray = new H5Array<double>(attrData);
-                H5A.read(attributeId, typeId, attrArray);
+                H5A.read(attributeId, H5T.copy(H5T.H5Type.NATIVE_DOUBLE), attrArray);
                 attrValue = attrData[0].ToString();
             }
             else if (attrClass == H5T.H5TClass.INTEGER)
@@ -55,15 +55,15 @@ namespace AppFrameWork
             }
             else if (attrClass == H5T.H5TClass.STRING)
             {
-                int stringSize = H5T.getSize(typeId) - 1;
+                int stringSize = H5T.getSize(typeId);
                 byte[] attrData = new byte[stringSize];
                 H5A.read(attributeId, typeId, new H5Array<byte>(attrData));
                 string attrString = System.Text.Encoding.ASCII.GetString(attrData);
-                attrValue = attrString.ToString();
+                attrValue = attrString.TrimEnd('\0');
             }
             else
             {
-                int stringSize = H5T.getSize(typeId) - 1;
+                int stringSize = H5T.getSize(typeId);
                 byte[] attrData = new byte[stringSize];
                 H5A.read(attributeId, typeId, new H5Array<byte>(attrData));
                 string attrString = H5T.enumNameOf(typeId, ref attrData[0]);
