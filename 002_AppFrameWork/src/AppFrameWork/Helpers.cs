@@ -136,7 +136,7 @@ namespace AppFrameWork
             // There is no try block here, so an index past the end throws to the caller instead of
             // being logged.
             ushort value = 0;
-            if (isLittleEndian == false)
+            if (isLittleEndian)
             {
                 value = byteArray[start];
                 value += (ushort)(byteArray[start + 1] << 8);
@@ -300,10 +300,10 @@ namespace AppFrameWork
                     newValue = ConvertToBaseUnits(value, inUnits);
                 }
                 string fractionalString = "";
-                // The fraction has NO_DECIMAL_DIGITS zeros, giving "#.00000000E+0" for 8. The
+                // The fraction has NO_DECIMAL_DIGITS zeros, giving "0.00000000E+0" for 8. The
                 // field is public and static, so changing it affects every later call.
                 fractionalString = fractionalString.PadRight(Helpers.NO_DECIMAL_DIGITS, '0');
-                retVal = newValue.ToString("#." + fractionalString + "E+0");
+                retVal = newValue.ToString("0." + fractionalString + "E+0");
                 // For a positive value the custom format gives "d.dddddddd", then 'E', the sign
                 // and the exponent digits. With 8 fraction digits the 'E' is at index 10, the sign
                 // at 11 and the exponent starts at 12, so IndexSeperation is 13. Every index below
@@ -680,7 +680,7 @@ namespace AppFrameWork
                 else if (fmt == NumberFormat.ASCII)
                 {
                     // Convert.ToChar throws above 0xFFFF, and the empty catch then leaves the
-                    // decimal string. Values below 33 that match no case, including 0 and
+                    // decimal string. Values below 33 that match no case, which are the
                     // negatives, give "NA".
                     if (val >= 33)
                     {
@@ -690,20 +690,24 @@ namespace AppFrameWork
                     {
                         switch (val)
                         {
-                            case 0x01:
+                            case 0x00:
                                 valStr = "NUL";
                                 break;
 
-                            case 0x02:
+                            case 0x01:
                                 valStr = "SOH";
                                 break;
 
-                            case 0x03:
+                            case 0x02:
                                 valStr = "STH";
                                 break;
 
-                            case 0x04:
+                            case 0x03:
                                 valStr = "ETX";
+                                break;
+
+                            case 0x04:
+                                valStr = "EOT";
                                 break;
 
                             case 0x05:
