@@ -14,7 +14,10 @@ namespace AppFrameWork
             {
             
                 IOscilloscope instrument = new AgilentScope();
-                instrument.Connect();
+                if (!instrument.Connect())
+                {
+                    return null;
+                }
                 return instrument;
 
             }
