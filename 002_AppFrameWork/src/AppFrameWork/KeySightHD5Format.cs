@@ -297,6 +297,7 @@ namespace AppFrameWork
 
                 // The headers are read again because the file was closed after the constructor and
                 // the static group id has to be reopened.
+                CloseFile();
                 ReadFileHeader();
                 ReadWaveformHeader();
 
@@ -326,6 +327,7 @@ namespace AppFrameWork
                     tempArray[index] = WaveformState.WaveformArray[index] * m_AWaveformHeader.YIncrement + m_AWaveformHeader.YOrigin;
                 }
 
+                H5D.close(datasetWaveform);
                 CloseFile();
                 H5G.close(chGroup);
 
@@ -478,9 +480,15 @@ namespace AppFrameWork
         }
         private bool CloseFile()
         {
+            if (H5FileHeader.waveformGroupId != null)
+            {
+                H5G.close(H5FileHeader.waveformGroupId);
+                H5FileHeader.waveformGroupId = null;
+            }
             if (m_FileReader != null)
             {
                 H5F.close(m_FileReader);
+                m_FileReader = null;
             }
             return true;
         }
