@@ -22,7 +22,7 @@ namespace AppFrameWork
 
         public MethodDetail(string name, string checkstate = "UNCHECKED")
         {
-            checkstate = "UNCHECKED";
+            checkstate = checkstate ?? "UNCHECKED";
             if (checkstate == "")
                 checkstate = "UNCHECKED";
 
