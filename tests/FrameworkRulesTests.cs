@@ -58,7 +58,7 @@ namespace Tests
             {
                 Assert.True(host.ModuleManager.Initialize(missing));
                 Assert.Equal(FrameworkStyle.DockStyle, host.FrameworkStyle);
-                Assert.True(host.ModuleManager.LoadModule("none"));   // scans the BASELIB folder
+                Assert.False(host.ModuleManager.LoadModule("none"));  // scans the BASELIB folder; no module matches
             });
 
             // A line that is no KEY=VALUE ends the reading: the settings after it are not applied,

@@ -223,11 +223,11 @@ namespace AppFrameWork
         /// </summary>
         public bool LoadModule(string moduleAppDisplayName)
         {
-            bool status = true;
+            bool status = false;
             try
             {              
                 // Cleared before the search, so if no module matches the display name the list
-                // stays empty and true is still returned.
+                // stays empty and false is returned.
                 TestMethodCollections.TestListCollections.Clear();
                 string[] files = System.IO.Directory.GetFiles(m_ModuleDirectory);
                 foreach (ModuleInfo mInfo in m_Modules)
@@ -267,6 +267,7 @@ namespace AppFrameWork
                                 if (appLoaded.AppDisplayName == moduleAppDisplayName)
                                 {
                                     this.ActiveModule = appLoaded;
+                                    status = true;
                                     for (int i = 0; i < m_Host.ModuleManager.m_Modules.Count; i++)
                                     {
                                         if (moduleAppDisplayName == m_Host.ModuleManager.m_Modules[i].AppDisplayName)
