@@ -308,6 +308,11 @@ namespace AppFrameWork.PVTModuleObj
 
         private void btnEditTab_Click(object sender, EventArgs e)
         {
+            // Nothing happens when no conditions are loaded.
+            if (PVTConditions == null || PVTConditions.lPVTConditions == null)
+            {
+                return;
+            }
             // Edit the selected condition.
             PVTConditionDlg oCondition = new PVTConditionDlg();
             oCondition.bEdit = true;
