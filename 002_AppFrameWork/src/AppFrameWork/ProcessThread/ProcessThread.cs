@@ -12,12 +12,17 @@ namespace AppFrameWork.ProcessThread
         /// previous one.
         /// </summary>
         static Thread RunThread; //runs a server process
+        static Process RunProcess; //the server process started by RunThread
 
         public void RunServerThread(string strProcessName,string strArgument)
         {
             if (RunThread != null)
             {
                 RunThread.Abort();
+            }
+            if (RunProcess != null && !RunProcess.HasExited)
+            {
+                RunProcess.Kill();
             }
             // The arguments are captured by the lambda, so each thread starts the process it was
             // given.
@@ -38,6 +43,7 @@ namespace AppFrameWork.ProcessThread
             oProcessStartInfo.CreateNoWindow = false;
 
             Process oExeProcess = Process.Start(oProcessStartInfo);
+            RunProcess = oExeProcess;
             // Handlers are attached before BeginOutputReadLine and BeginErrorReadLine start the
             // asynchronous reads.
             oExeProcess.OutputDataReceived += new DataReceivedEventHandler(OutputDataReceived);
