@@ -12,8 +12,8 @@ namespace AppFrameWork.RemoteClients.Setup
             InitializeComponent();
         }
         /// <summary>
-        /// Suggests the next ID as "RC" plus count+1, e.g. two clients give "RC3"; after a removal
-        /// this can repeat an existing ID, since nothing checks uniqueness.
+        /// Suggests the next ID as "RC" plus count+1, e.g. two clients give "RC3"; if that ID is
+        /// already taken, the number is raised until it matches no existing client.
         /// </summary>
         private void btnAdd_Click(object sender, EventArgs e)
         {
@@ -34,6 +34,10 @@ namespace AppFrameWork.RemoteClients.Setup
                 else
                 {
                     num = FWAppObj.RemoteClients.Clients.Count + 1;
+                    while (FWAppObj.RemoteClients.Clients.Exists(c => c.Name == "RC" + num.ToString()))
+                    {
+                        num++;
+                    }
                 }
             }
 
