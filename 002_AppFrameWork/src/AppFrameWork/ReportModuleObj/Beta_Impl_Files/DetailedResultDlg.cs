@@ -504,7 +504,15 @@ namespace AppFrameWork.ReportModuleObj.Beta_Impl_Files
 
         void ValueLabelMenuStrip_Click(object sender, EventArgs e)
         {
-            Clipboard.SetText(((ToolStripMenuItem)(sender)).Tag.ToString());
+            string text = ((ToolStripMenuItem)(sender)).Tag.ToString();
+            if (text.Length > 0)
+            {
+                Clipboard.SetText(text);
+            }
+            else
+            {
+                Clipboard.Clear();
+            }
         }
 
         void TempPicBox_Click(object sender, EventArgs e)
