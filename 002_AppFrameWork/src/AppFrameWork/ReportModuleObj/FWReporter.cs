@@ -928,9 +928,16 @@ namespace AppFrameWork.ReportModuleObj
 							catch( Exception )
 							{
 							}
-							// A non-numeric Value item throws out of this method, since there is
-							// no fallback here as there is in ReportEachItem.
-							oPdfWriter.Add_ParameterValuePair( oReportItem.Description, ReportValueString( double.Parse( oReportItem.Value ), dPrecision, oReportItem.Unit ), false );
+							// A non-numeric Value item is written as raw text with the unit
+							// attached, as in ReportEachItem.
+							try
+							{
+								oPdfWriter.Add_ParameterValuePair( oReportItem.Description, ReportValueString( double.Parse( oReportItem.Value ), dPrecision, oReportItem.Unit ), false );
+							}
+							catch( Exception )
+							{
+								oPdfWriter.Add_ParameterValuePair( oReportItem.Description, oReportItem.Value + oReportItem.Unit, false );
+							}
 						}
 						else if( oReportItem.ItemType == ReportItemType.Text )
 						{
