@@ -136,6 +136,7 @@ namespace AppFrameWork.ReportModuleObj
             if (bSelfUpdate)
             {
                 UpdateResultList();
+                TabResults.Visible = true;
                 return true;
             }
 
@@ -428,7 +429,7 @@ namespace AppFrameWork.ReportModuleObj
                                             oneItem.SubItems.Add(MinMaxItem);
                                             break;
                                         }
-                                        else
+                                        else if (object.ReferenceEquals(condVar, resultObj.Condition.lTestVars.Last()))
                                         {
                                             MinMaxItem = new ListViewItem.ListViewSubItem();
                                             MinMaxItem.BackColor = Color.White;
