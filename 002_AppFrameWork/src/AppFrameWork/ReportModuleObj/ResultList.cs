@@ -95,7 +95,7 @@ namespace AppFrameWork.ReportModuleObj
             }
             catch (Exception exp)
             {
-                if (Limits.LimitType == LimitType.TrueFalse)
+                if (Limits != null && Limits.LimitType == LimitType.TrueFalse)
                 {
                     if (Limits.ReportTrueFalse == false)
                     {
