@@ -332,7 +332,7 @@ namespace AppFrameWork.ReportModuleObj
                                             }
                                             else
                                             {
-                                                if (oVar.Variable == "Any")
+                                                if (lstrValues[x] == "Any" || oVar.Variable == "Any")
                                                 {
                                                     i++;
                                                 }
@@ -567,7 +567,7 @@ namespace AppFrameWork.ReportModuleObj
                 
                 // Check if Conditional Limits is NULL or Empty
                 bool CondLimitsCheck = true;
-                if (oNode.ConditionalLimits == null)
+                if (oNode.ConditionalLimits == null || oRtnContainer.Condition == null)
                 {
                     CondLimitsCheck = false;
                 }
@@ -1431,7 +1431,7 @@ namespace AppFrameWork.ReportModuleObj
             if (rContainer == null)
             {
                 if (!PVTModuleObj.PVTStressTestPlan.IsRunStressTest)
-                    rContainer = AddTestResult(CurrentTestNode);
+                    rContainer = strCondition == "" ? AddTestResult(CurrentTestNode) : AddTestResult(CurrentTestNode, strCondition);
                 else
                     rContainer = AddStressTestResult(PVTModuleObj.PVTStressTestPlan.CurrStressTestCondition.ToDescriptiveString(), CurrentTestNode);
             }
