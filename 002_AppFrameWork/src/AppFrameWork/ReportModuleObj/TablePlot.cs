@@ -32,8 +32,8 @@ namespace AppFrameWork.ReportModuleObj
         }
         /// <summary>
         /// Row titles are unique, and repeating a title replaces that row's values. An empty title
-        /// always appends to lValues only, so later titled rows sit at a higher index in lValues
-        /// than in lRowTitle.
+        /// always appends to lValues; once any row has a title, untitled rows get an empty entry
+        /// in lRowTitle, so both stay aligned by index. With no titles at all lRowTitle stays empty.
         /// </summary>
         public void AddData(string strSetting, List<String> lValuesToInsert)
         {
@@ -47,6 +47,8 @@ namespace AppFrameWork.ReportModuleObj
             {
                 if (!lRowTitle.Contains(strSetting))
                 {
+                    while (lRowTitle.Count < lValues.Count)
+                        lRowTitle.Add("");
                     lRowTitle.Add(strSetting);
                     lValues.Add(lValuesToInsert);
                 }
@@ -54,7 +56,11 @@ namespace AppFrameWork.ReportModuleObj
                     lValues[lRowTitle.IndexOf(strSetting)] = lValuesToInsert;
             }
             else
+            {
+                if (lRowTitle.Count != 0)
+                    lRowTitle.Add("");
                 lValues.Add(lValuesToInsert);
+            }
         }
 
         /// <summary>
