@@ -653,6 +653,8 @@ namespace AppFrameWork
                 {
                     totalSize += tableSize[i];
                 }
+                // Header columns beyond the Size list take an equal share each.
+                totalSize += Math.Max(headerRow.Count - tableSize.Count, 0) * 100.0 / headerRow.Count;
 
                 bool bFirstColumnBlank = false;
                 double balanceToAdjust = 0;
@@ -677,9 +679,9 @@ namespace AppFrameWork
                 {
 
 
-                    double eachColumnSize = A4_WIDTH / headerRow.Count;
-                    // Header columns beyond the Size list fall back to A4_WIDTH divided by the
-                    // header count, which is then also used as a percentage.
+                    double eachColumnSize = 100.0 / headerRow.Count;
+                    // Header columns beyond the Size list fall back to an equal share, 100 divided
+                    // by the header count, used as a percentage.
                     if (i < tableSize.Count)
                     {
                         eachColumnSize = tableSize[i];
@@ -802,6 +804,7 @@ namespace AppFrameWork
                 {
                     totalSize += tableSize[i];
                 }
+                totalSize += Math.Max(headerRow.Count - tableSize.Count, 0) * 100.0 / headerRow.Count;
 
                 bool bFirstColumnBlank = false;
                 double balanceToAdjust = 0;
@@ -823,7 +826,7 @@ namespace AppFrameWork
                 {
 
 
-                    double eachColumnSize = A4_WIDTH / headerRow.Count;
+                    double eachColumnSize = 100.0 / headerRow.Count;
                     if (i < tableSize.Count)
                     {
                         eachColumnSize = tableSize[i];
@@ -1150,6 +1153,7 @@ namespace AppFrameWork
                 {
                     totalSize += tableSize[i];
                 }
+                totalSize += Math.Max(headerRow.Count - tableSize.Count, 0) * 100.0 / headerRow.Count;
 
                 bool bFirstColumnBlank = false;
                 double balanceToAdjust = 0;
@@ -1171,7 +1175,7 @@ namespace AppFrameWork
                 {
 
 
-                    double eachColumnSize = A4_WIDTH / headerRow.Count;
+                    double eachColumnSize = 100.0 / headerRow.Count;
                     if (i < tableSize.Count)
                     {
                         eachColumnSize = tableSize[i];
@@ -1290,6 +1294,7 @@ namespace AppFrameWork
                 {
                     totalSize += tableSize[i];
                 }
+                totalSize += Math.Max(headerRow.Count - tableSize.Count, 0) * 100.0 / headerRow.Count;
 
                 bool bFirstColumnBlank = false;
                 double balanceToAdjust = 0;
@@ -1311,7 +1316,7 @@ namespace AppFrameWork
                 {
 
 
-                    double eachColumnSize = A4_WIDTH / headerRow.Count;
+                    double eachColumnSize = 100.0 / headerRow.Count;
                     if (i < tableSize.Count)
                     {
                         eachColumnSize = tableSize[i];
@@ -1494,6 +1499,7 @@ namespace AppFrameWork
                 {
                     totalSize += tableSize[i];
                 }
+                totalSize += Math.Max(headerRow.Count - tableSize.Count, 0) * 100.0 / headerRow.Count;
 
                 bool bFirstColumnBlank = false;
                 double balanceToAdjust = 0;
@@ -1518,7 +1524,7 @@ namespace AppFrameWork
                 {
 
 
-                    double eachColumnSize = A4_WIDTH / headerRow.Count;
+                    double eachColumnSize = 100.0 / headerRow.Count;
                     if (i < tableSize.Count)
                     {
                         eachColumnSize = tableSize[i];
