@@ -459,6 +459,7 @@ namespace AppFrameWork
             catch (Exception ex)
             {
                 m_Host.WriteToDebugLogger(DebugModeType.STATUS, "ResultsTable : WriteChunkRef() - ", ex);
+                throw;
             }
         }
 
@@ -480,6 +481,7 @@ namespace AppFrameWork
             catch (Exception ex)
             {
                 m_Host.WriteToDebugLogger(DebugModeType.STATUS, "ResultsTable : WriteChunkData() - ", ex);
+                throw;
             }
         }
 
@@ -575,8 +577,11 @@ namespace AppFrameWork
                     // block's last slot to reach the block that holds this chunk.
                     if (index > PARTIAL_CHUNK_COUNT)
                     {
-                        long chunkCount = m_ChunkIndex / (PARTIAL_CHUNK_COUNT + 1);
-                        long childCount = m_ChunkIndex % (PARTIAL_CHUNK_COUNT + 1);
+                        // Same block and slot as WriteResultIntoFile: remainder 1 is the block's
+                        // own data position, remainder 0 the slot before the last of the block before.
+                        long chunkCount = index / PARTIAL_CHUNK_COUNT;
+                        long childCount = index % PARTIAL_CHUNK_COUNT;
+                        if (childCount == 0) { chunkCount--; childCount = PARTIAL_CHUNK_COUNT - 1; }
                         readStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read);
                         reader = new BinaryReader(readStream);
                         readStream.Position = m_DataStart;
@@ -588,7 +593,7 @@ namespace AppFrameWork
                             readStream.Position = dataPosition + (PARTIAL_CHUNK_COUNT * EIGHT_BYTE);
                             dataPosition = reader.ReadInt64();
                         }
-                        offSet = dataPosition + (childCount * EIGHT_BYTE);
+                        offSet = dataPosition + (childCount == 1 ? 0 : childCount * EIGHT_BYTE);
                         reader.Close();
                         readStream.Close();
                     }
@@ -679,7 +684,8 @@ namespace AppFrameWork
                 // AddRowData calls in one session can lose unwritten rows.
                 if (expChunkIndex != m_CurrentChunkIndex)
                 {
-                    ReadResultFromFile(expChunkIndex);
+                    if (!File.Exists(m_FileName) || !ReadResultFromFile(expChunkIndex))
+                        return null;
                     m_CurrentChunkIndex = expChunkIndex;
 
                     return m_RowData[(int)(index - (m_CurrentChunkIndex * m_ChunkLength))];
