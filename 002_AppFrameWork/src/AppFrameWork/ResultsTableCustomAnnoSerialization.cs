@@ -107,7 +107,10 @@ namespace AppFrameWork
                     int chunkNo = (int)(index / m_ChunkLength);
                     if (chunkNo != m_CurrentChunkIndex)
                     {
-                        ReadResultFromFile(chunkNo);
+                        if (!ReadResultFromFile(chunkNo))
+                        {
+                            return null;
+                        }
                         m_CurrentChunkIndex = chunkNo;
                         return (Annotation)m_RowData[(int)(index - (m_CurrentChunkIndex * m_ChunkLength))];
                     }
@@ -269,11 +272,13 @@ namespace AppFrameWork
                 // Last slot of the new table, used as the link to the next table and as the base
                 // for slot offsets.
                 m_PrevRefPos = binWriter.BaseStream.Length - DATA_ELEMENT_LENGTH;
-                Custom_Serialization();
+                if (!Custom_Serialization())
+                    throw new IOException("Chunk rows could not be written.");
             }
             catch (Exception e)
             {
                 m_Host.WriteToDebugLogger(DebugModeType.STATUS, "ResultsTable : WriteChunkRef() - ", e);
+                throw;
             }
 
         }
@@ -293,11 +298,13 @@ namespace AppFrameWork
                 fileStream.Position = m_WriteChunkDataPosOffset;
                 binWriter.Write(writePos);
                 fileStream.Position = writePos;
-                Custom_Serialization();
+                if (!Custom_Serialization())
+                    throw new IOException("Chunk rows could not be written.");
             }
             catch (Exception e)
             {
                 m_Host.WriteToDebugLogger(DebugModeType.STATUS, "ResultsTable : WriteChunkData() - ", e);
+                throw;
             }
         }
         /// <summary>
