@@ -582,7 +582,7 @@ namespace AppFrameWork
                         long chunkCount = index / PARTIAL_CHUNK_COUNT;
                         long childCount = index % PARTIAL_CHUNK_COUNT;
                         if (childCount == 0) { chunkCount--; childCount = PARTIAL_CHUNK_COUNT - 1; }
-                        readStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read);
+                        readStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                         reader = new BinaryReader(readStream);
                         readStream.Position = m_DataStart;
                         long dataPos = reader.ReadInt64();
@@ -603,14 +603,14 @@ namespace AppFrameWork
                     // keeps its previous content.
                     if (File.Exists(m_FileName))
                     {
-                        readStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read);
+                        readStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                         reader = new BinaryReader(readStream);
                         readStream.Position = offSet;
                         long dataPos = reader.ReadInt64();
                         reader.Close();
                         readStream.Close();
 
-                        readStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read);
+                        readStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                         readStream.Position = dataPos;
                         binFrmtr = new BinaryFormatter();
                         m_RowData = (List<ArrayList>)binFrmtr.Deserialize(readStream);

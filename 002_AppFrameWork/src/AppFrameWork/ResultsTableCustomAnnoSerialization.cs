@@ -396,7 +396,7 @@ namespace AppFrameWork
                     {
                         int groupIndex = index / PARTIAL_CHUNK_COUNT;
                         int remainIndex = index % PARTIAL_CHUNK_COUNT;
-                        fileStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read);
+                        fileStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                         objReader = new BinaryReader(fileStream);
                         fileStream.Position = m_DataStart;
                         long currentRefPos = objReader.ReadInt64();
@@ -416,7 +416,7 @@ namespace AppFrameWork
                     }
                     if (File.Exists(m_FileName))
                     {
-                        fileStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read);
+                        fileStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                         objReader = new BinaryReader(fileStream);
                         fileStream.Position = currentChunkPosition;
 
@@ -427,6 +427,10 @@ namespace AppFrameWork
                         m_RowData = Custom_DeSerialization(objReader);
                         objReader.Close();
                         fileStream.Close();
+                    }
+                    else
+                    {
+                        return false;
                     }
                 }
                 else

@@ -396,7 +396,7 @@ namespace AppFrameWork
                     {
                         int groupIndex = index / PARTIAL_CHUNK_COUNT;
                         int remainIndex = index % PARTIAL_CHUNK_COUNT;
-                        fileStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read);
+                        fileStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                         objReader = new BinaryReader(fileStream);
                         fileStream.Position = m_DataStart;
                         long currentRefPos = objReader.ReadInt64();
@@ -418,7 +418,7 @@ namespace AppFrameWork
                     }
                     if (File.Exists(m_FileName))
                     {
-                        fileStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read);
+                        fileStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                         objReader = new BinaryReader(fileStream);
                         fileStream.Position = currentChunkPosition;
 
@@ -429,6 +429,10 @@ namespace AppFrameWork
                         m_RowData = Custom_DeSerialization(objReader);
                         objReader.Close();
                         fileStream.Close();
+                    }
+                    else
+                    {
+                        return false;
                     }
                 }
                 else
@@ -464,7 +468,10 @@ namespace AppFrameWork
                     int chunkNo = (int)(index / m_ChunkLength);
                     if (chunkNo != m_CurrentChunkIndex)
                     {
-                        ReadResultFromFile(chunkNo);
+                        if (!ReadResultFromFile(chunkNo))
+                        {
+                            return null;
+                        }
                         m_CurrentChunkIndex = chunkNo;
                         return (IBusElement)m_RowData[(int)(index - (m_CurrentChunkIndex * m_ChunkLength))];
                     }
