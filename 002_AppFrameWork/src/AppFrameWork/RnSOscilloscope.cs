@@ -149,14 +149,15 @@ namespace AppFrameWork
                 }
                 FWAppObj.SetCheckCancelPoint();
                 FWDebug.Print("Response: " + strResponse.Trim('\n') + "\n");
-                // Only the last fragment read is returned, not strFullResult; a reply that arrives
-                // in more than one read loses its earlier parts.
-                return strResponse;
+                // All fragments read are returned together as strFullResult, so a reply that
+                // arrives in more than one read is kept whole.
+                return strFullResult;
             }
             catch (Exception e)
             {
                 // The session handles are reset before the user is asked what to do, so the retry
                 // below opens a new connection through Connect.
+                m_isVisaSessionOpen = false;
                 if (m_VisaObject.VI != 0 || m_VisaObject.Sesssion != 0)
                 {
                     m_IsConnected = false;
@@ -252,6 +253,7 @@ namespace AppFrameWork
                     m_VisaObject.VI = 0;
                     m_VisaObject.Sesssion = 0;
                     m_IsConnected = false;
+                    m_isVisaSessionOpen = false;
                 }
                 return true;
             }
@@ -1232,9 +1234,9 @@ namespace AppFrameWork
                     break;
             }
             FWDebug.Print("MeasType=" + strMeasType + "," + result + "\n");
-            // The switch above only feeds the debug print; the type passed on to the lookup is
-            // always the caller's original string, with the mean statistic.
-            return GetMeasurementByStats(strMeasType, "MEAN");
+            // The mapped name from the switch above is passed on to the lookup, or the caller's
+            // original string when the type is not mapped, with the mean statistic.
+            return GetMeasurementByStats(result == "" ? strMeasType : result, "MEAN");
             
         }
 
