@@ -2232,11 +2232,14 @@ namespace AppFrameWork.RunTestObj
                     catch (Exception ex)
                     {
                         // Only a user cancellation escapes the per-test catch. Any other exception
-                        // is swallowed and the next queued test runs.
+                        // is logged and the next queued test runs.
                         if (ex.Message == "User has cancelled the test.")
                         {
                             throw new AppFrameworkUserStopException("User has cancelled the test.");
                         }
+
+                        FWDebug.PrintLine("Primary test error: " + ex.Message + "\n");
+                        FWAppObj.UpdateRunStats("Test error: " + ex.Message + "\n");
                     }
                     finally
                     {
@@ -2634,6 +2637,9 @@ namespace AppFrameWork.RunTestObj
                         {
                             throw new AppFrameworkUserStopException("User has cancelled the test.");
                         }
+
+                        FWDebug.PrintLine("Secondary test error: " + ex.Message + "\n");
+                        FWAppObj.UpdateRunStats("Test error: " + ex.Message + "\n");
                     }
                     finally
                     {
@@ -3685,12 +3691,21 @@ namespace AppFrameWork.RunTestObj
 
 
                             // Stop and pause are cleared at the start of each stress condition. A
-                            // stop raised while handling the previous condition's events is
-                            // discarded here.
+                            // stop already raised ends the session here instead.
+                            if (m_bStopTest)
+                            {
+                                break;
+                            }
+
                             m_bStopTest = false;
                             m_bPauseTest = false;
 
                             Thread.Sleep(500);
+
+                            if (m_bStopTest)
+                            {
+                                break;
+                            }
 
                             // Groups run in ascending precedence order. Duplicate precedence
                             // values are merged, so all groups sharing a value run together in one
