@@ -59,6 +59,7 @@ namespace AppFrameWork
             {
                 objTableScrnShot = (ResultsTable)HostRef.ResultsKeeper.GetTable(m_TableScreen);
                 objList.Clear();
+                tblMain.Controls.Clear();
                 tblMain.RowStyles.Clear();
 
                 if (objTableScrnShot != null)
@@ -240,11 +241,14 @@ namespace AppFrameWork
                     objList[0].grouper.Text = (1).ToString();
                     objList[0].txtHeader.Text = string.Empty;
                     objList[0].txtNote.Text = string.Empty;
+                    objImageList = new ArrayList();
                     objImageList.Add(0);
                     objImageList.Add(objList[0].txtHeader.Text);
                     objImageList.Add(objList[0].txtNote.Text);
                     objImageList.Add(string.Empty);
                     FWAppObj.FWHost.ResultsKeeper.AddRow(this.m_TableScreen, new ArrayList() { objList[0].txtHeader.Text, objList[0].txtNote.Text, string.Empty });
+                    tblMain.RowStyles.Add(new RowStyle(SizeType.AutoSize));
+                    tblMain.Controls.Add(objList[0], 0, 0);
                 }
 
                 tblMain.ResumeLayout();
@@ -359,6 +363,11 @@ namespace AppFrameWork
         {
             try
             {
+                if (!((DevComponents.DotNetBar.Controls.CheckBoxX)sender).Checked && objList.Exists(t => t.checkBoxX1.Checked))
+                {
+                    return;
+                }
+
                 for (int i = 0; i < objTableScrnShot.GetTotalRows(); i++)
                 {
                     if (((DevComponents.DotNetBar.Controls.CheckBoxX)sender).Checked)
@@ -423,6 +432,7 @@ namespace AppFrameWork
                             int.TryParse(objList[i].grouper.Text, out g_num);
                             // Keeps the cached row's header and note in line with the text boxes
                             // before the dialog opens.
+                            objImageList = objTableScrnShot.GetRow(g_num - 1);
                             objImageList[1] = objList[g_num - 1].txtHeader.Text;
                             objImageList[2] = objList[g_num - 1].txtNote.Text;
 
@@ -446,7 +456,10 @@ namespace AppFrameWork
 
                                     Bitmap b = new Bitmap(filePath);
                                     System.IO.FileStream fs = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                                    objList[i].picScreenPanel.BackgroundImage = System.Drawing.Image.FromStream(fs);
+                                    using (System.Drawing.Image streamImage = System.Drawing.Image.FromStream(fs))
+                                    {
+                                        objList[i].picScreenPanel.BackgroundImage = new Bitmap(streamImage);
+                                    }
                                     objList[i].picScreenPanel.BackgroundImageLayout = ImageLayout.Stretch;
                                     objList[i].Path = filePath;
                                     fs.Close();
@@ -520,6 +533,7 @@ namespace AppFrameWork
                                 // count is lowered so that the loop bound matches the list that is
                                 // now one shorter.
                                 count--;
+                                i--;
 
                                 this.ReloadSpread();
                             }
@@ -564,6 +578,10 @@ namespace AppFrameWork
                         // Names are reassigned from the new positions so the name-based selection
                         // lookups still match after a removal.
                         objList[i].Name = "objList" + (i + 1).ToString();
+                        objList[i].picScreenPanel.Name = "SignalImage" + (i + 1).ToString();
+                        objList[i].checkBoxX1.Name = "checkBoxX1" + (i + 1).ToString();
+                        objList[i].tblp2.Name = "tblp2" + (i + 1).ToString();
+                        objList[i].grouper.Name = "grouper" + (i + 1).ToString();
                         objList[i].TabIndex = i;
                         objList[i].grouper.Text = (i + 1).ToString();
 
@@ -628,6 +646,11 @@ namespace AppFrameWork
                         objList[i].txtHeader.Text = objImageList[1].ToString();
                         objList[i].txtNote.Text = objImageList[2].ToString();
                         objList[i].picScreenPanel.BackgroundImageLayout = ImageLayout.Stretch;
+
+                        if (objList[i].picScreenPanel.BackgroundImage != null)
+                        {
+                            objList[i].picScreenPanel.BackgroundImage.Dispose();
+                        }
 
                         if (!string.IsNullOrEmpty(objImageList[3].ToString()))
                         {
@@ -704,6 +727,8 @@ namespace AppFrameWork
                             else
                             {
                                 FWAppObj.FWHost.ResultsKeeper.Interchange(this.m_TableScreen, i - 2, i);
+                                objList[i].checkBoxX1.Checked = false;
+                                objList[i - 2].checkBoxX1.Checked = true;
                             }
                         }
                     }
@@ -746,6 +771,9 @@ namespace AppFrameWork
                             else
                             {
                                 FWAppObj.FWHost.ResultsKeeper.Interchange(this.m_TableScreen, i, i + 2);
+                                objList[i].checkBoxX1.Checked = false;
+                                objList[i + 2].checkBoxX1.Checked = true;
+                                break;
                             }
                         }
                     }
@@ -787,6 +815,8 @@ namespace AppFrameWork
                             else
                             {
                                 FWAppObj.FWHost.ResultsKeeper.Interchange(this.m_TableScreen, i - 1, i);
+                                objList[i].checkBoxX1.Checked = false;
+                                objList[i - 1].checkBoxX1.Checked = true;
                             }
                         }
                     }
@@ -828,6 +858,9 @@ namespace AppFrameWork
                             else
                             {
                                 FWAppObj.FWHost.ResultsKeeper.Interchange(this.m_TableScreen, i, i + 1);
+                                objList[i].checkBoxX1.Checked = false;
+                                objList[i + 1].checkBoxX1.Checked = true;
+                                break;
                             }
                         }
                     }
