@@ -85,9 +85,9 @@ namespace AppFrameWork
 
            
             i8Bit &= 0xFF;
-             // An m_RDVal of 0 keeps the current disparity column. A nonzero value takes the
-             // opposite column and flips m_LastParity. For example, with m_LastParity at -1 and
-             // m_RDVal at 1, the byte is read from m_RDP and m_LastParity becomes 1.
+             // An m_RDVal of 0 keeps the current disparity column. A nonzero value also uses the
+             // current column and then flips m_LastParity. For example, with m_LastParity at -1 and
+             // m_RDVal at 1, the byte is read from m_RDN and m_LastParity becomes 1.
              int parity = m_RDVal[i8Bit];
             
                 if (parity == 0)
@@ -109,12 +109,12 @@ namespace AppFrameWork
                 {
                     if (m_LastParity == -1)
                     {
-                        retval = (int)m_RDP[i8Bit];
+                        retval = (int)m_RDN[i8Bit];
                         m_LastParity = 1;
                     }
                     else
                     {
-                        retval = (int)m_RDN[i8Bit];
+                        retval = (int)m_RDP[i8Bit];
                         m_LastParity = -1;
                     }
                 }
@@ -128,8 +128,8 @@ namespace AppFrameWork
             int retval = -1;
 
             i8Bit &= 0xFF;
-            // The column choice is driven by m_RDVal, the data-word table, not by m_KRDVal.
-            int parity = m_RDVal[i8Bit];
+            // The column choice is driven by m_KRDVal, the control-word table.
+            int parity = m_KRDVal[i8Bit];
 
             if (parity == 0)
             {
@@ -151,12 +151,12 @@ namespace AppFrameWork
             {
                 if (m_LastParity == -1)
                 {
-                    retval = (int)m_KRDP[i8Bit];
+                    retval = (int)m_KRDN[i8Bit];
                     m_LastParity = 1;
                 }
                 else
                 {
-                    retval = (int)m_KRDN[i8Bit];
+                    retval = (int)m_KRDP[i8Bit];
                     m_LastParity = -1;
                 }
             }
