@@ -144,9 +144,9 @@ namespace AppFrameWork
         {
             try
             {
-                // FileMode.Open with no access argument requests read/write access, so a read-only
-                // file fails to open here. The rethrow means this never returns false.
-                m_RawFileStream = new FileStream(m_FileName, FileMode.Open);
+                // The file is opened for reading only and may be shared with other readers. The
+                // rethrow means this never returns false.
+                m_RawFileStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read, FileShare.Read);
                 m_FileReader = new BinaryReader(m_RawFileStream);
                 Name = m_FileName;
             }
@@ -248,10 +248,10 @@ namespace AppFrameWork
 
                     
                     m_FileReader.BaseStream.Position = yUnitsIndex;
-                    m_WaveformHeader.YUnits = m_FileReader.ReadString();
+                    m_WaveformHeader.YUnits = new string(m_FileReader.ReadChars(xUnitsIndex - yUnitsIndex)).Replace("\0", "");
 
                     m_FileReader.BaseStream.Position = xUnitsIndex;
-                    m_WaveformHeader.XUnits = m_FileReader.ReadString();
+                    m_WaveformHeader.XUnits = new string(m_FileReader.ReadChars(xUnitsIndex - yUnitsIndex)).Replace("\0", "");
 
                     SampleRate = m_WaveformHeader.XIncrement;
 
@@ -350,7 +350,7 @@ namespace AppFrameWork
 
                 if (readLength >= tempArray.Length)
                 {
-                    ChunkEndIndex = ChunkStartIndex + tempArray.Length - 1;
+                    ChunkEndIndex = ChunkStartIndex + tempArray.Length;
                 }
                 else
                 {
@@ -360,10 +360,6 @@ namespace AppFrameWork
                 if (RecordLength < ChunkEndIndex )
                 {
                     ChunkEndIndex = RecordLength;
-                }
-                else
-                {
-                    ChunkEndIndex = ChunkStartIndex + tempArray.Length;
                 }
 
                 ChunkLength = ChunkEndIndex - ChunkStartIndex;
@@ -406,9 +402,10 @@ namespace AppFrameWork
                     }
                     catch (Exception)
                     {
-                        // A failed sample read shows a message for that index and the loop
-                        // continues, so tempArray keeps its old value at that index.
+                        // A failed sample read shows a message for that index and the read
+                        // is abandoned.
                         FWAppObj.ShowMessage("Error in getting waveform at index " + index.ToString(), "Error", "OK");
+                        throw;
                     }
                 }
 
