@@ -183,8 +183,8 @@ namespace AppFrameWork
             set { m_ChildActionNodes = value; }
         }
         /// <summary>
-        /// The string is built recursively. A node with one childless child returns
-        /// "&lt;NODE&gt;&lt;NODE&gt;&lt;/NODE&gt;&lt;/NODE&gt;".
+        /// The string is built recursively. Each NODE element holds its display name, check
+        /// state and details, followed by the NODE elements of its children.
         /// </summary>
         public string GetXML()
         {
@@ -210,6 +210,13 @@ namespace AppFrameWork
 
 
             string detailsNode = "<" + m_TagDetails + ">";
+            for (int j = 0; j < m_DetailNodesStructure.Count; j++)
+            {
+                detailsNode += "<" + m_DetailNodesStructure[j] + ">" + m_DetailNodesInnerText[j] + "</" + m_DetailNodesStructure[j] + ">";
+            }
+            detailsNode = detailsNode + "</" + m_TagDetails + ">";
+
+            xmlString += displayNode + checkStatus + detailsNode;
                         
             for (int i = 0; i < m_ChildActionNodes.Count; i++)
             {
