@@ -134,7 +134,7 @@ namespace AppFrameWork.TestEquipmentObj
                                             // wins. Only the first packet for an entry is read.
                                             foreach (var entry in UDP.UDPRemoteProxyDataListener.RemoteProxyDataDictionary)
                                             {
-                                                if (strResourceName.Trim() == entry.Key.Address.ToString().Trim())
+                                                if (strResourceName.Trim() == entry.Key.Address.ToString().Trim() || (strResourceName.Trim().ToLower() == "localhost" && (System.Net.IPAddress.IsLoopback(entry.Key.Address) || System.Net.Dns.GetHostAddresses(System.Net.Dns.GetHostName()).Contains(entry.Key.Address))))
                                                 {
                                                     string strRemoteProxyInfo = entry.Value[0].PacketData;
 
