@@ -83,8 +83,10 @@ namespace AppFrameWork.TestEquipmentObj
         public bool IsBRIVATRAProxy()
         {
             if (ResourceName.ToUpper().StartsWith("PROXY")) {
-                m_BRIVATRAProx = new BRIVATRAProxy();
-                m_BRIVATRAProx.InitBRIVATRAProxy(this);
+                if (m_BRIVATRAProx == null) {
+                    m_BRIVATRAProx = new BRIVATRAProxy();
+                    m_BRIVATRAProx.InitBRIVATRAProxy(this);
+                }
                 return true;
             }
             else
@@ -340,7 +342,8 @@ namespace AppFrameWork.TestEquipmentObj
             else
             {
                 CreateEquipment(strName);
-                ((Equipment)EquipmentMapTable[strName]).SetResourceName(FWAppObj.FWHost.PropertyBag.GetValue(strName + "EquipmentAddress"));
+                if (FWAppObj.FWHost != null)
+                    ((Equipment)EquipmentMapTable[strName]).SetResourceName(FWAppObj.FWHost.PropertyBag.GetValue(strName + "EquipmentAddress"));
                 return (Equipment)EquipmentMapTable[strName];
             }
         }
@@ -845,11 +848,11 @@ namespace AppFrameWork.TestEquipmentObj
             try { 
                 foreach (MethodInfo f in this.GetType().GetMethods())
                 {
-                    if (f.Name.Contains(functionName))
+                    if (f.Name == functionName)
                     {
                         if (f.GetParameters().Length == arguments.Length)
                         {
-                            return f.Invoke(this, arguments).ToString();
+                            return Convert.ToString(f.Invoke(this, arguments));
                         }
                     }
                 }
