@@ -466,6 +466,7 @@ namespace AppFrameWork.TestEquipmentObj
 
             
             listbox.oLinkListBox.Items.Clear();
+            listbox.oLinkListBox.Visible = true;
 
             bool bPopulateListBasedOnVendor = false;
 
