@@ -220,6 +220,10 @@ namespace AppFrameWork.TestListObj
         public override string ToString()
         {
             string Output = "";
+            if (LimitType.TrueFalse != LimitType && this.GetAdjustedValue() == null)
+            {
+                return "Error";
+            }
             switch (LimitType)
             {
                 case LimitType.Equal:
