@@ -453,7 +453,8 @@ namespace AppFrameWork.TestListObj
             oNode.ConnectionTag = comboConnectionTag.Text;
             // Enum.Parse is case-insensitive here, so every lock-level entry in comboLockState
             // must match a LockState member name apart from case.
-            oNode.LockState = (LockState)Enum.Parse(typeof(LockState), comboLockState.Items[comboLockState.SelectedIndex].ToString(), true);
+            if (comboLockState.SelectedIndex != -1)
+                oNode.LockState = (LockState)Enum.Parse(typeof(LockState), comboLockState.Items[comboLockState.SelectedIndex].ToString(), true);
             oNode.IsInformative = chkboxInformative.Checked;
 
         }
