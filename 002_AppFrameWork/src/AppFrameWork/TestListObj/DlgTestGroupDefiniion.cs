@@ -98,8 +98,8 @@ namespace AppFrameWork.TestListObj
                 txtTestGroupTag.Text = oNode.Tag;
                 txtConnectionTag.Text = oNode.ConnectionTag;
                 // IndexOf returns -1 when the lock state is not among the items SetMode left,
-                // which clears the selection; DownloadInfoToTestNode would then index the items
-                // with -1 and throw.
+                // which clears the selection; DownloadInfoToTestNode then keeps the node's lock
+                // state.
                 comboLockState.SelectedIndex = comboLockState.Items.IndexOf(oNode.LockState.ToString());
             }
         }
@@ -114,7 +114,6 @@ namespace AppFrameWork.TestListObj
             {
                 return;
             }
-            oNode.TestNodeName = TextTestGroup.Text;
             // if the info is for user group node, the combobox gives the parent node name
             // if the info is for user test, the combobox gives the parent group node name
             // Root is special because it has no parent
@@ -134,6 +133,7 @@ namespace AppFrameWork.TestListObj
             else
             {
             }
+            oNode.TestNodeName = TextTestGroup.Text;
             oNode.Tag = txtTestGroupTag.Text;
             oNode.ConnectionTag = txtConnectionTag.Text;
 
@@ -154,7 +154,10 @@ namespace AppFrameWork.TestListObj
 
             // The parse ignores case, so the item text must match a LockState name apart from case
             // or Enum.Parse throws.
-            oNode.LockState = (LockState)Enum.Parse(typeof(LockState), comboLockState.Items[comboLockState.SelectedIndex].ToString(), true);
+            if (comboLockState.SelectedIndex != -1)
+            {
+                oNode.LockState = (LockState)Enum.Parse(typeof(LockState), comboLockState.Items[comboLockState.SelectedIndex].ToString(), true);
+            }
         }
 
 
