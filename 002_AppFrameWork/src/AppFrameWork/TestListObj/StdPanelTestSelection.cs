@@ -346,7 +346,6 @@ namespace AppFrameWork.TestListObj
 
             try
             {
-                TestListTreeView.BeginUpdate();
                 string strPath = FWAppObj.GetAppPath() + @"\" + ModuleName + @"\" + @"TestTree.xml";
                 if(File.Exists(strPath))
                 {
@@ -359,16 +358,13 @@ namespace AppFrameWork.TestListObj
                 {
                     this.Invoke((MethodInvoker)delegate
                     {
-                        UpdateTestTree(true);
+                        RebuildTreeInUpdate();
                     });
                 }
                 else
                 {
-                    UpdateTestTree(true);
+                    RebuildTreeInUpdate();
                 }
-
-
-                TestListTreeView.EndUpdate();
             }
             catch (Exception)
             {
@@ -382,6 +378,42 @@ namespace AppFrameWork.TestListObj
             return bRet;
         }
 
+
+        private void RebuildTreeInUpdate()
+        {
+            TestListTreeView.BeginUpdate();
+            try
+            {
+                UpdateTestTree(true);
+            }
+            finally
+            {
+                TestListTreeView.EndUpdate();
+            }
+        }
+
+        private bool IsNodeInSubtree(TestNode oRoot, TestNode oNode)
+        {
+            if (oRoot == null)
+            {
+                return false;
+            }
+            if (oRoot == oNode)
+            {
+                return true;
+            }
+            if (oRoot.ListTreeNode != null)
+            {
+                foreach (TestNode oChild in oRoot.ListTreeNode)
+                {
+                    if (IsNodeInSubtree(oChild, oNode))
+                    {
+                        return true;
+                    }
+                }
+            }
+            return false;
+        }
 
         public void EnableUI(bool bEnable)
         {
@@ -1442,7 +1474,8 @@ namespace AppFrameWork.TestListObj
                             }
 
                             // The root node offers no move, duplicate or delete-results entries.
-                            // "Move To" lists every group except the node's current parent.
+                            // "Move To" lists every group except the node's current parent, the node and
+                            // its subgroups.
                             if (SelectedNode != FWAppObj.TestTree.Node)
                             {
 
@@ -1458,7 +1491,7 @@ namespace AppFrameWork.TestListObj
 										{
 											if (TestListTreeView.SelectedNode.Tag != null)
 											{
-												if (oGroupNode != lTestListGroup[i])
+												if (oGroupNode != lTestListGroup[i] && !IsNodeInSubtree(SelectedNode, lTestListGroup[i]))
 												{
 													MenuItem oTempSubItem = new MenuItem(lTestListGroup[i].TestNodeName + "(" + lTestListGroup[i].Tag + ")");
 													oTempSubItem.Tag = lTestListGroup[i];
@@ -1715,7 +1748,7 @@ namespace AppFrameWork.TestListObj
 						{
 							int num;
 							bool success = int.TryParse(strSplitArr[strSplitArr.Length - 1], out num);
-							if (success)
+							if (success && strSplitArr.Length > 1)
 							{
 								num = num + 1;
 								int iLastIndex = SelectedNode.Tag.LastIndexOf('_'); // Get the last value of the Tag. ie: (_xx_xx_xx)
@@ -1776,7 +1809,7 @@ namespace AppFrameWork.TestListObj
                         {
                             int num;
                             bool success = int.TryParse(strSplitArr[strSplitArr.Length-1], out num);
-                            if(success)
+                            if(success && strSplitArr.Length > 1)
                             {
                                 num = num + 1;
                                 int iLastIndex = SelectedNode.Tag.LastIndexOf('_'); // Get the last value of the Tag. ie: (_xx_xx_xx)
@@ -1874,6 +1907,13 @@ namespace AppFrameWork.TestListObj
                 {
                     TestNode oMovedNode = TestListTreeView.SelectedNode.Tag as TestNode;
 
+                    if (!IsNodePrecedanceHigher(oMovedNode))
+                    {
+                        FWAppObj.ShowMessage("You are not allow to modify this test. Permission required: " + oMovedNode.LockState.ToString(),
+                        "Permission Denied", "OK");
+                        return;
+                    }
+
                     AllTestTree.DeleteNode(AllTestTree.Node, oMovedNode);
 
                     oMovedNode.GroupName = GroupNode.TestNodeName;
@@ -1918,7 +1958,7 @@ namespace AppFrameWork.TestListObj
                     {
                         int num;
                         bool success = int.TryParse(strSplitArr[strSplitArr.Length - 1], out num);
-                        if (success)
+                        if (success && strSplitArr.Length > 1)
                         {
                             num = num + 1;
                             int iLastIndex = oNode.Tag.LastIndexOf('_'); // Get the last value of the Tag. ie: (_xx_xx_xx)
@@ -1970,7 +2010,7 @@ namespace AppFrameWork.TestListObj
                         while (!success)
                         {
                             bool isnum = int.TryParse(strSplitArr[strSplitArr.Length - 1], out truenum);
-                            if (isnum)
+                            if (isnum && strSplitArr.Length > 1)
                             {
                                 num = num + 1;
                                 int iLastIndex = oNode.Tag.LastIndexOf('_'); // Get the last value of the Tag. ie: (_xx_xx_xx)
