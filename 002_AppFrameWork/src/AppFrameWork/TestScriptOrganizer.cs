@@ -21,6 +21,7 @@ namespace AppFrameWork
         public List<TestActionNode> GetActionNodeList() { return ActionNodeList; }
 
         string m_XMLFilePath = "";
+        bool m_LoadFailed = false;
         /// <summary>
         /// This functions populates the test script tree view in IDEA
         /// by taking the ABSOLUTE PATH of test script .xml file
@@ -70,7 +71,7 @@ namespace AppFrameWork
                     xmldoc.Load(reader);
                 
                     // Walks the document's top-level children. The XML declaration is skipped, and
-                    // every other child goes to ProcessNode.
+                    // only element children go to ProcessNode.
                     XmlNodeList nodeList = xmldoc.ChildNodes;
 
                     for (int i = 0; i < nodeList.Count; i++)
@@ -79,7 +80,7 @@ namespace AppFrameWork
                         {                        
                             //* Do Nothing for Xml Declaration node */                    
                         }
-                        else
+                        else if (nodeList[i].NodeType == XmlNodeType.Element)
                         {                        
                             // ProcessNode rebuilds ActionNodeList on each call. If several
                             // top-level children reach it, only the last one's NODE entries
@@ -89,8 +90,11 @@ namespace AppFrameWork
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Debug.WriteLine("Read Test Script failed: " + ex.Message);
+                if (System.IO.File.Exists(absXmlFilePath))
+                    m_LoadFailed = true;
             }
             finally
             {
@@ -218,6 +222,8 @@ namespace AppFrameWork
         public bool UpdateXMLFile()
         {
             bool bRet = true;
+            if (m_LoadFailed)
+                return false;
             try
             {
                 // This empty node is created only to supply the tag names used for the elements
