@@ -194,7 +194,7 @@ namespace AppFrameWork.UDP
             {
                 for (int i = 0; i < EndpointBroadcastDataPair.Count; i++)
                 {
-                    if (this.EndpointBroadcastDataPair[i].EndpointAddress == existingBroadcastEndpoint)
+                    if (object.Equals(this.EndpointBroadcastDataPair[i].EndpointAddress, existingBroadcastEndpoint))
                     {
                         this.EndpointBroadcastDataPair[i].BroadcastData.Data = newBroadcastData?.Data;
                         isUpdated = true;
@@ -308,7 +308,7 @@ namespace AppFrameWork.UDP
                 while (this._IsUDPConnectionAlive && this.IsBroadcastEnabled)
                 {
                     //Go through the endpoint and data pair
-                    foreach (var endpointAndBroadcastData in EndpointBroadcastDataPair)
+                    foreach (var endpointAndBroadcastData in EndpointBroadcastDataPair?.ToList() ?? new List<EndpointAddressAndBroadcastDataPair>())
                     {
                         Byte[] data = ProcessUDPDataToByte(endpointAndBroadcastData.BroadcastData);
                         if (data != null)
@@ -348,9 +348,14 @@ namespace AppFrameWork.UDP
         {
             try
             {
-                while (!_cancellationTokenSource.Token.IsCancellationRequested)
+                var cancellationToken = _cancellationTokenSource.Token;
+                while (!cancellationToken.IsCancellationRequested)
                 {
                     var receivedResult = await udpClient.ReceiveAsync();
+                    if (cancellationToken.IsCancellationRequested)
+                    {
+                        break;
+                    }
                     byte[] receivedBytes = receivedResult.Buffer;
                     IPEndPoint remoteEndPoint = receivedResult.RemoteEndPoint;
 
