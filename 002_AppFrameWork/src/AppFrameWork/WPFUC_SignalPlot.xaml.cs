@@ -54,6 +54,7 @@ namespace AppFrameWork
 
         private long m_PrevStart = 0;
         private long m_PrevEnd = 0;
+        private int m_PrevLane = -1;
 
         private System.Windows.Controls.StackPanel[] m_objPlotContainer = null;
         private System.Windows.Controls.StackPanel[] m_objSignalContainer = null;
@@ -873,10 +874,10 @@ namespace AppFrameWork
                     }
                 }
 
+                m_annotationCount = 0;
                 for (int i = 0; i < NO_OF_LANES; i++)
                 {
-                    // Adds to the existing count and does not reset it, so repeated calls keep
-                    // adding legend space.
+                    // Sums the legends of all signals; the count starts from zero on every call.
                     m_annotationCount += m_Host.DisplayInfo.Signals.Signals[i].Signal.LegendList.Count;
                 }
 
@@ -2001,8 +2002,7 @@ namespace AppFrameWork
                 // Only a real exit above or below the plot hides labels and ends a pan.
                 double pos = e.GetPosition((System.Windows.Controls.Canvas)sender).Y;
 
-                if (pos >= SIGNAL_HEIGHT) { return; }
-                if (pos <= 0) { return; }
+                if (pos < SIGNAL_HEIGHT && pos > 0) { return; }
 
                 for (int i = 0; i < NO_OF_LANES; i++)
                 {
@@ -3120,9 +3120,9 @@ namespace AppFrameWork
                         else
                         {
                             int refnum = 0;
-                            // The loaded chunk is reused when the new range lies inside it; refnum
-                            // is the offset of the drawn start inside the chunk.
-                            if (m_SignalStartIndex[CURRENT_LANE] > m_PrevStart && m_SignalEndIndex[CURRENT_LANE] <= m_PrevEnd)
+                            // The loaded chunk is reused when this lane loaded it and the new range
+                            // lies inside it; refnum is the offset of the drawn start inside the chunk.
+                            if (m_PrevLane == CURRENT_LANE && m_SignalStartIndex[CURRENT_LANE] > m_PrevStart && m_SignalEndIndex[CURRENT_LANE] <= m_PrevEnd)
                             {
                                 refnum = (int)(m_SignalStartIndex[CURRENT_LANE] - m_PrevStart + 1);
                             }
@@ -3133,6 +3133,7 @@ namespace AppFrameWork
                                 objSignal.Signal.ReadWaveform(m_SignalStartIndex[CURRENT_LANE]);
 
                                 m_PrevStart = m_SignalStartIndex[CURRENT_LANE];
+                                m_PrevLane = CURRENT_LANE;
                                 // Records which part of the record is in the chunk, clamped to the
                                 // last sample.
                                 m_PrevEnd = m_SignalStartIndex[CURRENT_LANE] + objSignal.Signal.DataChunkBuffer.Length;
@@ -3155,7 +3156,7 @@ namespace AppFrameWork
                                     {
                                         // Column reads stop at the drawn end so partly filled
                                         // columns do not read past the range.
-                                        if (step1 + refnum <= m_SignalEndIndex[CURRENT_LANE])
+                                        if (step1 <= m_SignalEndIndex[CURRENT_LANE] - m_SignalStartIndex[CURRENT_LANE] && step1 + refnum < objSignal.Signal.DataChunkBuffer.Length)
                                         {
                                             max = Math.Max(objSignal.Signal.DataChunkBuffer[(int)(step1 + refnum)], max);
                                             min = Math.Min(objSignal.Signal.DataChunkBuffer[(int)(step1 + refnum)], min);
@@ -3584,7 +3585,7 @@ namespace AppFrameWork
                                         {
                                             nWidth_1 = m_StartPixel[CURRENT_LANE] + ((tBSegment.StartIndex - m_SignalStartIndex[CURRENT_LANE]) / (m_SignalEndIndex[CURRENT_LANE] - m_SignalStartIndex[CURRENT_LANE])) * distance;
                                             norStopPoint = m_StartPixel[CURRENT_LANE] + ((tBSegment.StopIndex - m_SignalStartIndex[CURRENT_LANE]) / (m_SignalEndIndex[CURRENT_LANE] - m_SignalStartIndex[CURRENT_LANE])) * distance;
-                                            ntWidth_1 = StopPoint - width_1;
+                                            ntWidth_1 = norStopPoint - nWidth_1;
 
                                             #region Checking the prev and post colors
                                             if (nWidth_1 - StopPoint > 10)
@@ -4354,11 +4355,11 @@ namespace AppFrameWork
                 // The host writes the capture to ScreenCaptureLocation, which is read right after.
                 m_Host.BtnScreenCapture_Click(sender, e);
 
-                // Image.FromStream needs its stream for the image's lifetime, so the image is
-                // shown before the stream is closed.
+                // Image.FromStream needs its stream for the image's lifetime, so a copy that does
+                // not depend on the stream is shown before the stream is closed.
                 FileStream fs1 = new FileStream(m_Host.ScreenCaptureLocation, FileMode.Open, FileAccess.Read);
 
-                objScr.picScreenPanel.BackgroundImage = System.Drawing.Image.FromStream(fs1);
+                objScr.picScreenPanel.BackgroundImage = new System.Drawing.Bitmap(System.Drawing.Image.FromStream(fs1));
                 objScr.picScreenPanel.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
                 objScr.picScreenPanel.Visible = true;
 
