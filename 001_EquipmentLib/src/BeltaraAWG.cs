@@ -627,8 +627,8 @@ namespace EquipmentLib
         }
 
         /// <summary>
-        /// Writes keys that LoadPreset reads back. "ISI" is saved as the S-parameter scaling
-        /// factor, not as the index that SetISI expects.
+        /// Writes keys that LoadPreset reads back. "ISI" is saved as the value last set by
+        /// SetISI, which LoadPreset passes back to SetISI.
         /// </summary>
         public override void SavePreset(string strFile)
         {
@@ -659,7 +659,7 @@ namespace EquipmentLib
             objWriter.WriteLine("RJ1End=" + Query("SXPRESS:RJ1:FREQUENCY:END?"));
 
             objWriter.WriteLine("ISIEnable=" + Query("SXPRESS:SPARAM:ENABLE?"));
-            objWriter.WriteLine("ISI=" + Query("SXPRESS:SPARAM:SCALING?"));
+            objWriter.WriteLine("ISI=" + GetISI().ToString());
             objWriter.WriteLine("DataRAte=" + GetDataRate().ToString());
             objWriter.WriteLine("SSCEnable=" + Query("SXPRESS:SSC:ENABLE?"));
             objWriter.WriteLine("SSCDeviation=" + Query("SXPRESS:SSC:FREQUENCY:DEVIATION?"));
