@@ -843,14 +843,14 @@ namespace RunScript
                         if (s.size.Height != 0 && s.size.Width != 0) L.Size = s.size;
                         // RemoveEmptyEntries means that an empty command makes the condition
                         // become StrItems[0], and an empty CommandName leaves the array empty, so
-                        // StrItems[0] throws.
+                        // neither is set.
                         string[] StrItems = s.CommandName.Split(new string[] { "(SPLITTINGTHESTRINGFORCONDITION)" }, StringSplitOptions.RemoveEmptyEntries);
                         if (StrItems.Length > 1)
                         {
                             L.Command = StrItems[0];
                             L.Condition = StrItems[1];
                         }                        
-                        else
+                        else if (StrItems.Length > 0)
                         {
                             L.Command = StrItems[0];
                         }
@@ -1050,11 +1050,11 @@ namespace RunScript
                                         }
                                     }
                                     // A method with no parameters matches only when the first
-                                    // saved entry is MethodReturn. That needs at least one entry,
-                                    // or the index throws into the catch below.
+                                    // saved entry is MethodReturn, or when nothing was saved at
+                                    // all.
                                     if (m.GetParameters().Length == 0)
                                     {
-                                        if (s.lstParam[0].ParamName == "MethodReturn")
+                                        if (s.lstParam.Count > 0 && s.lstParam[0].ParamName == "MethodReturn")
                                         {
                                             loopCount = 1;
                                         }
