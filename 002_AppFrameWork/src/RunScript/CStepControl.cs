@@ -650,10 +650,10 @@ namespace RunScript
 					}
 
 					if (this.Location.X+intScrollHPos < 0)
-						{this.Location = new Point(intScrollHPos,this.Location.Y);}
+						{this.Location = new Point(-intScrollHPos,this.Location.Y);}
 
 					if (this.Location.Y + intScrollVPos < 0)
-						{this.Location = new Point(this.Location.X, intScrollVPos);}
+						{this.Location = new Point(this.Location.X, -intScrollVPos);}
 
 					// Links are redrawn at the new position, and then this step is reselected so
 					// the handles follow it.

@@ -527,9 +527,9 @@ namespace RunScript
 					}
 
 					// Keeps the block from being dropped past the top or left edge. With hScroll
-					// 50 and X -60, the sum is -10, so X is set to 50.
-					if (this.Location.X + hScroll < 0) this.Location = new Point(hScroll,this.Location.Y);
-					if (this.Location.Y + vScroll < 0) this.Location = new Point(this.Location.X,vScroll);
+					// 50 and X -60, the sum is -10, so X is set to -50.
+					if (this.Location.X + hScroll < 0) this.Location = new Point(-hScroll,this.Location.Y);
+					if (this.Location.Y + vScroll < 0) this.Location = new Point(this.Location.X,-vScroll);
 
 					#endregion 
 

@@ -537,9 +537,9 @@ namespace RunScript
 					// This keeps the step from being dropped left of or above the visible origin.
 					// For example, with offset 0, a drop at X = -15 is moved to X = 0.
 					if(Location.X + HorizontalScrollDistance < 0)
-						Location = new Point(HorizontalScrollDistance, Location.Y);
+						Location = new Point(-HorizontalScrollDistance, Location.Y);
 					if(Location.Y + VerticalScrollDistance < 0)
-						Location = new Point(Location.X, VerticalScrollDistance);
+						Location = new Point(Location.X, -VerticalScrollDistance);
 					
 					InvalidateLinkage();
 				    myParent.StateOperation.SetDeselect();
