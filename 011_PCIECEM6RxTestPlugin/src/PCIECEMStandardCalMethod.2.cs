@@ -568,11 +568,13 @@ namespace PCIECEM6RxTestPlugin
             ProcessInfo.RedirectStandardOutput = true;
 
             Process = Process.Start(ProcessInfo);
-            // Blocks until SigTest exits. Output is only logged, and the exit code does not change
+            // Blocks until SigTest exits. Both streams are read before WaitForExit so SigTest is not
+            // left blocked on a full pipe. Output is only logged, and the exit code does not change
             // the result.
-            Process.WaitForExit();
+            System.Threading.Tasks.Task<string> errorTask = Process.StandardError.ReadToEndAsync();
             string output = Process.StandardOutput.ReadToEnd();
-            string error = Process.StandardError.ReadToEnd();
+            string error = errorTask.Result;
+            Process.WaitForExit();
             exitCode = Process.ExitCode;
 
             Console.WriteLine("output>>" + (String.IsNullOrEmpty(output) ? "(none)" : output));

@@ -100,8 +100,9 @@ namespace RunScript
 				
 				// Both streams are read before WaitForExit so the child is not left blocked on a
 				// full pipe.
+				System.Threading.Tasks.Task<string> errorTask = Process.StandardError.ReadToEndAsync();
 				string output = Process.StandardOutput.ReadToEnd();
-				string error = Process.StandardError.ReadToEnd();
+				string error = errorTask.Result;
 				Process.WaitForExit();
 				int ExitCode = Process.ExitCode;
 
