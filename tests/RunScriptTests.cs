@@ -28,11 +28,12 @@ namespace Tests
             return new StateInfo { IOType = "VARIABLE", lstParam = new List<ParamInfo> { new ParamInfo { ParamName = name, ParamValueType = "DOUBLE", ParamValue = value } } };
         }
 
-        internal static void SaveScript(string path, List<StateInfo> vars, List<StateInfo> steps)
+        internal static void SaveScript(string path, List<StateInfo> vars, List<StateInfo> steps, List<StateInfo> subroutine = null)
         {
             List<Entry> entries = new List<Entry>();
             if (vars != null) entries.Add(new Entry("VAR", "Variables", vars));
             entries.Add(new Entry("MAIN", MAIN, steps));
+            if (subroutine != null) entries.Add(new Entry("SUBROUTINE", "RunScriptTestSub", subroutine));
             using (StreamWriter writer = new StreamWriter(path))
             {
                 new XmlSerializer(typeof(List<Entry>)).Serialize(writer, entries);
@@ -57,7 +58,9 @@ namespace Tests
                     Step(2, "CONDITION", "%Count% < 3", "1", "3"),
                     Step(3, "LOOP", "RunScriptTestBody(SPLITTINGTHESTRINGFORCONDITION)%Count% >= 3", "4"),
                     Step(4, "STOP", "", ""),
-                });
+                },
+                // A saved subroutine: loading the script builds its window in UNPACK mode.
+                new List<StateInfo> { Step(0, "START", "", "1"), Step(1, "STOP", "", "") });
 
             string count = null, total = null;
             object next = "not run";

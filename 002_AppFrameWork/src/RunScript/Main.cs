@@ -275,8 +275,7 @@ namespace RunScript
             }
             else if (Action == SubroutineAction.UNPACK)
             {
-                StateOperation.dictOverallRoutine.Add(CurrentStepsName, new Dictionary<string, object>());
-                StateOperation.dictStepCount.Add(CurrentStepsName, 0);
+                // The tables were seeded with MAIN above; the caller fills them.
             }
             // EquipmentFamily is set only after the mode-specific branch. LoadMain, called at the
             // end, reads it to build the command menus.
@@ -3232,6 +3231,7 @@ namespace RunScript
 
                                     mmScopeFunctions_AddNode.Name = mmScopeFunctions.Name;
                                     mmScopeFunctions_AddNode.ToolTipText = strTooltip;
+                                    mmScopeFunctions_AddNode.Tag = tmpT;
 
                                     mmScopeFunctions_AddNode.Click += new EventHandler(mmScopeFunctions_Click);
 
@@ -4384,6 +4384,8 @@ namespace RunScript
                             // window is set to VIEW mode.
                             Main sub = new Main("",mEntry.Key, SubroutineAction.UNPACK);
                             StateOperation.dictMainObject.Add(mEntry.Key, sub);
+                            StateOperation.dictOverallRoutine.Add(mEntry.Key, sub.StateOperation.dictOverallRoutine[MAIN]);
+                            StateOperation.dictStepCount.Add(mEntry.Key, 0);
                             foreach (StateInfo mInfo in mEntry.Value)
                             {
                                 Control mControl = (Control)StateOperation.DeConvert(mInfo, sub);
@@ -4398,7 +4400,7 @@ namespace RunScript
                             StateOperation.dictStepCount[mEntry.Key]++;
                             foreach (StateInfo mInfo in mEntry.Value)
                             {
-                                if (mInfo.IOType == "CONDITION")
+                                if (mInfo.IOType == "CONDITION" || mInfo.IOType == "CONDITION2")
                                 {
                                     if (mInfo.StateOut_False != "")
                                     {
@@ -4518,8 +4520,9 @@ namespace RunScript
                 stream1.Close();
                 stream.Close();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                MessageBox.Show("Error: " + ex.Message);
                 return false;
             }
             return true;
