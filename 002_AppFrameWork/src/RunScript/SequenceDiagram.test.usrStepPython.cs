@@ -681,6 +681,11 @@ namespace RunScript
         {
             try
             {
+                string strFileNameFullPath = this.strFileNameFullPath;
+                if (this.fromVariableToolStripMenuItem.Checked == true)
+                {
+                    strFileNameFullPath = myParent.StateOperation.dictOverallVars[myParent.CurrentStepsName][(this.fromVariableToolStripMenuItem.Text ?? "").Replace("%", "")].VarValue;
+                }
                 if (strFileNameFullPath == "")
                 {
                     System.Windows.Forms.MessageBox.Show("Please select python file or create a new file before run.");
@@ -711,9 +716,9 @@ namespace RunScript
 
                 if (isPythonCommand)
                 {
-                    // When the script path is missing, a copy in the script folder is only
-                    // reported to the run stats. ExecutionCommand and the arguments below still
-                    // use strFileNameFullPath. Without such a copy, the bin program is tried in
+                    // When the script path is missing, a copy in the script folder is reported
+                    // to the run stats and passed to python in its place. Without such a copy,
+                    // the bin program is tried in
                     // any mode, and failing that an AppFrameworkException is thrown.
                     if (!File.Exists(strFileNameFullPath))
                     {
@@ -721,6 +726,7 @@ namespace RunScript
                         if (File.Exists(FWAppObj.GetAppScriptPath() + "\\" + Path.GetFileName(strFileNameFullPath)))
                         {
                             FWAppObj.UpdateRunStats(Path.GetFileName(strFileNameFullPath) + " found in " + FWAppObj.GetAppScriptPath() + "\n");
+                            myTest.Command = FWAppObj.GetAppScriptPath() + "\\" + Path.GetFileName(strFileNameFullPath);
                         }
                         else
                         {
@@ -789,6 +795,7 @@ namespace RunScript
             }
             catch (Exception ex)
             {
+                if (sender == this) throw;
             }
         }
 
