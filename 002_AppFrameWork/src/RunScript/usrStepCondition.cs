@@ -866,8 +866,8 @@ namespace RunScript
                 try
                 {
                     // Numeric values are reparsed and reprinted, so "007" becomes "7". Text that
-                    // does not parse is inserted as it stands. Both steps use the current culture.
-                    strValue = double.Parse(strValue).ToString();
+                    // does not parse is inserted as it stands. Both steps use the invariant culture.
+                    strValue = double.Parse(strValue, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch (Exception)
                 {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
+using System.Globalization;
 
 using System.Collections;
 using ExpressionEvaluation;
@@ -861,8 +862,8 @@ namespace RunScript
                 try
                 {
                     // Round-trips numbers through double so that forms such as "007" or "1.50"
-                    // reach the evaluator as "7" and "1.5". The parse uses the current culture.
-                    strTMPValue = double.Parse(strTMPValue).ToString();
+                    // reach the evaluator as "7" and "1.5". The parse uses the invariant culture.
+                    strTMPValue = double.Parse(strTMPValue, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
                 }
                 catch (Exception)
                 {

@@ -362,7 +362,7 @@ namespace RunScript
                     // Values that parse as numbers are rewritten in canonical form, so "05.0"
                     // becomes "5". Values that do not parse throw, the catch ignores it, and the
                     // raw text is substituted unchanged.
-                    replace = Double.Parse(replace).ToString() ?? "";
+                    replace = Double.Parse(replace, System.Globalization.CultureInfo.InvariantCulture).ToString(System.Globalization.CultureInfo.InvariantCulture) ?? "";
                 }
                 catch (Exception)
                 { }

@@ -221,7 +221,7 @@ namespace RunScript
 								try
 								{
 									ExpressionEval.GetInstance().Expression = strExp;		
-									strTemp = ((double)ExpressionEval.GetInstance().Evaluate()).ToString() ?? "";
+									strTemp = ((double)ExpressionEval.GetInstance().Evaluate()).ToString(System.Globalization.CultureInfo.InvariantCulture) ?? "";
 
 									myParent.StateOperation.dictOverallVars[myParent.CurrentStepsName][mi.Text.Substring(0, mi.Text.IndexOf("=")).Replace("%", "")].VarValue = strTemp;
 								}
