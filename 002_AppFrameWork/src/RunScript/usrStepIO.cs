@@ -1619,6 +1619,8 @@ namespace RunScript
         {
             try
             {
+                if (blnExecuting) return false;
+
                 isQuery = false;
 
                 switch (mIOType)
@@ -1905,10 +1907,10 @@ namespace RunScript
                     if (storeToVariableToolStripMenuItem.Text.IndexOf("%") != -1)
                     {
                         string vt = storeToVariableToolStripMenuItem.Text;
-                        // Turns the item text back into a variable key by dropping spaces,
-                        // brackets and the menu words. For example, "Store to [%V1%]" becomes
-                        // "%V1%", then "V1".
-                        vt = vt.Replace(" ", "").Replace("[", "").Replace("]", "").Replace("Store", "").Replace("to", "");
+                        // Turns the item text back into a variable key by keeping the part between
+                        // the outer '%' marks and dropping spaces and brackets. For example,
+                        // "Store to [%V1%]" becomes "%V1%", then "V1".
+                        vt = vt.Substring(vt.IndexOf("%"), vt.LastIndexOf("%") - vt.IndexOf("%") + 1).Replace(" ", "").Replace("[", "").Replace("]", "");
 
                         object tmp4 = myParent.StateOperation.dictOverallVars[myParent.CurrentStepsName][vt.Replace("%", "").Replace(" ", "")];
                         usrStepVariable tmp5 = (usrStepVariable)tmp4;
