@@ -319,11 +319,12 @@ namespace RunScript
             try
             {
                 // Any exception from the run, such as a missing variable or a non-boolean
-                // condition, is dropped silently here.
+                // condition, is reported to the user here.
                 Execute(this.myParent.StateOperation.SingleStep);
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                System.Windows.Forms.MessageBox.Show("Loop step failed: " + ex.Message);
             }
         }
 
@@ -355,7 +356,7 @@ namespace RunScript
             {
                 // The token is looked up with its percent signs stripped, in the variable table of
                 // the current steps name. A name missing from that table throws out of this
-                // method, and Run swallows that.
+                // method, and Run reports that.
                 string replace = myParent.StateOperation.dictOverallVars[myParent.CurrentStepsName][str1.Replace("%", "")].VarValue;
                 try
                 {
@@ -438,7 +439,7 @@ namespace RunScript
                             // pass, because the sub-script may have changed them.
                             ExpressionEvaluation.ExpressionEval.GetInstance().Expression = CreateLoopCondition(Condition); // update loop counter variable
                             // The cast assumes the evaluator returns a bool. A non-boolean
-                            // expression throws here, and that exception is swallowed in Run.
+                            // expression throws here, and that exception is reported by Run.
                             stop = (bool)ExpressionEvaluation.ExpressionEval.GetInstance().Evaluate(); // stop condition checking
                         }
 
