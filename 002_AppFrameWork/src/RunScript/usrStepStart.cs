@@ -302,8 +302,10 @@ namespace RunScript
                     MessageBox.Show("InComplete Link, Exit RunTime.");
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                myParent.StatePanel.Enabled = true;
+                MessageBox.Show(ex.Message);
             }
         }
 
