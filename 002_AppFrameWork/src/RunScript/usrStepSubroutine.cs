@@ -345,13 +345,15 @@ namespace RunScript
 		}
 		public override void Run()
 		{
-			// Any exception from Execute ends here, so the caller of Run never sees it.
+			// Any exception from Execute is reported to the user here, and the caller of Run
+			// never sees it.
 			try
 			{
 				Execute(myParent.StateOperation.SingleStep);
 			}
-			catch(Exception)
+			catch(Exception ex)
 			{
+				MessageBox.Show("Subroutine \"" + Command + "\" stopped with an error:\n" + ex.Message, "Subroutine", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 		}
 		public void Execute(bool SingleStep)
