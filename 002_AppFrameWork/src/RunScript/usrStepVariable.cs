@@ -532,6 +532,7 @@ namespace RunScript
             VAR.VarName = OriginalCopy.VarName;
             VAR.VarType = OriginalCopy.VarType;
             VAR.VarValue = OriginalCopy.VarValue;
+            VAR.DefaultValue = OriginalCopy.GetDefaultValueString();
         }
 
         private void toolStripTextBox2_MouseLeave(object sender, EventArgs e)
