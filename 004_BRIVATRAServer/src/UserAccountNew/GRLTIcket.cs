@@ -99,7 +99,6 @@ namespace BRIVATRA.Server.UserAccountNew
             InitializeComponent();
 
             InitializeBrowser(homePage);
-            this.webView21.Source = new System.Uri(homePage);
 
             this.webView21.NavigationStarting += new EventHandler<CoreWebView2NavigationStartingEventArgs>(this.WebView21_NavigationStarting);
             this.webView21.SourceChanged += new EventHandler<CoreWebView2SourceChangedEventArgs>(this.WebView21_SourceChanged);
@@ -136,7 +135,6 @@ namespace BRIVATRA.Server.UserAccountNew
             homePage = GenerateHTMLTicket("");
 
             InitializeBrowser(homePage);
-            this.webView21.Source = new System.Uri(homePage);
             this.webView21.NavigationStarting += new EventHandler<CoreWebView2NavigationStartingEventArgs>(this.WebView21_NavigationStarting);
             this.webView21.SourceChanged += new EventHandler<CoreWebView2SourceChangedEventArgs>(this.WebView21_SourceChanged);
 
@@ -524,6 +522,7 @@ namespace BRIVATRA.Server.UserAccountNew
                 }
                 catch (Exception x)
                 {
+                    return false;
                 }
 
 
@@ -617,6 +616,7 @@ namespace BRIVATRA.Server.UserAccountNew
                 }
                 catch (Exception x)
                 {
+                    return false;
                 }
 
 
@@ -1219,7 +1219,7 @@ namespace BRIVATRA.Server.UserAccountNew
                 Console.WriteLine($"Submit failed. Error: {ex.Message}");
             }
 
-            return true;
+            return false;
         }
 
         /// <summary>
