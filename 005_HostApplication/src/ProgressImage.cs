@@ -15,9 +15,8 @@ namespace HostApplication
         private ImageLayout m_ImageLayout = ImageLayout.Stretch;
         /// <summary>
         /// Order matters here. Setting ProgressSize moves the indicator to ProgressLocation, which
-        /// is still (0, 0), so the location is set again afterwards. m_ProgressLocation stays (0,
-        /// 0), so any later ProgressSize assignment moves the indicator to the corner unless
-        /// ProgressLocation is also set.
+        /// is still (0, 0), so the location is set again afterwards. The stored location is
+        /// updated too, so a later ProgressSize assignment keeps the indicator in place.
         /// </summary>
         public ProgressImage()
         {
@@ -27,7 +26,7 @@ namespace HostApplication
             this.Size = new System.Drawing.Size(149, 117);
             ProgressSize = new Size(32, 32);
             FrameNumber = 1;
-            this.Progess.Location = new Point(60, 34);
+            ProgressLocation = new Point(60, 34);
             this.Margin = new Padding(2, 0, 0, 0);
             // Moves the frame label 8 px right of its design position.
             this.txtFrameNumber.Location = new Point(this.txtFrameNumber.Location.X + 8, this.txtFrameNumber.Location.Y);
