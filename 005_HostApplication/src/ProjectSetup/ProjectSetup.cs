@@ -197,13 +197,9 @@ namespace HostApplication.ProjectSetup
                         // Copying happens after ProjectInfo is updated; a failure here is caught
                         // below, leaving ProjectInfo pointing at the new location.
                         copyDirectory(directoryBkp, nProjInfoObj.Path  + "\\" + nProjInfoObj.ProjectName);
-                        if(converteFlag)
-                        {
-                            // Only converted projects are written to a new file here, named
-                            // Path\ProjectName\ProjectName.Extension; otherwise the copied project
-                            // file is reused.
-                            nProjInfoObj.Save( nProjInfoObj.Path  + "\\" + nProjInfoObj.ProjectName + "\\" + nProjInfoObj.ProjectName + "." + nProjInfoObj.FileExtension);
-                        }                        
+                        // The updated project info is written to a file named
+                        // Path\ProjectName\ProjectName.Extension.
+                        nProjInfoObj.Save( nProjInfoObj.Path  + "\\" + nProjInfoObj.ProjectName + "\\" + nProjInfoObj.ProjectName + "." + nProjInfoObj.FileExtension);
                         HostApplication.ReLoadModule(nProjInfoObj);
                         HostApplication.SetApplicationTitle(nProjInfoObj.AppName);
                     }
@@ -289,6 +285,7 @@ namespace HostApplication.ProjectSetup
                                         // The converted project file is expected at
                                         // Path\ProjectName\ProjectName.Extension.
                                         filePathForTalvora = nProjInfoObj.Path  + "\\" + nProjInfoObj.ProjectName + "\\" + nProjInfoObj.ProjectName + "." +  nProjInfoObj.FileExtension;
+                                        nProjInfoObj.Save(filePathForTalvora);
                                     }
                                 }
                                 else
