@@ -370,6 +370,10 @@ namespace FenvoDex.AppPanels
 
                                     }
                                 }
+                                else if (oDroppedConfig == null || oNewParentConfig == null)
+                                {
+                                    // Nothing is moved when either node does not carry a ConfigVariable.
+                                }
                                 else if (oDroppedConfig.ConfigTestTag != oNewParentConfig.ConfigTestTag)
                                 {
                                     // A drop onto a config node from another group adopts that
