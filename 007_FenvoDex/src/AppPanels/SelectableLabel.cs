@@ -20,8 +20,8 @@ namespace FenvoDex.AppPanels
         {
             if (oAttachedControl != null)
             {
-                oAttachedControl.Focus();
                 this.Focus();
+                oAttachedControl.Focus();
             }
             base.OnClick(e);
         }
@@ -31,8 +31,10 @@ namespace FenvoDex.AppPanels
             {
                 oAttachedControl.Focus();
             }
-
-            this.Focus();
+            else
+            {
+                this.Focus();
+            }
             base.OnGotFocus(e);
         }
     }
