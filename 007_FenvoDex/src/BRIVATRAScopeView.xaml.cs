@@ -66,6 +66,7 @@ namespace FenvoDex
         private bool m_ZoomActivated = false;
         private long m_PrevStart = 0;
         private long m_PrevEnd = 0;
+        private int m_PrevLane = -1;
         private StackPanel[] m_objPlotContainer = null;
         private StackPanel[] m_objSignalContainer = null;
         private StackPanel[] m_objAxisContainer = null;
@@ -678,6 +679,7 @@ namespace FenvoDex
                     }
                 }
 
+                m_annotationCount = 0;
                 for (int annoCtr = 0; annoCtr < NO_OF_LANES; annoCtr++)
                 {
                     m_annotationCount += m_Host.DisplayInfo.Signals.Signals[annoCtr].Signal.LegendList.Count;
@@ -3236,7 +3238,7 @@ namespace FenvoDex
                                 maxValue = objSignal.Signal.DisplayBuffer[(int)l];
                                 minValue = objSignal.Signal.DisplayBuffer[(int)l];
                                 
-                                for (double o = l; o < l + dTimeScale; o++)
+                                for (double o = l; o < l + dTimeScale && o < lsLen; o++)
                                 {
                                     maxValue = Math.Max(objSignal.Signal.DisplayBuffer[(int)o], maxValue);
                                     minValue = Math.Min(objSignal.Signal.DisplayBuffer[(int)o], minValue);
@@ -3261,7 +3263,7 @@ namespace FenvoDex
                             // A chunk already read is reused when the new range lies inside it. In
                             // that case only an offset into the chunk is computed and no new read
                             // is made.
-                            if (m_SignalStartIndex[CURRENT_LANE] > m_PrevStart && m_SignalEndIndex[CURRENT_LANE] <= m_PrevEnd)
+                            if (m_PrevLane == CURRENT_LANE && m_SignalStartIndex[CURRENT_LANE] > m_PrevStart && m_SignalEndIndex[CURRENT_LANE] <= m_PrevEnd)
                             {
                                 dataOffset = (int)(m_SignalStartIndex[CURRENT_LANE] - m_PrevStart + 1);
                             }
@@ -3271,6 +3273,7 @@ namespace FenvoDex
                                 objSignal.Signal.CreateDisplayBuffer = false;
                                 objSignal.Signal.ReadWaveform(m_SignalStartIndex[CURRENT_LANE]);
                                 m_PrevStart = m_SignalStartIndex[CURRENT_LANE];
+                                m_PrevLane = CURRENT_LANE;
                                 m_PrevEnd = m_SignalStartIndex[CURRENT_LANE] + objSignal.Signal.DataChunkBuffer.Length;
                                 // The cached end is held to the last valid record index.
                                 if (m_PrevEnd >= objSignal.Signal.RecordLength)
@@ -3661,7 +3664,7 @@ namespace FenvoDex
                                         {
                                             xIndex3 = m_StartPixel[CURRENT_LANE] + ((tempBusElement.StartIndex - m_SignalStartIndex[CURRENT_LANE]) / (m_SignalEndIndex[CURRENT_LANE] - m_SignalStartIndex[CURRENT_LANE]) * ptSiz);
                                             xIndex4 = m_StartPixel[CURRENT_LANE] + ((tempBusElement.StopIndex - m_SignalStartIndex[CURRENT_LANE]) / (m_SignalEndIndex[CURRENT_LANE] - m_SignalStartIndex[CURRENT_LANE]) * ptSiz);
-                                            gap3 = xIndex2 - xIndex;
+                                            gap3 = xIndex4 - xIndex3;
                                             
                                             // A following element that starts more than 10 pixels
                                             // after the current one ends the merge. It is kept in
