@@ -135,5 +135,44 @@ namespace Tests
                 FWAppObj.FWHost = previous;
             }
         }
+
+        [Fact]
+        public void TrcExportOfA16BitSignalReadsBackAsTheSameSamples()
+        {
+            Host previous = FWAppObj.FWHost;
+            var shown = new List<string>();
+            Timer closer = CloseDialogs(shown);
+            string file = Path.Combine(Path.GetTempPath(), "trc-export-" + Guid.NewGuid().ToString("N") + ".bin");
+            try
+            {
+                Host host = new Host();
+                FWAppObj.FWHost = host;
+                host.ModuleManager.Initialize(Path.Combine(Path.GetTempPath(), "no-such-module-folder"));
+                Type signalType = System.Reflection.Assembly.LoadFrom(host.ModuleManager.Modules.Single(m => m.AppDisplayName == "Framework Test Solution").ModulePath)
+                    .GetType("FenvoDex.BRIVATRASignal");
+                object signal = Activator.CreateInstance(signalType);
+                double[] samples = Enumerable.Range(0, 1000).Select(i => 0.4 * Math.Sin(i * 0.05)).ToArray();
+                signalType.GetField("Signal", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(signal, samples);
+                object info = signalType.GetField("WaveInfo").GetValue(signal);
+                info.GetType().GetField("RecordLength").SetValue(info, 1000L);
+                info.GetType().GetField("Interval").SetValue(info, 1e-9);
+                signalType.GetProperty("HighPrecision").SetValue(signal, true);
+                signalType.GetMethod("SaveAs", new[] { typeof(string), typeof(string) }).Invoke(signal, new object[] { "TRC", file });
+
+                FWAppObj.FWHost = null; // no host window to show the reader's progress in
+                var trc = new TalterioTrcFormat(file);
+                trc.Initialize(false, false);
+                trc.ReadWaveform(0, 1000);
+                Assert.Equal(1000, trc.RecordLength);
+                for (int i = 0; i < samples.Length; i++)
+                    Assert.InRange(trc.DataChunkBuffer[i], samples[i] - 1e-3, samples[i] + 1e-3);
+            }
+            finally
+            {
+                closer.Dispose();
+                FWAppObj.FWHost = previous;
+                File.Delete(file);
+            }
+        }
     }
 }

@@ -473,7 +473,7 @@ namespace FenvoDex
                     bwriter.Write(ToFixedCharBuffer("WAVEDESC", 16));
 
                     bwriter.Write(ToFixedCharBuffer(talterioTRCFormat, 16));
-                    bwriter.Write((ushort)0);
+                    bwriter.Write(isDefaultFormat);
                     // The flag written here follows the host byte order reported by BitConverter.
                     if (BitConverter.IsLittleEndian)
                     {
@@ -491,7 +491,7 @@ namespace FenvoDex
                     bwriter.Write((Int32)0);
                     bwriter.Write((Int32)0);
                     bwriter.Write((Int32)0);
-                    bwriter.Write((Int32)totalrecord);
+                    bwriter.Write((Int32)(totalrecord * (isDefaultFormat + 1)));
                     bwriter.Write((Int32)0);
                     bwriter.Write((Int32)0);
                     bwriter.Write((Int32)0);
@@ -587,7 +587,7 @@ namespace FenvoDex
                         {
                             // The cast to Byte or Int16 is applied to the rounded code after
                             // scaling.
-                            bwriter.Write(SignalBlock.Select(s => (Byte)Math.Round(s)).ToArray());
+                            bwriter.Write(SignalBlock.Select(s => (Byte)(SByte)Math.Round(s)).ToArray());
                         }
                     }
 
@@ -783,13 +783,12 @@ namespace FenvoDex
                 String strPowerLine = "";
                 //get all data
 
-                lWaveSize = Signal.Length;
+                lWaveSize = (int)(WaveInfo.RecordLength * 4);
 
                 List<float> data = new List<float>();
 
                 int nSample = 0;
-                // Copies Signal.Length / 4 samples. Unlike the other exports, this count is not
-                // based on RecordLength.
+                // Copies RecordLength samples, the same count as the other exports.
                 for (int i = 0; i < lWaveSize / 4; i++)
                 {
                     data.Add((float)Signal[i]);
@@ -799,14 +798,14 @@ namespace FenvoDex
                 oBinaryWriter.Write(new char[8] { ':', 'W', 'F', 'M', '#', '0', '0', '3' });
                 oBinaryWriter.Write((byte)0x09);
                 int headerSize = 0x0346;
-                uint dataLength = (uint)((data.Count * 4) - headerSize - 10);
+                uint dataLength = (uint)((data.Count * 4) + headerSize - 10);
                 oBinaryWriter.Write((uint)dataLength);
                 Int32 startWaveformOffset = 0x04;
                 oBinaryWriter.Write(startWaveformOffset);
                 oBinaryWriter.Write(headerSize);
-                int loc = 0x14;
+                int loc = (int)oBinaryWriter.BaseStream.Position;
                 // Only the listed index values emit a float. Every other value of i writes
-                // nothing.
+                // a zero byte.
                 for (int i = loc; i < headerSize; i++)
                 {
                     if (i == 0x01e8)
@@ -829,6 +828,11 @@ namespace FenvoDex
                     {
                         oBinaryWriter.Write((float)data.Count);
                     }
+                    else
+                    {
+                        oBinaryWriter.Write((byte)0);
+                    }
+                    i = (int)oBinaryWriter.BaseStream.Position - 1;
 
 
                 }
