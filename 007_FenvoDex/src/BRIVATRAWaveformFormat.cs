@@ -137,7 +137,7 @@ namespace FenvoDex
         public void AssignedFromFile(BinaryReader bSRInput)
         {
             CommonHdr.AssignedFromFile(bSRInput, 0);
-            if ((int)eRevisionNumber >= (int)eSigRev.SIG_REV_K)
+            if (eRevisionNumber == eSigRev.SIG_REV_J || (int)eRevisionNumber >= (int)eSigRev.SIG_REV_K)
             {
                 YHdr.eRevisionNumber = eRevisionNumber;
                 XHdrMain.eRevisionNumber = eRevisionNumber;
