@@ -372,12 +372,18 @@ namespace FenvoDex.FWCustomStepModule
             }
 
             // Invoke is required because this runs on the worker thread and the buttons belong to
-            // the UI thread. Calling it after the form has closed throws, and nothing here catches
-            // that.
-            this.Invoke(new MethodInvoker(() =>
+            // the UI thread. Calling it after the form has closed throws, so that case is caught
+            // and ignored.
+            try
             {
-                PlayAllPlayButton();
-            })); 
+                this.Invoke(new MethodInvoker(() =>
+                {
+                    PlayAllPlayButton();
+                }));
+            }
+            catch (InvalidOperationException)
+            {
+            }
 
         }
 
@@ -622,6 +628,8 @@ namespace FenvoDex.FWCustomStepModule
             }
             catch (System.Exception )
             {
+                FWAppObj.SetVar("CurrentSigTestWaveformFilexxrrgrtt", "");
+                FWAppObj.ShowMessage("Error in Acquiring Waveform: " + textSavedWaveformChannel.Text, "Acquire Waveform", "OK");
             }
 
             PlayAllPlayButton();
@@ -797,9 +805,15 @@ namespace FenvoDex.FWCustomStepModule
             {
                 strFile = FWAppObj.GetAppAppDataPath() + "\\WaveformData\\" + "TempWaveform" + ".wfm";
             }
-            // textBoxFitRj must hold a number; this call has no error handling, so bad text throws
-            // out of the click handler.
-            o.GetSigTestMeasurement(txtSigTestTemplate.Text, strFile, txtSigTestVersion.Text, checkBoxFitRj.Checked, double.Parse(textBoxFitRj.Text));
+            // textBoxFitRj must hold a number when fitting is checked; otherwise a message is shown
+            // and the sigtest is not run.
+            double dRjValue;
+            if (!double.TryParse(textBoxFitRj.Text, out dRjValue) && checkBoxFitRj.Checked)
+            {
+                FWAppObj.ShowMessage("Rj Value cannot be evaluated as Floating number", "Error", "OK");
+                return;
+            }
+            o.GetSigTestMeasurement(txtSigTestTemplate.Text, strFile, txtSigTestVersion.Text, checkBoxFitRj.Checked, dRjValue);
         }
     }
 
