@@ -402,12 +402,22 @@ namespace FenvoDex.FWCustomStepModule
             }
             // This runs on the worker thread, so re-enabling the buttons has to be marshalled to
             // the UI thread. Invoke blocks until the UI thread handles it. Any exception from the
-            // script has already been swallowed above, so the buttons are always restored.
-            this.Invoke(new MethodInvoker(delegate
+            // script has already been swallowed above, so the buttons are always restored while
+            // the dialog is still open.
+            try
             {
-                PlayAllPlayButton();
+                this.Invoke(new MethodInvoker(delegate
+                {
+                    PlayAllPlayButton();
     
-            }));
+                }));
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+            catch (InvalidOperationException)
+            {
+            }
             
         
         }
