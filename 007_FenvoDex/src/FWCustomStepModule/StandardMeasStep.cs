@@ -63,6 +63,8 @@ namespace FenvoDex.FWCustomStepModule
             {
                 foreach (string item in lScripts)
                 {
+                    if (UserScripts.Exists(s => s.ScriptEvent == item))
+                        continue;
                     ModuleScript script = new ModuleScript();
                     script.CreateObject(item);
                     UserScripts.Add(script);
