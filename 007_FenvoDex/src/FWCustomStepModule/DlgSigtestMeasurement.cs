@@ -808,7 +808,7 @@ namespace FenvoDex.FWCustomStepModule
             // textBoxFitRj must hold a number when fitting is checked; otherwise a message is shown
             // and the sigtest is not run.
             double dRjValue;
-            if (!double.TryParse(textBoxFitRj.Text, out dRjValue) && checkBoxFitRj.Checked)
+            if (!double.TryParse(textBoxFitRj.Text, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out dRjValue) && checkBoxFitRj.Checked)
             {
                 FWAppObj.ShowMessage("Rj Value cannot be evaluated as Floating number", "Error", "OK");
                 return;

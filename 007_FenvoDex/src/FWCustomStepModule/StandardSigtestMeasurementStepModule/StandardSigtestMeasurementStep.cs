@@ -503,7 +503,7 @@ namespace FenvoDex.FWCustomStepModule.StandardSigtestMeasurementStepModule
 
                     // SigTestRjValue is parsed here. Text that is not a number throws, and this
                     // happens even when SigTestFitRj is false.
-                    GetSigTestMeasurement(StepModule.ModuleScript.SigTestTemplate, strWaveformFile, StepModule.ModuleScript.SigTestVersion, StepModule.ModuleScript.SigTestFitRj, double.Parse(StepModule.ModuleScript.SigTestRjValue));
+                    GetSigTestMeasurement(StepModule.ModuleScript.SigTestTemplate, strWaveformFile, StepModule.ModuleScript.SigTestVersion, StepModule.ModuleScript.SigTestFitRj, double.Parse(StepModule.ModuleScript.SigTestRjValue, System.Globalization.CultureInfo.InvariantCulture));
                 }
 
                 FWAppObj.SetCheckCancelPoint();
