@@ -97,6 +97,14 @@ namespace Tests
                 module.ProjectInfo = new ProjectInfoContainer { AppName = "Framework Test Solution", BaseAppName = "Framework Test Solution", Path = "", ProjectName = "" };
                 module.Initiaize(host);
                 File.WriteAllText(FWAppObj.GetAppAppDataPath() + "\\Old.txt", "last session");
+                // The session is first saved over an older, longer file and loaded back.
+                string session = Path.Combine(app, "saved.ses");
+                File.WriteAllBytes(session, Enumerable.Repeat((byte)0x55, 1 << 20).ToArray());
+                module.GetType().GetMethod("SaveSession", new[] { typeof(string) }).Invoke(module, new object[] { session });
+                Assert.True(new FileInfo(session).Length < 1 << 20, "the older file's trailing bytes were kept");
+                File.Delete(FWAppObj.GetAppAppDataPath() + "\\Old.txt");
+                module.GetType().GetMethod("LoadSession", new[] { typeof(string) }).Invoke(module, new object[] { session });
+                Assert.Equal("last session", File.ReadAllText(FWAppObj.GetAppAppDataPath() + "\\Old.txt"));
 
                 module.GetType().GetMethod("NewSession").Invoke(module, null);
                 Assert.False(File.Exists(FWAppObj.GetAppAppDataPath() + "\\Old.txt"));

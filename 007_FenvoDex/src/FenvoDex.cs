@@ -757,10 +757,19 @@ namespace FenvoDex
         {
             try
             {
+                HostRef.PropertyBag.SaveProperty(FWAppObj.GetAppAppDataPath() + "//PropertyFile.ini");
+                try
+                {
+                    HostRef.PropertyBag.SaveTestList(FWAppObj.GetAppAppDataPath() + "//TestListStats.ini");
+                }
+                catch (Exception e)
+                {
+                    //session TestList maybe null
+                }
                 System.IO.Directory.CreateDirectory(FWAppObj.GetAppPath() + "\\Temp_project_compress");
                 ZipCompressor.CompressDirectory(FWAppObj.GetAppAppDataPath(), FWAppObj.GetAppPath() + "\\Temp_project_compress" + "\\project_compress");
 
-                System.IO.FileStream oFStream = new System.IO.FileStream(strSessionFile, System.IO.FileMode.OpenOrCreate);
+                System.IO.FileStream oFStream = new System.IO.FileStream(strSessionFile, System.IO.FileMode.Create);
                 System.IO.FileStream oTempStream = new System.IO.FileStream(FWAppObj.GetAppPath() + "\\Temp_project_compress" + "\\project_compress", System.IO.FileMode.OpenOrCreate);
 
                 System.IO.BinaryWriter oBWriter = new BinaryWriter(oFStream);
@@ -805,7 +814,7 @@ namespace FenvoDex
                 System.IO.Directory.CreateDirectory(FWAppObj.GetAppPath() + "\\Temp_project_compress");
                 ZipCompressor.CompressDirectory(FWAppObj.GetAppAppDataPath(), FWAppObj.GetAppPath() + "\\Temp_project_compress" + "\\project_compress");
 
-                System.IO.FileStream oFStream = new System.IO.FileStream(sfileDialog.FileName, System.IO.FileMode.OpenOrCreate);
+                System.IO.FileStream oFStream = new System.IO.FileStream(sfileDialog.FileName, System.IO.FileMode.Create);
                 System.IO.FileStream oTempStream = new System.IO.FileStream(FWAppObj.GetAppPath() + "\\Temp_project_compress" + "\\project_compress", System.IO.FileMode.OpenOrCreate);
 
                 System.IO.BinaryWriter oBWriter = new BinaryWriter(oFStream);
@@ -829,6 +838,7 @@ namespace FenvoDex
         {
             if (FWAppObj.ShowMessage("Current test session will be overwritten if you proceed. Would you like to continue?", "", "OKCancel") == "OK")
             {
+                bool bMovedAppData = false;
                 try
                 {
                     FWDebug.PrintLine("Checking Temp Diretory");
@@ -837,6 +847,7 @@ namespace FenvoDex
                         System.IO.Directory.Delete(FWAppObj.GetAppPath() + "\\" + "temp_project_Backup", true);
                     }
                     System.IO.Directory.Move(FWAppObj.GetAppAppDataPath(), FWAppObj.GetAppPath() + "\\" + "temp_project_Backup");
+                    bMovedAppData = true;
 
 
                     FWDebug.PrintLine("Generating Temp Diretory");
@@ -852,7 +863,7 @@ namespace FenvoDex
                     }
 
                     System.IO.Directory.CreateDirectory(FWAppObj.GetAppPath() + "\\Temp_project_compress");
-                    System.IO.FileStream oFStreamWrite = new System.IO.FileStream(FWAppObj.GetAppPath() + "\\Temp_project_compress" + "\\project_compress", System.IO.FileMode.OpenOrCreate);
+                    System.IO.FileStream oFStreamWrite = new System.IO.FileStream(FWAppObj.GetAppPath() + "\\Temp_project_compress" + "\\project_compress", System.IO.FileMode.Create);
                     System.IO.BinaryWriter oBWriter = new BinaryWriter(oFStreamWrite);
                     oBReader.BaseStream.CopyTo(oBWriter.BaseStream);
 
@@ -874,8 +885,24 @@ namespace FenvoDex
                     FWAppObj.ShowMessage("Unble to load session. This might be due to:\n" +
                         "1. This action required windows administrator right. Please relaunch application with administrator's right and try again.\n" +
                         "2. Incompatible file format, please ensure that you are loading the right file.", "Load Session", "OK");
+                    if (bMovedAppData)
+                    {
+                        try
+                        {
+                            if (System.IO.Directory.Exists(FWAppObj.GetAppAppDataPath()))
+                                System.IO.Directory.Delete(FWAppObj.GetAppAppDataPath(), true);
+                            System.IO.Directory.Move(FWAppObj.GetAppPath() + "\\" + "temp_project_Backup", FWAppObj.GetAppAppDataPath());
+                        }
+                        catch (Exception)
+                        {
+                        }
+                    }
                     return;
                 }
+            }
+            else
+            {
+                return;
             }
 
             for (int x = 0; x < Panels.Count; x++)
@@ -924,6 +951,7 @@ namespace FenvoDex
                 }
                 if (FWAppObj.ShowMessage("Current test session will be overwritten if you proceed. Would you like to continue?", "", "OKCancel") == "OK")
                 {
+                    bool bMovedAppData = false;
                     try
                     {
                         FWDebug.PrintLine("Checking Temp Diretory");
@@ -932,6 +960,7 @@ namespace FenvoDex
                             System.IO.Directory.Delete(FWAppObj.GetAppPath() + "\\" + "temp_project_Backup", true);
                         }
                         System.IO.Directory.Move(FWAppObj.GetAppAppDataPath(), FWAppObj.GetAppPath() + "\\" + "temp_project_Backup");
+                        bMovedAppData = true;
 
 
                         FWDebug.PrintLine("Generating Temp Diretory");
@@ -947,7 +976,7 @@ namespace FenvoDex
                         }
 
                         System.IO.Directory.CreateDirectory(FWAppObj.GetAppPath() + "\\Temp_project_compress");
-                        System.IO.FileStream oFStreamWrite = new System.IO.FileStream(FWAppObj.GetAppPath() + "\\Temp_project_compress" + "\\project_compress", System.IO.FileMode.OpenOrCreate);
+                        System.IO.FileStream oFStreamWrite = new System.IO.FileStream(FWAppObj.GetAppPath() + "\\Temp_project_compress" + "\\project_compress", System.IO.FileMode.Create);
                         System.IO.BinaryWriter oBWriter = new BinaryWriter(oFStreamWrite);
                         oBReader.BaseStream.CopyTo(oBWriter.BaseStream);
 
@@ -969,8 +998,24 @@ namespace FenvoDex
                         FWAppObj.ShowMessage("Unble to load session. This might be due to:\n" +
                             "1. This action required windows administrator right. Please relaunch application with administrator's right and try again.\n" +
                             "2. Incompatible file format, please ensure that you are loading the right file.", "Load Session", "OK");
+                        if (bMovedAppData)
+                        {
+                            try
+                            {
+                                if (System.IO.Directory.Exists(FWAppObj.GetAppAppDataPath()))
+                                    System.IO.Directory.Delete(FWAppObj.GetAppAppDataPath(), true);
+                                System.IO.Directory.Move(FWAppObj.GetAppPath() + "\\" + "temp_project_Backup", FWAppObj.GetAppAppDataPath());
+                            }
+                            catch (Exception)
+                            {
+                            }
+                        }
                         return;
                     }
+                }
+                else
+                {
+                    return;
                 }
 
                 for (int x = 0; x < Panels.Count; x++)
