@@ -61,10 +61,11 @@ namespace FenvoDex.KeysightRxImport
                 {
                     // None keeps the dialog open although the Import button's DialogResult is OK.
                     this.DialogResult = DialogResult.None;
+                    return;
                 }
                 else if (result == "Yes")
                 {
-                    // A failed connect is not reported here; the steps below still run.
+                    // A failed connect is reported and stops the import before any test is removed.
                     if(this.ValiFameRemoteAte.Connect(this.textIPAddress.Text, "53320"))
                     {
                         string[] strApplications = this.ValiFameRemoteAte.GetApplications();
@@ -77,6 +78,11 @@ namespace FenvoDex.KeysightRxImport
                                 this.ValiFameRemoteAte.InitApplication(strApplications[0]);
                             }
                         }
+                    }
+                    else
+                    {
+                        FWAppObj.ShowMessage("Unable to connect to Remote PC " + this.textIPAddress.Text, "Connect", "OK");
+                        return;
                     }
                                         
                     bool bTreeEmpty = false;
