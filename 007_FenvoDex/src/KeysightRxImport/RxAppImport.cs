@@ -49,7 +49,6 @@ namespace FenvoDex.KeysightRxImport
                 {
                     if (oPanel.CustomPageContainer == null)
                         oPanel.CustomPageContainer = new CustomPages();
-                    else
                     {
                         if (oPanel.CustomPageContainer.listCustomGUI == null)
                             oPanel.CustomPageContainer.listCustomGUI = new List<CustomGUI>();
