@@ -54,6 +54,8 @@ namespace FenvoDex.KeysightRxImport
         public bool InitApplication(string ApplicationName)
         {
             var oResults = SendCommand("InitApplication", new List<Object>() { ApplicationName });
+            if (oResults == null || oResults.Count == 0 || oResults[0] == null)
+                return false;
             var bResult = bool.Parse(oResults[0].ToString());
             return bResult;
         }
