@@ -774,8 +774,8 @@ namespace FenvoDex.MeasurementLib
         public void EyeDiagram()
         {
             ApplySettings(true);
-            // Capture always uses the generated Template.dat and passes "/C" with no gain index.
-            // This differs from RunSigTest, which uses TemplateFile, "/C <index>" and "/e".
+            // Capture always uses the generated Template.dat and passes "/C <index>" without "/e".
+            // This differs from RunSigTest, which uses TemplateFile and also passes "/e".
             Capture();
             ComputeResult();
         }
@@ -879,7 +879,7 @@ namespace FenvoDex.MeasurementLib
                 sigstart.Arguments = strSilientMode+"/f  /s \"" + WaveformFile + "\" /t \"" + FWAppObj.GetAppPath() + "\\templates\\SigTemplate\\Template.dat\" /o \"" + FWAppObj.GetAppReportPath()+"\\" + SigTestResults + "\"";
                 if (CTLE)
                 {
-                    sigstart.Arguments = "/C " + sigstart.Arguments;
+                    sigstart.Arguments = "/C " + CTLEGainIndex.ToString() + " " + sigstart.Arguments;
                 }
 
 
