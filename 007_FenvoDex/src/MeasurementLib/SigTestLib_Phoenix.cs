@@ -381,6 +381,7 @@ namespace FenvoDex.MeasurementLib
                             TemplateFile = arrSigtestFile[1];
                         }
                     }
+                    p.Arguments = Technology + " " + Version + " " + TestFlow + " /t \"" + TemplateFile + "\"";
                 }
                 else
                 {
