@@ -351,9 +351,9 @@ namespace FenvoDex
 
             if (bStatus == true)
             {
-                // OpenOrCreate does not truncate, so if the new output is shorter than an old
-                // file, the old file's trailing bytes remain.
-                FileStream fileStream = File.Open(strDestFile, FileMode.OpenOrCreate);
+                // Create replaces any existing file, so no trailing bytes of an older, longer
+                // file remain.
+                FileStream fileStream = File.Open(strDestFile, FileMode.Create);
                 BinaryWriter writer = new BinaryWriter(fileStream);
                 pXInc = WaveformHeader.XHdrMain.Inc;
                 pXOrg = WaveformHeader.XHdrMain.Org;
@@ -546,14 +546,17 @@ namespace FenvoDex
                     eWaveType == eWavType.VERT_HIST_WAV
                     || eWaveType == eWavType.HORZ_HIST_WAV)
                 {
-                    // For histogram types the array is sized from the buffer, but every entry gets
-                    // the current fValue, which is 0 at this point.
+                    // For histogram types the array is sized from the buffer, and each entry is
+                    // an unsigned four-byte count. The value 0x7A000000 reads as 0.
                     readIndex = 0;
                     iDataPtCount = (int)(GetWaveformLength() / 4);
                     pDataOut = new double[iDataPtCount];
                     for (int i = 0; i < iDataPtCount; i++)
                     {
-                        pDataOut[i] = fValue;
+                        uint uValue = BitConverter.ToUInt32(GetWaveformElement((i * 4), 4), 0);
+                        if (uValue == 0x7A000000)
+                            uValue = 0;
+                        pDataOut[i] = uValue;
                     }
                 }
                 else
