@@ -70,10 +70,10 @@ namespace FenvoDex
                 // 50 becomes 40 to 60.
                 if (lListX.Count == 1)
                 {
-                    dMinX = double.Parse(lListX[0]) * 0.8;
-                    dMaxX = double.Parse(lListX[0]) * 1.2;
-                    dMinY = double.Parse(lListY[0]) * 0.8;
-                    dMaxY = double.Parse(lListY[0]) * 1.2;
+                    dMinX = Math.Min(double.Parse(lListX[0]) * 0.8, double.Parse(lListX[0]) * 1.2);
+                    dMaxX = Math.Max(double.Parse(lListX[0]) * 0.8, double.Parse(lListX[0]) * 1.2);
+                    dMinY = Math.Min(double.Parse(lListY[0]) * 0.8, double.Parse(lListY[0]) * 1.2);
+                    dMaxY = Math.Max(double.Parse(lListY[0]) * 0.8, double.Parse(lListY[0]) * 1.2);
                 }
 
                 // Both Y bounds at zero, as with one point at Y = 0, would leave an empty axis, so
@@ -247,10 +247,15 @@ namespace FenvoDex
 
                 if (lListX.Count == 1)
                 {
-                    dMinX = double.Parse(lListX[0]) * 0.8;
-                    dMaxX = double.Parse(lListX[0]) * 1.2;
-                    dMinY = double.Parse(lListY[0]) * 0.8;
-                    dMaxY = double.Parse(lListY[0]) * 1.2;
+                    dMinX = Math.Min(double.Parse(lListX[0]) * 0.8, double.Parse(lListX[0]) * 1.2);
+                    dMaxX = Math.Max(double.Parse(lListX[0]) * 0.8, double.Parse(lListX[0]) * 1.2);
+                    dMinY = Math.Min(double.Parse(lListY[0]) * 0.8, double.Parse(lListY[0]) * 1.2);
+                    dMaxY = Math.Max(double.Parse(lListY[0]) * 0.8, double.Parse(lListY[0]) * 1.2);
+                }
+
+                if (dMinY == 0.0 && dMaxY == 0.0)
+                {
+                    dMaxY = 1.0;
                 }
 
                 InitializeComponent();
@@ -432,8 +437,8 @@ namespace FenvoDex
 
                 if (lListX.Count == 1)
                 {
-                    dMinX = double.Parse(lListX[0]) * 0.8;
-                    dMaxX = double.Parse(lListX[0]) * 1.2;
+                    dMinX = Math.Min(double.Parse(lListX[0]) * 0.8, double.Parse(lListX[0]) * 1.2);
+                    dMaxX = Math.Max(double.Parse(lListX[0]) * 0.8, double.Parse(lListX[0]) * 1.2);
                 }
 
                 if (dMaxX > MaxX)
