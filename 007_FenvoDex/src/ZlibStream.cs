@@ -36,6 +36,8 @@ namespace FenvoDex
 
         char[] inflateBuffer = new char[INFLATE_BUFFER_SIZE];
 
+        GCHandle outDataHandle;
+
         public ZLibStream()
         {
             this.zStream = new ZStream();
@@ -47,19 +49,25 @@ namespace FenvoDex
             zStream.avail_out = (UInt32)iSize;
             GCHandle h;
             // The buffer is pinned so the native library can write to its address; the handle is
-            // never freed here, so the array stays pinned.
+            // kept until the next output buffer is assigned or the stream is ended.
+            if (outDataHandle.IsAllocated)
+                outDataHandle.Free();
             h = GCHandle.Alloc(Data, GCHandleType.Pinned);
+            outDataHandle = h;
             zStream.next_out = h.AddrOfPinnedObject();
         }
 
         public void EndZLib()
         {
             Int32 zr = inflateEnd(ref this.zStream);
+            if (outDataHandle.IsAllocated)
+                outDataHandle.Free();
         }
 
         public void AddInArray(byte[] Data, Int64 iSize)
         {
             long DestLength = iSize;
+            long Offset = 0;
             eZFlushValue eFlushValue = eZFlushValue.Z_NO_FLUSH;
             // Each pass inflates at most INFLATE_BUFFER_SIZE bytes of input; the loop ends as soon
             // as inflate returns anything but Z_OK.
@@ -74,9 +82,8 @@ namespace FenvoDex
                         long InputSize = Math.Min(INFLATE_BUFFER_SIZE, DestLength);
                         zStream.avail_in = (UInt32)InputSize;
                         byte[] InData = new byte[InputSize];
-                        // Copying always starts at offset 0 of Data, so every pass reads the same
-                        // leading bytes.
-                        Array.Copy(Data, 0, InData, 0, InputSize);
+                        // Copying starts at the first byte of Data not yet consumed by inflate.
+                        Array.Copy(Data, Offset, InData, 0, InputSize);
                         GCHandle h;
                         h = GCHandle.Alloc(InData, GCHandleType.Pinned);
                         zStream.next_in = h.AddrOfPinnedObject();
@@ -87,9 +94,12 @@ namespace FenvoDex
                         OfflineCapture.m_oWaveform.Add(OutData);
                         AssignOutDataArray(ref OutData, iSize);
                         this.zlibError = (eZResult)inflate(ref zStream, (int)eFlushValue);
-                        // Whatever input inflate left unconsumed decides whether another pass
+                        h.Free();
+                        // Whatever input of Data is still unconsumed decides whether another pass
                         // runs; zero ends the call.
-                        DestLength = (long)zStream.avail_in;
+                        long Consumed = InputSize - (long)zStream.avail_in;
+                        Offset += Consumed;
+                        DestLength -= Consumed;
                     }
                     else
                     {
