@@ -41,13 +41,13 @@ namespace GalriRio
                     {
                         if (oRichTextBox.Visible == true)
                         {
-                            oRichTextBox.Invoke(new MethodInvoker(() =>
+                            oRichTextBox.BeginInvoke(new MethodInvoker(() =>
                             {
                                 oRichTextBox.AppendText(str + "\n");
                             }));
 
                             if (exp != null)
-                                oRichTextBox.Invoke(new MethodInvoker(() =>
+                                oRichTextBox.BeginInvoke(new MethodInvoker(() =>
                                 {
                                     oRichTextBox.AppendText(exp.Message + "\n");
                                 }));
@@ -102,7 +102,7 @@ namespace GalriRio
             PrintDebugLog("DeCompressing Data");
             using (GZipStream gzip = new GZipStream(File.OpenRead(strInput), CompressionMode.Decompress))
             {
-                using (FileStream outfile = File.OpenWrite(strOutput))
+                using (FileStream outfile = File.Create(strOutput))
                 {
                     int nread=0;
                     // buffer 64 mb 
@@ -132,7 +132,7 @@ namespace GalriRio
                 int CompressionBlockSize = 512 * 1024 * 128; // 64mb 
                 byte[] Buffer = new byte[CompressionBlockSize];
 
-                using (GZipStream compressedDataStream = new GZipStream(File.OpenWrite(strOutput), CompressionMode.Compress))
+                using (GZipStream compressedDataStream = new GZipStream(File.Create(strOutput), CompressionMode.Compress))
                 {
                     using (FileStream fs = File.OpenRead(FileToCompress))
                     {
@@ -174,7 +174,7 @@ namespace GalriRio
             {
                 long lSize = GetFileSize(strFile);
                     PrintDebugLog("File Buffer requested:"+ strFile +", Start Chunck="+iStart+", End Chunck = "+iEnd+",File Size " +lSize);
-                BinaryReader file = new BinaryReader(File.Open(strFile, FileMode.Open));
+                BinaryReader file = new BinaryReader(File.Open(strFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite));
                     byte[] lByteArray=null;
                     
                     if (iEnd == 0 && iStart == 0)
