@@ -53,7 +53,7 @@ namespace GalriRio
             try
             {
                 
-                oVFRemote.SaveProject("testing");
+                oVFRemote.SaveProject(strFilePath);
             }
             catch (Exception ex)
             {
