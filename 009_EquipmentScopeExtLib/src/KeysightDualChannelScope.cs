@@ -1,6 +1,7 @@
 using AppFrameWork;
 using AppFrameWork.TestEquipmentObj;
 using System;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 
@@ -112,10 +113,10 @@ namespace EquipmentScopeExtLib
                     double maxmax = 9E+36;
                     for (int i = 0; i < 3; i++)
                     {
-                        maxmax = double.Parse(Query("MEAS:VMAX? " + sChannel));
+                        maxmax = double.Parse(Query("MEAS:VMAX? " + sChannel), CultureInfo.InvariantCulture);
                         if (maxmax < 9E+35) break;
                         // Adjust range
-                        WriteCmd(":" + sChannel + ":VERTICAL:RANGE " + (6 * Math.Pow(0.8, i + 1)).ToString());
+                        WriteCmd(":" + sChannel + ":VERTICAL:RANGE " + (6 * Math.Pow(0.8, i + 1)).ToString(CultureInfo.InvariantCulture));
                         SetRecordLength(lAutoScaleMemLength* (int)Math.Pow(10, i + 1));
                         Stop();
                         Clear();
@@ -123,7 +124,7 @@ namespace EquipmentScopeExtLib
                         Query(":SYST:ERR?");
                         Thread.Sleep(500);
                     }
-                    double minmin = double.Parse(Query("MEAS:VMIN? " + sChannel));
+                    double minmin = double.Parse(Query("MEAS:VMIN? " + sChannel), CultureInfo.InvariantCulture);
                     // Range is peak-to-peak divided by 0.8, so the trace fills 80% of the screen;
                     // e.g. max 2.0 and min -0.4 give a range of 3.0.
                     double newdeltaV = (maxmax - minmin) / 0.8;
@@ -140,7 +141,7 @@ namespace EquipmentScopeExtLib
                     }
                     for (int i = 0; i < 3; i++)
                     {
-                        WriteCmd(":" + sChannel + ":VERTICAL:RANGE " + newdeltaV.ToString());
+                        WriteCmd(":" + sChannel + ":VERTICAL:RANGE " + newdeltaV.ToString(CultureInfo.InvariantCulture));
                         Stop();
                         Clear();
                         RunSingle();
@@ -149,7 +150,7 @@ namespace EquipmentScopeExtLib
                         Wait();
                         for(int j=0; j< 3; j++)
                         {
-                            maxmax = double.Parse(Query("MEAS:VMAX? " + sChannel));
+                            maxmax = double.Parse(Query("MEAS:VMAX? " + sChannel), CultureInfo.InvariantCulture);
                             if(maxmax< 9E+35)
                             {
                                 break;
@@ -157,7 +158,7 @@ namespace EquipmentScopeExtLib
                             Thread.Sleep(1000);
                         }
                         
-                        minmin = double.Parse(Query("MEAS:VMIN? " + sChannel));
+                        minmin = double.Parse(Query("MEAS:VMIN? " + sChannel), CultureInfo.InvariantCulture);
                         if(maxmax < 9E+35 && minmin < 9E+35)
                         {
                             // exit 
@@ -172,7 +173,7 @@ namespace EquipmentScopeExtLib
                     // Recomputed after the retries without the invalid-reading guard, so if both
                     // readings are still invalid here the range is derived from those values.
                     newdeltaV = (maxmax - minmin) / 0.8;
-                    WriteCmd(":" + sChannel + ":VERTICAL:RANGE " + newdeltaV.ToString());
+                    WriteCmd(":" + sChannel + ":VERTICAL:RANGE " + newdeltaV.ToString(CultureInfo.InvariantCulture));
                     Stop();
                     Clear();
                     RunSingle();
@@ -239,7 +240,7 @@ namespace EquipmentScopeExtLib
                     Clear();
                     RunSingle();
                     Query(":SYST:ERR?");
-                    double max = double.Parse(Query("MEAS:VMAX? " + sChannel));
+                    double max = double.Parse(Query("MEAS:VMAX? " + sChannel), CultureInfo.InvariantCulture);
                     for(int i=0;i<3;i++)
                     {
                         if(max<9E+35)
@@ -249,7 +250,7 @@ namespace EquipmentScopeExtLib
                         else
                         {
                             Thread.Sleep(200);
-                            max = double.Parse(Query("MEAS:VMAX? " + sChannel));
+                            max = double.Parse(Query("MEAS:VMAX? " + sChannel), CultureInfo.InvariantCulture);
                         }
                     }
                     // If no valid max comes back with differential mode off, DIFF is restored
@@ -299,8 +300,8 @@ namespace EquipmentScopeExtLib
                 {
                     for (int i = 0; i < 3; i++)
                     {
-                        double dMax = double.Parse(Query("MEAS:VMAX? " + sChannel));
-                        double dMin = double.Parse(Query("MEAS:VMIN? " + sChannel));
+                        double dMax = double.Parse(Query("MEAS:VMAX? " + sChannel), CultureInfo.InvariantCulture);
+                        double dMin = double.Parse(Query("MEAS:VMIN? " + sChannel), CultureInfo.InvariantCulture);
                         // A first estimate spreads 1.5 times the peak-to-peak over the 8 vertical
                         // divisions; e.g. a 4 V span gives 0.75 V/div.
                         double dScalePerDiv = 1.5 * (dMax - dMin) / 8;
@@ -332,8 +333,8 @@ namespace EquipmentScopeExtLib
                                 Wait();
                                 for (int k = 0; k < 3; k++)
                                 {
-                                    dMax = double.Parse(Query("MEAS:VMAX? " + sChannel));
-                                    dMin = double.Parse(Query("MEAS:VMIN? " + sChannel));
+                                    dMax = double.Parse(Query("MEAS:VMAX? " + sChannel), CultureInfo.InvariantCulture);
+                                    dMin = double.Parse(Query("MEAS:VMIN? " + sChannel), CultureInfo.InvariantCulture);
                                     if (dMin < 9E35 && dMax < 9E35)
                                     {
                                         break;

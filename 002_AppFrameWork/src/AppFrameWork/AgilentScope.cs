@@ -307,7 +307,7 @@ namespace AppFrameWork
 
         public virtual void SetVerticalScalePerDiv(string strChannel, double verScale)
         {
-            WriteCmd(":" + GetChannelName(strChannel) + ":SCALe " + verScale.ToString());
+            WriteCmd(":" + GetChannelName(strChannel) + ":SCALe " + verScale.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         /// <summary>
