@@ -123,10 +123,10 @@ namespace PCIECEM6RxTestPlugin
 
         public static bool DeCompress(string strInput, string strOutput)
         {
-            // Output is written with OpenWrite, which does not truncate an existing longer file.
+            // Output is written with Create, which truncates an existing longer file.
             using (GZipStream inputStream = new GZipStream(File.OpenRead(strInput), CompressionMode.Decompress))
             {
-                using (FileStream outputFileStream = File.OpenWrite(strOutput))
+                using (FileStream outputFileStream = File.Create(strOutput))
                 {
                     int bufferLength = 0;
                     // 64 MiB working buffer; each Read returns at most this many bytes, and 0
@@ -156,7 +156,7 @@ namespace PCIECEM6RxTestPlugin
                 int bufferLength = 0;
                 byte[] buffer = new byte[67108864];
 
-                using (var writer = new GZipStream(File.OpenWrite(strOutput), CompressionMode.Compress))
+                using (var writer = new GZipStream(File.Create(strOutput), CompressionMode.Compress))
                 using (var bf = File.OpenRead(raw))
                 {
                     while (bufferLength <= buffer.Length)

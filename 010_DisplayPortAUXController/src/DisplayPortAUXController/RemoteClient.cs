@@ -140,9 +140,9 @@ namespace DisplayPortAUXController
         {
             using (GZipStream decompress = new GZipStream(File.OpenRead(strInput), CompressionMode.Decompress))
             {
-                // OpenWrite does not truncate. If the output file is already longer than the
-                // decompressed data, its old trailing bytes stay in place.
-                using (FileStream outFile = File.OpenWrite(strOutput))
+                // Create truncates any existing output file before the decompressed data is
+                // written.
+                using (FileStream outFile = File.Create(strOutput))
                 {
                     int count = 0;
                     // The 64 MiB buffer (67108864 bytes) is allocated on every call.
@@ -177,9 +177,9 @@ namespace DisplayPortAUXController
                 byte[] buffer = new byte[67108864];
 
                 // The gzip stream is disposed after the input stream, which flushes the gzip
-                // trailer and closes the output file. OpenWrite does not truncate an existing
+                // trailer and closes the output file. Create truncates an existing
                 // longer file.
-                using (GZipStream gzip = new GZipStream(File.OpenWrite(strCompressed), CompressionMode.Compress))
+                using (GZipStream gzip = new GZipStream(File.Create(strCompressed), CompressionMode.Compress))
                 {
                     using (FileStream fs = File.OpenRead(strOldFile))
                     {
