@@ -299,6 +299,7 @@ namespace DisplayPortAUXController
                 // Assumes m_ResourceName is set, because Trim on null throws.
                 string portname = "COM" + m_ResourceName.Trim().ToUpper().Replace("COM", "").Trim();
                 gSerialPort = new SerialPort(portname, 115200, Parity.None, 8, StopBits.One);
+                gSerialPort.ReadTimeout = 1000;
 
             }
 
@@ -490,9 +491,9 @@ namespace DisplayPortAUXController
                         string strCMD = command.ToUpper();
                         if (strCMD.StartsWith(":"))
                         {
-                            // With a leading colon, all dots are removed, and the colon stays. A
-                            // colon-prefixed command then fails the StartsWith checks below.
-                            strCMD = strCMD.Replace(".", "");
+                            // With a leading colon, the colon and all dots are removed before the
+                            // StartsWith checks below.
+                            strCMD = strCMD.Substring(1).Replace(".", "").Trim();
                         }
                         if (strCMD.StartsWith("WRITEDATA"))
                         {
@@ -562,7 +563,7 @@ namespace DisplayPortAUXController
                             string strCMD = query.ToUpper();
                             if (strCMD.StartsWith(":"))
                             {
-                                strCMD = strCMD.Replace(".", "");
+                                strCMD = strCMD.Substring(1).Replace(".", "").Trim();
                             }
                             if (strCMD.StartsWith("READDATA?"))
                             {
