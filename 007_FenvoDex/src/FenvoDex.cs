@@ -834,6 +834,21 @@ namespace FenvoDex
 
             }
         }
+        /// <summary>
+        /// Puts the data folder that a failed load moved aside back in place.
+        /// </summary>
+        private void RestoreAppDataBackup()
+        {
+            try
+            {
+                if (System.IO.Directory.Exists(FWAppObj.GetAppAppDataPath()))
+                    System.IO.Directory.Delete(FWAppObj.GetAppAppDataPath(), true);
+                System.IO.Directory.Move(FWAppObj.GetAppPath() + "\\" + "temp_project_Backup", FWAppObj.GetAppAppDataPath());
+            }
+            catch (Exception)
+            {
+            }
+        }
         public virtual void LoadSession(string strSession)
         {
             if (FWAppObj.ShowMessage("Current test session will be overwritten if you proceed. Would you like to continue?", "", "OKCancel") == "OK")
@@ -886,17 +901,7 @@ namespace FenvoDex
                         "1. This action required windows administrator right. Please relaunch application with administrator's right and try again.\n" +
                         "2. Incompatible file format, please ensure that you are loading the right file.", "Load Session", "OK");
                     if (bMovedAppData)
-                    {
-                        try
-                        {
-                            if (System.IO.Directory.Exists(FWAppObj.GetAppAppDataPath()))
-                                System.IO.Directory.Delete(FWAppObj.GetAppAppDataPath(), true);
-                            System.IO.Directory.Move(FWAppObj.GetAppPath() + "\\" + "temp_project_Backup", FWAppObj.GetAppAppDataPath());
-                        }
-                        catch (Exception)
-                        {
-                        }
-                    }
+                        RestoreAppDataBackup();
                     return;
                 }
             }
@@ -999,17 +1004,7 @@ namespace FenvoDex
                             "1. This action required windows administrator right. Please relaunch application with administrator's right and try again.\n" +
                             "2. Incompatible file format, please ensure that you are loading the right file.", "Load Session", "OK");
                         if (bMovedAppData)
-                        {
-                            try
-                            {
-                                if (System.IO.Directory.Exists(FWAppObj.GetAppAppDataPath()))
-                                    System.IO.Directory.Delete(FWAppObj.GetAppAppDataPath(), true);
-                                System.IO.Directory.Move(FWAppObj.GetAppPath() + "\\" + "temp_project_Backup", FWAppObj.GetAppAppDataPath());
-                            }
-                            catch (Exception)
-                            {
-                            }
-                        }
+                            RestoreAppDataBackup();
                         return;
                     }
                 }
