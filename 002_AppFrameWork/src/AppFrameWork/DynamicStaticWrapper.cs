@@ -41,14 +41,8 @@ namespace AppFrameWork
                 }
                 else
                 {
-                    var pi = _type.GetProperty(binder.Name, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.FlattenHierarchy);
-                    if (pi == null)
-                    {
-                        result = null;
-                        return false;
-                    }
-                    result = pi.GetValue(null, null);
-                    return true;
+                    // No such field: the properties are tried in the catch below.
+                    throw new MissingFieldException(_type.Name, binder.Name);
                 }
                 if (result == null)
                     return false;
