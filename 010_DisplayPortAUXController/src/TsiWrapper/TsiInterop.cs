@@ -76,8 +76,8 @@ namespace TsiWrapper
         [DllImport(@"TSI.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int TSIX_APREV_SelectDevice(System.IntPtr Device, uint DeviceID);
 
-        // External method declaration to open a device surrogate identified by an ID using CallingConvention.ThisCall.
-        [DllImport(@"TSI.dll", CallingConvention = CallingConvention.ThisCall)]
+        // External method declaration to open a device surrogate identified by an ID using CallingConvention.Cdecl.
+        [DllImport(@"TSI.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern System.IntPtr TSIX_DEV_OpenDevice(uint DeviceID,out int Result);
 
         // External method declaration to close a device using a handle.
@@ -141,19 +141,19 @@ namespace TsiWrapper
         public static extern int TSIX_TS_GetConfigItem(System.IntPtr Device, uint ConfigItemID, System.IntPtr ConfigItemData, long ItemMaxSize);
 
         // External method declaration to get the number of input channels in the video input block of a device.
-        [DllImport(@"TSI.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(@"TSI.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int TSIX_VIN_GetInputCount(System.IntPtr Device);
 
         // External method declaration to retrieve the name of a video input channel from a device.
-        [DllImport(@"TSI.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(@"TSI.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int TSIX_VIN_GetInputName(IntPtr Device, uint InputID, IntPtr InputNameString, uint NameStringMaxLen);
 
         // External method declaration to select a video input channel of the device.
-        [DllImport(@"TSI.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(@"TSI.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int TSIX_VIN_Select(System.IntPtr Device, uint InputID);
 
         // External method declaration to enable a device input from a DLL library.
-        [DllImport(@"TSI.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(@"TSI.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int TSIX_VIN_Enable(System.IntPtr Device, int Flags);
 
         // External method declaration to disable a device input from the TSI.dll library.
@@ -161,15 +161,15 @@ namespace TsiWrapper
         public static extern int TSIX_VIN_Disable(System.IntPtr Device);
 
         // External method declaration to wait for an input signal from a defined TSI API device.
-        [DllImport(@"TSI.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(@"TSI.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int TSIX_TS_WaitInputSignal(System.IntPtr Device, uint MaxWait);
 
         // External method declaration to capture a reference image from a device input.
-        [DllImport(@"TSI.dll", CallingConvention = CallingConvention.StdCall)]
+        [DllImport(@"TSI.dll", CallingConvention = CallingConvention.Cdecl)]
         public static extern int TSIX_TS_CaptureReference(System.IntPtr Device, int RequiredMatches, int RefIndex);
 
         // External method declaration to save a reference image to a specified file using a device handle.
-        [DllImport(@"TSI.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.ThisCall)]
+        [DllImport(@"TSI.dll", CharSet = CharSet.Ansi, CallingConvention = CallingConvention.Cdecl)]
         public static extern int TSIX_MISC_SaveReference(System.IntPtr Device, System.IntPtr FileName, uint RefIndex, int FormatID);
 
         // External method declaration to wait for a status log message from a device.
