@@ -246,8 +246,8 @@ namespace PCIECEM6RxTestPlugin.Controls
                 try
                 {
                     // First and Last throw when no packet has type "ts1", and the cast throws if
-                    // such a packet is not an OrderedSetTS1. Either one ends the update inside
-                    // this try before any display change.
+                    // such a packet is not an OrderedSetTS1. Either one ends this try before any
+                    // display change, and the catch shows the decode as failed.
                     var TS1A = ((OrderedSetTS1)packets
                         .First(p => p.PacketType.ToLower() == "ts1"));
                     var TS1B = ((OrderedSetTS1)packets
@@ -298,6 +298,8 @@ namespace PCIECEM6RxTestPlugin.Controls
                 }
                 catch (Exception)
                 {
+                    SetDecoderDisplayResult(false);
+                    ClearDecodeView();
                 }
             }
             else
