@@ -4375,7 +4375,7 @@ namespace FenvoDex
                 // The host writes the capture to ScreenCaptureLocation, and it is read back as the
                 // panel background.
                 System.IO.FileStream fs = new System.IO.FileStream(m_Host.ScreenCaptureLocation, System.IO.FileMode.Open, System.IO.FileAccess.Read);
-                objScr.picScreenPanel.BackgroundImage = System.Drawing.Image.FromStream(fs);
+                objScr.picScreenPanel.BackgroundImage = new System.Drawing.Bitmap(System.Drawing.Image.FromStream(fs));
                 objScr.picScreenPanel.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
                 objScr.picScreenPanel.Visible = true;
                 fs.Close();

@@ -282,7 +282,7 @@ namespace AppFrameWork
                 // The picture is read only after the host has written it to ScreenCaptureLocation,
                 // so this must follow the capture call above.
                 FileStream FS = new FileStream(m_Host.ScreenCaptureLocation, FileMode.Open, FileAccess.Read);
-                screenCapture.picScreenPanel.BackgroundImage = Image.FromStream(FS);
+                screenCapture.picScreenPanel.BackgroundImage = new Bitmap(Image.FromStream(FS));
                 screenCapture.picScreenPanel.BackgroundImageLayout = ImageLayout.Stretch;
                 screenCapture.picScreenPanel.Visible = true;
                 FS.Close();

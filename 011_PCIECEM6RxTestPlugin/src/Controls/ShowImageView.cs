@@ -18,10 +18,11 @@ namespace PCIECEM6RxTestPlugin.Controls
         public void SetImage(string path)
         {
             // FileMode.Open throws if the file does not exist. The image is decoded from the
-            // stream before the using block closes it.
-            using (var filestream = new FileStream(path, FileMode.Open))
+            // stream and copied before the using block closes it.
+            using (var filestream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+            using (var image = System.Drawing.Image.FromStream(filestream))
             {
-                this.pictureBoxDefault.Image = System.Drawing.Image.FromStream(filestream);
+                this.pictureBoxDefault.Image = new System.Drawing.Bitmap(image);
             }
         }
         public void SetTitle(string text)

@@ -139,7 +139,7 @@ namespace PCIECEM6RxTestPlugin.Controls
                         string basePath = kv.Value.Substring(0,kv.Value.LastIndexOf('.'));
                         try
                         {
-                            using (FileStream fs = new FileStream(basePath+ "Eye.png", FileMode.Open))
+                            using (FileStream fs = new FileStream(basePath+ "Eye.png", FileMode.Open, FileAccess.Read))
                             using (Image img = Image.FromStream(fs))
                             {
                                 // Copying into a new Bitmap lets the stream and source image be
