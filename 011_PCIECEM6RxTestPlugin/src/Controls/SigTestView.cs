@@ -118,6 +118,9 @@ namespace PCIECEM6RxTestPlugin.Controls
 
             }
 
+            labelSigTestStatus.Text = "Completed";
+            labelSigTestStatus.BackColor = Color.Green;
+            labelSigTestStatus.ForeColor = Color.White;
             HandleKeyValues(results);
         }
 
