@@ -166,8 +166,8 @@ namespace PCIECEM6RxTestPlugin
                     string[] strArr = FWAppObj.GetProperty("AmplitudeScanRange").Split(',');
                     for (int i = 0; i < strArr.Length; i++)
                     {
-                        lAmplitudeValue.Add(Double.Parse(strArr[i]));
                         lamplitude.Add(CalVariableStorage.GetSetting(Double.Parse(strArr[i]), FWAppObj.GetProperty("DataRate") + "_LaunchAmplitudeCal"));
+                        lAmplitudeValue.Add(Double.Parse(strArr[i]));
                     }
                 }
                 catch (Exception amp)
@@ -863,12 +863,9 @@ namespace PCIECEM6RxTestPlugin
                                                                     dAvgEHValue = dEHValue_Fine;
                                                                     dAvgEWValue = dEWValue_Fine;
                                                                     dDMSetting = dDMSettingNew;
-                                                                    // iDM is advanced together with the appended DM
-                                                                    // value, so lDMValue[iDM] keeps pointing at the
-                                                                    // fine-tuned point.
-                                                                    iDM++;
-
-                                                                    lDMValue.Add(GetDMValueFromCurve(dDMSetting));
+                                                                    // lDMValue[iDM] is updated so it keeps pointing
+                                                                    // at the fine-tuned point.
+                                                                    lDMValue[iDM] = GetDMValueFromCurve(dDMSetting);
                                                                     DMVsEyeHeight.AddData(lDMValue[iDM].ToString(), dAvgEHValue.ToString());
                                                                     lSjSettingInRange.Add(dSJset);
                                                                     lSjValueInRange.Add(lSjValue[i]);
@@ -1156,7 +1153,7 @@ namespace PCIECEM6RxTestPlugin
                                             // setting, DM value, average eye values and SJ. The
                                             // fallback search later indexes these lists together.
                                             lSweepAmplitude.Add(dDMSetting);
-                                            lsetSweepAmplitude.Add(lDMValue[lDMValue.Count - 1]);
+                                            lsetSweepAmplitude.Add(lDMValue[iDM]);
                                             lSweepEHAvg.Add(dAvgEHValue);
                                             lSweepEWAvg.Add(dAvgEWValue);
                                             
@@ -1168,9 +1165,8 @@ namespace PCIECEM6RxTestPlugin
                                             DMVsEyeHeight_Plot_Sweep.Add(DMVsEyeHeight);
                                             lSweepSJSetting.Add(dSJset);
                                             lSweepSJValue.Add(lSjValue[i]);
-                                            // The trace and amplitude history is filled only on
-                                            // Gen5_32G.
-                                            if (FWAppObj.GetProperty("DataRate") == "Gen5_32G")
+                                            // The trace and amplitude history is filled on every
+                                            // data rate.
                                             {
                                                 lSweepedISITrace.Add(dBrdTrace);
                                                 lSweepedAmplitudeValue.Add(lAmplitudeValue[iAmp]);
@@ -1378,7 +1374,7 @@ namespace PCIECEM6RxTestPlugin
 
         /// <summary>
         /// Runs SigTest the given number of times with the same template rules as RunTest and
-        /// averages the results. The list it returns holds eye height first and eye width second. A
+        /// averages the results. The list it returns holds eye width first and eye height second. A
         /// count of zero gives NaN averages.
         /// </summary>
         public List<double> GetEHEWMeasurement(int iTotalSigTestCount)
