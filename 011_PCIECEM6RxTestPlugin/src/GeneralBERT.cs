@@ -396,10 +396,10 @@ namespace PCIECEM6RxTestPlugin
                     
                     // Up to 3 search attempts. An attempt ends early on success, on Ignore, or on
                     // Retry. After three Retry answers, or three polling timeouts, the method
-                    // still returns true below.
+                    // returns false below.
                     for (int i = 0; i < 3; i++)
                     {
-                        bert1900.WriteString(":SYSTem:CFUNction ASE32;:SENSe:MEASure:AASearch:ASELslot SLOT6,1;:SYSTem:CFUNction ASE32;:SENSe:MEASure:AASearch:VTHSearch FINE;:SYSTem:CFUNction ASE32;:SENSe:MEASure:AASearch:PHSearch FINE;:SYSTem:CFUNction ASE32;:SENSe:MEASure:AASearch:EQSearch OFF;:SYSTem:CFUNction ASE32;:SENSe:MEASure:AASearch:CTLesearch ON;:SYSTem:CFUNction ASE32;:SENSe:MEASure:AASearch:STARt");
+                        bert1900.WriteString(":SYSTem:CFUNction ASE32;:SENSe:MEASure:AASearch:ASELslot SLOT" + iED_ID + ",1;:SYSTem:CFUNction ASE32;:SENSe:MEASure:AASearch:VTHSearch FINE;:SYSTem:CFUNction ASE32;:SENSe:MEASure:AASearch:PHSearch FINE;:SYSTem:CFUNction ASE32;:SENSe:MEASure:AASearch:EQSearch OFF;:SYSTem:CFUNction ASE32;:SENSe:MEASure:AASearch:CTLesearch ON;:SYSTem:CFUNction ASE32;:SENSe:MEASure:AASearch:STARt");
                         bool searchpass = false;
                         // Poll up to 30 times at 5 s intervals, so one search attempt waits at
                         // most about 150 s before the outer loop starts another attempt.
@@ -452,6 +452,7 @@ namespace PCIECEM6RxTestPlugin
 
                         if (searchpass)
                         {
+                            rstate = true;
                             break;
                         }
                     }
@@ -461,9 +462,10 @@ namespace PCIECEM6RxTestPlugin
                     // Below 64G only a threshold and phase auto-adjust runs. After one fixed 5 s
                     // wait, a state reply containing "1" makes the adjustment stop, and otherwise
                     // the function is turned off.
-                    bert.WriteCmd(":SYSTem:CFUNction AADJ32;:SENSe:MEASure:AADJust32:ITEM PTHR;:SENSe:MEASure:AADJust32:SELSlot SLOT6,1,ON;:SENSe:MEASure:AADJust32:STARt");
+                    bert.WriteCmd(":SYSTem:CFUNction AADJ32;:SENSe:MEASure:AADJust32:ITEM PTHR;:SENSe:MEASure:AADJust32:SELSlot SLOT" + iED_ID + ",1,ON;:SENSe:MEASure:AADJust32:STARt");
                     Thread.Sleep(5000);
                     string readcmd = bert.Query(":SENSe:MEASure:AADJust32:STATe?");
+                    rstate = true;
                     if (readcmd.Contains("1"))
                     {
                         bert.WriteCmd(":SENSe:MEASure:AADJust32:STOP");
@@ -475,9 +477,9 @@ namespace PCIECEM6RxTestPlugin
                 }
 
                 System.Threading.Thread.Sleep(1000);
-                // On the 1900 path the method returns true whatever the search or adjustment
-                // result was, so callers cannot tell a failure from a success.
-                return true;
+                // On the 1900 path the method returns false only when the 64G auto search did
+                // not succeed; the adjustment below 64G returns true.
+                return rstate;
             }
             return rstate;
         }

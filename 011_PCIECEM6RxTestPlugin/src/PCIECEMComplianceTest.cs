@@ -1790,9 +1790,9 @@ namespace PCIECEM6RxTestPlugin
         /// Runs the detector's auto search on Gen6 with the 1900 BERT, trying up to 3 times. State
         /// is polled every 5 s. "0" is checked first, so any reply containing 0 counts as done. A
         /// reply with "-1" prompts Retry (next attempt), Ignore (stop) or Abort (throw). Any reply
-        /// with neither 0 nor 1 stops searching. For the 1900 library it returns true even after
-        /// failures or other rates. Other libraries get false, which makes the caller stop the
-        /// test.
+        /// with neither 0 nor 1 stops searching. For the 1900 library it returns false after three
+        /// Retry answers and true otherwise. Other libraries get false, which makes the caller stop
+        /// the test.
         /// </summary>
         public bool SetAutoSearh(IGenericIO oAnritsuLinkSequencer)
         {
@@ -1802,13 +1802,13 @@ namespace PCIECEM6RxTestPlugin
                 if (FWAppObj.GetProperty("DataRate") == "Gen6_64G")
                 {
                     FWAppObj.UpdateRunStats("Start Autosearch...\n");
+                    bool bBreak = false;
                     for (int intCount = 0; intCount < 3; intCount++)
                     {
                         oAnritsuLinkSequencer.WriteCmd(":SENSe:MEASure:BER:AASearch:CVTH ON");
                         System.Threading.Thread.Sleep(1500 / SleepDivider);
                         oAnritsuLinkSequencer.WriteCmd(":SENSe:MEASure:BER:AASearch:STARt");
                         System.Threading.Thread.Sleep(1500 / SleepDivider);
-                        bool bBreak = false;
                         // This loop has no timeout of its own. It ends only on a state change, a
                         // user choice, or cancellation.
                         while (true)
@@ -1856,6 +1856,10 @@ namespace PCIECEM6RxTestPlugin
                         {
                             break;
                         }
+                    }
+                    if (!bBreak)
+                    {
+                        return false;
                     }
                 }
                 System.Threading.Thread.Sleep(1000);
