@@ -139,7 +139,8 @@ namespace PCIECEM6RxTestPlugin
                     try
                     {
                         //for Q0 preset DeEmp and preshoot2, set channel preshoot to zero and preshoot2 calibrated trigger
-                        ((Preshoot2Cal)lPresetCalObj[2]).SetPreshoot2CalTriggering();
+                        if (lPresetCalObj.Count > 2)
+                            ((Preshoot2Cal)lPresetCalObj[2]).SetPreshoot2CalTriggering();
                         lPresetCalObj[i - 1].ActionAfterAutoScale();
                         IOscilloscope o = (IOscilloscope)(TestEquipmentObj.Equipment.GetEquipment("Scope"));
                         o.SwitchOffAllChannel();
@@ -158,7 +159,8 @@ namespace PCIECEM6RxTestPlugin
             else
             {
                 //for Q0 preset DeEmp and preshoot2, set channel preshoot to zero and preshoot2 calibrated trigger
-                ((Preshoot2Cal)lPresetCalObj[2]).SetPreshoot2CalTriggering();
+                if (lPresetCalObj.Count > 2)
+                    ((Preshoot2Cal)lPresetCalObj[2]).SetPreshoot2CalTriggering();
                 // This marks the fine-tune state for the current tag once later parameters are
                 // being measured.
                 FWAppObj.SetVar(FWAppObj.GetCurrentTestTag() + "PresetFineTuneInitialization", "True");
@@ -332,6 +334,7 @@ namespace PCIECEM6RxTestPlugin
                 m_lMinLimit = new List<double>() { dPresetDeEmp - dPresetCalDeEmpTolerance, dPresetPreshoot - dPresetCalPreShootTolerance };
                 m_lUnit = new List<string>() { "dB", "dB" };
                 m_lParam = new List<string>() { "DeEmphasis", "Preshoot" };
+                lCalSettings = m_lInitialSettings;
 
                 if (IsPCIeGen6())
                 {
