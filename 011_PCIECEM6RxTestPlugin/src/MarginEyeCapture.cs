@@ -181,6 +181,10 @@ namespace PCIECEM6RxTestPlugin
                 
                 return dMeasurementValueList;
             }
+            catch(AppFrameworkUserStopException)
+            {
+                throw;
+            }
             catch(Exception e)
             {
                 throw new AppFrameworkException(e.Message);
@@ -224,10 +228,14 @@ namespace PCIECEM6RxTestPlugin
 
                 return GetSigTestMultipleMeasurement(strMeasurements, GetTemplateFile(), bSpecifiedRj, dSpecifiedRj, 2000000);
             }
+            catch(AppFrameworkUserStopException)
+            {
+                throw;
+            }
             catch(Exception e)
             {
-                // Any failure yields null, which RunTest turns into zero results.
-                return null;
+                // Any failure is passed on to the caller.
+                throw new AppFrameworkException(e.Message);
             }
         }
 
@@ -318,6 +326,7 @@ namespace PCIECEM6RxTestPlugin
             // Fetch the sig measurements        
             double dSigMeasValue = 0.0;
             double dTj = 0;
+            bool bSigMeasPassed = false;
             try
             {
                List<double> lMeasurementValues = GetSigMeasurement();
@@ -327,8 +336,13 @@ namespace PCIECEM6RxTestPlugin
                     // Peak-to-peak jitter comes back in ps and is converted to UI; e.g. 20 ps at
                     // 10 Gb/s is 0.2 UI.
                     dTj =  lMeasurementValues[1] * 1E-12/(1/PCIECEMStandardCalMethod.GetDataRate());
+                    bSigMeasPassed = true;
                }
 
+            }
+            catch(AppFrameworkUserStopException)
+            {
+                throw;
             }
             catch(Exception e)
             {
@@ -348,7 +362,7 @@ namespace PCIECEM6RxTestPlugin
                 DebugConsole.FWDebug.PrintLine("Writing image file " + strCaptureImage + "\n");
                 ReportModuleObj.ResultReport.WriteImage("Eye Diagram", strCaptureImage);
             }
-            ReportModuleObj.ResultReport.WriteResult("True");
+            ReportModuleObj.ResultReport.WriteResult(bSigMeasPassed ? "True" : "False");
             ReportModuleObj.ResultReport.WriteMeasValue("Eye Height", dSigMeasValue, "V", 0.001);
             ReportModuleObj.ResultReport.WriteMeasValue("Tj", dTj, "UI(p-p)", 0.0001);
             FWAppObj.UpdateRunStats("Eye Diagram Captured.\n");
