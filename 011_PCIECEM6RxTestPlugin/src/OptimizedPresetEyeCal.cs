@@ -98,6 +98,7 @@ namespace PCIECEM6RxTestPlugin
                 List<string> EQtemplateList = new List<string>();
                 List<double> EyeWidthtemplateList = new List<double>();
                 List<double> EyeHeighttemplateList = new List<double>();
+                List<int> ISITraceIndexList = new List<int>();
                 int eyeind2 = 0;
                 int ISIIndex = 0;
                 for (int j = 0; j < ISIScanRange.Count; j++)
@@ -249,17 +250,22 @@ namespace PCIECEM6RxTestPlugin
                                 dEyeArea = EyeHeight * EyeWidth;
 
                             }
+                            catch (AppFrameWork.AppFrameworkUserStopException)
+                            {
+                                throw;
+                            }
                             catch(Exception ex)
                             {
                                 throw new AppFrameworkException(ex.Message);
                             }
-                            // The five result lists are appended together, so one index identifies
-                            // the area, height, width, preset and gain of a single measurement.
+                            // The result lists are appended together, so one index identifies
+                            // the area, height, width, preset, gain and trace of a single measurement.
                             EyeArea.Add(dEyeArea);
                             EyeHeighttemplateList.Add(EyeHeight);
                             EyeWidthtemplateList.Add(EyeWidth);
                             PresetList.Add(PresetChoice[i]);
                             EQtemplateList.Add(CTLErange[k]);
+                            ISITraceIndexList.Add(j);
 
                             string ISILoss = "";
                             try
@@ -326,9 +332,8 @@ namespace PCIECEM6RxTestPlugin
                 }
                 else
                 {
-                    // ISIIndex is the last trace that was scanned, either where the sweep stopped
-                    // or the final trace, which is not necessarily where the chosen preset was
-                    // measured.
+                    // ISIIndex is the trace on which the chosen preset and gain were measured.
+                    ISIIndex = ISITraceIndexList[eyeind2];
                     FWAppObj.UpdateRunStats("Optimized ISI Trace = " + ISIScanRange[ISIIndex].ToString() + "\n");
                     ReportModuleObj.ResultReport.WriteMeasValue("Optimized ISI Trace", ISIScanRange[ISIIndex], "dB", 0.01);
                 }
@@ -356,6 +361,10 @@ namespace PCIECEM6RxTestPlugin
                 
 
                 return true;
+            }
+            catch (AppFrameWork.AppFrameworkUserStopException)
+            {
+                throw;
             }
             catch (Exception ex)
             {
