@@ -29,6 +29,10 @@ namespace PCIECEM6RxTestPlugin
 				Dj = SigTestdResult2 * 1e12;
 				
 			}
+			catch (AppFrameWork.AppFrameworkUserStopException)
+			{
+				throw;
+			}
 			catch (Exception ex)
 			{
 				AppFrameWork.DebugConsole.FWDebug.PrintLine(ex.Message);

@@ -893,10 +893,14 @@ namespace PCIECEM6RxTestPlugin
                 FWDebug.PrintLine("Sigtest result=" + dResult.ToString());
                 return dResult;
             }
+            catch (AppFrameworkUserStopException)
+            {
+                throw;
+            }
             catch (Exception ex)
             {
-                // Every failure, including a user stop raised inside, leaves this method as
-                // AppFrameworkException, keeping only the message.
+                // Every other failure leaves this method as AppFrameworkException, keeping only
+                // the message.
                 throw new AppFrameWork.AppFrameworkException(ex.Message);
             }
         }
