@@ -1666,7 +1666,7 @@ namespace PCIECEM6RxTestPlugin
                 try
                 {
                     // "---" means the detector has no valid rate, which is reported as SyncLoss. A
-                    // non-numeric result otherwise keeps -1 but still reports BERCompleted.
+                    // non-numeric result otherwise keeps -1 and is also reported as SyncLoss.
                     if (oAnritsuLinkSequencer.Query(":CALCulate:DATA:EALarm? \"FBER\"").Replace("\"", "").Trim().Contains("---"))
                     {
                         loopBackStatus = LoopBackStatus.SyncLoss;
@@ -1679,6 +1679,8 @@ namespace PCIECEM6RxTestPlugin
                 }
                 catch (Exception)
                 {
+                    loopBackStatus = LoopBackStatus.SyncLoss;
+                    return dblFrameError;
                 }
                 loopBackStatus = LoopBackStatus.BERCompleted;
                 return dblFrameError;
@@ -2082,7 +2084,7 @@ namespace PCIECEM6RxTestPlugin
                 // ends without measuring or writing a result.
                 if (FWAppObj.GetProperty("SaveBERTSetupOnly") == "True")
                 {
-                    ((IBertScope)TestEquipmentObj.Equipment.GetEquipment(BertID)).SavePreset("Final_Setting_" + FWAppObj.GetProperty("DataRate") + "_" + FWAppObj.GetProperty("TestPoint") + "_" + FWAppObj.GetProperty("Sj_Frequency"));
+                    ((IBertScope)TestEquipmentObj.Equipment.GetEquipment(BertID)).SavePreset("Final_Setting_" + FWAppObj.GetProperty("DataRate") + "_" + FWAppObj.GetProperty("TestPoint") + "_" + FWAppObj.GetProperty("SjFrequency"));
                     return true;
                 }
 

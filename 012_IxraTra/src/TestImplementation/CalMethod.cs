@@ -891,7 +891,7 @@ namespace IxraTra.TestImplementation
             if(FWAppObj.GetProperty("SaveBERTSetupOnly") == "True")
             {
                 IBertScope bert = (IBertScope)TestEquipmentObj.Equipment.GetEquipment(BertID);
-                bert.SavePreset("Final_Setting_" + FWAppObj.GetProperty("DataRate") + "_" + FWAppObj.GetProperty("TestPoint") + "_" + FWAppObj.GetProperty("Sj_Frequency"));
+                bert.SavePreset("Final_Setting_" + FWAppObj.GetProperty("DataRate") + "_" + FWAppObj.GetProperty("TestPoint") + "_" + FWAppObj.GetProperty("SjFrequency"));
                 return true;
             }
 
