@@ -386,7 +386,7 @@ namespace PCIECEM6RxTestPlugin
                 // search or report entries.
                 if (FWAppObj.GetProperty("SaveBERTSetupOnly") == "True")
                 {
-                    ((IBertScope)TestEquipmentObj.Equipment.GetEquipment(BertID)).SavePreset("Final_Setting_" + FWAppObj.GetProperty("DataRate") + "__" + FWAppObj.GetProperty("Sj_Frequency"));
+                    ((IBertScope)TestEquipmentObj.Equipment.GetEquipment(BertID)).SavePreset("Final_Setting_" + FWAppObj.GetProperty("DataRate") + "__" + FWAppObj.GetProperty("SjFrequency"));
                     return true;
                 }
 
@@ -692,7 +692,7 @@ namespace PCIECEM6RxTestPlugin
                 ReportModuleObj.ResultReport.WriteText(StressParameterDisplayName + " Specs", GetComplianceLimits(PermuteCondition).ToString("F4") + " " + StressParamUnit);
                 // With both outcomes seen, the verdict is the best passing level against the spec.
                 // If no step passed, dMaxSj keeps its -9e36 or +9e36 seed. In inverse mode that
-                // seed meets the >= comparison and reports PASS.
+                // seed would meet the >= comparison, so a PASS also requires a passing step.
                 if (iPass > 0 && iFail > 0)
                 {
                     if (dMaxSj >= dComplianceLimits)
@@ -716,7 +716,7 @@ namespace PCIECEM6RxTestPlugin
                     // With no bracket, the run either passed every step until the cap or the BERT
                     // limit, or failed every step. Only the first case can leave dMaxSj at or
                     // above the spec.
-                    if (dMaxSj >= dComplianceLimits)
+                    if (iPass > 0 && dMaxSj >= dComplianceLimits)
                     {
                         strPassStatus = "PASS";
                         if (bBelowSjHitSW)
@@ -953,7 +953,7 @@ namespace PCIECEM6RxTestPlugin
 
             // The BERT is restored to the best passing setting before saving the preset, so the
             // preset holds the passing configuration rather than the final failing step.
-            if (SaveSetupOnLastFail)
+            if (SaveSetupOnLastFail && AtleastOnePassingPoint)
             {
                 if (FWAppObj.GetProperty("BERAutomationType") == "PCIe Link Training")
                 {

@@ -112,7 +112,7 @@ namespace IxraTra.TestImplementation
             if (FWAppObj.GetProperty("SaveBERTSetupOnly") == "True")
             {
                 IBertScope bert1 = (IBertScope)TestEquipmentObj.Equipment.GetEquipment(BertID);
-                bert1.SavePreset("Final_Setting_" + FWAppObj.GetProperty("DataRate") + "_" + FWAppObj.GetProperty("TestPoint") + "_" + FWAppObj.GetProperty("Sj_Frequency"));
+                bert1.SavePreset("Final_Setting_" + FWAppObj.GetProperty("DataRate") + "_" + FWAppObj.GetProperty("TestPoint") + "_" + FWAppObj.GetProperty("SjFrequency"));
                 return true;
             }
 
