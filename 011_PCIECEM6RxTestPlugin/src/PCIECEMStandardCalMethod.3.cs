@@ -417,6 +417,8 @@ namespace PCIECEM6RxTestPlugin
                 {
                     // The caller's list is used directly, not copied.
                     lWaveformFileName = existingWaveforms;
+                    lLastImage2 = new string[existingWaveforms.Count];
+                    lSigObject2 = new ISigTestMethod[existingWaveforms.Count];
                 }
 
                 int iProcessCount = 4;
@@ -522,6 +524,8 @@ namespace PCIECEM6RxTestPlugin
                 else
                 {
                     lWaveformFileName = existingWaveforms;
+                    lLastImage2 = new string[existingWaveforms.Count];
+                    lSigObject2 = new ISigTestMethod[existingWaveforms.Count];
                 }
 
                 int iProcessCount = 4;
