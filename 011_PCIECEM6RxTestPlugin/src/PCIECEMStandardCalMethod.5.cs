@@ -202,8 +202,10 @@ namespace PCIECEM6RxTestPlugin
                         }
                     }
                 }
-                catch (Exception)
-                { }
+                catch (Exception err)
+                {
+                    throw new AppFrameworkException("Skew and attenuation setup failed: " + err.Message);
+                }
             }
             else if (GetScopeLib() == AgilentScope)
             {
@@ -539,8 +541,10 @@ namespace PCIECEM6RxTestPlugin
                                         if (dPreshootMapped <= 0)
                                             dPreshootMapped = 0;
                                     }
-                                    catch (Exception)
-                                    { }
+                                    catch (Exception err)
+                                    {
+                                        throw new AppFrameworkException("Calibration mapping failed for " + strName + ": " + err.Message);
+                                    }
                                     MP1800BertScope.WriteCmd(":SOURce:EMPHasis:POST:CURSor1 " + dDeEmphasisMapped.ToString() + ";:SOURce:EMPHasis:PRE:CURSor1 " + dPreshootMapped.ToString()
                                          + ";:SOURce:EMPHasis:POST:CURSor1 " + dDeEmphasisMapped.ToString());
                                 }
