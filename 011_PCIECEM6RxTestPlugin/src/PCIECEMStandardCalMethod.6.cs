@@ -137,6 +137,7 @@ namespace PCIECEM6RxTestPlugin
                             dVppTopTransition = dVppTopTransitionMedian;
                         }
                     }
+                    dVppTransition = dVppTopTransition - dVppBottomTransition;
 
                     double dVppNonTransition = dVppTopNonTransition - dVppBottomNonTransition;
 
@@ -534,7 +535,7 @@ namespace PCIECEM6RxTestPlugin
 
                     if (FWAppObj.GetProperty("DeEmphasisNonTransitionRegion") == "End")
                     {
-                        scope.WriteCmd(":HIStogram:BOX " + (timeref - 3.5 * ui).ToString() + ",5," + (timeref - (10.5 * ui)).ToString() + ",0");
+                        scope.WriteCmd(":HIStogram:BOX " + (timeref - (10.5 * ui)).ToString() + ",5," + (timeref - 3.5 * ui).ToString() + ",0");
                     }
                     scope.Wait();
                     this.SetupScopeAverageAcquisition();
