@@ -819,8 +819,8 @@ namespace PCIECEM6RxTestPlugin
 
 
         /// <summary>
-        /// Prepares a 1024-waveform averaged acquisition of the step. On Beltara, the method returns
-        /// only after the scope reports at least 1024 acquisitions.
+        /// Prepares a 1024-waveform averaged acquisition of the step. On Beltara, the method waits
+        /// up to about 100 s for the scope to report at least 1024 acquisitions.
         /// </summary>
         public void AcquireStepSignal()
         {
@@ -891,10 +891,11 @@ namespace PCIECEM6RxTestPlugin
 
                 int num = int.Parse(Scope.Query("ACQUIRE:NUMACQ?"));
 
-                // Polls every 100 ms with no upper limit. A scope that never reaches 1024 keeps
-                // this loop running.
-                while (num < 1024)
+                // Polls every 100 ms, with a cancel point on each poll, and stops waiting after
+                // about 100 s, the limit WaitTillAveragingFinish uses for this scope.
+                for (int iPoll = 0; num < 1024 && iPoll < 1000; iPoll++)
                 {
+                    FWAppObj.SetCheckCancelPoint();
                     Thread.Sleep(100);
                     num = int.Parse(Scope.Query("ACQUIRE:NUMACQ?"));
                 }

@@ -1301,9 +1301,10 @@ namespace PCIECEM6RxTestPlugin
                 scope.Run();
                 int iCount = int.Parse(scope.Query("ACQUIRE:NUMACQ?"));
                 // The loop blocks until the scope reports at least the requested number of
-                // averaged acquisitions. There is no timeout.
+                // averaged acquisitions or the test is stopped. There is no timeout.
                 while (iCount < intAverage)
                 {
+                    FWAppObj.SetCheckCancelPoint();
                     System.Threading.Thread.Sleep(1000);
                     iCount = int.Parse(scope.Query("ACQUIRE:NUMACQ?"));
                 }
@@ -1380,9 +1381,10 @@ namespace PCIECEM6RxTestPlugin
                 int iCount = int.Parse(scope.Query(":ACQuire:COUNt?"));
                 int iCountRec = 0;
                 // The loop waits until the waveform count reaches the configured acquisition
-                // count. There is no timeout.
+                // count or the test is stopped. There is no timeout.
                 while (iCountRec < iCount)
                 {
+                    FWAppObj.SetCheckCancelPoint();
                     System.Threading.Thread.Sleep(1000);
                     iCountRec = int.Parse(scope.Query(":WAV:COUNT?"));
                 }                
