@@ -22,9 +22,9 @@ namespace PCIECEM6RxTestPlugin
             }
             else if (FWAppObj.GetProperty("BERTLib") == "BeltaraBSXBertScope")
             {
-                // This generator takes the amplitude in millivolts, so the value is scaled by 1000
-                // before it is sent.
-                double dACCM_BSX = (dACCM * 1000);
+                // This generator takes the amplitude in millivolts, the same unit as the setting,
+                // so the value is sent unscaled.
+                double dACCM_BSX = dACCM;
                 ((IBertScope)Equipment.GetEquipment(BertID)).WriteCmd("view stressedeye");
                 ((IBertScope)Equipment.GetEquipment(BertID)).WriteCmd("GSM:" + FWAppObj.GetProperty("cmbCM") + ":ENABle 1");
                 ((IBertScope)Equipment.GetEquipment(BertID)).WriteCmd("GSM:" + FWAppObj.GetProperty("cmbCM") + ":AMPLitude " + dACCM_BSX.ToString());
@@ -73,9 +73,9 @@ namespace PCIECEM6RxTestPlugin
                     // Only the first space-separated token is kept, so any trailing text in the
                     // reply is dropped before parsing.
                     strBSX_ACCM_Vol = ((IBertScope)Equipment.GetEquipment(BertID)).Query("GSM:" + FWAppObj.GetProperty("cmbCM") + ":AMPLitude?").Split(' ')[0];
-                    // The generator reports millivolts; dividing by 1000 returns volts, unlike the
-                    // power-based branch below, which returns millivolts.
-                    double dBSX_ACCM = (double.Parse(strBSX_ACCM_Vol) / 1000);
+                    // The generator reports millivolts, the unit of the setting, so the value is
+                    // returned unscaled, as the power-based branch below returns millivolts.
+                    double dBSX_ACCM = double.Parse(strBSX_ACCM_Vol);
                     return dBSX_ACCM;
                 }
                 catch (Exception)
