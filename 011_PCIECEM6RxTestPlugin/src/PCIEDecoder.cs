@@ -424,6 +424,12 @@ namespace PCIECEM6RxTestPlugin
             si.CreateNoWindow = true;
             si.Verb = "runas";
 
+            int outputStart;
+            lock (fwDebugLock)
+            {
+                outputStart = outputLines.Count;
+            }
+
             Process pr = System.Diagnostics.Process.Start(si);
             
             pr.ErrorDataReceived += new DataReceivedEventHandler(p_ErrorDataReceived);
@@ -477,7 +483,7 @@ namespace PCIECEM6RxTestPlugin
 
             // Output can arrive after the process exits, so this polls up to 50 times at 500 ms,
             // about 25 s, for the last matching line.
-            while (cnt > 0 && ((outputLines.Count <= 0) || string.IsNullOrEmpty(resultLine = outputLines.LastOrDefault((str) => str.StartsWith(resultIdentifier)))))
+            while (cnt > 0 && string.IsNullOrEmpty(resultLine = FindLastOutputLine(resultIdentifier, outputStart)))
             {
                 Thread.Yield();
                 Thread.Sleep(500);
@@ -499,6 +505,14 @@ namespace PCIECEM6RxTestPlugin
         {
             errorLines = new List<string>();
             outputLines = new List<string>();
+        }
+
+        private string FindLastOutputLine(string identifier, int startIndex)
+        {
+            lock (fwDebugLock)
+            {
+                return outputLines.Skip(startIndex).LastOrDefault((str) => str.StartsWith(identifier));
+            }
         }
 
         /// <summary>
@@ -533,6 +547,12 @@ namespace PCIECEM6RxTestPlugin
             if (string.IsNullOrEmpty(ctleSetting))
             {
                 ctleSetting = "auto";
+            }
+
+            int outputStart;
+            lock (fwDebugLock)
+            {
+                outputStart = outputLines.Count;
             }
 
             // The script runs through the Python interpreter only in manual mode when UserRunMode
@@ -638,7 +658,7 @@ namespace PCIECEM6RxTestPlugin
             int cnt = 80;
             // Same polling as the electrical decode but up to 80 times at 500 ms, about 40 s,
             // matching "threadNdecoderesult>" for the one-based slot.
-            while (cnt > 0 && ((outputLines.Count <= 0) || string.IsNullOrEmpty(resultLine = outputLines.LastOrDefault((str) => str.StartsWith(resultIdentifier)))))
+            while (cnt > 0 && string.IsNullOrEmpty(resultLine = FindLastOutputLine(resultIdentifier, outputStart)))
             {
                 Thread.Yield();
                 Thread.Sleep(500);
