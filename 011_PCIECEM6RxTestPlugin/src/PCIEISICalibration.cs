@@ -146,6 +146,7 @@ namespace PCIECEM6RxTestPlugin
                     }
                 } // End of While Loop
 
+                dCurrentSetting = dTraceLength;
                 return dTraceLength;
                 
             }
@@ -167,7 +168,8 @@ namespace PCIECEM6RxTestPlugin
                         try
                         {
                             string strAnswer = FWAppObj.Ask("Please key in current ISI Trace number", "ISI Trace");
-                            return double.Parse(strAnswer);
+                            dCurrentSetting = double.Parse(strAnswer);
+                            return dCurrentSetting;
                         }
                         catch(Exception e)
                         {
