@@ -902,7 +902,7 @@ namespace PCIECEM6RxTestPlugin
                         WaveType += "Cursor";
                     }
                 }
-                IsTxInitialEQ = true;
+                IsTxInitialEQ = !IsTxResponseEQ;
 
                 // In offline mode no equipment is used. Stored waveforms are processed and the
                 // method returns from inside this block.
@@ -1215,9 +1215,9 @@ namespace PCIECEM6RxTestPlugin
                             dictGen6PresetRef.Add("P9", "P7");
                         }
                         // The lookup throws for preset numbers outside the table. Gen6 uses Q keys
-                        // while other rates use P keys, so PresetChange only matches the Gen6
-                        // table.
-                        PresetHint = dictGen6PresetRef[PresetChange];
+                        // while other rates use P keys, so other rates look up the P form of
+                        // PresetChange.
+                        PresetHint = dictGen6PresetRef.ContainsKey(PresetChange) ? dictGen6PresetRef[PresetChange] : dictGen6PresetRef[PresetChange.Replace("Q", "P")];
                     }
 
                     string strPresetHint2 = strPresetHint;
@@ -2047,10 +2047,11 @@ namespace PCIECEM6RxTestPlugin
                                         for (int iIndex = 0; iIndex < lRawChannel.Count; iIndex++)
                                         {
                                             // This reads back the per-channel scale stored during
-                                            // the response-time setup. It throws if that variable
-                                            // was never set.
-                                            double dVScalePerDiv = double.Parse(FWAppObj.GetVar("EQAutoScale_" + lRawChannel[iIndex].ToString()));
-                                            Scope.SetVerticalScalePerDiv(lRawChannel[iIndex].ToString(), dVScalePerDiv);
+                                            // the response-time setup. The channel is left as it is
+                                            // if that variable was never set.
+                                            double dVScalePerDiv;
+                                            if (double.TryParse(FWAppObj.GetVar("EQAutoScale_" + lRawChannel[iIndex].ToString()), out dVScalePerDiv))
+                                                Scope.SetVerticalScalePerDiv(lRawChannel[iIndex].ToString(), dVScalePerDiv);
                                         }
                                         System.Threading.Thread.Sleep(500);
 
@@ -2834,13 +2835,13 @@ namespace PCIECEM6RxTestPlugin
             }
             // Q0 gets no preshoot or de-emphasis items. The Preset value must be "Q" followed by a
             // number, otherwise parsing throws.
-            if (sigResult.Preset != "Q0")
+            if (sigResult.Preset != null && sigResult.Preset != "Q0")
             {
                 int preset = int.Parse(sigResult.Preset.Replace("Q",""));
                 ReportModuleObj.ResultReport.WriteResultItem(Tag, "Text", "Preshoot 1", sigResult.dPreshoot1.ToString() + "dB" + GeneratePresetTestLimit(preset, "preshoot"), "dB", "0.001");
                 ReportModuleObj.ResultReport.WriteResultItem(Tag, "Text", "Preshoot 2", sigResult.dPreshoot2.ToString() + "dB" + GeneratePresetTestLimit(preset, "preshoot2"), "dB", "0.001");
                 ReportModuleObj.ResultReport.WriteResultItem(Tag, "Text", "Deemphasis", sigResult.dDeemphasis.ToString() + "dB" + GeneratePresetTestLimit(preset, "deemphasis"), "dB", "0.001");
-                ReportModuleObj.ResultReport.WriteResultItem(Tag, "Text", "Preset " + sigResult.Preset.ToString() + " Test Method", sigResult.PresetMethod.ToUpperInvariant(), "", "");
+                ReportModuleObj.ResultReport.WriteResultItem(Tag, "Text", "Preset " + sigResult.Preset.ToString() + " Test Method", (sigResult.PresetMethod ?? "").ToUpperInvariant(), "", "");
                 if (isPass)
                 {
                     ReportModuleObj.ResultReport.WriteResultItem(Tag, "Text", "Preset " + sigResult.Preset.ToString(), "Pass", "", "");
