@@ -980,8 +980,8 @@ namespace PCIECEM6RxTestPlugin
 
                     AppFrameWork.DebugConsole.FWDebug.PrintLine("Remote Process Response:" + resSeasim);
                     // Responses that are empty, "0" or "VoidDataType" mean no remote job was
-                    // started. The method still returns false, and refEH and refEW keep their
-                    // input values.
+                    // started. The method then returns true (error), and refEH and refEW keep
+                    // their input values.
                     if (resSeasim != "" && resSeasim != "0" && resSeasim != "VoidDataType")
                     {
                         AppFrameWork.FWAppObj.UpdateRunStats("Start Remote Process " + resSeasim + "\n");
@@ -1004,6 +1004,10 @@ namespace PCIECEM6RxTestPlugin
                         AppFrameWork.RemoteProxy.SeasimResult sResult =  Newtonsoft.Json.JsonConvert.DeserializeObject<AppFrameWork.RemoteProxy.SeasimResult>(res2);
                         refEH = sResult.TestEyeHeight;
                         refEW = sResult.TestEyeWidth;
+                    }
+                    else
+                    {
+                        return true;
                     }
                 }
                 return false;
