@@ -74,6 +74,10 @@ namespace PCIECEM6RxTestPlugin
                 //run TX LEQ Sig test in sequential mode and assume that both tests completed if it did not error out
                 bTestCompleted = base.RunTestNew() == TestStatus.Complete ? true : false;
             }
+            else
+            {
+                bTestCompleted = true;
+            }
 
             //TxResponse should be run only after TxLEQ/Slewrate has completed.
             if (FWAppObj.GetProperty("TxLEQSigTestParallel") == "False")
@@ -165,8 +169,8 @@ namespace PCIECEM6RxTestPlugin
                     bResult = false;
                 }
 
-                // The verdict also needs bTestCompleted, which stays false when the base test was
-                // skipped because its TestCompleted variable was already "True".
+                // The verdict also needs bTestCompleted, which is true when the base test completed
+                // or was skipped because its TestCompleted variable was already "True".
                 if (bTestCompleted && bResult)
                 {
                     ReportModuleObj.ResultReport.WriteResult("True");
