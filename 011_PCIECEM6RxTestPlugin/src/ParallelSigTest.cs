@@ -20,6 +20,10 @@ namespace PCIECEM6RxTestPlugin
         {
             get
             {
+                if (CurrentParallelProcessMaxCount == 0)
+                {
+                    var sem = SigTestSemaphore;
+                }
                 var i =_CurrentParallelProcessRunningIndex;
                 // Each read of the index advances it modulo the maximum count, so reading it has a
                 // side effect. With 2 slots it yields 0, 1, 0 and so on.
@@ -77,11 +81,12 @@ namespace PCIECEM6RxTestPlugin
         /// </summary>
         public void RunSigTest(Action onStart)
         {
-            bWaitEvent = true;
+            bWaitEvent = false;
             if (onStart != null)
             {
                 onStart();
                 SigTestSemaphore.WaitOne();
+                bWaitEvent = true;
             }
             // Uses the rotating index, such as "SigTestResults1.out", so concurrent runs do not
             // share an output file.
