@@ -430,8 +430,15 @@ namespace PCIECEM6RxTestPlugin
 					}
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				FWDebug.PrintLine("Exception: " + ex.Message);
+				if (bWaitEvent)
+				{
+					SigTestSemaphore.Release();
+					bWaitEvent = false;
+				}
+				throw new AppFrameWork.AppFrameworkException("Error in running sigtest");
 			}
 		}
 
@@ -455,7 +462,7 @@ namespace PCIECEM6RxTestPlugin
 				}
 				// The first line is the header. Each later line overwrites the values, so only the
 				// last data row is kept. If the file is empty or has no data row, a null array is
-				// dereferenced below and the catch returns with no results.
+				// dereferenced below and the catch reports an error.
 				StreamReader sr = new StreamReader(AppFrameWork.FWAppObj.GetAppReportPath() + "\\" + this.OutPath);
 				string[] strResultTemp = null;
 				string[] strResultValue = null;
@@ -464,7 +471,7 @@ namespace PCIECEM6RxTestPlugin
 				while (sr.Peek() != -1)
 				{
 					// The header and value columns are paired by index. A values row shorter than
-					// the header throws partway through, leaving the lists partly filled.
+					// the header throws partway through, and the catch reports an error.
 					string strHeader = sr.ReadLine();
 					if (i == 0)
 					{
@@ -499,8 +506,10 @@ namespace PCIECEM6RxTestPlugin
 				}
 
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				FWDebug.PrintLine("Exception: " + ex.Message);
+				throw new AppFrameWork.AppFrameworkException("Error in computing sigtest result");
 			}
 			finally
 			{

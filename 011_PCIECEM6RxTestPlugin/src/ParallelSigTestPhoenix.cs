@@ -399,8 +399,15 @@ namespace PCIECEM6RxTestPlugin
 					}
 				}
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				FWDebug.PrintLine("Exception: " + ex.Message);
+				if (bWaitEvent)
+				{
+					SigTestSemaphore.Release();
+					bWaitEvent = false;
+				}
+				throw new AppFrameWork.AppFrameworkException("Error in running sigtest");
 			}
 		}
 
@@ -423,7 +430,7 @@ namespace PCIECEM6RxTestPlugin
 					return;
 				}
 				// Only the header line and the last data line are kept. A file with just a header
-				// leaves the values null, and the catch then hides the failure.
+				// leaves the values null, and the catch then reports an error.
 				StreamReader sr = new StreamReader(AppFrameWork.FWAppObj.GetAppReportPath() + "\\" + this.OutPath);
 				string[] strResultTemp = null;
 				string[] strResultValue = null;
@@ -464,8 +471,10 @@ namespace PCIECEM6RxTestPlugin
 				}
 
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				FWDebug.PrintLine("Exception: " + ex.Message);
+				throw new AppFrameWork.AppFrameworkException("Error in computing sigtest result");
 			}
 			finally
 			{
