@@ -656,14 +656,14 @@ namespace PCIECEM6RxTestPlugin
 
                     if (FWAppObj.GetProperty("presetcalibration_measurement") == "Manual Enter Value")
                     {
-                        // Manual entry expects three values separated by "|". Fewer values throw,
-                        // and on non-Gen6 the third index does not exist in the list.
+                        // Manual entry expects values separated by "|". Fewer values throw. On
+                        // non-Gen6 only the first two values are used.
                         string sResult = FWAppObj.Ask("Please enter param separated by |", "Enter Setting");
                         string[] tmpResult = sResult.Split('|');
 
                         m_lInitialSettings[0] = double.Parse(tmpResult[0]);
                         m_lInitialSettings[1] = double.Parse(tmpResult[1]);
-                        m_lInitialSettings[2] = double.Parse(tmpResult[2]);
+                        if (m_lInitialSettings.Count > 2) m_lInitialSettings[2] = double.Parse(tmpResult[2]);
 
                     }
                     for (int j = 0; j < lPresetCalObj.Count; j++)
