@@ -365,7 +365,7 @@ namespace PCIECEM6RxTestPlugin
                 this.CalMinLimit = "-4.4";
                 this.CalMaxLimit = "-1.5";
                 this.CalPIDGain = "1.0";
-                this.CalTarget = "3.5";
+                this.CalTarget = "-3.5";
 
                 this.CreateLookUpTable = true;
                 this.Calibration.Steps = 3;
