@@ -177,7 +177,7 @@ namespace PCIECEM6RxTestPlugin.Report
             if (FWAppObj.GetProperty("DataRate") == "Gen4_16G")
             {
             }
-            else if (FWAppObj.GetProperty("DataRate") == "Gen4_16G")
+            if (FWAppObj.GetProperty("DataRate") == "Gen4_16G")
             {
                 CalibrationParameters.ClearAllParameters();
                 string strDbUnit = "dB";
