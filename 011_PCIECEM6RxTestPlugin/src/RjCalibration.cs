@@ -253,7 +253,7 @@ namespace PCIECEM6RxTestPlugin
             }
             catch(Exception RJException)
             {
-                return 9e36;
+                throw;
             }
         }
 
