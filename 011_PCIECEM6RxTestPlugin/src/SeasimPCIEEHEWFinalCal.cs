@@ -326,6 +326,8 @@ namespace PCIECEM6RxTestPlugin
                         // In Sequential mode every SJ location is read from the list. In Adaptive
                         // mode only the first one is; after that dblStartSJ drifts by
                         // Strain_sjResolution at the end of each pass.
+                        if (SJ_Sweep_Method_Type == SJSweepMethod.Sequential && sjBaseLocationCount >= lstStartSJList.Count)
+                            break;
                         if(sjBaseLocationCount == 0 || SJ_Sweep_Method_Type == SJSweepMethod.Sequential)
                             dblStartSJ = lstStartSJList[sjBaseLocationCount];
 
@@ -506,12 +508,15 @@ namespace PCIECEM6RxTestPlugin
                                     strAcqStepResponse = lstAcqStepResponse.ElementAt(Attempt);
 
                                     strStepResponseFile = oSeasimObj.ApplyStepResponseEmbedding(strAcqStepResponse);
-                                    stckAcq.Push(Attempt);
-                                    stckAcqStepResponse.Push(strStepResponseFile);
-                                    stckAcqPreset.Push(strCurrentPreset);
-                                    stckRemote.Push(bToggle);
-                                    stckDM.Push(dblDMSI);
-                                    stckSJ.Push(dblSJ);
+                                    lock (lockSeasim)
+                                    {
+                                        stckAcq.Push(Attempt);
+                                        stckAcqStepResponse.Push(strStepResponseFile);
+                                        stckAcqPreset.Push(strCurrentPreset);
+                                        stckRemote.Push(bToggle);
+                                        stckDM.Push(dblDMSI);
+                                        stckSJ.Push(dblSJ);
+                                    }
 
                                     string strADCGain = "";
                                     
@@ -663,6 +668,11 @@ namespace PCIECEM6RxTestPlugin
                                 while (TotalAdd > 0)
                                 {
                                     TotalAdd--;
+                                    if (lstAcqStepResponse.Count <= iCurrentStepResponses)
+                                    {
+                                        lstAcqStepResponse.Add(this.AutoscaleRunAcquire(dblCurrentLevel, this.isByPassAcquisition, 1, bStepResponse, iCurrentStepResponses)[0]);
+                                        bStepResponse = false;
+                                    }
                                     strStepResponse = lstAcqStepResponse.ElementAt(iCurrentStepResponses);
 
                                     // Apply Preset Embedding
@@ -1654,6 +1664,10 @@ namespace PCIECEM6RxTestPlugin
                         break;
                 }
             }
+            catch (AppFrameworkUserStopException)
+            {
+                throw;
+            }
             catch (Exception)
             {
             }
@@ -1705,7 +1719,7 @@ namespace PCIECEM6RxTestPlugin
                 {
                     AmplitudeSelect = new List<string> { "780", "760", "740", "720" };
                 }
-                for (int y = 0; y < iCntTrace; y++)
+                for (int y = 0; y <= iCntTrace; y++)
                 {
                     // A result stored by CalibrateEHEW under the looser targetEHMin window is
                     // reported here with the values saved at that time, not with the current
@@ -1780,6 +1794,9 @@ namespace PCIECEM6RxTestPlugin
                         }
                         return true;
                     }
+
+                    if (y == iCntTrace)
+                        break;
 
                     FWAppObj.UpdateRunStats("Calibrating with ISI :" + IsiTraceSelect[y] + " dB\n");
                     FWAppObj.SetVar("SkipAmplitudeLoop", "False");

@@ -964,9 +964,12 @@ namespace PCIECEM6RxTestPlugin
                                 }
                                 // Pushes happen together so that each task's pops under lockSeasim
                                 // return an index, response and preset from the same stack level.
-                                stckAcq.Push(intAcqIndex);
-                                stckAcqStepResponse.Push(acqWaveFormFile);
-                                stckAcqPreset.Push(strCurrentPreset);
+                                lock (lockSeasim)
+                                {
+                                    stckAcq.Push(intAcqIndex);
+                                    stckAcqStepResponse.Push(acqWaveFormFile);
+                                    stckAcqPreset.Push(strCurrentPreset);
+                                }
 
                                 double dblDMSI = 5;
                                 double dRJ = 2.5e-13;
