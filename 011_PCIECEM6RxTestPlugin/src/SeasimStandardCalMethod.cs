@@ -783,11 +783,11 @@ namespace PCIECEM6RxTestPlugin
                     if (intISICapTraceNumber > 0)
                     {
                         // Unless PresetScanningMethod is "ALL", losses after the first re-test
-                        // only entry intISICapTraceNumber-1 of currentPreSetList. This also
+                        // only the last entry of currentPreSetList. This also
                         // narrows PresetChoice for later calls, because it is a field.
                         if (FWAppObj.GetProperty("PresetScanningMethod").ToUpper() != "ALL")
                         {
-                            PresetChoice = new List<string>() { currentPreSetList[intISICapTraceNumber - 1] };
+                            PresetChoice = new List<string>() { currentPreSetList[currentPreSetList.Count - 1] };
                         }
                     }
 
@@ -1622,7 +1622,7 @@ namespace PCIECEM6RxTestPlugin
                     {
                         if (FWAppObj.GetProperty("PresetScanningMethod").ToUpper() != "ALL")
                         {
-                            PresetChoice = new List<string>() { currentPreSetList[intISICapTraceNumber - 1] };
+                            PresetChoice = new List<string>() { currentPreSetList[currentPreSetList.Count - 1] };
                         }
                     }
 
@@ -2136,7 +2136,7 @@ namespace PCIECEM6RxTestPlugin
                 for (int i = 0; i < noOfSeasimpresentInIniFile; i++)
                 {
                     stckAcq.Push(i);
-                    stckAcqStepResponse.Push(lstStepResponses.ElementAt(i));
+                    stckAcqStepResponse.Push(oSeasimObj.ApplyStepResponseEmbedding(lstStepResponses.ElementAt(i)));
                 }
                 while (noOfSeasimpresentInIniFile > 0)
                 {
