@@ -420,7 +420,12 @@ namespace PCIECEM6RxTestPlugin
                 }
                 else
                 {
-                    m_dIntrinsicJitter = double.Parse((GetSigTestMeasurement(@"Max Peak-to-Peak Jitter", GetTemplateFile(), fastSearch, siguiVal, anaDuration, null, false, "") * 1E-12 / (1 / GetDataRate())).ToString("F4"));
+                    double rawJitter = GetSigTestMeasurement(@"Max Peak-to-Peak Jitter", GetTemplateFile(), fastSearch, siguiVal, anaDuration, null, false, "");
+                    if (rawJitter >= 9E36)
+                    {
+                        throw new AppFrameworkException("Error in measuring intrinsic jitter. Test Exits now.");
+                    }
+                    m_dIntrinsicJitter = double.Parse((rawJitter * 1E-12 / (1 / GetDataRate())).ToString("F4"));
                     FWAppObj.UpdateRunStats("Intrinsic Jitter = " + m_dIntrinsicJitter + " UI\n");
                     if (m_dIntrinsicJitter > 9E36)
                     {
@@ -558,8 +563,8 @@ namespace PCIECEM6RxTestPlugin
                 }
             }
             string val = FWAppObj.GetProperty("SjFrequency");
-            // Below 2 MHz the end value is set to 3 UI, and this overrides the 40 UI set above.
-            if (GetSjFrequency() < 2000000)
+            // Below 2 MHz the end value is set to 3 UI, except for the 40 UI Agilent case set above.
+            if (GetSjFrequency() < 2000000 && !(GetSjAmplitude() > 1.5 && GetScopeLib() == AgilentScope))
             {
                 Calibration.EndValue = 3;//UI
             }
