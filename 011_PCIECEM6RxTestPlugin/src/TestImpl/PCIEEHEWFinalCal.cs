@@ -286,9 +286,9 @@ namespace PCIECEM6RxTestPlugin.TestImpl
                 }
                 else if (FWAppObj.GetProperty("DataRate") == "Gen6_64G")
                 {
-                    // For Gen6 this path uses the PCIE_5_0_RX_CAL folder, unlike
+                    // For Gen6 this path uses the PCIE_6_0_RX_CAL folder, as in
                     // GetEyeHeightMeasurement.
-                    strFoder = (@"PCIE_5_0_RX_CAL\PCIe_6_64G_Rx_CAL_Rev_0p7_CTLE_n");
+                    strFoder = (@"PCIE_6_0_RX_CAL\PCIe_6_64G_Rx_CAL_Rev_0p7_CTLE_n");
                     typeTemplPath = strFoder + optCTLEString.Replace(" dB", "dB");
                 }
 
