@@ -15,7 +15,7 @@ namespace PCIECEM6RxTestPlugin
   public class TxEQ_Q0Capture : PCIEInitialTXEQ
   {
     /// <summary>
-    /// Returns Pass on every path, including when an exception is thrown. The finally block still
+    /// Returns Pass when the capture completes; any exception is passed on to the caller. The finally block still
     /// runs and leaves the link sequencer in its post-test state.
     /// </summary>
     public override TestStatus RunTestNew()
@@ -447,12 +447,15 @@ namespace PCIECEM6RxTestPlugin
           try
           {
             // The same capture is copied into all three folders, overwriting older files. Copy
-            // errors, such as an empty source path, are silently ignored.
+            // errors, such as an empty source path, stop the test with an error.
             File.Copy(waveformFile, outputfile, true);
             File.Copy(waveformFile, outputfileRT, true);
             File.Copy(waveformFile, outputfileRTCursor, true);
           }
-          catch (Exception) { }
+          catch (Exception e)
+          {
+            throw new AppFrameworkException("Waveform capture could not be stored: " + e.Message);
+          }
         }
 
         string strLinkEQVarTag = "Tx_Link_EQ_" + FWAppObj.GetProperty("DataRate") + "_LinkTraining";
@@ -465,8 +468,7 @@ namespace PCIECEM6RxTestPlugin
       }
       catch (Exception)
       {
-        testStatus = TestStatus.Pass;
-        return TestStatus.Pass;
+        throw;
       }
       finally
       {
