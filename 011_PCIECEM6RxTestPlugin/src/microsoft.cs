@@ -121,7 +121,7 @@ namespace PCIECEM6RxTestPlugin
                 }
                 try
                 {
-                    dRj = double.Parse(ReportModuleObj.ResultReport.GetResultValue("Gen2RjCal", "Settings", $"DataRate={FWAppObj.GetProperty("DataRate")},SjFrequency=Any"));
+                    dRj = double.Parse(ReportModuleObj.ResultReport.GetResultValue("Gen2RjCalibration", "Settings", $"DataRate={FWAppObj.GetProperty("DataRate")},SjFrequency=Any"));
                 }
                 catch (Exception)
                 {
@@ -194,6 +194,10 @@ namespace PCIECEM6RxTestPlugin
                             FWAppObj.SetVar("CurrentLoadBoard", VarISIFinalTrace);
                         }
                     }
+                    catch (AppFrameworkUserStopException)
+                    {
+                        throw;
+                    }
                     catch (Exception)
                     {
                         if (FWAppObj.ShowMessage("Unable to determine Best Compliance Load Board.\nPlease run Eye Optimization Search before this. Click Yes to continue or No to cancel test.", "Warning", "YesNo") == "No")
@@ -233,6 +237,10 @@ namespace PCIECEM6RxTestPlugin
                     double  dDM = CalVariableStorage.GetSetting(-3, FWAppObj.GetProperty("DataRate") + "_DeEmphasisCalibration");
                     SetPreset(dDM, 0);
                 }
+            }
+            catch (AppFrameworkUserStopException)
+            {
+                throw;
             }
             catch (Exception)
             {
