@@ -423,7 +423,7 @@ namespace IxraTra.AppPanel
                             continue;
                         }
 
-                        if (oChild.IsParentSet(oStay))
+                        if (oChild == oStay || oChild.IsParentSet(oStay))
                         {
                             bPresent = true;
                         }

@@ -439,6 +439,10 @@ namespace IxraTra.AppPanel
                         {//Skip, Not Interested - Just Removed, this is Cond Being Deleted
                             continue;
                         }
+                        if (oSubsetCond == oCondSelected)
+                        {
+                            bFoundAsConflictingSelection = true;
+                        }
                         if (oSubsetCond.IsParentSet(oCondSelected) == true)
                         {
                             bFoundAsConflictingSelection = true;

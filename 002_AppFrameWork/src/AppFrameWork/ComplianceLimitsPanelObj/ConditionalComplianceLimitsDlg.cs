@@ -280,7 +280,7 @@ namespace AppFrameWork.ComplianceLimitsPanelObj
                         {
                             continue;
                         }
-                        if (oSubsetCond.IsParentSet(oCondSelected) == true || oSubsetCond.IsChildSet(oCondSelected) == true)
+                        if (oSubsetCond == oCondSelected || oSubsetCond.IsParentSet(oCondSelected) == true || oSubsetCond.IsChildSet(oCondSelected) == true)
                         {
                             bFoundAsConflictingSelection = true;
                         }
