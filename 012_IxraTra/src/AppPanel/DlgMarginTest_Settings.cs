@@ -38,7 +38,17 @@ namespace IxraTra.AppPanel
                 // none, so an existing one is kept.
                 if (MarginConfigNode != null && MarginConfigNode.MarginDefaultConfig == null)
                 {
-                    MarginConfigNode.MarginDefaultConfig = new MarginConfigDefault();
+                    MarginConfigDefault oMarginConfig = new MarginConfigDefault();
+                    oMarginConfig.DefaultMarginStartValue = dlg.txtMarginTestStartValue.Text;
+                    oMarginConfig.JitterSettingUnit = dlg.txtJitterSettingUnits.Text;
+                    oMarginConfig.DefaultMarginStepSize = dlg.txtMarginStepSize.Text;
+                    oMarginConfig.lMarginStepSizeUnit = dlg.txtMarginStepSizeUnits.Text;
+                    oMarginConfig.DefaultMaxMarginError = dlg.txtMarginMaxError.Text;
+                    oMarginConfig.MaxErrorUnit = dlg.txtMaxErrorUnit.Text;
+                    oMarginConfig.DefaultMarginTestDuration = dlg.txtMarginTestDuration.Text;
+                    oMarginConfig.SearchMethod = dlg.cbMarginSearchMethod.Text;
+                    oMarginConfig.DefaultMarginStepCount = dlg.txtMaginMaxStepCount.Text;
+                    MarginConfigNode.MarginDefaultConfig = oMarginConfig;
                 }
 
             }
