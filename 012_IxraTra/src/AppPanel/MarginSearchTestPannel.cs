@@ -556,8 +556,11 @@ namespace IxraTra.AppPanel
 
 
 
-            // This throws when the list is not empty but no test was added to the combo.
-            comboBoxAllTestsMarginTab.SelectedIndex = 0;
+            // The first test is selected when any test was added to the combo.
+            if (comboBoxAllTestsMarginTab.Items.Count > 0)
+            {
+                comboBoxAllTestsMarginTab.SelectedIndex = 0;
+            }
             if (oTabControl.TabPages.Count > 0)
             {
                 oTabControl.SelectedIndex = 0;
