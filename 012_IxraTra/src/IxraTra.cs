@@ -651,6 +651,8 @@ namespace IxraTra
                                         w.Write(count.ToString()+","+node.Tag+",\"" + node.TestNodeName + "\",");
                                         w.Write(lConditions[i].ToString().Replace(",", "__"));
                                         w.Write("," +_results.Limits.ToString());
+                                        for (int k = 0; k < j; k++)
+                                            w.Write(",NA ,NA");
 
                                         _resultWritten = true;
                                     }
@@ -805,6 +807,7 @@ namespace IxraTra
                 {
                     // On "No", one new reporter is shared by all the stress results, and each one
                     // calls CreateNewStressReport on it to get its own document.
+                    _PDFreporter.CompleteAndViewReport();
                     _PDFreporter = new FWReporter();
                 }
 
