@@ -287,13 +287,16 @@ namespace IxraTra
 
                 if (lListX.Count == 1)
                 {
-                    // A single point gets 0.8x to 1.2x of itself, so a negative value gives a
-                    // reversed range and zero gives an empty one.
-                    minx = double.Parse(lListX[0]) * 0.8;
-                    maxx = double.Parse(lListX[0]) * 1.2;
-                    miny = double.Parse(lListY[0]) * 0.8;
-                    maxy = double.Parse(lListY[0]) * 1.2;
+                    // A single point gets a range of ±20% of its magnitude. A point at 0 gives
+                    // 0..0, which the checks below widen to 0..1.
+                    minx = double.Parse(lListX[0]) - Math.Abs(double.Parse(lListX[0])) * 0.2;
+                    maxx = double.Parse(lListX[0]) + Math.Abs(double.Parse(lListX[0])) * 0.2;
+                    miny = double.Parse(lListY[0]) - Math.Abs(double.Parse(lListY[0])) * 0.2;
+                    maxy = double.Parse(lListY[0]) + Math.Abs(double.Parse(lListY[0])) * 0.2;
                 }
+
+                if (miny == 0 && maxy == 0) maxy = 1.0;
+                if (minx == 0 && maxx == 0) maxx = 1.0;
 
                 InitializeComponent();
 
@@ -890,7 +893,7 @@ namespace IxraTra
                 // negative or unset PlotMinY has no effect here.
                 if (IsYLogPlot)
                 {
-                    if (tolerance < this.PlotMinY)
+                    if (this.PlotMinY < 9e35 && tolerance < this.PlotMinY)
                     {
                         tolerance = this.PlotMinY;
                     }
