@@ -1077,6 +1077,8 @@ namespace IxraTra.Report
                                         {
                                             if (double.Parse(fileResult.lSettings[k]) < toleranceLimit)
                                             {
+                                                toleranceLimit = double.Parse(fileResult.lSettings[k]);
+
                                                 strTolerance = fileResult.lSettings[k];
 
                                                 fileResult.strError = fileResult.lFailures[k];           
@@ -1108,9 +1110,7 @@ namespace IxraTra.Report
 
 
                                     // The sentinel is still in place, so no passing step moved it.
-                                    // In the inverse branch the limit is never lowered from 9e+36
-                                    // above, so this block always runs there and rescans the
-                                    // failing steps.
+                                    // Only then are the failing steps rescanned.
                                     if (toleranceLimit < -9e+30 || toleranceLimit > 9e+30)
                                     {
                                         for (int k = 0; k < fileResult.lResults.Count; k++)
