@@ -241,7 +241,7 @@ namespace IxraTra.Report
                     // so conditions that differ only in X or Y share one table.
                     if (conditionVar.ParentVar != TableXCondition && conditionVar.ParentVar != TableYCondition)
                     {
-                        strConditionVars = strConditionVars + conditionVar.Variable + "__";
+                        strConditionVars = (strConditionVars == "Main" ? "" : strConditionVars) + conditionVar.Variable + "__";
                     }
                     else
                     {
@@ -267,9 +267,8 @@ namespace IxraTra.Report
 
                 if (strConditionVars != "")
                 {
-                    // The trailing "__" is trimmed only from built keys. For one- or two-variable
-                    // conditions the key starts with "Main" and its extra variables stay appended,
-                    // so the trailing separator remains.
+                    // The trailing "__" is trimmed only from built keys. A variable outside the
+                    // axes replaces the "Main" key of a one- or two-variable condition.
                     if (strConditionVars != "Main")
                     {
                         strConditionVars = strConditionVars.Substring(0, strConditionVars.Length - 2);
@@ -535,9 +534,9 @@ namespace IxraTra.Report
                                 {
                                     int totalMatchCount = 0;
 
-                                    if (arrFilePathArr.Contains(strX))
+                                    if (arrFilePathArr.Contains(strX) || strX == "Result")
                                     {
-                                        totalMatchCount++;
+                                        totalMatchCount += arrFilePathArr.Contains(strX) ? 1 : 0;
 
                                         int innerTotalMatchCount = 0;
                                         foreach (string strY in conditionTable.oXYMap[strX].Keys)

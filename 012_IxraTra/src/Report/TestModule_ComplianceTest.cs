@@ -116,7 +116,7 @@ namespace IxraTra.Report
                     }
                 }
                 // With two variables, the "Main" prefix is set before the loop. Any non-axis
-                // variable is then appended after it, so the key becomes, for example, "MainV1__".
+                // variable then replaces that prefix, so the key becomes, for example, "V1__".
                 if (objCondition.lTestVars.Count == 2)
                 {
                     strMainCondition = "Main";
@@ -152,9 +152,13 @@ namespace IxraTra.Report
                         }
                     }
                     // Worked example: with variables A (outside the axes), X1 and Y1, the key
-                    // becomes "MainA__", X is "X1" and Y is "Y1".
+                    // becomes "A__", X is "X1" and Y is "Y1".
                     if (objVar.ParentVar != TableXCondition && objVar.ParentVar != TableYCondition)
                     {
+                        if (strMainCondition == "Main")
+                        {
+                            strMainCondition = "";
+                        }
                         strMainCondition += objVar.Variable + "__";
                     }
                     else
@@ -263,8 +267,7 @@ namespace IxraTra.Report
                         foreach (string strTableY in objTable.oXYMap[strTableX].Keys)
                         {
                             string strCondi = "";
-                            // The "Main" key adds nothing to the condition string. A key such as
-                            // "MainA" is still split and looked up as a whole.
+                            // The "Main" key adds nothing to the condition string.
                             if (strKey == "Main")
                             {
 
@@ -373,9 +376,12 @@ namespace IxraTra.Report
                                     foreach (string strTableX in objTable.oXYMap.Keys)
                                     {
                                         int iFound2 = 0;
-                                        if (lVar.Contains(strTableX))
+                                        if (lVar.Contains(strTableX) || strTableX == "Result")
                                         {
-                                            iFound2++;
+                                            if (lVar.Contains(strTableX))
+                                            {
+                                                iFound2++;
+                                            }
 
                                             int iFound4 = 0;
                                             foreach (string strTableY in objTable.oXYMap[strTableX].Keys)
@@ -383,8 +389,9 @@ namespace IxraTra.Report
                                                 if (lVar.Contains(strTableY))
                                                 {
                                                     iFound4++;
-                                                    // iFound2 is always 1 here, so the X value counts
-                                                    // once. The first table and cell that account for
+                                                    // iFound2 is 1 here unless X is the fallback
+                                                    // "Result", which the file name does not carry, so
+                                                    // the X value counts once at most. The first table and cell that account for
                                                     // every value win, and the search stops.
                                                     if (iFound4 + iFound2 + iFound == lVar.Length)
                                                     {
@@ -626,11 +633,17 @@ namespace IxraTra.Report
                                     }
                                     else
                                     {
-                                        // A failing cell's error count must parse as an integer.
+                                        // A failing cell whose error count does not parse as an
+                                        // integer shows FAIL alone.
                                         // Counts of 5 to 8 characters wrap onto a new line, and
                                         // longer ones show in e2 notation, for example 123456789
                                         // becomes 1.23e+008.
-                                        if (Int64.Parse(objResult.strError) >= 0)
+                                        long lngError;
+                                        if (!Int64.TryParse(objResult.strError, out lngError))
+                                        {
+                                            lColumn.Add("FAIL");
+                                        }
+                                        else if (lngError >= 0)
                                         {
                                             if (objResult.strError.Length > 8)
                                             {
