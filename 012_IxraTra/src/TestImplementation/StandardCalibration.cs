@@ -402,7 +402,7 @@ namespace IxraTra.TestImplementation
                         }
                         if (fFoundLarger)
                         {
-                            if (dMin >= lInvalidSetting[iIndex])
+                            if (dMin <= lInvalidSetting[iIndex])
                             {
                                 dMin = (lInvalidSetting[iIndex] + LinearRegressY[0]) / 2.0;
                             }
@@ -470,8 +470,8 @@ namespace IxraTra.TestImplementation
 
                 int iSign = -1;
                 // A positive error means the result is above target, which normally asks for a
-                // higher setting. InverseRelation flips that below.
-                if (dErrorPercent > 0)
+                // lower setting. InverseRelation flips that below.
+                if (dErrorPercent < 0)
                 {
                     iSign = 1;
                 }
@@ -541,7 +541,7 @@ namespace IxraTra.TestImplementation
                         }
                         if (fFoundLarger)
                         {
-                            if (dMin >= lInvalidSetting[iIndex])
+                            if (dMin <= lInvalidSetting[iIndex])
                             {
                                 dMin = (lInvalidSetting[iIndex] + LinearRegressY[0]) / 2.0;
                             }
@@ -564,7 +564,7 @@ namespace IxraTra.TestImplementation
         /// </summary>
         public double GetNextSettingFromDBGainMethod(double dTarget, double dError)
         {
-            double dTargetg = Math.Pow(10, dTarget) / 20.0;
+            double dTargetg = Math.Pow(10, dTarget / 20.0);
             double ReturnSetting = GetNextSettingFromLinearRegressionMethod(dTargetg, dError);
             double dDBVal = 20 * Math.Log10(ReturnSetting);
 
@@ -600,12 +600,12 @@ namespace IxraTra.TestImplementation
                 // Relative error against the fitted setting. A fitted value of 0 gives Infinity or
                 // NaN here.
                 double dErr = Math.Abs(dReturn - dTarget) / dTarget;
-                stat.Add(dErr);
 
                 if (dErr > 0.3)
                 {
                     FWAppObj.UpdateRunStats("Inconsistent pont: " + listS[i].ToString() + ", " + listR[i].ToString() + "\n");
                     lWrongAt.Add(i);
+                    stat.Add(dErr);
                     count++;
                 }
 
@@ -645,13 +645,13 @@ namespace IxraTra.TestImplementation
                         lWrongA.Add(lWrongAt[i]);
                     }
 
-                    // Indices are sorted ascending before removal. Each RemoveAt shifts the later
+                    // Indices are sorted descending before removal. Each RemoveAt shifts the later
                     // entries down by one.
                     for (int i = 0; i < lWrongA.Count; i++)
                     {
                         for (int j = 1; j < lWrongA.Count; j++)
                         {
-                            if (lWrongA[j] < lWrongA[j - 1])
+                            if (lWrongA[j] > lWrongA[j - 1])
                             {
 
                                 int iTemp = lWrongA[j];
@@ -1610,11 +1610,12 @@ namespace IxraTra.TestImplementation
                                 lInvalidSetting.Add(nextSetting);
                             }
                             //Sort
-                            for (int i = 0; i < lInvalidSetting.Count; i++)
+                            for (int i = lInvalidSetting.Count - 1; i >= 0; i--)
                             {
                                 if (nextSetting > lInvalidSetting[i])
                                 {
                                     lInvalidSetting.Insert(i + 1, nextSetting);
+                                    break;
                                 }
                             }
                             //invalid Point
