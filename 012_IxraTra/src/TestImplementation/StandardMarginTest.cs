@@ -222,11 +222,6 @@ namespace IxraTra.TestImplementation
                                 if (bInverseRelationShip)
                                 {
                                     dNextPercentage += 1 * MarginStep / 100.0;
-                                    if ((dCurrentExpected < dMaxSj))
-                                    {
-                                        dMaxSj = dCurrentExpected;
-                                        dPassingSetting = dCurrentSetting;
-                                    }
                                 }
                                 else
                                 {
@@ -249,6 +244,11 @@ namespace IxraTra.TestImplementation
                                 }
                                 else
                                 {
+                                    if ((dCurrentExpected < dMaxSj))
+                                    {
+                                        dMaxSj = dCurrentExpected;
+                                        dPassingSetting = dCurrentSetting;
+                                    }
                                     dNextPercentage -= 1 * MarginStep / 100.0;
                                 }
                                 FWAppObj.UpdateRunStats("Current Iteration Passed!\n");
@@ -286,7 +286,7 @@ namespace IxraTra.TestImplementation
             ReportModuleObj.ResultReport.WriteText(StressParameterDisplayName + " Specs", GetComplianceLimits(PermuteCondition).ToString("F4") + " " + StressParamUnit);
             if (successCount > 0 && failCount > 0)
             {
-                if (dMaxSj >= dMinSjSpec)
+                if (bInverseRelationShip ? dMaxSj <= dMinSjSpec : dMaxSj >= dMinSjSpec)
                 {
                     strPassFail = "PASS";
                     FWAppObj.UpdateRunStats("Margin is within limits.\n");
@@ -303,7 +303,7 @@ namespace IxraTra.TestImplementation
             }
             else
             {
-                if (dMaxSj >= dMinSjSpec)
+                if (bInverseRelationShip ? dMaxSj <= dMinSjSpec : dMaxSj >= dMinSjSpec)
                 {
                     strPassFail = "PASS";
                     if (bMaxReached)
