@@ -245,9 +245,8 @@ namespace PCIECEM6RxTestPlugin
                 if (!Directory.Exists(dir))
                     Directory.CreateDirectory(dir);
 
-                // OpenOrCreate does not truncate, so an older, longer file at this path keeps its
-                // trailing bytes past the new data.
-                BinaryWriter bw = new BinaryWriter(File.Open(destFileName, FileMode.OpenOrCreate));
+                // Create truncates any older file at this path, so only the new data remains.
+                BinaryWriter bw = new BinaryWriter(File.Open(destFileName, FileMode.Create));
 
                 try
                 {
