@@ -33,6 +33,33 @@ namespace Tests
             return o;
         }
 
+        // The next setting the RUN loop's calibration asks for after the given (result, setting) points.
+        private static double NextSetting(string method, double target, double[] results, double[] settings)
+        {
+            Assembly ixra = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Modules", "IxraTra.dll"));
+            object cal = New(ixra, "IxraTra.TestImplementation.StandardCalibration", new Dictionary<string, object>
+                { ["SearchMethod"] = method, ["TargetValue"] = target, ["PIDGain"] = 1.0 });
+            foreach (string f in new[] { "LinearRegressX", "listModResults", "LinearRegressY", "listModSettings" })
+                ((List<double>)cal.GetType().GetField(f, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(cal))
+                    .AddRange(f.Contains("Result") || f.EndsWith("X") ? results : settings);
+            double error = (double)cal.GetType().GetMethod("GetError").Invoke(cal, new object[] { results.Last() });
+            return (double)cal.GetType().GetMethod("GetNextSetting").Invoke(cal, new object[] { target, error });
+        }
+
+        [Fact]
+        public void BinarySearchCalibrationLowersTheSettingWhenTheResultIsAboveTarget()
+        {
+            // Setting 5 measured 2 against target 1: one PIDGain step down, not up to 6.
+            Assert.Equal(4.0, NextSetting("BINARYTREE_SEARCH", 1, new[] { 2.0 }, new[] { 5.0 }));
+        }
+
+        [Fact]
+        public void DbGainCalibrationAimsAtTheTargetGain()
+        {
+            // Results equal settings: a 20 dB target is a gain of 10, reached at setting 10 (20 dB).
+            Assert.Equal(20.0, NextSetting("DBGAIN", 20, new[] { 1.0, 2.0, 3.0 }, new[] { 1.0, 2.0, 3.0 }), 6);
+        }
+
         [Fact]
         public void RunPanelCalibratesAndMarginTestsOnTheSimulatedInstruments()
         {
