@@ -23,6 +23,22 @@ namespace IxraTra.AppPanel
             
         }
 
+        /// <summary>
+        /// Copies the texts of the dialog's boxes into the given settings.
+        /// </summary>
+        public void CopyTo(MarginConfigDefault oMarginConfig)
+        {
+            oMarginConfig.DefaultMarginStartValue = txtMarginTestStartValue.Text;
+            oMarginConfig.JitterSettingUnit = txtJitterSettingUnits.Text;
+            oMarginConfig.DefaultMarginStepSize = txtMarginStepSize.Text;
+            oMarginConfig.lMarginStepSizeUnit = txtMarginStepSizeUnits.Text;
+            oMarginConfig.DefaultMaxMarginError = txtMarginMaxError.Text;
+            oMarginConfig.MaxErrorUnit = txtMaxErrorUnit.Text;
+            oMarginConfig.DefaultMarginTestDuration = txtMarginTestDuration.Text;
+            oMarginConfig.SearchMethod = cbMarginSearchMethod.Text;
+            oMarginConfig.DefaultMarginStepCount = txtMaginMaxStepCount.Text;
+        }
+
         private void DlgMarginDefinition_Load(object sender, EventArgs e)
         {
             if(MarginConfig != null)

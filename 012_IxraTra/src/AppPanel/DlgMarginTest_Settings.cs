@@ -39,15 +39,7 @@ namespace IxraTra.AppPanel
                 if (MarginConfigNode != null && MarginConfigNode.MarginDefaultConfig == null)
                 {
                     MarginConfigDefault oMarginConfig = new MarginConfigDefault();
-                    oMarginConfig.DefaultMarginStartValue = dlg.txtMarginTestStartValue.Text;
-                    oMarginConfig.JitterSettingUnit = dlg.txtJitterSettingUnits.Text;
-                    oMarginConfig.DefaultMarginStepSize = dlg.txtMarginStepSize.Text;
-                    oMarginConfig.lMarginStepSizeUnit = dlg.txtMarginStepSizeUnits.Text;
-                    oMarginConfig.DefaultMaxMarginError = dlg.txtMarginMaxError.Text;
-                    oMarginConfig.MaxErrorUnit = dlg.txtMaxErrorUnit.Text;
-                    oMarginConfig.DefaultMarginTestDuration = dlg.txtMarginTestDuration.Text;
-                    oMarginConfig.SearchMethod = dlg.cbMarginSearchMethod.Text;
-                    oMarginConfig.DefaultMarginStepCount = dlg.txtMaginMaxStepCount.Text;
+                    dlg.CopyTo(oMarginConfig);
                     MarginConfigNode.MarginDefaultConfig = oMarginConfig;
                 }
 

@@ -678,16 +678,7 @@ namespace IxraTra.AppPanel
                 {
                     oMarginConfig = new MarginConfigDefault();
                 }
-                oMarginConfig.DefaultMarginStartValue = dlg.txtMarginTestStartValue.Text;
-                oMarginConfig.JitterSettingUnit = dlg.txtJitterSettingUnits.Text;
-                oMarginConfig.DefaultMarginStepSize = dlg.txtMarginStepSize.Text;
-                oMarginConfig.lMarginStepSizeUnit = dlg.txtMarginStepSizeUnits.Text;
-                oMarginConfig.DefaultMaxMarginError = dlg.txtMarginMaxError.Text;
-                oMarginConfig.MaxErrorUnit = dlg.txtMaxErrorUnit.Text;
-                oMarginConfig.DefaultMarginTestDuration = dlg.txtMarginTestDuration.Text;
-                oMarginConfig.lMarginStepSizeUnit = dlg.txtMarginStepSizeUnits.Text;
-                oMarginConfig.SearchMethod = dlg.cbMarginSearchMethod.Text;
-                oMarginConfig.DefaultMarginStepCount = dlg.txtMaginMaxStepCount.Text;
+                dlg.CopyTo(oMarginConfig);
                 MarginSetting setting = oPage.Owner as MarginSetting;
                 if (setting != null)
                     setting.MarginDefaultConfig = oMarginConfig;
