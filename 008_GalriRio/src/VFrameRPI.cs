@@ -31,8 +31,7 @@ namespace GalriRio
 
         public static string GetBuffer()
         {
-            string strResult = "Testing";
-            return strResult;
+            return "Testing";
         }
         public static string[] GetApplications()
         {
@@ -338,7 +337,7 @@ namespace GalriRio
                                        if (oControl.Text.ToUpper().Trim() == buttonNames[iPopUpResult].ToUpper())
                                        {
                                            FWRPIObj.Print("Clicked Response:" + oControl.Text);
-                                           ((Button)(Object)oControl).PerformClick();
+                                           ((Button)oControl).PerformClick();
                                            dialogInformation.Dialog.DialogResult = dialogResults[iPopUpResult];
                                            dialogInformation.DefaultDialogResult = dialogResults[iPopUpResult];
                                            if (oControl.Text == "Cancel" || oControl.Text == "Abort") { 
