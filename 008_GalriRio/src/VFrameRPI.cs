@@ -619,7 +619,7 @@ namespace GalriRio
         {
             try
             {
-                int iUpperBound = 3;
+                int iFirstParamIndex = 3;
                 if (oCommand.Command.Count == 1)
                 {
                     return (null);
@@ -635,9 +635,9 @@ namespace GalriRio
                 {
                     foreach (MethodInfo oTempInfo in lStaticMethods)
                     {
-                        if (oTempInfo.Name == oCommand.Command[iUpperBound - 1].ToString())
+                        if (oTempInfo.Name == oCommand.Command[iFirstParamIndex - 1].ToString())
                         {
-                            if (oTempInfo.GetParameters().Length == oCommand.Command.Count - iUpperBound)
+                            if (oTempInfo.GetParameters().Length == oCommand.Command.Count - iFirstParamIndex)
                             {
                                 mInfo = oTempInfo;
                                 break;
@@ -648,7 +648,7 @@ namespace GalriRio
 
                     if (mInfo == null)
                     {
-                        return ("Exception: Method " + oCommand.Command[iUpperBound - 1] + " with " + (oCommand.Command.Count - iUpperBound) + " parameters are not found!");
+                        return ("Exception: Method " + oCommand.Command[iFirstParamIndex - 1] + " with " + (oCommand.Command.Count - iFirstParamIndex) + " parameters are not found!");
 
                     }
 
@@ -657,32 +657,32 @@ namespace GalriRio
 
                 ParameterInfo[] c = mInfo.GetParameters();
                 Type t = mInfo.GetType();
-                int iParameterProcCount = iUpperBound;
-                Object[] mParas = new Object[oCommand.Command.Count - iUpperBound];
+                int iParameterProcCount = iFirstParamIndex;
+                Object[] mParas = new Object[oCommand.Command.Count - iFirstParamIndex];
 
-                if (c.Length == oCommand.Command.Count - iUpperBound)
+                if (c.Length == oCommand.Command.Count - iFirstParamIndex)
                 {
                     foreach (ParameterInfo p in c)
                     {
                         Type pt = p.ParameterType;
                         if (pt == typeof(String))
                         {
-                            mParas[iParameterProcCount - iUpperBound] = oCommand.Command[iParameterProcCount];
+                            mParas[iParameterProcCount - iFirstParamIndex] = oCommand.Command[iParameterProcCount];
                         }
                         else if (pt.IsPrimitive || pt == typeof(decimal))
                         {
-                            mParas[iParameterProcCount - iUpperBound] = pt.GetMethod("Parse", new Type[] { typeof(String) }).Invoke(null, new Object[] { oCommand.Command[iParameterProcCount].ToString() });
+                            mParas[iParameterProcCount - iFirstParamIndex] = pt.GetMethod("Parse", new Type[] { typeof(String) }).Invoke(null, new Object[] { oCommand.Command[iParameterProcCount].ToString() });
                         }
                         else
                         {
-                            mParas[iParameterProcCount - iUpperBound] = JSONSerializer.Deserialize(pt, oCommand.Command[iParameterProcCount].ToString());
+                            mParas[iParameterProcCount - iFirstParamIndex] = JSONSerializer.Deserialize(pt, oCommand.Command[iParameterProcCount].ToString());
                         }
                         iParameterProcCount++;
                     }
                 }
                 else
                 {
-                    return ("Exception: invalid call of " + oCommand.Command[iUpperBound - 1] + ". Parameters unmatched.");
+                    return ("Exception: invalid call of " + oCommand.Command[iFirstParamIndex - 1] + ". Parameters unmatched.");
                 }
 
                 if (mInfo.DeclaringType == typeof(void))
