@@ -379,11 +379,11 @@ namespace GalriRio
             oVFRemote.SetXmlResultFormat(BitifEye.ValiFrame.ValiFrameRemote.ResultFormatE.Xml);
             
 
-            bool bExport = oVFRemote.InitApplication(strAppName);
+            bool bInitialized = oVFRemote.InitApplication(strAppName);
            
             
-            FWRPIObj.Print("Init = "+bExport.ToString()+"\n");
-            return (bExport);
+            FWRPIObj.Print("Init = "+bInitialized.ToString()+"\n");
+            return (bInitialized);
         }
 
         public static bool PollTestComplete()
