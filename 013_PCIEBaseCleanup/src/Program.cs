@@ -30,8 +30,8 @@ namespace PCIEBaseCleanup
                     {
                         // Only top-level files starting with VF are matched; subfolders are left
                         // to the recursive delete below.
-                        string[] vfSeasimFolders = Directory.GetFiles(filePathList[i], "VF*", SearchOption.TopDirectoryOnly);
-                        foreach (string filePath in vfSeasimFolders)
+                        string[] vfFiles = Directory.GetFiles(filePathList[i], "VF*", SearchOption.TopDirectoryOnly);
+                        foreach (string filePath in vfFiles)
                         {
                             File.Delete(filePath);
                         }
