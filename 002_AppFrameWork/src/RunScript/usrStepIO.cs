@@ -1151,7 +1151,7 @@ namespace RunScript
                     myParent.StatePanel.AutoScroll = true;
 
                     myParent.StatePanel.Focus();
-                    // Issue #53 - Set Horizontal and  Vertical Scroll Position To Maximum Value If Visible is true
+                    // Set Horizontal and  Vertical Scroll Position To Maximum Value If Visible is true
                     int mHValue = (this.myParent.pnlProcess.HorizontalScroll.Value > 0) ? this.myParent.pnlProcess.HorizontalScroll.Value : 0;
                     int mVValue = (this.myParent.pnlProcess.VerticalScroll.Value > 0) ? this.myParent.pnlProcess.VerticalScroll.Value : 0;
                     if (!myParent.pnlProcess.HorizontalScroll.Visible)
