@@ -52,7 +52,7 @@ namespace RunScript
 			switch (cmb.Name)
 			{
 				case "cmbInstrument":
-					intCurrentFamilyIndex = (int)cmb.SelectedIndex;
+					intCurrentFamilyIndex = cmb.SelectedIndex;
 					// Assumes a valid selection. A SelectedIndex of -1 makes Items[-1] throw.
 					strFamilyName = cmb.Items[cmb.SelectedIndex].ToString();/*gets the string of the item*/
 					// Choosing the family that is already current does nothing and keeps the menus

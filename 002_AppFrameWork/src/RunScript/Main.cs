@@ -4042,7 +4042,7 @@ namespace RunScript
                 {
                     try
                     {
-                        CStepControl step = (CStepControl)(object)ctrl;
+                        CStepControl step = (CStepControl)ctrl;
                         step.DeSelect();
                     }
                     catch (Exception)

@@ -403,7 +403,7 @@ namespace RunScript
         /// </summary>
         public override void DeSelect()
         {
-            if ((bool)Breakpoint)
+            if (Breakpoint)
             {
                 panel1.BackColor = Color.Yellow;
             }
@@ -415,7 +415,7 @@ namespace RunScript
 
         public override void Selected()
         {
-            if ((bool)Breakpoint)
+            if (Breakpoint)
             {
                 panel1.BackColor = Color.Yellow;
             }

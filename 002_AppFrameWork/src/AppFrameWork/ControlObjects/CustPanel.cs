@@ -137,7 +137,7 @@ namespace AppFrameWork.ControlObjects
 
             int nAlphaColor = 255;
             LinearGradientBrush brush = new LinearGradientBrush(new Point(0,0),
-                                                                        new Point(0, (int)(ClientRec.Height*1)),
+                                                                        new Point(0, ClientRec.Height*1),
                                                                         Color.FromArgb(nAlphaColor, TitleBackGradientColor), Color.FromArgb(nAlphaColor, this.BackColor));
 
             Rectangle rectf = new Rectangle(0, 0, ClientRec.Width, ClientRec.Height);
@@ -148,12 +148,12 @@ namespace AppFrameWork.ControlObjects
                                  GraphicsUnit.Pixel);
 
             LinearGradientBrush brush3 = new LinearGradientBrush(
-                                                                        new  System.Drawing.Point(0, (int)(this.Size.Height - ClientRec.Height)),
-                                                                        new System.Drawing.Point(0, (int)(this.Size.Height * 1)),
+                                                                        new  System.Drawing.Point(0, this.Size.Height - ClientRec.Height),
+                                                                        new System.Drawing.Point(0, this.Size.Height * 1),
                                                                         Color.FromArgb(nAlphaColor, this.BackColor),
                                                                         Color.FromArgb(nAlphaColor, TitleBackGradientColor));
 
-            rectf = new Rectangle(0, (int)(this.Size.Height - ClientRec.Height), ClientRec.Width, ClientRec.Height);
+            rectf = new Rectangle(0, this.Size.Height - ClientRec.Height, ClientRec.Width, ClientRec.Height);
             if (iGradientSide == 2 || iGradientSide == 3 || iGradientSide == 4)
             {
                 // The bottom band mirrors the top one, fading from the back colour down to the

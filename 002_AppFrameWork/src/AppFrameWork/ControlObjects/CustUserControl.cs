@@ -37,7 +37,7 @@ namespace AppFrameWork.ControlObjects
             // Vertical gradient from the system control colour at the top to BackColor at the
             // bottom.
             LinearGradientBrush brush = new LinearGradientBrush(new Point(0, 0),
-                                                                        new Point(0, (int)(ClientRec.Height * 1)),
+                                                                        new Point(0, ClientRec.Height * 1),
                                                                         Color.FromArgb(nAlphaColor, TitleBackGradientColor), Color.FromArgb(nAlphaColor, this.BackColor));
 
             Rectangle rectf = new Rectangle(0, 0, ClientRec.Width, ClientRec.Height);
@@ -51,12 +51,12 @@ namespace AppFrameWork.ControlObjects
             // Because ClientRec's height equals the control's height, the bottom band starts at y
             // = 0 and covers the control with the reverse gradient, replacing the first fill.
             LinearGradientBrush brush3 = new LinearGradientBrush(
-                                                                        new System.Drawing.Point(0, (int)(this.Size.Height - ClientRec.Height)),
-                                                                        new System.Drawing.Point(0, (int)(this.Size.Height * 1)),
+                                                                        new System.Drawing.Point(0, this.Size.Height - ClientRec.Height),
+                                                                        new System.Drawing.Point(0, this.Size.Height * 1),
                                                                         Color.FromArgb(nAlphaColor, this.BackColor),
                                                                         Color.FromArgb(nAlphaColor, TitleBackGradientColor));
 
-            rectf = new Rectangle(0, (int)(this.Size.Height - ClientRec.Height), ClientRec.Width, ClientRec.Height);
+            rectf = new Rectangle(0, this.Size.Height - ClientRec.Height, ClientRec.Width, ClientRec.Height);
             if (iGradientSide == 2 || iGradientSide == 3 || iGradientSide == 4)
             {
                 rectf = new Rectangle(0, this.Size.Height - ClientRec.Height, ClientRec.Width, ClientRec.Height);
