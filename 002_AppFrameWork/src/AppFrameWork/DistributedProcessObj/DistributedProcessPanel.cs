@@ -240,8 +240,7 @@ namespace AppFrameWork.DistributedProcessObj
             foreach(string str in splits) {
                 command.Command.Add(str);
             }
-            string result = FWAppObj.SendJSONCommandToRemoteServer(FWAppObj.DistributedRemoteIP, FWAppObj.DistributedRemotePort, command);
-            return result;
+            return FWAppObj.SendJSONCommandToRemoteServer(FWAppObj.DistributedRemoteIP, FWAppObj.DistributedRemotePort, command);
         }
 
         private void distribution_enable_CheckedChanged(object sender, EventArgs e)

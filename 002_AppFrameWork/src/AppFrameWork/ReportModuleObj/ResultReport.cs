@@ -58,15 +58,13 @@ namespace AppFrameWork.ReportModuleObj
         {
             StressTestResult oResult = GetStressResultList(StressConditions);
             if (oResult == null) return null;
-            ResultsContainer oRtnContainer = GetResultContainer(oResult, strTestTag, "TestTag");
-            return oRtnContainer;
+            return GetResultContainer(oResult, strTestTag, "TestTag");
         }
         public static ResultsContainer GetStressResultContainer(string StressConditions, string strTestTag, string Condition)
         {
             StressTestResult oResult = GetStressResultList(StressConditions);
             if (oResult == null) return null;
-            ResultsContainer oRtnContainer = GetResultContainerByTagAndCondition(oResult, strTestTag, Condition);
-            return oRtnContainer;
+            return GetResultContainerByTagAndCondition(oResult, strTestTag, Condition);
         }
         public static void DeleteAllStressResults()
         {

@@ -79,8 +79,7 @@ namespace AppFrameWork.ReportModuleObj.Beta_Impl_Files
         Image CropImage(Image image, Rectangle area)
         {
             Bitmap source = new Bitmap(image);
-            Bitmap Result = source.Clone(area, source.PixelFormat);
-            return Result;
+            return source.Clone(area, source.PixelFormat);
         }
 
         private void PopulateTestList()

@@ -90,8 +90,7 @@ namespace AppFrameWork.ReportModuleObj.Beta_Impl_Files
         private Image CropImage(Image image, Rectangle area)
         {
             Bitmap src = new Bitmap(image);
-            Bitmap dest = src.Clone(area, src.PixelFormat);
-            return dest;
+            return src.Clone(area, src.PixelFormat);
         }
 
         /// <summary>
