@@ -118,7 +118,7 @@ namespace RunScript
                     // left-button-down on the caption area makes Windows run its own move loop for
                     // this control. The call returns only when the button is let go, so everything
                     // below runs after the drag has ended.
-                    CStepControl.SendMessage(this.Handle, 0xA1, 0x2, 0);
+                    CStepControl.SendMessage(this.Handle, WM_NCLBUTTONDOWN, HT_CAPTION, 0);
 
                     System.Drawing.Point curPoint = this.Location;
 

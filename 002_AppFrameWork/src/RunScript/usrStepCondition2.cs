@@ -497,7 +497,7 @@ namespace RunScript
                     HideIndices();
                     Point pt = this.Location;
                     ReleaseCapture();
-                    SendMessage(this.Handle, 0xa1, 0x2, 0);
+                    SendMessage(this.Handle, WM_NCLBUTTONDOWN, HT_CAPTION, 0);
                     Point pt2 = this.Location;
                     ShowIndices();
                     myParent.StateOperation.ControlMove = false;

@@ -1135,7 +1135,7 @@ namespace RunScript
                     // SendMessage is synchronous, so the lines after it run once the message has
                     // been handled.
                     ReleaseCapture();
-                    SendMessage(Handle, 0xA1, 0x02, 0);
+                    SendMessage(Handle, WM_NCLBUTTONDOWN, HT_CAPTION, 0);
 
                     // Get the final location after moving
                     Point pptEnd = this.Location;

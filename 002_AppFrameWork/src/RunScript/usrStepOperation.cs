@@ -587,7 +587,7 @@ namespace RunScript
 				HideIndices();
 				Point ptOld = this.Location;
 				ReleaseCapture();
-				SendMessage(this.Handle, 0xA1, 0x2, 0);
+				SendMessage(this.Handle, WM_NCLBUTTONDOWN, HT_CAPTION, 0);
 				Point ptNew = this.Location;
 				ShowIndices();
 				myParent.StateOperation.ControlMove = false;

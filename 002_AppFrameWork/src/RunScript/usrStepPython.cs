@@ -897,7 +897,7 @@ namespace RunScript
                     System.Drawing.Point CurrentLoc = this.Location;
 
                     ReleaseCapture();
-                    SendMessage(this.Handle, 0xA1, 2, 0);
+                    SendMessage(this.Handle, WM_NCLBUTTONDOWN, HT_CAPTION, 0);
                     System.Drawing.Point DestinationLoc = this.Location;
 
                     //show indices

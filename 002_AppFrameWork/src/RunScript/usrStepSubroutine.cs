@@ -493,7 +493,7 @@ namespace RunScript
 					// SendMessage is synchronous, so ShowIndices and the state reset below run
 					// only after the window has handled the message, and Location is read again
 					// once any move it caused has finished.
-					CStepControl.SendMessage(Handle, 161, 2, 0);
+					CStepControl.SendMessage(Handle, WM_NCLBUTTONDOWN, HT_CAPTION, 0);
 					Point pt = Location;
 					
 					ShowIndices();
