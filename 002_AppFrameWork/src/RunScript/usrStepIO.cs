@@ -118,8 +118,7 @@ namespace RunScript
 
             PnlMain = pnlBody;
 
-            string devName = myParent.StateOperation.AddEquipmentID(myParent, EquipID, EquipmentType);
-            this.DeviceName = devName;
+            this.DeviceName = myParent.StateOperation.AddEquipmentID(myParent, EquipID, EquipmentType);
 
             IODevices = Devices;
 
@@ -518,8 +517,7 @@ namespace RunScript
                 dictParam.Add("MethodReturn", mmTxtReturn);
             }
 
-            string devName = myParent.StateOperation.AddEquipmentID(myParent, FunctionParameter.EquipID, FunctionParameter.EquipType);
-            this.DeviceName = devName;
+            this.DeviceName = myParent.StateOperation.AddEquipmentID(myParent, FunctionParameter.EquipID, FunctionParameter.EquipType);
 
             Application.DoEvents();
 
@@ -1651,8 +1649,7 @@ namespace RunScript
                                     // The picker writes "%Name%" into the item's text. Stripping
                                     // '%' and spaces recovers the key into dictOverallVars.
                                     usrStepVariable tmp = myParent.StateOperation.dictOverallVars[myParent.CurrentStepsName][((ToolStripMenuItem)temp.DropDownItems[1]).Text.Replace("%", "").Replace(" ", "")];
-                                    string sTmp = tmp.VarValue;
-                                    strToCast = sTmp;
+                                    strToCast = tmp.VarValue;
                                 }
                                 else
                                 {
@@ -1793,8 +1790,7 @@ namespace RunScript
                                 if (((ToolStripMenuItem)temp.DropDownItems[1]).Checked)
                                 {
                                     usrStepVariable tmp = myParent.StateOperation.dictOverallVars[myParent.CurrentStepsName][((ToolStripMenuItem)temp.DropDownItems[1]).Text.Replace("%", "").Replace(" ", "")];
-                                    string sTmp = tmp.VarValue;
-                                    strToCast = sTmp;
+                                    strToCast = tmp.VarValue;
                                 }
                                 else
                                 {

@@ -354,8 +354,7 @@ namespace AppFrameWork.CustomPanelObj
         {
             // The dragged data is the control name as a string; it is kept for the rest of the
             // drag.
-            string strDecoded = (string)e.Data.GetData(typeof(System.String));
-            currSelectedControl = strDecoded;
+            currSelectedControl = (string)e.Data.GetData(typeof(System.String));
             e.Effect = DragDropEffects.Move;
         }
 

@@ -459,8 +459,7 @@ namespace AppFrameWork.ReportModuleObj
                                         {
                                             // The displayed date always uses a fixed day-first
                                             // pattern, whatever culture parsed it.
-                                            String newObj = oDateTime.ToString("dd/MM/yyyy HH:mm:ss");
-                                            oTestCompletedTime = newObj;
+                                            oTestCompletedTime = oDateTime.ToString("dd/MM/yyyy HH:mm:ss");
                                         }
                                     }
                                 }
@@ -795,8 +794,7 @@ namespace AppFrameWork.ReportModuleObj
                                             {
                                                 // The displayed date always uses a fixed day-first
                                                 // pattern, whatever culture parsed it.
-                                                String sDateTime = oDateTime.ToString("dd/MM/yyyy HH:mm:ss");
-                                                oTestCompletedTime = sDateTime;
+                                                oTestCompletedTime = oDateTime.ToString("dd/MM/yyyy HH:mm:ss");
                                             }
                                         }
                                     }
