@@ -10,7 +10,7 @@ namespace ExpressionEvaluation
     /// </summary>
     public class ExpressionEval : IExpression
     {
-        private static ExpressionEval getInstance = null;
+        private static ExpressionEval instance = null;
         private string strExpression = string.Empty;
 
         public event AdditionalFunctionEventHandler AdditionalFunctionEventHandler;
@@ -21,11 +21,11 @@ namespace ExpressionEvaluation
 
         public static ExpressionEval GetInstance()
         {
-            if (getInstance == null)
+            if (instance == null)
             {
-                getInstance = new ExpressionEval();
+                instance = new ExpressionEval();
             }
-            return getInstance;
+            return instance;
         }
 
         public string Expression

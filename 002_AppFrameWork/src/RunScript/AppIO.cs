@@ -26,7 +26,7 @@ namespace RunScript
             }
         }
 
-        private static AppIO getInstance = null;
+        private static AppIO instance = null;
         private static string strVisaAddr = null;
         private static int lngTimeout = 7000;
         private static string strVISAAddr_Store = string.Empty;
@@ -58,11 +58,11 @@ namespace RunScript
 
         public static AppIO GetInstance()
         {
-            if (getInstance == null)
+            if (instance == null)
             {
-                getInstance = new AppIO();
+                instance = new AppIO();
             }
-            return getInstance;
+            return instance;
         }
 
         public void Disconnect()
@@ -83,7 +83,7 @@ namespace RunScript
                 if (strVISAAddr_Store != strVisaAddr)
                 {
                     strVISAAddr_Store = strVisaAddr;
-                    getInstance = null;
+                    instance = null;
                 }
             }
         }
@@ -101,7 +101,7 @@ namespace RunScript
         /// </summary>
         public static void ClearObject()
         {
-            getInstance = null;
+            instance = null;
         }
         #endregion
     }

@@ -13,7 +13,7 @@ namespace RunScript
             XMLChild = XMLDocument.XMLRoot;
         }
 
-        static AppXML getInstance = null;
+        static AppXML instance = null;
         private static string strXMLFile = null;
         private static string strXMLName = "SCRIPT";
         private static RunScript.CXMLChild XMLChild = null;
@@ -27,7 +27,7 @@ namespace RunScript
         {
             if (XMLChild == null)
             {
-                getInstance = new AppXML();
+                instance = new AppXML();
             }
             return XMLChild;
         }

@@ -9,7 +9,7 @@ namespace RunScript.XmlDocument
         {
         }
 
-        private static AppVAR getInstance = null;
+        private static AppVAR instance = null;
         private static string strXMLFile = null;
         private static string strXMLName = "VAR";
         private static RunScript.CXMLChild XMLChild = null;
@@ -19,7 +19,7 @@ namespace RunScript.XmlDocument
         {
             if (XMLChild == null)
             {
-                getInstance = new AppVAR();
+                instance = new AppVAR();
             }
             return XMLChild;
         }
