@@ -407,9 +407,9 @@ namespace AppFrameWork
 
                 double[] chunkData = DataChunkBuffer;
                 // The sample index is converted to a byte offset from the data start. For example,
-                // 4 bytes times sample 250 is 1000 bytes. The long casts prevent int overflow on
+                // 4 bytes times sample 250 is 1000 bytes. The long cast prevents int overflow on
                 // large files.
-                long byteOffset = ((long)m_ADataHeader.BytesPerPoint * (long)readStartIndex);
+                long byteOffset = ((long)m_ADataHeader.BytesPerPoint * readStartIndex);
                 m_FileReader.BaseStream.Seek(byteOffset, SeekOrigin.Current);
 
                 ChunkStartIndex = readStartIndex;
@@ -529,7 +529,7 @@ namespace AppFrameWork
                         // remaining points are taken out of the length before counting full
                         // buckets.
                         if (m_PlotChunkOffset != 0)
-                            dataLength = (long)(lengthOfDataToReduced - ((double)m_PlotChunkLength - (double)m_PlotChunkOffset));
+                            dataLength = (long)(lengthOfDataToReduced - (m_PlotChunkLength - (double)m_PlotChunkOffset));
                         else
                             dataLength = (long)lengthOfDataToReduced;
 

@@ -534,7 +534,7 @@ namespace AppFrameWork
                 }
 
                 ChunkLength = ChunkEndIndex - ChunkStartIndex;
-                long ct = (long)ChunkLength;
+                long ct = ChunkLength;
                 bool checkMinMAx = true;
 
                 if (this.UpdateMinMax || this.UpdateHighLow)

@@ -679,7 +679,7 @@ namespace AppFrameWork
             {
                 if (index >= m_TotalRows) return null;
 
-                int expChunkIndex = (int)index / (int)m_ChunkLength;
+                int expChunkIndex = index / (int)m_ChunkLength;
                 // Reading another chunk replaces the live write buffer, so mixing reads and
                 // AddRowData calls in one session can lose unwritten rows.
                 if (expChunkIndex != m_CurrentChunkIndex)
