@@ -142,8 +142,7 @@ namespace AppFrameWork
 
         public double GetCurrentOutputLevel()
         {
-            double tmp = double.Parse(Query("SOUR1:VOLT?")) * 1000.0;
-            return tmp;
+            return double.Parse(Query("SOUR1:VOLT?")) * 1000.0;
         }
 
         /// <summary>

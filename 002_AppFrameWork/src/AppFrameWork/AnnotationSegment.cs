@@ -42,8 +42,7 @@ namespace AppFrameWork
                 {
                     // Returns null instead of throwing when the table cannot supply the row, such
                     // as for an out-of-range index.
-                    Annotation ObjAnnotation = m_objTable.GetAnnotationRow(index);
-                    return ObjAnnotation;
+                    return m_objTable.GetAnnotationRow(index);
                 }
                 catch (Exception )
                 {
@@ -54,8 +53,7 @@ namespace AppFrameWork
             {
                 // Unlike the other lookups, exceptions from the table propagate to the caller
                 // here.
-                long RowIndex = m_objTable.GetBusRowIndex(signalIndex);
-                return RowIndex;
+                return m_objTable.GetBusRowIndex(signalIndex);
             }
             public int GetTotalElements()
             {

@@ -540,8 +540,7 @@ namespace AppFrameWork
             // original message. The original stack trace is not carried along.
             try
             {
-                bool bRtn = base.WriteCmd(command);
-                return bRtn;
+                return base.WriteCmd(command);
             }
             catch (Exception ex)
             {

@@ -392,8 +392,7 @@ namespace AppFrameWork
                 {
                     channel = "MATH" + channel.Substring(channel.Length - 1);
                 }
-                double ret = double.Parse(Query(channel + ":VERTical:SCAle?"));
-                return ret;
+                return double.Parse(Query(channel + ":VERTical:SCAle?"));
             }
             else if (channel.ToUpper().Contains("CHAN") || channel.ToUpper().Contains("CH"))
             {

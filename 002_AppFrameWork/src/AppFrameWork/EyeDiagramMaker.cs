@@ -874,8 +874,7 @@ namespace AppFrameWork
 
         bool AddUI(int signalStart, double bitDuration)
         {
-            bool returnValue = false;
-            return returnValue;
+            return false;
         }
         /// <summary>
         /// To show the Mask Region on eye diagram, the vertex data is needed.

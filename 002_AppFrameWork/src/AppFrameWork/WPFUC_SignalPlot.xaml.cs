@@ -3027,8 +3027,7 @@ namespace AppFrameWork
         {
             try
             {
-                double ret = (((e2 - m2) / (e2 - s2)) * (s1 - e1)) + e1;
-                return ret;
+                return (((e2 - m2) / (e2 - s2)) * (s1 - e1)) + e1;
             }
             catch (Exception ex)
             {
