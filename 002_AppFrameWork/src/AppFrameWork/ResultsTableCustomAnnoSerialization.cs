@@ -491,7 +491,7 @@ namespace AppFrameWork
                 m_ChunkIndex = 0;
                 // Offset of the first table's link slot: 100 slots times 8 plus the 8-byte header,
                 // 808.
-                m_DataStart = (m_PARTIAL_CHUNK_COUNT * 8) + 8;
+                m_DataStart = (m_PARTIAL_CHUNK_COUNT * DATA_ELEMENT_LENGTH) + 8;
                 m_TotalRows = 0;
                 m_CurrentChunkIndex = 0;
                 m_WriteChunkDataPosOffset = 0;

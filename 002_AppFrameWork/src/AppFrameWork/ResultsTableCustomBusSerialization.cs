@@ -542,7 +542,7 @@ namespace AppFrameWork
                 m_ChunkIndex = 0;
                 // Bytes from the start of the first table up to its link slot: 100 slots of 8
                 // bytes plus the 8-byte header, 808.
-                m_DataStart = (m_PARTIAL_CHUNK_COUNT * 8) + 8;
+                m_DataStart = (m_PARTIAL_CHUNK_COUNT * DATA_ELEMENT_LENGTH) + 8;
                 m_TotalRows = 0;
                 m_CurrentChunkIndex = 0;
                 m_WriteChunkDataPosOffset = 0;
