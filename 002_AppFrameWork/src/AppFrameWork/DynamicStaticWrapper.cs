@@ -139,17 +139,17 @@ namespace AppFrameWork
                     if (mi.Name == binder.Name)
                     {
                         System.Reflection.ParameterInfo[] piArray = mi.GetParameters();
-                        int Iterator = 0;
+                        int matchingParameters = 0;
                         if (piArray.Length == args.Length)
                         {
                             for (int ite = 0; ite < args.Length; ite++)
                             {
                                 if (piArray[ite].ParameterType.ToString().Replace("&", "") == args[ite].GetType().ToString().Replace("&", ""))
                                 {
-                                    Iterator++;
+                                    matchingParameters++;
                                 }
                             }
-                            if (Iterator == piArray.Length)
+                            if (matchingParameters == piArray.Length)
                             {
                                 try
                                 {
