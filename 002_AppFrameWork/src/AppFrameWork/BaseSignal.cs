@@ -398,20 +398,20 @@ namespace AppFrameWork
                     }
                 }
 
-                double iSecondMaxData = 0;
-                int istSearchMaxIndex = 0;
-                double iSecondMaxData1 = 0;
-                int istSearchMaxIndex1 = 0;
+                double upperPeakHeight = 0;
+                int upperPeakIndex = 0;
+                double lowerPeakHeight = 0;
+                int lowerPeakIndex = 0;
                 // The secondary peak must be taller than 10 % of the main peak. If none qualifies,
-                // istSearchMaxIndex stays 0, which the fallback branch below treats as "not
+                // upperPeakIndex stays 0, which the fallback branch below treats as "not
                 // found".
-                iSecondMaxData = (iMaxData / 10);
+                upperPeakHeight = (iMaxData / 10);
                 for (int iBin = iLowValueIndex + 1; iBin < NUMBER_OF_HISTOGRAM_BINS; iBin++)
                 {
-                    if (m_AvgHistogramData[iBin] > iSecondMaxData)
+                    if (m_AvgHistogramData[iBin] > upperPeakHeight)
                     {
-                        iSecondMaxData = m_AvgHistogramData[iBin];
-                        istSearchMaxIndex = iBin;
+                        upperPeakHeight = m_AvgHistogramData[iBin];
+                        upperPeakIndex = iBin;
                     }
                 }
 
@@ -430,20 +430,20 @@ namespace AppFrameWork
 
 
 
-                iSecondMaxData1 = (iMaxData / 10);
+                lowerPeakHeight = (iMaxData / 10);
                 for (int iBin = iStLowIndex; iBin >= 0; iBin--)
                 {
-                    if (m_AvgHistogramData[iBin] > iSecondMaxData1)
+                    if (m_AvgHistogramData[iBin] > lowerPeakHeight)
                     {
-                        iSecondMaxData1 = m_AvgHistogramData[iBin];
-                        istSearchMaxIndex1 = iBin;
+                        lowerPeakHeight = m_AvgHistogramData[iBin];
+                        lowerPeakIndex = iBin;
                     }
                 }
 
                 // if both high and low index are unidentified, search separately for the maximum of the left and right halves
 
 
-                if (istSearchMaxIndex1 == 0 && istSearchMaxIndex == 0)
+                if (lowerPeakIndex == 0 && upperPeakIndex == 0)
                 {
                     int leftMaxValue = int.MinValue;
                     int rightMaxValue = int.MinValue;
@@ -471,15 +471,15 @@ namespace AppFrameWork
                     m_HighValue = (rightMaxIndex * range) + m_MinValue;
                 }
                 else
-                    if (iMaxIndex - istSearchMaxIndex1 < istSearchMaxIndex - iMaxIndex)
+                    if (iMaxIndex - lowerPeakIndex < upperPeakIndex - iMaxIndex)
                     {
-                        m_HighValue = (istSearchMaxIndex * range) + m_MinValue;
+                        m_HighValue = (upperPeakIndex * range) + m_MinValue;
                         m_LowValue = (iMaxIndex * range) + m_MinValue;
                     }
                     else
                     {
                         m_HighValue = (iMaxIndex * range) + m_MinValue;
-                        m_LowValue = (istSearchMaxIndex1 * range) + m_MinValue;
+                        m_LowValue = (lowerPeakIndex * range) + m_MinValue;
                     }
             }
             catch (Exception e)
