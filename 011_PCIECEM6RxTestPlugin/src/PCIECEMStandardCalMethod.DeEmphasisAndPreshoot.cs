@@ -9,7 +9,7 @@ namespace PCIECEM6RxTestPlugin
 {
     public partial class PCIECEMStandardCalMethod : CalMethod
     {
-#if false // out of the build: the .8 copies of these fields (the GetScopeLib() names) are the ones in use
+#if false // out of the build: the PCIECEMStandardCalMethod.Fields.cs copies of these fields (the GetScopeLib() names) are the ones in use
         /// <summary>
         /// These strings are compared against GetScopeLib() to choose between the Agilent/Keysight
         /// histogram-window path and the Tektronix histogram-box path.

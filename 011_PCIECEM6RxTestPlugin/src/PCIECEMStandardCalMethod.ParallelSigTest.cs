@@ -938,7 +938,7 @@ namespace PCIECEM6RxTestPlugin
             return sigTestResult;
         }
 
-#if false // out of the build: the struct SigTestResult in PCIECEMStandardCalMethod.8.cs is the copy in use
+#if false // out of the build: the struct SigTestResult in PCIECEMStandardCalMethod.Fields.cs is the copy in use
         /// <summary>
         /// This is the output of one analysis run: the tool object, the raw named results and the
         /// screenshot path.
