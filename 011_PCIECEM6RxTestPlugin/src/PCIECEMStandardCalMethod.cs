@@ -861,7 +861,7 @@ namespace PCIECEM6RxTestPlugin
                 // Eye spec for Gen5 Eye Height Min is 13.5mV and Gen3 is 13mV. This was confirmed in 
                 // a F2F meeting. June 19 2013, we are going to increase 
                 // eye height measured to 15mV to account for calibration noise. Since this is for CEM measurement
-                // we are reporting this eye height measurement in the report file. Fix for Issue #7288
+                // we are reporting this eye height measurement in the report file.
 
                 double dCEMEyeHeightLimitMin;
 
@@ -895,7 +895,7 @@ namespace PCIECEM6RxTestPlugin
             // Eye spec for Gen5 Eye Height Min is 13.5mV and Gen3 is 13mV. This was confirmed in 
             // a F2F meeting. June 19 2013, we are going to increase 
             // eye height measured to 15mV to account for calibration noise. Since this is for CEM measurement
-            // we are reporting this eye height measurement in the report file. Fix for Issue #7288
+            // we are reporting this eye height measurement in the report file.
 
             get
             {
@@ -982,7 +982,7 @@ namespace PCIECEM6RxTestPlugin
                 // Eye spec for Gen5 Eye Width Min is 9.375ps and Gen3 is 18.75ps. This was confirmed in 
                 // a F2F meeting. June 19 2013, we are going to decrease 
                 // eye width measured to 8.875ps to account for calibration noise. Since this is for CEM measurement
-                // we are reporting this eye width measurement in the report file. Fix for Issue #7288
+                // we are reporting this eye width measurement in the report file.
                 double dCEMEyeWidthLimitMin;
 
                 if (IsGen5Gen6())
@@ -1015,7 +1015,7 @@ namespace PCIECEM6RxTestPlugin
             // Eye spec for Gen5 Eye Width Max is 9.375ps and Gen3 is 18.75ps. This was confirmed in 
             // a F2F meeting. June 19 2013, we are going to increase 
             // eye width measured to 9.875ps to account for calibration noise. Since this is for CEM measurement
-            // we are reporting this eye width measurement in the report file. Fix for Issue #7288
+            // we are reporting this eye width measurement in the report file.
             get
             {
                 double dCEMEyeWidthLimitMax;
