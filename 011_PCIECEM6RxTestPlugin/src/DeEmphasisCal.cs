@@ -98,7 +98,7 @@ namespace PCIECEM6RxTestPlugin
                     double dScopeRate = Scope.GetSampleRate();
                     // Samples per unit interval. For example, at 256 GS/s and 32 GT/s this is 8,
                     // so 2E6 UI gives a record of 16,000,000 points.
-                    double dSampleParam = ((double)dScopeRate) / PCIECEMStandardCalMethod.GetDataRate();
+                    double dSampleParam = dScopeRate / PCIECEMStandardCalMethod.GetDataRate();
                     long lSetLength = (long)(dRecordLength * dSampleParam);
                     // A BeltaraDPOJETScope always gets a fixed 8,000,000 points, whatever the sample
                     // ratio.
@@ -170,7 +170,7 @@ namespace PCIECEM6RxTestPlugin
                     FWDebug.PrintLine("Getting measurement");
                     IOscilloscope oScope = (IOscilloscope)TestEquipmentObj.Equipment.GetEquipment(ScopeID);
                     double dScopeRate = oScope.GetSampleRate();
-                    double dSampleParam = ((double)dScopeRate) / PCIECEMStandardCalMethod.GetDataRate();
+                    double dSampleParam = dScopeRate / PCIECEMStandardCalMethod.GetDataRate();
 
                     long lSetLength = (long)(2000000 * dSampleParam); // Smaller record size to speed things up
                     oScope.SetRecordLength(lSetLength);

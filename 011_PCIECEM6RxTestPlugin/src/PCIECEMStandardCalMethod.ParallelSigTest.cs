@@ -262,8 +262,8 @@ namespace PCIECEM6RxTestPlugin
                         // two middle values. With 4 sorted values it picks index 2. An empty list
                         // throws here, and the catch below then leaves lTemp as the plain
                         // averages.
-                        double medianVH = lTempVertRes[(int)(lTempVertRes.Count / 2)];
-                        double medianHW = lTempHorRes[(int)(lTempHorRes.Count / 2)];
+                        double medianVH = lTempVertRes[lTempVertRes.Count / 2];
+                        double medianHW = lTempHorRes[lTempHorRes.Count / 2];
 
                         debug.PrintLine("EW Median = " + medianVH.ToString());
                         debug.PrintLine("EH Median = " + medianHW.ToString());
@@ -707,8 +707,8 @@ namespace PCIECEM6RxTestPlugin
                     lTempVertRes.Sort();
                     lTempHorRes.Sort();
 
-                    double medianVH = lTempVertRes[(int)(lTempVertRes.Count / 2)];
-                    double medianHW = lTempHorRes[(int)(lTempHorRes.Count / 2)];
+                    double medianVH = lTempVertRes[lTempVertRes.Count / 2];
+                    double medianHW = lTempHorRes[lTempHorRes.Count / 2];
 
                     debug.PrintLine("EW Median = " + medianVH.ToString());
                     debug.PrintLine("EH Median = " + medianHW.ToString());

@@ -655,7 +655,7 @@ namespace PCIECEM6RxTestPlugin
                 
                 // Record length is samples per second × capture seconds, e.g. 160e9 × 31.25e-6 =
                 // 5,000,000 points. The cast truncates any fraction.
-                pScope.SetRecordLength((long)((double)sampleRate * (double)horizontalScalePerDiv));
+                pScope.SetRecordLength((long)(sampleRate * horizontalScalePerDiv));
                 
 
                 // Sample rate and bandwidth are written again after the record length is set. Keep

@@ -476,7 +476,7 @@ namespace PCIECEM6RxTestPlugin
                 double dValue = 50.0e9;
                 if (FWAppObj.GetProperty("DataRate") == "Gen6_64G")
                 {
-                    dValue = (double)50.0e9;
+                    dValue = 50.0e9;
                 }
                 else if (FWAppObj.GetProperty("DataRate") == "Gen5_32G")
                 {
@@ -969,7 +969,7 @@ namespace PCIECEM6RxTestPlugin
                 }
                 else
                 {
-                    return (double)18.755;
+                    return 18.755;
                 }
 
             }
@@ -1004,7 +1004,7 @@ namespace PCIECEM6RxTestPlugin
                         FWAppObj.UpdateRunStats("Error in Parsing Eye Width Min Limit. Reverting to Default");
                     }
 
-                    return (double)8.875;
+                    return 8.875;
                 }
                 return 18.25;
             }
@@ -1189,15 +1189,15 @@ namespace PCIECEM6RxTestPlugin
         public static double GetDataRate()
         {
             if (FWAppObj.GetProperty("DataRate") == "Gen4_16G")
-                return (double)16.0e9;
+                return 16.0e9;
             else if (FWAppObj.GetProperty("DataRate") == "Gen3_8G")
-                return (double)8e9;
+                return 8e9;
             else if (FWAppObj.GetProperty("DataRate") == "Gen5_32G")
-                return (double)32.0e9;
+                return 32.0e9;
             else if (FWAppObj.GetProperty("DataRate") == "Gen6_64G")
-                return (double)32.0e9;
+                return 32.0e9;
             else
-                return (double)16.0e9;
+                return 16.0e9;
         }
 
         public static double GetSjAmplitude()

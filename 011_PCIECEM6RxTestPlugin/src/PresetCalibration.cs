@@ -162,7 +162,7 @@ namespace PCIECEM6RxTestPlugin
                 double dScopeSampleRate = oscilloscope.GetSampleRate();
                 // Scales the record so it always spans the same time. At 80 GS/s, i is 1 and the
                 // record is 2000 points. At 160 GS/s, i is 2 and the record is 4000 points.
-                i = (double)dScopeSampleRate / 80000000000;
+                i = dScopeSampleRate / 80000000000;
 
                 double dDesiredRecordLength = 2000 * i;
                 oscilloscope.SetRecordLength((long)dDesiredRecordLength);

@@ -148,7 +148,7 @@ namespace PCIECEM6RxTestPlugin
                 }
 
                 double dFieldDataBits = (double)128;
-                double dNumPatternCycles = (double)dFieldDataBits / 2;
+                double dNumPatternCycles = dFieldDataBits / 2;
                 double dNumReferenceBits = dNumPatternCycles - 0.5;
 
                 Scope.WriteCmd("CURSor:VBArs:POSITION1 " +

@@ -135,10 +135,10 @@ namespace PCIECEM6RxTestPlugin.TestImpl
                         // SigTestAcquisition must parse as an integer or this throws; EHEWSigTestN
                         // overrides it only when it parses. A count of zero makes both averages
                         // divide by zero.
-                        iAverageCount = (int)Int32.Parse(FWAppObj.GetProperty("SigTestAcquisition"));
+                        iAverageCount = Int32.Parse(FWAppObj.GetProperty("SigTestAcquisition"));
                         try
                         {
-                            iAverageCount = (int)Int32.Parse(FWAppObj.GetProperty("EHEWSigTestN"));
+                            iAverageCount = Int32.Parse(FWAppObj.GetProperty("EHEWSigTestN"));
                         }
                         catch(Exception e)
                         { }
@@ -228,10 +228,10 @@ namespace PCIECEM6RxTestPlugin.TestImpl
             }
             else
             {
-                iAverageCount = (int)Int32.Parse(FWAppObj.GetProperty("SigTestAcquisition"));
+                iAverageCount = Int32.Parse(FWAppObj.GetProperty("SigTestAcquisition"));
                 try
                 {
-                    iAverageCount = (int)Int32.Parse(FWAppObj.GetProperty("EHEWSigTestN"));
+                    iAverageCount = Int32.Parse(FWAppObj.GetProperty("EHEWSigTestN"));
                 }
                 catch (Exception e)
                 { }

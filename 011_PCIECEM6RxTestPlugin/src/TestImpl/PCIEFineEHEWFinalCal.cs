@@ -111,10 +111,10 @@ namespace PCIECEM6RxTestPlugin.TestImpl
                 {
                     // Throws if SigTestAcquisition is not an integer. A count of zero gives a
                     // division by zero below.
-                    iAverageCount = (int)Int32.Parse(FWAppObj.GetProperty("SigTestAcquisition"));
+                    iAverageCount = Int32.Parse(FWAppObj.GetProperty("SigTestAcquisition"));
                     try
                     {
-                        iAverageCount = (int)Int32.Parse(FWAppObj.GetProperty("EHEWSigTestN"));
+                        iAverageCount = Int32.Parse(FWAppObj.GetProperty("EHEWSigTestN"));
                     }
                     catch (Exception e)
                     { }
