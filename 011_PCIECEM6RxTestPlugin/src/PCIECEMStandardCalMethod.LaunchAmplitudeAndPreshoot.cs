@@ -500,8 +500,7 @@ namespace PCIECEM6RxTestPlugin
                     // exception.
                     double measdata = v_ppeak / v_ppnontransition;
 
-                    double result = 20 * Log10(Abs(measdata));
-                    return result;
+                    return 20 * Log10(Abs(measdata));
 
                 }
                 if (GetScopeLib() == BeltaraScope)
@@ -661,8 +660,7 @@ namespace PCIECEM6RxTestPlugin
 
                     double measdata = v_ppeak / v_ppnontransition;
 
-                    double result = 20 * Log10(Abs(measdata));
-                    return result;
+                    return 20 * Log10(Abs(measdata));
 
                 }
                 if (GetScopeLib() == BeltaraScope)

@@ -315,8 +315,7 @@ namespace PCIECEM6RxTestPlugin
                     }
                 }
 
-                List<double> lReturn = lTemp;
-                return lReturn;
+                return lTemp;
             }
             catch (Exception ex)
             {
@@ -755,8 +754,7 @@ namespace PCIECEM6RxTestPlugin
                 catch { }
             }
 
-            List<double> lReturn = lTemp;
-            return lReturn;
+            return lTemp;
         }
 
         public IDictionary<string, string> ParseSigTestResults(IDictionary<string, string> results)

@@ -345,9 +345,7 @@ namespace PCIECEM6RxTestPlugin
         
         public override bool Initialization()
         {
-            bool bResult = base.Initialization();
-
-            return bResult;
+            return base.Initialization();
         }
         
         public bool BaseRunTest()

@@ -307,8 +307,7 @@ namespace PCIECEM6RxTestPlugin
                 TCPIPCommand CommandObj = new TCPIPCommand();
                 CommandObj.Command = new List<Object> { "remoteProcess", "PCIE6", "RunSigtest", RefWaveform, TestWaveform, Preset, PresetMethod, SigtestVersion, SigtestArg };
                 var SerializedCommand = TCPIPCommand.SerializeCommand(CommandObj);
-                string strResp = SendCommand(strIP, strPort, SerializedCommand);
-                return strResp;
+                return SendCommand(strIP, strPort, SerializedCommand);
             }
             catch (Exception ex)
             {
@@ -325,8 +324,7 @@ namespace PCIECEM6RxTestPlugin
                 TCPIPCommand CommandObj = new TCPIPCommand();
                 CommandObj.Command = new List<Object> { "remoteProcess", "PCIE6", "RunSeasim", @"C:\BRIVATRA\Rx Test Solution\Applications\PCIECEMGen6_AN_RxTest\Seasim 2.0.103f", Stepname};
                 var SerializedCommand = TCPIPCommand.SerializeCommand(CommandObj);
-                string strResp = SendCommand(strIP, strPort, SerializedCommand);
-                return strResp;
+                return SendCommand(strIP, strPort, SerializedCommand);
             }
             catch (Exception ex)
             {
@@ -342,8 +340,7 @@ namespace PCIECEM6RxTestPlugin
                 TCPIPCommand CommandObj = new TCPIPCommand();
                 CommandObj.Command = new List<Object> { "remoteProcess", "PCIE6", "TaskStatus", TaskId.ToString() };
                 var SerializedCommand = TCPIPCommand.SerializeCommand(CommandObj);
-                string strResp = SendCommand(strIP, strPort, SerializedCommand);
-                return strResp;
+                return SendCommand(strIP, strPort, SerializedCommand);
             }
             catch (Exception ex)
             {
@@ -359,8 +356,7 @@ namespace PCIECEM6RxTestPlugin
                 TCPIPCommand CommandObj = new TCPIPCommand();
                 CommandObj.Command = new List<Object> { "remoteProcess", "PCIE6", "SigtestResult", TaskId.ToString() };
                 var SerializedCommand = TCPIPCommand.SerializeCommand(CommandObj);
-                string strResp = SendCommand(strIP, strPort, SerializedCommand);
-                return strResp;
+                return SendCommand(strIP, strPort, SerializedCommand);
             }
             catch (Exception ex)
             {
@@ -376,8 +372,7 @@ namespace PCIECEM6RxTestPlugin
                 TCPIPCommand CommandObj = new TCPIPCommand();
                 CommandObj.Command = new List<Object> { "remoteProcess", "PCIE6", "SeasimResult", TaskId.ToString() };
                 var SerializedCommand = TCPIPCommand.SerializeCommand(CommandObj);
-                string strResp = SendCommand(strIP, strPort, SerializedCommand);
-                return strResp;
+                return SendCommand(strIP, strPort, SerializedCommand);
             }
             catch (Exception ex)
             {

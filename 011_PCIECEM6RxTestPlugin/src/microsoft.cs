@@ -65,8 +65,7 @@ namespace PCIECEM6RxTestPlugin
                     throw new AppFrameworkException("Error in Getting Rj Measurement");
                 }
                 // Measurement uses 2e6 UI.
-                double dResult = base.GetSigTestMeasurement(sMeasurementType, GetTemplateFile(), bMatchLevel, dMatchedValue, 2e6);
-                return dResult;
+                return base.GetSigTestMeasurement(sMeasurementType, GetTemplateFile(), bMatchLevel, dMatchedValue, 2e6);
             }
             catch (Exception)
             {

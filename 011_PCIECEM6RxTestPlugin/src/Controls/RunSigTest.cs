@@ -53,8 +53,7 @@ namespace PCIECEM6RxTestPlugin.Controls
             if (PCIECEMStandardCalMethod.IsSigTest6)
             {
                 FWDebug.PrintLine("Getting template file.");
-                string template = FWAppObj.GetProperty("SigtestPhoenixTemplate");
-                return template;
+                return FWAppObj.GetProperty("SigtestPhoenixTemplate");
             }
             else
             {
