@@ -374,7 +374,7 @@ namespace FenvoDex
                                 double valMax = AxisY_Max * factor;
                                 int valMax_IV = (int)Math.Ceiling(valMax);
                                 double normDiff = (valMax_IV - valMin_IV);
-                                int NormDiff_IV = (int)(valMax_IV - valMin_IV);
+                                int NormDiff_IV = valMax_IV - valMin_IV;
 
                                 double iInterval = 1;
                                 if (normDiff <= 10)

@@ -514,7 +514,7 @@ namespace FenvoDex
                     bwriter.Write(vertGain);
                     bwriter.Write(vertOffset);
 
-                    float scopeVertOffset = (float)(resolutionSlop / 2) - 1;
+                    float scopeVertOffset = resolutionSlop / 2 - 1;
                     bwriter.Write(((float)(resolutionSlop / 2 - 1)));
                     bwriter.Write((float)(-(resolutionSlop / 2)));
 

@@ -331,7 +331,7 @@ namespace FenvoDex
                     {
                         if (onemethod.GetParameters().Length == (oCommand.Command.Count - iParIdx))
                         {
-                            oMethod = onemethod as MethodInfo;
+                            oMethod = onemethod;
                             break;
                         }
                     }

@@ -194,7 +194,7 @@ namespace FenvoDex.AppPanels
                                         var width1 = sizeOfConfigName.Width * e.PageScale;
                                         ConfigControlLabel.Size = new System.Drawing.Size((int)width1, ConfigControlLabel.Size.Height);
                                         ConfigControlLabel.BackColor = System.Drawing.Color.Transparent;
-                                        ConfigControlLabel.oAttachedControl = (Control)cntrl1;
+                                        ConfigControlLabel.oAttachedControl = cntrl1;
                                         ConfigControlLabelCell.HostedControl = (Control)ConfigControlLabel;
 
 
@@ -206,13 +206,13 @@ namespace FenvoDex.AppPanels
 
                                         // The control must be a child of the panel as well as
                                         // hosted in the cell for the tree to display it.
-                                        this.Controls.Add((Control)cntrl1);
-                                        ConfigControlCell.HostedControl = (Control)cntrl1;
+                                        this.Controls.Add(cntrl1);
+                                        ConfigControlCell.HostedControl = cntrl1;
                                         oConfigNode.Tooltip = CV.ConfigTag;
                                         if (bUserMode)
                                         {
-                                            this.Controls.Add((Control)cntrl1);
-                                            ConfigControlCell.HostedControl = (Control)cntrl1;
+                                            this.Controls.Add(cntrl1);
+                                            ConfigControlCell.HostedControl = cntrl1;
                                             oConfigNode.Cells.Add(ConfigControlLabelCell);
                                             ConfigControlLabel.SendToBack();
                                             // In user mode the node's Tag becomes the label

@@ -264,7 +264,7 @@ namespace FenvoDex.MeasurementLib
                 swWriter.WriteLine("NominalRate = "+dDataRate.ToString());
                 // UI is the reciprocal of the data rate, so 5e9 gives 2e-10 s. The allowed
                 // recovered UI range below is ±20% of this, which is 1.6e-10 to 2.4e-10 s.
-                double dUI = (double)(1.0 / dDataRate);
+                double dUI = 1.0 / dDataRate;
                 swWriter.WriteLine("TargetUnitInterval = "+dUI.ToString());
                 swWriter.WriteLine("");
                 //CTLE parmeters settings                
@@ -312,8 +312,8 @@ namespace FenvoDex.MeasurementLib
                 swWriter.WriteLine("DFEFilterTap2Max =  0");
                 swWriter.WriteLine("");                
                 swWriter.WriteLine("; Passing range for recovered unit interval");
-                swWriter.WriteLine("MinAllowedUnitInterval = " +((double)(dUI*0.8)).ToString());
-                swWriter.WriteLine("MaxAllowedUnitInterval = "+((double)(dUI*1.2)).ToString());
+                swWriter.WriteLine("MinAllowedUnitInterval = " +(dUI*0.8).ToString());
+                swWriter.WriteLine("MaxAllowedUnitInterval = "+(dUI*1.2).ToString());
                 swWriter.WriteLine("RjDjMaxRjRMS = 18.4e-12");
                 swWriter.WriteLine("MinTimeBetweenCrossovers = 0");
                 swWriter.WriteLine("PeakPeakJitterLimit=97.0e-12");
