@@ -3170,8 +3170,7 @@ namespace FenvoDex
                 // Same interpolation as the long overload but without truncation. It also converts
                 // a value to a Y pixel, with maxY (m_dRefHigh) at the top and minY (m_dRefLow) at
                 // the bottom.
-                double ret1 = ((e2 - m2) / (e2 - s2)) * (s1 - e1) + e1;
-                return ret1;
+                return ((e2 - m2) / (e2 - s2)) * (s1 - e1) + e1;
             }
             catch (Exception ex)
             {

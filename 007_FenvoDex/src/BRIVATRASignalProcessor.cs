@@ -238,8 +238,7 @@ namespace FenvoDex
             }
             catch (Exception e)
             {
-                string sErr = "Error in Getting waveform Signal";
-                FWAppObj.ShowMessage(sErr, "error", "OK");
+                FWAppObj.ShowMessage("Error in Getting waveform Signal", "error", "OK");
             }
             BRIVATRASignal oChan = GetBRIVATRASignal(strChanNamel);
             return oChan.GetSignals();

@@ -719,8 +719,7 @@ namespace FenvoDex
                 int iSize = m_oWaveform[0].Length;
                 int listIndex = (int)(iStartIndex / iSize);
                 int arrIndex = (int)(iStartIndex % iSize);
-                byte cElement = m_oWaveform[listIndex][arrIndex];
-                return cElement;
+                return m_oWaveform[listIndex][arrIndex];
             }
             return 0;
         }

@@ -59,7 +59,7 @@ namespace FenvoDex
 
         public void EndZLib()
         {
-            Int32 zr = inflateEnd(ref this.zStream);
+            inflateEnd(ref this.zStream);
             if (outDataHandle.IsAllocated)
                 outDataHandle.Free();
         }

@@ -100,8 +100,7 @@ namespace FenvoDex.FWCustomStepModule
     {
         public virtual List<string> GetScriptList()
         {
-            List<string> lEvents = new List<string>() { "InitializeAction", "AfterLoadSetupFileAction", "AfterAutoScaleAction", "ReadMeasurementAction" };
-            return lEvents;
+            return new List<string>() { "InitializeAction", "AfterLoadSetupFileAction", "AfterAutoScaleAction", "ReadMeasurementAction" };
         }
 
         public ScriptContainer ScriptContainers = new ScriptContainer();
@@ -132,8 +131,7 @@ namespace FenvoDex.FWCustomStepModule
     {
         public  override List<string> GetScriptList()
         {
-            List<string> lEvents = new List<string>() { "InitializeAction", "AfterLoadSetupFileAction", "AfterAutoScaleAction", "ReadMeasurementAction" };
-            return lEvents;
+            return new List<string>() { "InitializeAction", "AfterLoadSetupFileAction", "AfterAutoScaleAction", "ReadMeasurementAction" };
         }
     }
     //This is the custome StepModule that implements the UI Configuration and Creation, 
@@ -226,8 +224,7 @@ namespace FenvoDex.FWCustomStepModule
         public static StandardMeasStepScript Load(string strFile)
         {
             XmlEncription res = new XmlEncription();
-            StandardMeasStepScript ss = res.DeSerialize(strFile, typeof(StandardMeasStepScript)) as StandardMeasStepScript;
-            return ss;
+            return res.DeSerialize(strFile, typeof(StandardMeasStepScript)) as StandardMeasStepScript;
         }
         public override string GetPrefixPath()
         {

@@ -56,8 +56,7 @@ namespace FenvoDex.KeysightRxImport
             var oResults = SendCommand("InitApplication", new List<Object>() { ApplicationName });
             if (oResults == null || oResults.Count == 0 || oResults[0] == null)
                 return false;
-            var bResult = bool.Parse(oResults[0].ToString());
-            return bResult;
+            return bool.Parse(oResults[0].ToString());
         }
 
         public void PollTestTillFinished()
@@ -205,8 +204,7 @@ namespace FenvoDex.KeysightRxImport
             var oResults = SendCommand("GetTree", null);
             var strResult = oResults[0] as string;
 
-            var oTestTree = (TestTree)JSONSerializer.Deserialize(typeof(TestTree), strResult);
-            return oTestTree;
+            return (TestTree)JSONSerializer.Deserialize(typeof(TestTree), strResult);
         }
 
         public void LoadProject(string ProjectFile)

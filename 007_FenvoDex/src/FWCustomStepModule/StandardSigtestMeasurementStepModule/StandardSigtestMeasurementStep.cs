@@ -37,8 +37,7 @@ namespace FenvoDex.FWCustomStepModule.StandardSigtestMeasurementStepModule
         {
             // These names must match the event strings that RunTest passes to ExecuteScript. A
             // user script bound to any other name never runs.
-            List<string> lstr = new List<string>() { "InitializeAction", "AfterLoadSetupFileAction", "AfterAutoScaleAction", "ReadMeasurementAction" };
-            return lstr;
+            return new List<string>() { "InitializeAction", "AfterLoadSetupFileAction", "AfterAutoScaleAction", "ReadMeasurementAction" };
         }
 
 
@@ -136,8 +135,7 @@ namespace FenvoDex.FWCustomStepModule.StandardSigtestMeasurementStepModule
         public static SigTestMeasStepScript Load(string strFile)
         {
             XmlEncription oXml = new XmlEncription();
-            SigTestMeasStepScript oModuleScript = oXml.DeSerialize(strFile, typeof(SigTestMeasStepScript)) as SigTestMeasStepScript;
-            return oModuleScript;
+            return oXml.DeSerialize(strFile, typeof(SigTestMeasStepScript)) as SigTestMeasStepScript;
         }
 
         public override string GetPrefixPath()
