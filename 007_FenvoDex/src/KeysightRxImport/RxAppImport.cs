@@ -79,8 +79,8 @@ namespace FenvoDex.KeysightRxImport
                         oCustomGUI.listControls = new List<SharedControlComponent>();
                         oPanel.CustomPageContainer.listCustomGUI.Add(oCustomGUI);
 
-                        var iSpaceWidth = 130;
-                        var iLabelWidth = 20;
+                        var iValueX = 130;
+                        var iLabelX = 20;
 
                         var oText1 = new SharedControlComponent();
                         oText1.ControlName = "lblRxRemoteRPIAddress"; //has to match AddProperty of PropertyBag
@@ -88,7 +88,7 @@ namespace FenvoDex.KeysightRxImport
                         oText1.DefaultText = "IP Address";
                         oText1.ControlText = "IP Address";
                         oText1.Size = 100;
-                        oText1.ControlPoint = new System.Drawing.Point(iLabelWidth, 20);
+                        oText1.ControlPoint = new System.Drawing.Point(iLabelX, 20);
                         oCustomGUI.listControls.Add(oText1);
 
 
@@ -99,7 +99,7 @@ namespace FenvoDex.KeysightRxImport
                         oText2.ControlText = "Remote IP Address";
                         oText2.Size = 200;
                         oText1.AutoSize = false;
-                        oText2.ControlPoint = new System.Drawing.Point(iSpaceWidth, 20);
+                        oText2.ControlPoint = new System.Drawing.Point(iValueX, 20);
                         oCustomGUI.listControls.Add(oText2);
 
 
