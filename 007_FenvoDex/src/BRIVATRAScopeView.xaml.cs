@@ -2877,8 +2877,8 @@ namespace FenvoDex
 
                 SIGNAL_WIDTH = (iWidth - m_BORDER_GAP);
                 CONTAINER_WIDTH = (iWidth - m_BORDER_GAP);
-                SIGNAL_HEIGHT = (int)((this.SignalGrid.Height - (m_annotationCount * 10)) / NO_OF_LANES) - 10;
-                CONTAINER_HEIGHT = (int)((this.SignalGrid.Height - (m_annotationCount * 10)) / NO_OF_LANES) - 10;
+                SIGNAL_HEIGHT = (int)((this.SignalGrid.Height - (m_annotationCount * m_AnnoElementHeight)) / NO_OF_LANES) - 10;
+                CONTAINER_HEIGHT = (int)((this.SignalGrid.Height - (m_annotationCount * m_AnnoElementHeight)) / NO_OF_LANES) - 10;
 
                 if (IsOverlayEnabled)
                 {

@@ -108,7 +108,7 @@ namespace FenvoDex.KeysightRxImport
                         oText2.ControlType = "CheckBox";
                         oText2.DefaultText = "Override Rx App message";
                         oText2.ControlText = "Override Rx App message";
-                        oText2.ControlPoint = new System.Drawing.Point(20, 110);
+                        oText2.ControlPoint = new System.Drawing.Point(iLabelX, 110);
                         oText2.Size = 200;
                         oText2.AutoSize = false;
                         oCustomGUI.listControls.Add(oText2);
