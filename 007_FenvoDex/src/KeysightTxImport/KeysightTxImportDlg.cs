@@ -111,7 +111,7 @@ namespace FenvoDex.KeysightTxImport
 
                     // Step 2, Find out if project exist
                     DebugConsole.FWDebug.Print("Checking if file exist.\n");
-                    IRemoteAte FileTest = RemoteAteUtilities.GetRemoteAte(txtIPAddress.Text);
+                    IRemoteAte oRemoteAte = RemoteAteUtilities.GetRemoteAte(txtIPAddress.Text);
                     try
                     {
                         bool bFileExist = false;
@@ -119,7 +119,7 @@ namespace FenvoDex.KeysightTxImport
                         // C:\BRIVATRA\ScopeAppProject\<app>\<name>\<name>.proj. For example, app
                         // "A" and name "P" give ...\A\P\P.proj. A failure to open it ends the
                         // import after the local tests have already been deleted.
-                        using (System.IO.FileStream fs = FileTest.GetRemoteFile("C:\\BRIVATRA\\ScopeAppProject\\" + FWAppObj.GetAppName() + "\\" + txtProjectPath.Text + "\\" + txtProjectPath.Text + ".proj"))
+                        using (System.IO.FileStream fs = oRemoteAte.GetRemoteFile("C:\\BRIVATRA\\ScopeAppProject\\" + FWAppObj.GetAppName() + "\\" + txtProjectPath.Text + "\\" + txtProjectPath.Text + ".proj"))
                         {
                             if (fs != null)
                                 bFileExist = true;
@@ -138,7 +138,7 @@ namespace FenvoDex.KeysightTxImport
                             // Unsaved changes on the scope are dropped when the project is opened.
                             oOpenProj.DiscardUnsaved = true;
                             oOpenProj.FullPath = "C:\\BRIVATRA\\ScopeAppProject\\" + FWAppObj.GetAppName() + "\\" + txtProjectPath.Text + "\\" + txtProjectPath.Text + ".proj";
-                            FileTest.OpenProjectCustom(oOpenProj);
+                            oRemoteAte.OpenProjectCustom(oOpenProj);
                         }
                     }
                     catch (Exception ex)
@@ -152,7 +152,7 @@ namespace FenvoDex.KeysightTxImport
 
                     DebugConsole.FWDebug.Print("Getting Test Info.\n");
                     //get all test info
-                    object[] testInfoArray = FileTest.GetCurrentOptions("TestsInfo");
+                    object[] testInfoArray = oRemoteAte.GetCurrentOptions("TestsInfo");
 
                     ResultOptions options = new ResultOptions();
 
@@ -261,7 +261,7 @@ namespace FenvoDex.KeysightTxImport
             try
             {
 
-                IRemoteAte FileTest = RemoteAteUtilities.GetRemoteAte(txtIPAddress.Text);
+                IRemoteAte oRemoteAte = RemoteAteUtilities.GetRemoteAte(txtIPAddress.Text);
                 SaveProjectOptions saveProjOpt = new SaveProjectOptions();
                 // The project is saved under the same folder layout that Import reads, and any
                 // existing project of that name is overwritten.
@@ -269,7 +269,7 @@ namespace FenvoDex.KeysightTxImport
                 saveProjOpt.Name = txtProjectPath.Text;
                 saveProjOpt.OverwriteExisting = true;
 
-                FileTest.SaveProjectCustom(saveProjOpt);
+                oRemoteAte.SaveProjectCustom(saveProjOpt);
             }
             catch (Exception exc)
             {
