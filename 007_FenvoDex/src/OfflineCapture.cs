@@ -805,13 +805,13 @@ namespace FenvoDex
                         (int)(flush));
 
                     // Bytes produced by this call: with a 4096-byte buffer and avail_out 1000,
-                    // sess is 3096.
-                    long sess = iSizeOutput - (int)myZlibStreamForOfflineCapt.zStream.avail_out;
+                    // produced is 3096.
+                    long produced = iSizeOutput - (int)myZlibStreamForOfflineCapt.zStream.avail_out;
 
-                    byte[] tempByte = new byte[sess];
-                    Array.Copy(temporaryBYte, tempByte, sess);
+                    byte[] tempByte = new byte[produced];
+                    Array.Copy(temporaryBYte, tempByte, produced);
                     allInput.Add(tempByte);
-                    remOut -= sess;
+                    remOut -= produced;
 
 
                     pinnedArrayIn.Free();
@@ -820,7 +820,7 @@ namespace FenvoDex
                     if (remOut <= 0)
                         break;
                     int consumed = size - (int)myZlibStreamForOfflineCapt.zStream.avail_in;
-                    if (sess == 0 && consumed == 0)
+                    if (produced == 0 && consumed == 0)
                     {
                         myZlibStreamForOfflineCapt.EndZLib();
                         return false;
