@@ -120,8 +120,8 @@ namespace FenvoDex.FWCustomStepModule
 
         void oActionButton_Click(object sender, EventArgs e)
         {
-            SoltaDor.ActionButton btnBtn = (SoltaDor.ActionButton)sender;
-            DlgEditScript dlgDlg = new DlgEditScript();
+            SoltaDor.ActionButton oButton = (SoltaDor.ActionButton)sender;
+            DlgEditScript dlg = new DlgEditScript();
             ModuleScript oModuleScript = null;
             if (m_oModule != null)
             {
@@ -129,9 +129,9 @@ namespace FenvoDex.FWCustomStepModule
                 {
                     for (int i = 0; i < m_oModule.ScriptContainers.UserScripts.Count; i++)
                     {
-                        if (btnBtn.Tag != null)
+                        if (oButton.Tag != null)
                         {
-                            if (m_oModule.ScriptContainers.UserScripts[i].ScriptEvent == btnBtn.Tag.ToString())
+                            if (m_oModule.ScriptContainers.UserScripts[i].ScriptEvent == oButton.Tag.ToString())
                             {
                                 oModuleScript = m_oModule.ScriptContainers.UserScripts[i];
 
@@ -140,12 +140,12 @@ namespace FenvoDex.FWCustomStepModule
                                 // editor is confirmed with OK.
                                 if (m_oModule.ScriptContainers.UserScripts[i].ScriptName == "")
                                 {
-                                    btnBtn.ScriptName = txtTestTag.Text + "_" + m_oModule.ScriptContainers.UserScripts[i].ScriptEvent;
+                                    oButton.ScriptName = txtTestTag.Text + "_" + m_oModule.ScriptContainers.UserScripts[i].ScriptEvent;
                                 }
                                 else
                                 {
-                                    btnBtn.ScriptName = m_oModule.ScriptContainers.UserScripts[i].ScriptName;
-                                    btnBtn.ScriptType = m_oModule.ScriptContainers.UserScripts[i].ScriptType;
+                                    oButton.ScriptName = m_oModule.ScriptContainers.UserScripts[i].ScriptName;
+                                    oButton.ScriptType = m_oModule.ScriptContainers.UserScripts[i].ScriptType;
                                 }
                                 break;
                             }
@@ -155,31 +155,31 @@ namespace FenvoDex.FWCustomStepModule
 
             }
 
-            dlgDlg.txtEditScript.Text = btnBtn.ScriptName;
-            if (btnBtn.ScriptType == "Python")
+            dlg.txtEditScript.Text = oButton.ScriptName;
+            if (oButton.ScriptType == "Python")
             {
-                dlgDlg.rbPython.Checked = true;
+                dlg.rbPython.Checked = true;
             }
-            if (btnBtn.ScriptType == "Visual")
+            if (oButton.ScriptType == "Visual")
             {
-                dlgDlg.rbVisualScript.Checked = true;
+                dlg.rbVisualScript.Checked = true;
             }
 
-            if (dlgDlg.ShowDialog() == DialogResult.OK)
+            if (dlg.ShowDialog() == DialogResult.OK)
             {
-                btnBtn.ScriptName = dlgDlg.txtEditScript.Text;
-                if (dlgDlg.rbPython.Checked)
+                oButton.ScriptName = dlg.txtEditScript.Text;
+                if (dlg.rbPython.Checked)
                 {
-                    btnBtn.ScriptType = "Python";
+                    oButton.ScriptType = "Python";
                 }
-                else if (dlgDlg.rbVisualScript.Checked)
+                else if (dlg.rbVisualScript.Checked)
                 {
-                    btnBtn.ScriptType = "Visual";
+                    oButton.ScriptType = "Visual";
                 }
                 if (oModuleScript != null)
                 {
-                    oModuleScript.ScriptName = dlgDlg.txtEditScript.Text;
-                    oModuleScript.ScriptType = btnBtn.ScriptType;
+                    oModuleScript.ScriptName = dlg.txtEditScript.Text;
+                    oModuleScript.ScriptType = oButton.ScriptType;
                 }
                 // Saving happens as soon as the editor closes with OK, independent of the dialog's
                 // own OK button.
