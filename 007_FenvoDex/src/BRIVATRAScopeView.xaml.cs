@@ -937,10 +937,10 @@ namespace FenvoDex
                     rectZoom[h].Visibility = Visibility.Visible;
                     rectZoom[h].HorizontalAlignment = System.Windows.HorizontalAlignment.Left;
                     rectZoom[h].VerticalAlignment = System.Windows.VerticalAlignment.Top;
-                    SolidColorBrush redBrush = new SolidColorBrush(Colors.White);
-                    redBrush.Opacity = 0.4;
+                    SolidColorBrush whiteBrush = new SolidColorBrush(Colors.White);
+                    whiteBrush.Opacity = 0.4;
                     rectZoom[h].Stroke = Brushes.White;
-                    rectZoom[h].Fill = redBrush;
+                    rectZoom[h].Fill = whiteBrush;
                     rectZoom[h].Height = this.m_objPlotContainer[h].Height;
                     rectZoom[h].RadiusX = 10;
                     rectZoom[h].RadiusY = 10;
@@ -2769,9 +2769,9 @@ namespace FenvoDex
             bool ret = true;
             try
             {
-                SolidColorBrush pink = new SolidColorBrush(Colors.Maroon);
-                pink.Opacity = 0.2;
-                this.m_objCanvasPlot[CURRENT_LANE].Background = pink;
+                SolidColorBrush maroonBrush = new SolidColorBrush(Colors.Maroon);
+                maroonBrush.Opacity = 0.2;
+                this.m_objCanvasPlot[CURRENT_LANE].Background = maroonBrush;
                 StackPanel st = new StackPanel();
                 st.Width = 3 * SIGNAL_WIDTH;
                 st.Height = 200;
