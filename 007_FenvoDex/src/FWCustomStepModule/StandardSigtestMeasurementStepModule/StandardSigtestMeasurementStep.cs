@@ -99,7 +99,7 @@ namespace FenvoDex.FWCustomStepModule.StandardSigtestMeasurementStepModule
         /// </summary>
         public List<string> GetBERTList()
         {
-            List<string> oScopeIDList = new List<string>();
+            List<string> oBERTIDList = new List<string>();
             if (FWAppObj.EquipmentTable != null)
             {
                 foreach (EquipmentInfo oEquip in FWAppObj.EquipmentTable.EquipmentList)
@@ -111,14 +111,14 @@ namespace FenvoDex.FWCustomStepModule.StandardSigtestMeasurementStepModule
                         if (interfaceTypes != null)
                             for (int i = 0; i < interfaceTypes.Length; i++)
                                 if (interfaceTypes[i] == typeof(IBertScope))
-                                    oScopeIDList.Add(oEquip.ID);
+                                    oBERTIDList.Add(oEquip.ID);
                     }
                     catch (Exception e)
                     {
                     }
                 }
             }
-            return oScopeIDList;
+            return oBERTIDList;
         }
 
         public override void CreateObject()
