@@ -244,8 +244,7 @@ namespace IxraTra.CustomStepModule
         {
 
             XmlEncription enc = new XmlEncription();
-            CalStepScript testerResult = enc.DeSerialize(strFile, typeof(CalStepScript)) as CalStepScript;
-            return testerResult;
+            return enc.DeSerialize(strFile, typeof(CalStepScript)) as CalStepScript;
 
         }
 

@@ -833,8 +833,7 @@ namespace IxraTra.TestImplementation
                     value = FWAppObj.Ask("Please key in the number of DUT errors have been observed? or key in a negative value to indicate unexpected DUT behavior", "DUT Error Counts");
                     try
                     {
-                        long bResult = Int64.Parse(value);
-                        return bResult;
+                        return Int64.Parse(value);
                     }
                     catch (Exception)
                     {

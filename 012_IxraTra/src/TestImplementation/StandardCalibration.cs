@@ -566,9 +566,7 @@ namespace IxraTra.TestImplementation
         {
             double dTargetg = Math.Pow(10, dTarget / 20.0);
             double ReturnSetting = GetNextSettingFromLinearRegressionMethod(dTargetg, dError);
-            double dDBVal = 20 * Math.Log10(ReturnSetting);
-
-            return dDBVal;
+            return 20 * Math.Log10(ReturnSetting);
         }
 
         /// <summary>
@@ -1043,9 +1041,7 @@ namespace IxraTra.TestImplementation
         /// </summary>
         public double GetError(double dResult)
         {
-            double dRet = (dResult - TargetValue) / TargetValue * 100;
-
-            return dRet;
+            return (dResult - TargetValue) / TargetValue * 100;
         }
 
 

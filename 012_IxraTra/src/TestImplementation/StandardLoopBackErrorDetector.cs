@@ -288,8 +288,7 @@ namespace IxraTra.TestImplementation
 
                 if (ErrorDectorInSync())
                 {
-                    long errorCount = RunBER();
-                    return errorCount;
+                    return RunBER();
                 }
                 FWAppObj.SetCheckCancelPoint();
             }

@@ -157,8 +157,7 @@ namespace IxraTra.TestImplementation
                     ((IBertScope)TestEquipmentObj.Equipment.GetEquipment(BERTID)).WriteCmd(":SYSTem:INPut:DCADjust:SELect MAN");   //set Manual to read
                     string strRet =
                     ((IBertScope)TestEquipmentObj.Equipment.GetEquipment(BERTID)).Query(":SYSTem:INPut:DCADjust:MANual?");
-                    double ret = Double.Parse(strRet);
-                    return ret;
+                    return Double.Parse(strRet);
                 }
             }
             catch (Exception)
