@@ -443,11 +443,11 @@ namespace IxraTra.TestImplementation
                             {
                             }
 
-                            ModSetting = GetNextSetting(TargetValue, (double)ErrorPercentage);
+                            ModSetting = GetNextSetting(TargetValue, ErrorPercentage);
                             // If the next setting cannot be computed, it steps 5% of the initial
                             // value past the last readback.
                             if (double.IsNaN(ModSetting))
-                                ModSetting = prevSetting + (double)0.05 * this.InitialSetting;
+                                ModSetting = prevSetting + 0.05 * this.InitialSetting;
 
                             j++;
                             if (this.bCreateLookUpTable == false)
@@ -482,7 +482,7 @@ namespace IxraTra.TestImplementation
                             {
                                 DialogResult dr = DialogResult.No;
                                 dr = (DialogResult)Enum.Parse(typeof(DialogResult), FWAppObj.ShowMessage(result, "Trials Limit", "YesNo"));
-                                double smallestDiff = (double)9E+36;
+                                double smallestDiff = 9E+36;
                                 int smallestVal = 0;
                                 if (dr == DialogResult.Yes)
                                 {
