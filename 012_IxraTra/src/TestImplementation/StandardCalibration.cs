@@ -1627,32 +1627,30 @@ namespace IxraTra.TestImplementation
                             }
 
                             //check which  is max result
-                            double MaxSetting = 9.0E+36;
-                            double MaxSettingResult = -9.0E+36;
-                            int foundMaxSetting = -1;
-                            int foundMaxSettingResult = -1;
-                            // The names are reversed: MaxSetting ends as the smallest recorded
-                            // setting and MaxSettingResult as the largest.
+                            double LowestSetting = 9.0E+36;
+                            double HighestSetting = -9.0E+36;
+                            int foundLowestSetting = -1;
+                            int foundHighestSetting = -1;
                             for (int i = 0; i < LinearRegressY.Count; i++)
                             {
-                                if (LinearRegressY[i] <= MaxSetting)
+                                if (LinearRegressY[i] <= LowestSetting)
                                 {
-                                    MaxSetting = LinearRegressY[i];
-                                    foundMaxSetting = i;
+                                    LowestSetting = LinearRegressY[i];
+                                    foundLowestSetting = i;
                                 }
-                                if (LinearRegressY[i] >= MaxSettingResult)
+                                if (LinearRegressY[i] >= HighestSetting)
                                 {
-                                    MaxSettingResult = LinearRegressY[i];
-                                    foundMaxSettingResult = i;
+                                    HighestSetting = LinearRegressY[i];
+                                    foundHighestSetting = i;
                                 }
                             }
-                            if (MaxSetting > 9.0E+35)
+                            if (LowestSetting > 9.0E+35)
                             {
-                                MaxSetting = InitialSetting;
+                                LowestSetting = InitialSetting;
                             }
-                            if (MaxSettingResult < -9.0E+35)
+                            if (HighestSetting < -9.0E+35)
                             {
-                                MaxSettingResult = InitialSetting;
+                                HighestSetting = InitialSetting;
                             }
 
 
@@ -1685,13 +1683,13 @@ namespace IxraTra.TestImplementation
                             // failed setting. A failed setting inside the range is retried as is.
                             if (SearchMethod == "BINARYTREE")
                             {
-                                if (nextSetting >= MaxSettingResult)
+                                if (nextSetting >= HighestSetting)
                                 {
-                                    nextSetting = MaxSettingResult + PIDGain * dMulti;
+                                    nextSetting = HighestSetting + PIDGain * dMulti;
                                 }
-                                else if (nextSetting < MaxSetting)
+                                else if (nextSetting < LowestSetting)
                                 {
-                                    nextSetting = MaxSetting - PIDGain * dMulti;
+                                    nextSetting = LowestSetting - PIDGain * dMulti;
                                 }
 
                                 FWAppObj.UpdateRunStats("Invalid results returned. Restarting iteration... ");
@@ -2256,21 +2254,21 @@ namespace IxraTra.TestImplementation
                         // MinLimit and MaxLimit.
                         if (!IsInformative)
                         {
-                            bool maxr = false;
-                            bool maxs = false;
+                            bool reachedMinLimit = false;
+                            bool reachedMaxLimit = false;
                             for (int i = 0; i < LinearRegressX.Count; i++)
                             {
                                 if (LinearRegressX[i] <= MinLimit)
                                 {
-                                    maxr = true;
+                                    reachedMinLimit = true;
                                 }
                                 if (LinearRegressX[i] >= MaxLimit)
                                 {
-                                    maxs = true;
+                                    reachedMaxLimit = true;
                                 }
                             }
 
-                            if (!maxr || !maxs)
+                            if (!reachedMinLimit || !reachedMaxLimit)
                             {
                                 ResultReport.WriteResult("False");
                                 DebugConsole.FWDebug.Print("Writing Result.\n");
