@@ -185,17 +185,17 @@ namespace IxraTra
                     // yields NaN or -infinity.
                     if (IsYLogPlot)
                     {
-                        double dLogMeasY2 = lMeasX[indexMin];
-                        double dLogMeasY7 = lMeasX[indexMax];
+                        double dMinMeasX = lMeasX[indexMin];
+                        double dMaxMeasX = lMeasX[indexMax];
 
                         // Get LogMeasY
                         List<double> lLogMeasY = lMeasY.Select(x => Math.Log10(x)).ToList();
 
-                        double dLogPlotY2 = LinearRegression(lMeasX, lLogMeasY, dLogMeasY2);
-                        double dLogPlotY7 = LinearRegression(lMeasX, lLogMeasY, dLogMeasY7);
+                        double dLogFitYAtMinX = LinearRegression(lMeasX, lLogMeasY, dMinMeasX);
+                        double dLogFitYAtMaxX = LinearRegression(lMeasX, lLogMeasY, dMaxMeasX);
 
-                        this.chart1.Series["Linear Curve"].Points.AddXY(dLogMeasY2, Math.Pow(10, dLogPlotY2));
-                        this.chart1.Series["Linear Curve"].Points.AddXY(dLogMeasY7, Math.Pow(10, dLogPlotY7));
+                        this.chart1.Series["Linear Curve"].Points.AddXY(dMinMeasX, Math.Pow(10, dLogFitYAtMinX));
+                        this.chart1.Series["Linear Curve"].Points.AddXY(dMaxMeasX, Math.Pow(10, dLogFitYAtMaxX));
                     }
                     else
                     {
