@@ -205,7 +205,7 @@ namespace IxraTra.CustomStepModule
         /// </summary>
         public List<string> GetBERTList()
         {
-            List<string> lScopeList = new List<string>();
+            List<string> lBERTList = new List<string>();
             if (FWAppObj.EquipmentTable != null)
             {
                 foreach (EquipmentInfo oInfo in FWAppObj.EquipmentTable.EquipmentList)
@@ -222,7 +222,7 @@ namespace IxraTra.CustomStepModule
                             {
                                 if (t[i] == typeof(IBertScope))
                                 {
-                                    lScopeList.Add(oInfo.ID);
+                                    lBERTList.Add(oInfo.ID);
                                 }
                             }
 
@@ -232,7 +232,7 @@ namespace IxraTra.CustomStepModule
                     { }
                 }
             }
-            return lScopeList;
+            return lBERTList;
         }
 
         public override void CreateObject()
