@@ -699,11 +699,11 @@ namespace IxraTra.TestImplementation
                     throw new AppFrameworkException(ParamName + " plot file does not exist!");
                 }
 
-                StreamReader sw = new StreamReader(plotFile);                
+                StreamReader sr = new StreamReader(plotFile);                
 
-                while (sw.Peek() != -1)
+                while (sr.Peek() != -1)
                 {
-                    String buffer = sw.ReadLine();
+                    String buffer = sr.ReadLine();
                     String[] splitPair = buffer.Split(new Char[] { '=' });
 
                     if (splitPair.Length < 2)
@@ -713,15 +713,15 @@ namespace IxraTra.TestImplementation
 
                     if (splitPair[0].Trim().ToString().ToUpper() == "UNIT")
                     {
-                        sw.Close();
-                        sw.Dispose();
+                        sr.Close();
+                        sr.Dispose();
                         FWDebug.Print("Unit = " + splitPair[1].Trim() + "\n");
                         return splitPair[1].Trim();
                     }
                 }
 
-                sw.Close();
-                sw.Dispose();
+                sr.Close();
+                sr.Dispose();
             }
             catch (Exception)
             {
@@ -742,13 +742,13 @@ namespace IxraTra.TestImplementation
             List<double> SettingList = new List<double>();
             List<double> ResultList = new List<double>();
 
-            StreamReader sw = new StreamReader(plotFile);
+            StreamReader sr = new StreamReader(plotFile);
 
             try
             {
-                while (sw.Peek() != -1)
+                while (sr.Peek() != -1)
                 {
-                    String buffer = sw.ReadLine();
+                    String buffer = sr.ReadLine();
                     String[] splitPair = buffer.Split(new Char[] { ',' });
 
                     if (splitPair.Length < 2)
@@ -780,10 +780,10 @@ namespace IxraTra.TestImplementation
             }
             finally
             {
-                if (sw != null)
+                if (sr != null)
                 {
-                    sw.Close();
-                    sw.Dispose();
+                    sr.Close();
+                    sr.Dispose();
                 }
             }
 
