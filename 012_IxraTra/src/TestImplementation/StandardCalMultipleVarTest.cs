@@ -483,7 +483,7 @@ namespace IxraTra.TestImplementation
                                 DialogResult dr = DialogResult.No;
                                 dr = (DialogResult)Enum.Parse(typeof(DialogResult), FWAppObj.ShowMessage(result, "Trials Limit", "YesNo"));
                                 double smallestDiff = 9E+36;
-                                int smallestVal = 0;
+                                int smallestIndex = 0;
                                 if (dr == DialogResult.Yes)
                                 {
                                     for (int i = 0; i < LinearRegressX.Count; i++)
@@ -495,7 +495,7 @@ namespace IxraTra.TestImplementation
                                         if (smallestDiff > diff)
                                         {
                                             smallestDiff = diff;
-                                            smallestVal = i;
+                                            smallestIndex = i;
                                         }
                                     }
 
@@ -508,8 +508,8 @@ namespace IxraTra.TestImplementation
                                         Bert.SavePreset(CalTag + "_" + TagCondition);
                                     }
 
-                                    MatchedMeasValue = LinearRegressX[smallestVal];
-                                    FinalMatchSetting = LinearRegressY[smallestVal];
+                                    MatchedMeasValue = LinearRegressX[smallestIndex];
+                                    FinalMatchSetting = LinearRegressY[smallestIndex];
                                     lMatchResult[p] = MatchedMeasValue;
                                     lMatchSetting[p] = FinalMatchSetting;
                                     CalResult = FinalMatchSetting;
