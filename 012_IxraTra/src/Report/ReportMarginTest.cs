@@ -1141,14 +1141,14 @@ namespace IxraTra.Report
                                     tRowList.Add(fileResult.strResult);
 
                                     double curVal = double.Parse(strTolerance);
-                                    double lCompliance = double.Parse(fileResult.strComplianceLimit);
+                                    double dComplianceLimit = double.Parse(fileResult.strComplianceLimit);
 
                                     // Margin is the percentage distance of the tolerance from the
                                     // compliance limit. Example: tolerance 1.1 and limit 1.0 give
                                     // (1.1 - 1.0) / 1.0 * 100 = 10.00%. A limit of zero makes this
                                     // division produce an infinity or NaN rather than an
                                     // exception.
-                                    double marginSpecValue = (curVal - lCompliance) / lCompliance * 100;
+                                    double marginSpecValue = (curVal - dComplianceLimit) / dComplianceLimit * 100;
 
                                     // With an inverse relation a smaller tolerance is the better
                                     // one, so the sign flips to keep a positive margin meaning
