@@ -371,12 +371,12 @@ namespace IxraTra.AppPanel
                 int iSelectedIndex = comboBoxAllTestsMarginTab.SelectedIndex;
                 oTabControl.TabPages.Clear();
 
-                List<TestNode> listTestCondition = FWAppObj.TestTree.GetAllTestName(FWAppObj.TestTree.Node);
+                List<TestNode> listTests = FWAppObj.TestTree.GetAllTestName(FWAppObj.TestTree.Node);
                 // Returning here still runs the finally block, so redraw is always turned back on.
-                if (listTestCondition == null)
+                if (listTests == null)
                     return;
 
-                foreach (TestNode oNode in listTestCondition)
+                foreach (TestNode oNode in listTests)
                 {
                     MarginConfiguration configuration = null;
                     foreach (MarginConfiguration MarginConfigurationNode in MarginConfigurationSetting.listMarginConfiguration)
@@ -515,16 +515,16 @@ namespace IxraTra.AppPanel
 
             comboBoxAllTestsMarginTab.SelectedIndex = -1;
 
-            List<TestNode> listTestCondition = FWAppObj.TestTree.GetAllTestName(FWAppObj.TestTree.Node);
-            if (listTestCondition == null)
+            List<TestNode> listTests = FWAppObj.TestTree.GetAllTestName(FWAppObj.TestTree.Node);
+            if (listTests == null)
             {
                 return;
             }
-            if (listTestCondition.Count == 0)
+            if (listTests.Count == 0)
                 return;
 
             comboBoxAllTestsMarginTab.Items.Clear();
-            foreach (TestNode oNode in listTestCondition)
+            foreach (TestNode oNode in listTests)
             {
                 bool bAdd = false;
 

@@ -223,11 +223,11 @@ namespace IxraTra.AppPanel
                 int iSelectedIndex = oTabControl.SelectedIndex;
                 oTabControl.TabPages.Clear();
 
-                List<TestNode> listTestCondition = FWAppObj.TestTree.GetAllTestName(FWAppObj.TestTree.Node);
-                if (listTestCondition == null)
+                List<TestNode> listTests = FWAppObj.TestTree.GetAllTestName(FWAppObj.TestTree.Node);
+                if (listTests == null)
                     return;
 
-                foreach (TestNode oNode in listTestCondition)
+                foreach (TestNode oNode in listTests)
                 {
                     CalConfiguration configuration = CalConfigurationSetting.listCalConfiguration.Find(c =>
                         c.TestNode == oNode || (c.TestTag != null && c.TestTag == oNode.Tag));
@@ -318,12 +318,12 @@ namespace IxraTra.AppPanel
             if (FWAppObj.TestTree == null)
                 return;
 
-            List<TestNode> listTestCondition = FWAppObj.TestTree.GetAllTestName(FWAppObj.TestTree.Node);
-            if (listTestCondition == null || listTestCondition.Count == 0)
+            List<TestNode> listTests = FWAppObj.TestTree.GetAllTestName(FWAppObj.TestTree.Node);
+            if (listTests == null || listTests.Count == 0)
                 return;
 
             comboBoxAllTestsCalTab.Items.Clear();
-            foreach (TestNode oNode in listTestCondition)
+            foreach (TestNode oNode in listTests)
             {
                 if (base.GetMode() == AppMode.PropertyTemplate || FindConfiguration(oNode) != null)
                 {
