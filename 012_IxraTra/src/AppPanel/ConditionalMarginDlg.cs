@@ -198,7 +198,7 @@ namespace IxraTra.AppPanel
                         {
                             // A variable whose Variable matches one already in the entry ends all
                             // extension of that entry, for this condition and every later one (see
-                            // the break at 369).
+                            // the break below).
                             if (item.Variable == theCond.lTestVars[j].Variable)
                             {
                                 bChildTestCondFound = true;
