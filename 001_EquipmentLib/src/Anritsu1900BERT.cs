@@ -1872,7 +1872,7 @@ namespace EquipmentLib
                 {
                     WriteCmd(":SYSTem:OUTPut:CRATe FULL");
                 }
-                WriteCmd(":OUTPut:DATA:BITRate " + ((double)dDataRate).ToString());
+                WriteCmd(":OUTPut:DATA:BITRate " + dDataRate.ToString());
                 return;
             }
             // Unit: HZ

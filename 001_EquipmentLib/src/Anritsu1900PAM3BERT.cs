@@ -234,7 +234,7 @@ namespace EquipmentLib
 
             // Truncates to whole millivolts, then drops to an even millivolt count, so 0.3456 V
             // becomes 345 mV, then 344 mV, then 0.344 V. Negative inputs truncate toward zero.
-            double dTmp = ((int)((double)(dLevel * 1000.0)) / 2 * 2) / (double)1000.0;
+            double dTmp = ((int)(dLevel * 1000.0) / 2 * 2) / 1000.0;
 
             // The total amplitude is clamped to 0.048 to 0.532 V after rounding, so out-of-range
             // requests are sent as the nearest limit rather than rejected.
@@ -356,7 +356,7 @@ namespace EquipmentLib
             {
                 if (dDataRate < 100.0)
                 {
-                    WriteCmd(":OUTPut:PAM4:SRATe " + ((double)dDataRate).ToString());
+                    WriteCmd(":OUTPut:PAM4:SRATe " + dDataRate.ToString());
                 }
                 else
                 {
@@ -373,7 +373,7 @@ namespace EquipmentLib
                     WriteCmd(":OUTPut:DATA:STANdard \"Variable\"");
                     if (dDataRate < 100.0)
                     {
-                        WriteCmd(":OUTPut:PAM4:SRATe " + ((double)dDataRate).ToString());
+                        WriteCmd(":OUTPut:PAM4:SRATe " + dDataRate.ToString());
                     }
                     else
                     {
@@ -442,7 +442,7 @@ namespace EquipmentLib
 
             // Truncation toward zero on a negative level makes -0.0456 V become -45 mV, then
             // -0.045 V, so the magnitude is rounded down.
-            double dTmp = ((int)(dLevel * 1000.0)) / (double)1000.0;
+            double dTmp = ((int)(dLevel * 1000.0)) / 1000.0;
             
             // Level 1 is clamped to -0.150 to -0.034 V. A positive request therefore ends up at
             // -0.034 V.
@@ -520,7 +520,7 @@ namespace EquipmentLib
             }
             // Truncates to whole millivolts, so 0.0789 V becomes 0.078 V before clamping to 0.034
             // to 0.150 V.
-            double dTmp = ((int)(dLevel * 1000.0)) / (double)1000.0;
+            double dTmp = ((int)(dLevel * 1000.0)) / 1000.0;
 
             if (dTmp > 0.150)
             {
@@ -794,7 +794,7 @@ namespace EquipmentLib
 
             // Uses the same even-millivolt rounding as the main output: 1.2345 V becomes 1234 mV
             // and stays 1.234 V. The result is then clamped to 0.1 to 2.0 V.
-            double dTmp = ((int)((double)(dLevel * 1000.0)) / 2 * 2) / (double)1000.0;
+            double dTmp = ((int)(dLevel * 1000.0) / 2 * 2) / 1000.0;
 
             if (dTmp < 0.1)
             {

@@ -109,7 +109,7 @@ namespace EquipmentLib
                     // timing out.
                     uint nResource = Convert.ToByte(int.Parse(strVal));
                     uint bit = 16;
-                    nResource = (uint)nResource & (uint)bit;
+                    nResource = nResource & bit;
                     if (nResource == 0) break;
                 }
                 // Both loops time out only after all 10 polls still show bit 16 set.
@@ -182,7 +182,7 @@ namespace EquipmentLib
                     string strVal = Query(":INSTrument:EMPHasis:CONDition?");
                     uint nResource = Convert.ToByte(int.Parse(strVal));
                     uint bit = 16;
-                    nResource = (uint)nResource & (uint)bit;
+                    nResource = nResource & bit;
                     if (nResource == 0) break;
                 }
                 if (iTimeout >= 10)
@@ -807,9 +807,9 @@ namespace EquipmentLib
                 WriteCmd(":" + "PORT:ID 1");
                 WriteCmd(":" + "OUTPut:DATA:STANdard \"Variable\"");
                 if (dDataRate < 100.0)
-                    WriteCmd(":" + "OUTPut:DATA:BITRate " + ((double)dDataRate).ToString());
+                    WriteCmd(":" + "OUTPut:DATA:BITRate " + dDataRate.ToString());
                 else
-                    WriteCmd(":" + "OUTPut:DATA:BITRate " + ((double)(dDataRate / 1.0e9)).ToString());
+                    WriteCmd(":" + "OUTPut:DATA:BITRate " + (dDataRate / 1.0e9).ToString());
 
                 WriteCmd(":" + "OUTPut:CLOCk:OUTPut ON");
                 WriteCmd(":" + "OUTPut:DATA:OUTPut ON");
@@ -986,7 +986,7 @@ namespace EquipmentLib
                     string strVal = Query(":" + "INSTrument:EMPHasis:CONDition?");
                     uint nResource = Convert.ToByte(int.Parse(strVal));
                     uint bit = 24;
-                    nResource = (uint)nResource & (uint)bit;
+                    nResource = nResource & bit;
                     if (nResource == 0) break;
                     System.Threading.Thread.Sleep(100);
                 }

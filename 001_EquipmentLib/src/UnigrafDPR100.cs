@@ -796,7 +796,7 @@ namespace EquipmentLib
                     // of 0x5E.
                     byte check = (byte)checksum;
                     if (check == 0) { check = 0x00; }
-                    else { check = (byte)(0xff - ((byte)check) + 0x01); }
+                    else { check = (byte)(0xff - check + 0x01); }
 
                     data.Add(check);
                     WriteData = WriteData + " " + string.Format("{0:x2}", check);
