@@ -182,8 +182,7 @@ namespace EquipmentLib
                 Query(":SYST:ERR?");
                 Thread.Sleep(1000);
 
-                string htmLink = CopyRemoteFileToLocal(internalENAPath, destinationFile);
-                return htmLink;
+                return CopyRemoteFileToLocal(internalENAPath, destinationFile);
             }
             catch (Exception ex)
             {

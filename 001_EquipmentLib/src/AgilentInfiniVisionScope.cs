@@ -35,8 +35,7 @@ namespace EquipmentLib
 
         public override bool Connect()
 		{
-			bool blnReturn = base.Connect();
-			return blnReturn;
+			return base.Connect();
 		}
 
         /// <summary>

@@ -777,8 +777,7 @@ namespace EquipmentLib
 
         private double GetSjNFrequency(int N)
         {
-            double dFrequency = double.Parse(Query("SXPRESS:PJ" + N.ToString() + ":FREQUENCY?"));
-            return dFrequency;
+            return double.Parse(Query("SXPRESS:PJ" + N.ToString() + ":FREQUENCY?"));
         }
 
         public void SetSjFrequency(double dSjFrequency)

@@ -767,8 +767,7 @@ namespace EquipmentLib
 
         public string GetModulatedClockShape()
         {
-            string strValue = Query(":SOURce:MODulated:CLOCk:SHAPe? 'M3.DataOut1'");
-            return strValue;
+            return Query(":SOURce:MODulated:CLOCk:SHAPe? 'M3.DataOut1'");
         }
 
 
@@ -874,8 +873,7 @@ namespace EquipmentLib
 
         public string GetSynthesizerSourceType()
         {
-            string strValue = Query(":TRIGger:SOURce? 'M1.ClkGen'");
-            return strValue;
+            return Query(":TRIGger:SOURce? 'M1.ClkGen'");
         }
 
         public void SetSynthesizerBandwidth(string strMHz)
@@ -887,8 +885,7 @@ namespace EquipmentLib
 
         public string GetSynthesizerBandwidth()
         {
-            string strValue = Query(":TRIGger:CMULtiplier:LBWidth? 'M1.ClkGen'");
-            return strValue;
+            return Query(":TRIGger:CMULtiplier:LBWidth? 'M1.ClkGen'");
         }
 
         public void SetSynthesizerMultiplier(double dValue)
@@ -919,8 +916,7 @@ namespace EquipmentLib
 
         public string GetModulatedSegmentNumber()
         {
-            string iValue = Query(":SOURce:MODulated:CLOCk:SEGMent? 'M3.DataOut1'");
-            return iValue;
+            return Query(":SOURce:MODulated:CLOCk:SEGMent? 'M3.DataOut1'");
         }
 
         public void SetModulatedForceEvent()

@@ -683,8 +683,7 @@ namespace EquipmentLib
             
             string retStr;
             retStr = this.QueryVBS("app.Acquisition." + channel + ".View");
-            bool bRetrunOut = bool.Parse(retStr);
-            return bRetrunOut;
+            return bool.Parse(retStr);
         }
 
         public override string GetSavedFilePath()

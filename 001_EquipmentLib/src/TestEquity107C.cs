@@ -50,8 +50,7 @@ namespace EquipmentLib
             AutoDetect = false;
             string strData=Query("FUNC=3:DECIMAL=1:ADDRESS=100");
             Thread.Sleep(300);
-            double dValue = Double.Parse(strData);
-            return dValue;
+            return Double.Parse(strData);
         }
 
         /// <summary>

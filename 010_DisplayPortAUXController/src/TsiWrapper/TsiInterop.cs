@@ -770,8 +770,7 @@ namespace TsiWrapper
         /// <returns> (0) if the operation succeeded, and a negative error value otherwise. </returns>
         public int WTSIX_VIN_Enable(IntPtr Device, int Flags)
         {
-            int Result = TSIX_VIN_Enable(Device, Flags);
-            return Result;
+            return TSIX_VIN_Enable(Device, Flags);
         }
 
         /// <summary>
