@@ -261,7 +261,7 @@ namespace TsiWrapper
                     // The value -4 is the same code WTSI_Init returns when the library cannot be
                     // loaded, so both mean the library is unavailable.
                     Console.WriteLine("TSI.dll do not exist");
-                    return -4;
+                    return TSItypes.TsiConstants.TSI_ERROR_DLL_NOT_FOUND;
                 }
             }
 
@@ -310,7 +310,7 @@ namespace TsiWrapper
             }
             catch (DllNotFoundException)
             {
-                return -4;
+                return TSItypes.TsiConstants.TSI_ERROR_DLL_NOT_FOUND;
             }
         }
 
