@@ -152,9 +152,7 @@ namespace EquipmentLib
 
         public override string GetSavedFilePath()
         {
-            string strPath = "C:\\UserPatterns\\" + FWAppObj.GetAppName() + "\\";
-
-            return strPath;
+            return "C:\\UserPatterns\\" + FWAppObj.GetAppName() + "\\";
         }
 
         /// <summary>

@@ -160,9 +160,7 @@ namespace EquipmentLib
                                 bFinish = true;
                                 FWDebug.Print("Last Temperature= " + qCurrentTemperature.ToString() + "\n");
 
-                                bool tempVar = true;
-
-                                return tempVar;
+                                return true;
                             }
                             else
                             {
