@@ -42,14 +42,14 @@ namespace EquipmentLib
                 if (!Directory.Exists(Path.GetDirectoryName(strReturnDestinationFile)))
                     Directory.CreateDirectory(Path.GetDirectoryName(strReturnDestinationFile));
 
-                var strResponse = ReadBinary();
+                var lstResponse = ReadBinary();
 
                 // If there is no response or there are any errors, return immediately
-                if (strResponse == null)
+                if (lstResponse == null)
                     return "";
 
                 // A null or empty reply returns "" and leaves any existing local file untouched.
-                if (strResponse.Count == 0)
+                if (lstResponse.Count == 0)
                     return "";
 
                 FWDebug.Print("Copying file " + strReturnDestinationFile + "\n");
@@ -62,7 +62,7 @@ namespace EquipmentLib
                 FileStream FS = new FileStream(strReturnDestinationFile, FileMode.Create);
                 FWDebug.Print("Opening Binary Stream\n");
                 BinaryWriter BW = new BinaryWriter(FS);
-                BW.Write(strResponse.ToArray());
+                BW.Write(lstResponse.ToArray());
                 FWDebug.Print("Done Writing Stream\n");
                 BW.Close();
                 FS.Close();

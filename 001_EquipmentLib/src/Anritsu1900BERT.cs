@@ -672,27 +672,27 @@ namespace EquipmentLib
                 string response = "";
                 FWDebug.Print("[Query][" + EquipmentName + "]: " + query.Trim('\n') + "\n");
 
-                double iSleepTime = 20;
+                double dSleepTime = 20;
                 try
                 {
                     if (GetEquipmentProperty("SleepTime") != "")
                     {
-                        iSleepTime = double.Parse(GetEquipmentProperty("SleepTime"));
+                        dSleepTime = double.Parse(GetEquipmentProperty("SleepTime"));
                     }
                 }
                 catch (Exception)
                 {
 
                 }
-                if (iSleepTime > 1)
+                if (dSleepTime > 1)
                 {
-                    System.Threading.Thread.Sleep((int)iSleepTime);
+                    System.Threading.Thread.Sleep((int)dSleepTime);
                 }
 
                 m_VisaObject.WriteString(query);
-                if (iSleepTime > 1)
+                if (dSleepTime > 1)
                 {
-                    System.Threading.Thread.Sleep((int)iSleepTime);
+                    System.Threading.Thread.Sleep((int)dSleepTime);
                 }
                 else
                 {
@@ -2094,9 +2094,9 @@ namespace EquipmentLib
             WriteCmd(":MODule:ID " + iED_ID);
             WriteCmd(":PORT:ID 1");
 
-            TimeSpan dated = new TimeSpan(0, 0, 0, (int)dTime);
+            TimeSpan tsRunTime = new TimeSpan(0, 0, 0, (int)dTime);
             WriteCmd(":SENSe:MEASure:EALarm:UNIT TIME");
-            WriteCmd(":SENSe:MEASure:EALarm:PERiod " + dated.Days + "," + dated.Hours + "," + dated.Minutes + "," + dated.Seconds);
+            WriteCmd(":SENSe:MEASure:EALarm:PERiod " + tsRunTime.Days + "," + tsRunTime.Hours + "," + tsRunTime.Minutes + "," + tsRunTime.Seconds);
         }
 
         public void SetExtSj(double dSj)
@@ -2130,9 +2130,9 @@ namespace EquipmentLib
 
             // The level is truncated to a whole, even number of mV. For example, 0.8057 V becomes
             // 0.804 V.
-            double iLevel = (double)((int)(dLevel * 1000) / 2 * 2) / 1000;
+            double dLevelInVolt = (double)((int)(dLevel * 1000) / 2 * 2) / 1000;
 
-            WriteCmd(":OUTPut:DATA:AMPLitude DATA," + iLevel.ToString("F3"));
+            WriteCmd(":OUTPut:DATA:AMPLitude DATA," + dLevelInVolt.ToString("F3"));
         }
 
         public void SetPMSj(double dSjUI)

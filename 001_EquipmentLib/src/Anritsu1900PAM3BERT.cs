@@ -136,7 +136,7 @@ namespace EquipmentLib
                 // this load. The reply is discarded.
                 this.Query("SYST:ERR?");
                 Thread.Sleep(500);
-                bool bPRBS = false;
+                bool bPatternSet = false;
 
                 string strFile2 = strTmp;
 
@@ -167,7 +167,7 @@ namespace EquipmentLib
                             string strNum = strTmp.ToUpper().Replace("PRBS", "").Trim();
                             WriteCmd(":SOURce:PATTern:TYPE PRBS");
                             WriteCmd(":SOURce:PATTern:PAM4:PRBS:LENGth " + strNum);
-                            bPRBS = true;
+                            bPatternSet = true;
                         }
                     }
                     if(strTmp.ToUpper().StartsWith("PRTS"))
@@ -191,13 +191,13 @@ namespace EquipmentLib
                                 WriteCmd(":SOURce:PATTern:TYPE PRTS");
                             }
                             WriteCmd(":SOURce:PATTern:PAM3:PRTS:LENGth " + strNum);
-                            bPRBS = true;
+                            bPatternSet = true;
                         }
                     }
                 }
                 // Anything not recognised as PRBS or PRTS with a number is loaded as a text
                 // pattern file from strFile2.
-                if (bPRBS == false)
+                if (bPatternSet == false)
                 {
                     WriteCmd(":SOURce:PATTern:TYPE DATA");
                     this.WriteCmd(":SYSTem:MMEMory:PATTern:RECall " + "\"" + strFile2 + "\"" + ", TXT");
@@ -249,13 +249,13 @@ namespace EquipmentLib
             // The amplitude command depends on the active modulation. PAM3 and PAM4 use their
             // TOTal amplitude and anything else uses the plain DATA amplitude. The reply is
             // matched by substring.
-            string str = Query(":SOURce:MODulation:TYPE?");
+            string strModulation = Query(":SOURce:MODulation:TYPE?");
 
-            if (str.Contains("PAM3"))
+            if (strModulation.Contains("PAM3"))
             {
                 WriteCmd(":OUTPut:PAM3:TOTal:AMPLitude " + dTmp.ToString("F3"));
             }
-            else if(str.Contains("PAM4"))
+            else if(strModulation.Contains("PAM4"))
             {
                 WriteCmd(":OUTPut:PAM4:TOTal:AMPLitude " + dTmp.ToString("F3"));
             }
@@ -417,11 +417,11 @@ namespace EquipmentLib
             {
                 WriteCmd(":UENTry:ID 1;:MODule:ID " + PAM3BERTID + ";:PORT:ID 1");
             }
-            string str = Query(":SOURce:MODulation:TYPE?");
+            string strModulation = Query(":SOURce:MODulation:TYPE?");
 
-            if (str.Contains("PAM3"))
+            if (strModulation.Contains("PAM3"))
                 return double.Parse(Query(":OUTPut:PAM3:TOTal:AMPLitude?"));
-            else if (str.Contains("PAM4"))
+            else if (strModulation.Contains("PAM4"))
                 return double.Parse(Query(":OUTPut:PAM4:TOTal:AMPLitude?"));
             else
                 return double.Parse(this.Query(":OUTPut:DATA:AMPLitude? DATA"));
@@ -454,11 +454,11 @@ namespace EquipmentLib
             {
                 dTmp = -0.034;
             }
-            string str = Query(":SOURce:MODulation:TYPE?");
+            string strModulation = Query(":SOURce:MODulation:TYPE?");
 
             // Any modulation other than PAM3 or PAM4 throws. The millivolt wrapper SetOutputLevel1
             // swallows that exception.
-            if (str.Contains("PAM3")||str.Contains("PAM4"))
+            if (strModulation.Contains("PAM3")||strModulation.Contains("PAM4"))
                 WriteCmd(":OUTPut:PAM3:LEVel1:VOLTage " + dTmp.ToString("F3"));
             else
                 throw new NotSupportedException();
@@ -530,9 +530,9 @@ namespace EquipmentLib
             {
                 dTmp = 0.034;
             }
-            string str = Query(":SOURce:MODulation:TYPE?");
+            string strModulation = Query(":SOURce:MODulation:TYPE?");
 
-            if (str.Contains("PAM3") || str.Contains("PAM4"))
+            if (strModulation.Contains("PAM3") || strModulation.Contains("PAM4"))
                 WriteCmd(":OUTPut:PAM3:LEVel2:VOLTage " + dTmp.ToString("F3"));
             else
                 throw new NotSupportedException();

@@ -1275,8 +1275,8 @@ namespace EquipmentLib
 
         public void SetPreShoot(double dPreshootInPercent)
         {
-            double deinDB = 100 / dPreshootInPercent;
-            double inDB = 20 * Math.Log10(deinDB);
+            double dPreShootRatio = 100 / dPreshootInPercent;
+            double inDB = 20 * Math.Log10(dPreShootRatio);
             SetPreShootInDB(inDB);
         }
 
@@ -1531,7 +1531,7 @@ namespace EquipmentLib
                 if (!query.EndsWith("\n"))
                     query += "\n";
                 mConnect();
-                string m_Out = "";
+                string strReply = "";
                 FWDebug.Print("Query: " + query.Trim(new char[] { '\n' }) + "\n");
                 // The device is cleared and paused briefly before writing, so a stale reply left
                 // by an earlier command is not read as the answer to this query.
@@ -1539,13 +1539,13 @@ namespace EquipmentLib
                 System.Threading.Thread.Sleep(20);
                 m_VisaObject.WriteString(query);
                 System.Threading.Thread.Sleep(10);
-                m_Out = m_VisaObject.ReadString();
-                FWDebug.Print("Read:" + m_Out);
+                strReply = m_VisaObject.ReadString();
+                FWDebug.Print("Read:" + strReply);
                 // A user stop is raised here, after the read completes, and is rethrown unchanged
                 // below. That keeps it from reaching the retry dialog.
                 FWAppObj.SetCheckCancelPoint();
-                FWDebug.Print("Response: " + m_Out.Trim(new char[] { '\n' }) + "\n");
-                return m_Out;
+                FWDebug.Print("Response: " + strReply.Trim(new char[] { '\n' }) + "\n");
+                return strReply;
             }
             catch (AppFrameworkUserStopException ex)
             {

@@ -32,9 +32,9 @@ namespace EquipmentLib
 
         public override void SetResourceName(string strEquipmentAddress)
         {
-            // flag stays false on any parse failure, so the defaults below are never used to build
-            // a resource name.
-            bool flag = false;
+            // bValidAddress stays false on any parse failure, so the defaults below are never used
+            // to build a resource name.
+            bool bValidAddress = false;
             string port = "5001";
             string iP = "127.0.0.1";
             try
@@ -49,13 +49,13 @@ namespace EquipmentLib
                     // port such as 50000 fails here and the address goes to the base class
                     // unchanged.
                     short.Parse(port);
-                    flag=true;
+                    bValidAddress=true;
                 }
             }
             catch(Exception)
             {
             }
-            if(flag)
+            if(bValidAddress)
             {
                 this.ResourceName="TCPIP0::"+iP+"::"+port+"::SOCKET";
             }
@@ -129,7 +129,7 @@ namespace EquipmentLib
                     query+="\n";
                 }
                 mConnect();
-                string str = "";
+                string strReply = "";
                 FWDebug.Print(string.Concat(new object[]
                 {
                     "[Query][",
@@ -161,8 +161,8 @@ namespace EquipmentLib
                 {
                 }
                 Thread.Sleep(millisecondsTimeout);
-                str=this.m_VisaObject.ReadString();
-                FWDebug.Print("Read:"+str);
+                strReply=this.m_VisaObject.ReadString();
+                FWDebug.Print("Read:"+strReply);
                 try
                 {
                     // The wait after reading comes from "SleepTimeBetweenCommand", falling back to
@@ -180,11 +180,11 @@ namespace EquipmentLib
                 // The cancel point comes after the reply is read, so a stop request takes effect
                 // between commands.
                 FWAppObj.SetCheckCancelPoint();
-                FWDebug.Print("Response: "+str.Trim(new char[]
+                FWDebug.Print("Response: "+strReply.Trim(new char[]
                 {
                     '\n'
                 })+"\n");
-                return str;
+                return strReply;
             }
             catch(AppFrameworkUserStopException exception)
             {

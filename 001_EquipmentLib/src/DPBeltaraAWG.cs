@@ -61,16 +61,16 @@ namespace EquipmentLib
             // The compile sample rate is chosen from the DataRate property. HBR2 uses 24e9; HBR
             // and any other value use 16e9. Auto sample rate is turned off first so this value is
             // the one that takes effect.
-            double dDataRate = 16e9;
+            double dSampleRate = 16e9;
             if(FWAppObj.GetProperty("DataRate")=="HBR2")
             {
-                dDataRate = 2.4e10;
+                dSampleRate = 2.4e10;
             }
             else if (FWAppObj.GetProperty("DataRate") == "HBR")
             {
-                dDataRate = 1.6e10;
+                dSampleRate = 1.6e10;
             }
-            WriteCmd("SXPRESS:COMPILE:SRATE " + dDataRate);
+            WriteCmd("SXPRESS:COMPILE:SRATE " + dSampleRate);
             WriteCmd("SXPRess:COMPile:BWEXpansion:ENABle 1");
             WriteCmd("SXPRESS:COMPILE:BWEXPANSION:INTERLEAVE 1");
             WriteCmd("SXPRESS:COMPILE:BWEXPANSION:ZEROING 0");
@@ -178,12 +178,12 @@ namespace EquipmentLib
         }
         public double GetCurrentOutputLevel()
         {
-            double dLevel = double.Parse(Query("SXPRess:AMPLitude:MAXimum?"));
+            double dMax = double.Parse(Query("SXPRess:AMPLitude:MAXimum?"));
             double dMin = double.Parse(Query("SXPRess:AMPLitude:MINimum?"));
             Thread.Sleep(100);
             // The reading is peak to peak: (max − min) × 1000. It matches the value SetOutputLevel
             // was given, as long as that value was 100 or more.
-            return (dLevel-dMin) * 1000.0;
+            return (dMax-dMin) * 1000.0;
         }
         #region ISI Trace handling
 
@@ -1326,12 +1326,12 @@ namespace EquipmentLib
             // gives 15.92e9. Every call offsets from the current rate, so repeated calls compound.
             // A rate of zero or below leaves the instrument unchanged.
             double dRate = GetDataRate();
-            double dData = 0;
+            double dNewRate = 0;
             if (dRate > 0)
             {
                 double dTemp = dPPM  / 1000000;
-                dData = dRate * (1-dTemp);
-                SetDataRate(dData);
+                dNewRate = dRate * (1-dTemp);
+                SetDataRate(dNewRate);
             }
         }
 

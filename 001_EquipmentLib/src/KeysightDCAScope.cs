@@ -347,13 +347,13 @@ namespace EquipmentLib
 					Thread.Sleep(100);
 					WriteCmd(":ACQuire:SINGle");
 
-					bool bTimeout = false;
+					bool bComplete = false;
 					int nCount = 0;
 					string strReadStr = "";
 
 					// need to use this check to see if it times out or completes,
 					// using the read exception is not enough.
-					while (!bTimeout)
+					while (!bComplete)
 					{
 						Thread.Sleep(500);//Wait for Aqsision complete
 						WriteCmd("*OPC?");
@@ -361,7 +361,7 @@ namespace EquipmentLib
 						ReadCmd(ref strReadStr);
 						if (strReadStr.Contains("1"))
 						{
-							bTimeout = true;
+							bComplete = true;
 						}
 						else
 						{
@@ -438,11 +438,11 @@ namespace EquipmentLib
 
 				// The fixed 2 s wait before polling gives the save time to start.
 				Thread.Sleep(2000); //Wait for saving
-				bool bTimeout = false;
+				bool bComplete = false;
 				int nCount = 0;
 				string strReadStr = "";
 
-				while (!bTimeout)
+				while (!bComplete)
 				{
 					//[32971:00E9804C]  Keysight_InfiniiScope_N8800_Series_Status::OperationCompleteQuery
 					//[32971:00E98576]  Modeled as:  *OPC?
@@ -451,7 +451,7 @@ namespace EquipmentLib
 					ReadCmd(ref strReadStr);
 					if (strReadStr.Contains("1"))
 					{
-						bTimeout = true;
+						bComplete = true;
 					}
 					// The 1.5 s sleep runs even after completion; more than 60 polls without "1",
 					// about 91 s, throws and returns false.
@@ -664,11 +664,11 @@ namespace EquipmentLib
 			bool bRetVal = true;
 			try
 			{
-				bool bTimeout = false;
+				bool bComplete = false;
 				int  nCount=0;
 				string strReadStr = "";
 
-				while (!bTimeout)
+				while (!bComplete)
 				{
 					// The run sequence stop flag is checked before each poll, so a user stop ends
 					// the wait with false.
@@ -697,7 +697,7 @@ namespace EquipmentLib
 					
 					if (strReadStr.Contains("1"))
 					{
-						bTimeout = true;
+						bComplete = true;
 					}
 					else
 					{

@@ -183,16 +183,16 @@ namespace EquipmentLib
 
                 FWDebug.Print("Opening Binary Stream\n");
 
-                BinaryWriter binaryReader = new BinaryWriter(fstreamPicture);
+                BinaryWriter binaryWriter = new BinaryWriter(fstreamPicture);
 
-                binaryReader.Write(bsBytes.ToArray());
+                binaryWriter.Write(bsBytes.ToArray());
 
                 FWDebug.Print("Done Writing Stream\n");
 
-                binaryReader.Close();
+                binaryWriter.Close();
                 fstreamPicture.Close();
                  
-                binaryReader.Dispose();
+                binaryWriter.Dispose();
                 fstreamPicture.Dispose();
 
                 return strDestinationPath;
@@ -432,13 +432,13 @@ namespace EquipmentLib
             WriteCmd("SENS" + strChannel + ":SWE:MODE HOLD");
             Thread.Sleep(500);
             WriteCmd("SENS" + strChannel + ":SWE:MODE SINGle");
-            string strD = "GRO";
+            string strSweepMode = "GRO";
             // Polls once a second while the mode reads "GRO". There is no time limit, so the loop
             // only ends when another value comes back.
-            while (strD == "GRO")
+            while (strSweepMode == "GRO")
             {
                     Thread.Sleep(1000);
-                    strD = Query("SENS" + strChannel + ":SWE:MODE?");
+                    strSweepMode = Query("SENS" + strChannel + ":SWE:MODE?");
             }
         }
 

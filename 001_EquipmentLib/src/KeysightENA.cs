@@ -162,16 +162,16 @@ namespace EquipmentLib
 
                 FWDebug.Print("Opening Binary Stream\n");
 
-                BinaryWriter binaryReader = new BinaryWriter(fstreamPicture);
+                BinaryWriter binaryWriter = new BinaryWriter(fstreamPicture);
 
-                binaryReader.Write(bsBytes.ToArray());
+                binaryWriter.Write(bsBytes.ToArray());
 
                 FWDebug.Print("Done Writing Stream\n");
 
-                binaryReader.Close();
+                binaryWriter.Close();
                 fstreamPicture.Close();
                  
-                binaryReader.Dispose();
+                binaryWriter.Dispose();
                 fstreamPicture.Dispose();
 
                 return strDestinationPath;

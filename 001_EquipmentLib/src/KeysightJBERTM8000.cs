@@ -60,7 +60,7 @@ namespace EquipmentLib
             try
             {
                 string file = strFile;
-                bool bPRBS = false;
+                bool bPatternSet = false;
                 // The shorthand forms are only recognised when the text has no slash or backslash,
                 // so a path beginning with "PRBS" is still loaded as a file.
                 if (!file.Contains("\\") && !file.Contains("/"))
@@ -81,7 +81,7 @@ namespace EquipmentLib
                             // AWGChannel are set to.
                             WriteCmd(@":DATA:SEQ:SET 'M1.DataOut1',PRBS,'2^" + p + "-1'\r\n");                            
                             Wait();
-                            bPRBS = true;
+                            bPatternSet = true;
                         }
                     }
                     else if (file.ToUpper().StartsWith("PRTS"))
@@ -96,13 +96,13 @@ namespace EquipmentLib
                             WriteCmd(@":SOURce:PATTern:TYPE PRTS");
                             WriteCmd(@":SOURce:PATTern:LOGic POS");  
                             WriteCmd(@":SOURce:PATTern:PAM3:PRTS:LENGth " + p);
-                            bPRBS = true;
+                            bPatternSet = true;
                         }
                     }
                 }
                 // Falls back to the general loader for file names, full paths, "type,pattern"
                 // text, and PRBS or PRTS text whose order did not parse.
-                if (!bPRBS)
+                if (!bPatternSet)
                 {
                     LoadPatternFile2(strFile);
                 }
@@ -130,7 +130,7 @@ namespace EquipmentLib
             if (string.IsNullOrEmpty(strFile)) return;
             try
             {
-                string scope = AWGSource;
+                string source = AWGSource;
                 string patternType = "MEMORY";
                 string pattern = "";
                 string[] toks = strFile.Split(',');
@@ -206,7 +206,7 @@ namespace EquipmentLib
                 {
                     // In the three-token form the first token replaces AWGSource as the target.
                     // Quotes are stripped for the same reason.
-                    scope = toks[0].Replace("\"", "").Replace("'", "");
+                    source = toks[0].Replace("\"", "").Replace("'", "");
                     patternType = toks[1].ToUpperInvariant();
                     pattern = toks[2].Replace("\"", "").Replace("'","");
                     bvalid = true;
@@ -218,7 +218,7 @@ namespace EquipmentLib
                 }
                 // Example: "PRBS,2^7-1" sends :DATA:SEQ:SET 'M1.DataOut1',PRBS,'2^7-1' with the
                 // default module and channel.
-                string cmd = @":DATA:SEQ:SET '" + scope + "'," + patternType + ",'" + pattern + "'";
+                string cmd = @":DATA:SEQ:SET '" + source + "'," + patternType + ",'" + pattern + "'";
                 WriteCmd(cmd);
                 Query(@":SYST:ERR?");
             }

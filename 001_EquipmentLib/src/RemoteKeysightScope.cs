@@ -55,15 +55,15 @@ namespace EquipmentLib
             string _reply = "";
 
             savedFileAbsLocation = absLocation;
-            string cFormat = "";
+            string strSource = "";
             // Only the last character of the source name is kept as the index, so "MATH2" becomes
             // "FUNC2"; a two-digit index would be cut to one digit.
             if (wfmSource.ToUpper().Contains("MATH") || wfmSource.ToUpper().Contains("FUNC"))
-                cFormat = "FUNC" + wfmSource.Substring(wfmSource.Length - 1);
+                strSource = "FUNC" + wfmSource.Substring(wfmSource.Length - 1);
             else if (wfmSource.ToUpper().Contains("CHAN"))
-                cFormat = "CHAN" + wfmSource.Substring(wfmSource.Length - 1);
+                strSource = "CHAN" + wfmSource.Substring(wfmSource.Length - 1);
             else
-                cFormat = wfmSource;
+                strSource = wfmSource;
 
             // The old file is deleted first so a stale waveform is not left when the new save
             // fails.
@@ -88,21 +88,21 @@ namespace EquipmentLib
                 System.Threading.Thread.Sleep(100);
 
                 FWAppObj.FWHost.StatusMessage = "Writing Channel" + _tempWfmSource + " data to hard disk for analysis";
-                WriteCmd(":DISK:SAVE:WAVEFORM " + cFormat + ",\"" + absLocation + "\",BIN,ON; *OPC;");
+                WriteCmd(":DISK:SAVE:WAVEFORM " + strSource + ",\"" + absLocation + "\",BIN,ON; *OPC;");
 
                 System.Threading.Thread.Sleep(2000);
 
                 // Polls *OPC? up to 60 times at about 2 s each, so the wait ends after roughly two
                 // minutes whether or not the save finished.
-                bool tempVar = false;
+                bool bComplete = false;
                 int waitCounter = 0;
-                while (!(tempVar))
+                while (!(bComplete))
                 {
                     WriteCmd("*OPC?");
                     System.Threading.Thread.Sleep(500);
                     ReadCmd(ref _reply);
                     if (_reply.Contains("1"))
-                        tempVar = true;
+                        bComplete = true;
                     System.Threading.Thread.Sleep(1500);
                     waitCounter = waitCounter + 1;
                     if (waitCounter >= 60)

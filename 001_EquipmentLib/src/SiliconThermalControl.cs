@@ -139,23 +139,23 @@ namespace EquipmentLib
                         myLastTemperature.RemoveAt(0);
                         myLastTemperature.Add(qCurrentTemperature);
 
-                        double temperatureDifferenceRatio = 0;
-                        double meanTempDiff = 0;
+                        double temperatureDrift = 0;
+                        double totalTempDiff = 0;
                         for (int i = 0; i < myLastTemperature.Count; i++)
                         {
                             if (i < myLastTemperature.Count - 1)
                             {
                                 // Sums step-to-step changes over the window; settled means mean
                                 // error and total drift are each under 0.6.
-                                temperatureDifferenceRatio = Math.Abs(myLastTemperature[i + 1] - myLastTemperature[i]) + temperatureDifferenceRatio;
+                                temperatureDrift = Math.Abs(myLastTemperature[i + 1] - myLastTemperature[i]) + temperatureDrift;
                             }
-                            meanTempDiff = Math.Abs(myLastTemperature[i] - dExpectedTemp) + meanTempDiff;
+                            totalTempDiff = Math.Abs(myLastTemperature[i] - dExpectedTemp) + totalTempDiff;
                         }
-                        double qDifference = meanTempDiff / myLastTemperature.Count;
+                        double qDifference = totalTempDiff / myLastTemperature.Count;
                         FWDebug.Print("Mean Diff = " + qDifference.ToString()+ "\n");
                         if (qDifference < 0.6)
                         {
-                            if (temperatureDifferenceRatio < 0.6)
+                            if (temperatureDrift < 0.6)
                             {
                                 bFinish = true;
                                 FWDebug.Print("Last Temperature= " + qCurrentTemperature.ToString() + "\n");

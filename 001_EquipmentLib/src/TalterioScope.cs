@@ -466,14 +466,14 @@ namespace EquipmentLib
                 double hscale = this.GetHorizontalScalePerDiv();
                 Wait();
 
-                long DEFAULT_AUTOSET_MEMORY_LENGTH = 100000; 
+                long lAutoScaleMemLength = 100000; 
                 // If the AutoScaleMemoryLength property is missing or is not a number, the time
                 // base falls back to a fixed 5 ns per division instead.
                 try
                 {
                     //Get memory length
-                    DEFAULT_AUTOSET_MEMORY_LENGTH = long.Parse(this.GetEquipmentProperty("AutoScaleMemoryLength"));
-                    this.SetRecordLength(DEFAULT_AUTOSET_MEMORY_LENGTH);
+                    lAutoScaleMemLength = long.Parse(this.GetEquipmentProperty("AutoScaleMemoryLength"));
+                    this.SetRecordLength(lAutoScaleMemLength);
                 }
                 catch (Exception)
                 {
@@ -1113,9 +1113,9 @@ namespace EquipmentLib
             // LastIndexOf returns -1 when "FILE" is missing from the reply, so adding 1 gives 0.
             // That value means there is no file name, and the method returns null. Otherwise the
             // entry after "FILE" holds the quoted temporary file name.
-            int iRetVal = Array.LastIndexOf(output, "FILE") + 1;
+            int iFileIndex = Array.LastIndexOf(output, "FILE") + 1;
 
-            if (iRetVal == 0)
+            if (iFileIndex == 0)
             {
                 return null;
             }
@@ -1142,7 +1142,7 @@ namespace EquipmentLib
 
             // The quotes are removed from the file name the instrument reported, and the name is
             // joined to strTempDir. This gives the path that CopyFile transfers and then deletes.
-            strRemoteFileName = strTempDir + "\\" + output[iRetVal].Trim(new char[] { '"' });
+            strRemoteFileName = strTempDir + "\\" + output[iFileIndex].Trim(new char[] { '"' });
             string strOut = CopyFile(strRemoteFileName, strLocalFileName);
 
             //cleanup temp file
@@ -1248,29 +1248,29 @@ namespace EquipmentLib
         /// <returns>string.Empty if save failed</returns>
         public string SaveWaveformToLocal(string channel, string strFile)
         {
-            string strOut = channel;
+            string strSource = channel;
             //trim for channel
             try
             {
                 int iChNo = int.Parse(channel);
-                strOut = "C" + iChNo.ToString();
+                strSource = "C" + iChNo.ToString();
             }
             catch (Exception)
             {
             }
-            if (strOut.ToUpper().Contains("CHAN") || strOut.ToUpper().Contains("CH"))
+            if (strSource.ToUpper().Contains("CHAN") || strSource.ToUpper().Contains("CH"))
             {
-                strOut = "C" + strOut.Trim()[strOut.Length - 1].ToString();
+                strSource = "C" + strSource.Trim()[strSource.Length - 1].ToString();
             }
-            if (strOut.ToUpper().Contains("MATH") || strOut.ToUpper().Contains("FUNC"))
+            if (strSource.ToUpper().Contains("MATH") || strSource.ToUpper().Contains("FUNC"))
             {
-                strOut = "F" + strOut.Trim()[strOut.Length - 1].ToString();
+                strSource = "F" + strSource.Trim()[strSource.Length - 1].ToString();
             }
 
             string strLocalFile = strFile;
             
             //Write to local file
-            WriteCmd(strOut + ":WF?");
+            WriteCmd(strSource + ":WF?");
             List<byte> lstTrace = this.ReadBinary();
 
             FWDebug.Print("Capturing Waveform\n");

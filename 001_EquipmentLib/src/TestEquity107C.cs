@@ -266,13 +266,13 @@ namespace EquipmentLib
         {
             try
             {
-                string[] x = strEquipmentAddress.Split(new char[] { ':' },StringSplitOptions.RemoveEmptyEntries);
+                string[] strAddressParts = strEquipmentAddress.Split(new char[] { ':' },StringSplitOptions.RemoveEmptyEntries);
 
-                m_ResourceName = x[0];
+                m_ResourceName = strAddressParts[0];
 
-                if (x.Length == 2)
+                if (strAddressParts.Length == 2)
                 {
-                    ControlID = int.Parse(x[1]);
+                    ControlID = int.Parse(strAddressParts[1]);
                 }
             }
             catch (Exception)

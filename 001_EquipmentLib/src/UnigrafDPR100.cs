@@ -65,13 +65,13 @@ namespace EquipmentLib
                         throw new AppFrameworkException("Equipment Address missing field.");
                     }
 
-                    string strIP = temp[0].Replace(" ", "");
+                    string strPortName = temp[0].Replace(" ", "");
                     string strBaud = temp[1].Trim();
 
-                    FWDebug.Print("COMPORT: " + strIP + "\n");
+                    FWDebug.Print("COMPORT: " + strPortName + "\n");
 
 
-                    mSerialPort = new SerialPort(strIP, int.Parse(strBaud));
+                    mSerialPort = new SerialPort(strPortName, int.Parse(strBaud));
                     mSerialPort.ReadTimeout = 10000;
                     mSerialPort.DtrEnable = true;
                     mSerialPort.RtsEnable = true;
