@@ -977,8 +977,7 @@ namespace EquipmentLib
         public string SaveWaveformFile(string channel, string strFile)
         {
             string strWfmFile="";
-            TalterioScope instScope = this;
-            instScope.SaveWaveform(channel, strFile, out strWfmFile);
+            SaveWaveform(channel, strFile, out strWfmFile);
             return strWfmFile;
         }
 
