@@ -934,7 +934,7 @@ namespace EquipmentLib
                     string stralm = Query(":" + "INSTrument:EMPHasis:CONDition?");
                     int np = int.Parse(stralm);
                     uint t = Convert.ToByte(np);
-                    uint tvalue = (uint)t & (uint)24;
+                    uint tvalue = t & (uint)24;
                     // If only bit 8 remains set, the data output is cycled again and the module-1
                     // selection is re-sent, because that cycling leaves a different module
                     // selected.
@@ -1104,7 +1104,7 @@ namespace EquipmentLib
                                 string stralm = Query(":" + "INSTrument:EMPHasis:CONDition?");
                                 int np = int.Parse(stralm);
                                 uint t = Convert.ToByte(np);
-                                uint tvalue = (uint)t & (uint)24;
+                                uint tvalue = t & (uint)24;
                                 if (tvalue == 0)
                                     break;
                                 else if (tvalue == 8)
