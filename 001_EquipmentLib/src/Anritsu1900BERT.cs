@@ -611,7 +611,7 @@ namespace EquipmentLib
                 {
                     return true;
                 }
-                if (m_VisaObject.Open(m_ResourceName, AccessMode.NO_LOCK, 15000) == 0/*VI_SUCCESS*/)
+                if (m_VisaObject.Open(m_ResourceName, AccessMode.NO_LOCK, 15000) == (int)VISAErrorCode.VI_SUCCESS)
                 {
                     m_VisaObject.SetTerminationEnabled(true);
                     m_VisaObject.SetTerminationChar(TerminationChar);

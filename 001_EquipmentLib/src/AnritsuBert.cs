@@ -1495,7 +1495,7 @@ namespace EquipmentLib
                 // The open timeout is 15000 ms, separate from the 20000 ms I/O timeout the
                 // constructor sets. The termination character must be set here because responses
                 // are read up to it.
-                if (m_VisaObject.Open(m_ResourceName, AccessMode.NO_LOCK, 15000) == 0)
+                if (m_VisaObject.Open(m_ResourceName, AccessMode.NO_LOCK, 15000) == (int)VISAErrorCode.VI_SUCCESS)
                 {
                     int vi = m_VisaObject.VI;
                     m_VisaObject.SetTerminationEnabled(true);

@@ -92,7 +92,7 @@ namespace EquipmentLib
                 }
                 // The session opens with a 15000 ms open timeout; the configured Timeout only
                 // applies to reads and writes once it is open.
-                if(this.m_VisaObject.Open(this.m_ResourceName, 0, 15000)==0)
+                if(this.m_VisaObject.Open(this.m_ResourceName, AccessMode.NO_LOCK, 15000)==(int)VISAErrorCode.VI_SUCCESS)
                 {
                     int VI = this.m_VisaObject.VI;
                     // Replies end at TerminationChar ('\n' by default), so ReadString returns one
