@@ -114,21 +114,21 @@ namespace EquipmentLib
                 {
                     if (dSR <= 2.5E+9)
                     {
-                        this.lChannel.Add(Convert.ToInt32(1));
-                        this.lChannel.Add(Convert.ToInt32(2));
-                        this.lChannel.Add(Convert.ToInt32(3));
-                        this.lChannel.Add(Convert.ToInt32(4));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(2));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(2));
+                        this.lChannel.Add(1);
+                        this.lChannel.Add(2);
+                        this.lChannel.Add(3);
+                        this.lChannel.Add(4);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(2);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(2);
                     }
                     else
                     {
-                        this.lChannel.Add(Convert.ToInt32(1));
-                        this.lChannel.Add(Convert.ToInt32(3));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(1));
+                        this.lChannel.Add(1);
+                        this.lChannel.Add(3);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(1);
                     }
                 }
 
@@ -137,15 +137,15 @@ namespace EquipmentLib
 
                     if (dSR <= 2.5E+9)
                     {
-                        this.lChannel.Add(Convert.ToInt32(1));
-                        this.lChannel.Add(Convert.ToInt32(2));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(2));
+                        this.lChannel.Add(1);
+                        this.lChannel.Add(2);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(2);
                     }
                     else
                     {
-                        this.lChannel.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(1));
+                        this.lChannel.Add(1);
+                        this.lSegment.Add(1);
                     }
                 }
 
@@ -154,33 +154,33 @@ namespace EquipmentLib
 
                     if (dSR <= 2.5E+9)
                     {
-                        this.lChannel.Add(Convert.ToInt32(1));
-                        this.lChannel.Add(Convert.ToInt32(2));
-                        this.lChannel.Add(Convert.ToInt32(3));
-                        this.lChannel.Add(Convert.ToInt32(4));
-                        this.lChannel.Add(Convert.ToInt32(5));
-                        this.lChannel.Add(Convert.ToInt32(6));
-                        this.lChannel.Add(Convert.ToInt32(7));
-                        this.lChannel.Add(Convert.ToInt32(8));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(2));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(2));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(2));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(2));
+                        this.lChannel.Add(1);
+                        this.lChannel.Add(2);
+                        this.lChannel.Add(3);
+                        this.lChannel.Add(4);
+                        this.lChannel.Add(5);
+                        this.lChannel.Add(6);
+                        this.lChannel.Add(7);
+                        this.lChannel.Add(8);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(2);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(2);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(2);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(2);
                     }
                     else
                     {
-                        this.lChannel.Add(Convert.ToInt32(1));
-                        this.lChannel.Add(Convert.ToInt32(3));
-                        this.lChannel.Add(Convert.ToInt32(5));
-                        this.lChannel.Add(Convert.ToInt32(7));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(1));
+                        this.lChannel.Add(1);
+                        this.lChannel.Add(3);
+                        this.lChannel.Add(5);
+                        this.lChannel.Add(7);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(1);
                     }
                 }
 
@@ -189,82 +189,82 @@ namespace EquipmentLib
 
                     if (dSR <= 2.5E+9)
                     {
-                        this.lChannel.Add(Convert.ToInt32(1));
-                        this.lChannel.Add(Convert.ToInt32(2));
-                        this.lChannel.Add(Convert.ToInt32(3));
-                        this.lChannel.Add(Convert.ToInt32(4));
-                        this.lChannel.Add(Convert.ToInt32(5));
-                        this.lChannel.Add(Convert.ToInt32(6));
-                        this.lChannel.Add(Convert.ToInt32(7));
-                        this.lChannel.Add(Convert.ToInt32(8));
-                        this.lChannel.Add(Convert.ToInt32(9));
-                        this.lChannel.Add(Convert.ToInt32(10));
-                        this.lChannel.Add(Convert.ToInt32(11));
-                        this.lChannel.Add(Convert.ToInt32(12));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(2));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(2));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(2));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(2));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(2));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(2));
+                        this.lChannel.Add(1);
+                        this.lChannel.Add(2);
+                        this.lChannel.Add(3);
+                        this.lChannel.Add(4);
+                        this.lChannel.Add(5);
+                        this.lChannel.Add(6);
+                        this.lChannel.Add(7);
+                        this.lChannel.Add(8);
+                        this.lChannel.Add(9);
+                        this.lChannel.Add(10);
+                        this.lChannel.Add(11);
+                        this.lChannel.Add(12);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(2);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(2);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(2);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(2);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(2);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(2);
                     }
                     else
                     {
-                        this.lChannel.Add(Convert.ToInt32(1));
-                        this.lChannel.Add(Convert.ToInt32(3));
-                        this.lChannel.Add(Convert.ToInt32(5));
-                        this.lChannel.Add(Convert.ToInt32(7));
-                        this.lChannel.Add(Convert.ToInt32(9));
-                        this.lChannel.Add(Convert.ToInt32(11));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(1));
-                        this.lSegment.Add(Convert.ToInt32(1));
+                        this.lChannel.Add(1);
+                        this.lChannel.Add(3);
+                        this.lChannel.Add(5);
+                        this.lChannel.Add(7);
+                        this.lChannel.Add(9);
+                        this.lChannel.Add(11);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(1);
+                        this.lSegment.Add(1);
                     }
                 }
 
                 else if (strModel.Contains("P9082"))
                 {
-                    this.lChannel.Add(Convert.ToInt32(1));
-                    this.lChannel.Add(Convert.ToInt32(2));
-                    this.lSegment.Add(Convert.ToInt32(1));
-                    this.lSegment.Add(Convert.ToInt32(1));
+                    this.lChannel.Add(1);
+                    this.lChannel.Add(2);
+                    this.lSegment.Add(1);
+                    this.lSegment.Add(1);
                 }
 
                 else if (strModel.Contains("P9084"))
                 {
-                    this.lChannel.Add(Convert.ToInt32(1));
-                    this.lChannel.Add(Convert.ToInt32(2));
-                    this.lChannel.Add(Convert.ToInt32(3));
-                    this.lChannel.Add(Convert.ToInt32(4));
-                    this.lSegment.Add(Convert.ToInt32(1));
-                    this.lSegment.Add(Convert.ToInt32(1));
-                    this.lSegment.Add(Convert.ToInt32(1));
-                    this.lSegment.Add(Convert.ToInt32(1));
+                    this.lChannel.Add(1);
+                    this.lChannel.Add(2);
+                    this.lChannel.Add(3);
+                    this.lChannel.Add(4);
+                    this.lSegment.Add(1);
+                    this.lSegment.Add(1);
+                    this.lSegment.Add(1);
+                    this.lSegment.Add(1);
                 }
 
                 else if (strModel.Contains("P9086"))
                 {
-                    this.lChannel.Add(Convert.ToInt32(1));
-                    this.lChannel.Add(Convert.ToInt32(2));
-                    this.lChannel.Add(Convert.ToInt32(3));
-                    this.lChannel.Add(Convert.ToInt32(4));
-                    this.lChannel.Add(Convert.ToInt32(5));
-                    this.lChannel.Add(Convert.ToInt32(6));
-                    this.lSegment.Add(Convert.ToInt32(1));
-                    this.lSegment.Add(Convert.ToInt32(1));
-                    this.lSegment.Add(Convert.ToInt32(1));
-                    this.lSegment.Add(Convert.ToInt32(1));
-                    this.lSegment.Add(Convert.ToInt32(1));
-                    this.lSegment.Add(Convert.ToInt32(1));
+                    this.lChannel.Add(1);
+                    this.lChannel.Add(2);
+                    this.lChannel.Add(3);
+                    this.lChannel.Add(4);
+                    this.lChannel.Add(5);
+                    this.lChannel.Add(6);
+                    this.lSegment.Add(1);
+                    this.lSegment.Add(1);
+                    this.lSegment.Add(1);
+                    this.lSegment.Add(1);
+                    this.lSegment.Add(1);
+                    this.lSegment.Add(1);
                 }
             
         }
