@@ -8,8 +8,6 @@ namespace EquipmentLib
 {
     public partial class AgilentInfiniVisionScope : Equipment, IOscilloscope
     {
-        // The VISA session and its connected flag are Equipment's.
-        private bool m_IsConnected { get { return du; } set { du = value; } }
         public void AutoScaleFast(string[] channels, double dFactor = 1.3, bool Express = false)
         {
             AutoScaleFast(channels, dFactor);

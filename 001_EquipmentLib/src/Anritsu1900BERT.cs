@@ -19,9 +19,6 @@ namespace EquipmentLib
     /// </summary>
     public class Anritsu1900BERT : Equipment, IBertScope, IGenericIO, IClockRecovery, IErrorDector
     {
-        // The VISA session and its connected flag are Equipment's.
-        private BRIVATRAVisaIO m_VisaObject { get { return dt; } }
-        private bool m_IsConnected { get { return du; } set { du = value; } }
         /// <summary>
         /// Slot of the synthesizer module, taken from the "SynthesizerSlot" property. It falls back
         /// to 2 when the property is missing or does not parse as an int. The other slot properties

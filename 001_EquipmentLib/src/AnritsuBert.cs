@@ -17,9 +17,6 @@ namespace EquipmentLib
     /// </summary>
     public class AnritsuBert : Equipment, IBertScope, IGenericIO, IClockRecovery, IErrorDector
     {
-        // The VISA session and its connected flag are Equipment's.
-        private BRIVATRAVisaIO m_VisaObject { get { return dt; } }
-        private bool m_IsConnected { get { return du; } set { du = value; } }
         public AnritsuBert()
         {
             this.TerminationChar = '\n';

@@ -10,9 +10,6 @@ namespace EquipmentLib
 
     public class AnritsuVISA : Equipment, IGenericIO
     {
-        // The VISA session and its connected flag are Equipment's.
-        private BRIVATRAVisaIO m_VisaObject { get { return dt; } }
-        private bool m_IsConnected { get { return du; } set { du = value; } }
         public override string GetInfo()
         {
             return this.Query("*idn?");

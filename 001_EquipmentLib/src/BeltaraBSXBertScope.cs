@@ -8,8 +8,6 @@ namespace EquipmentLib
 {
     public class BeltaraBSXBertScope : BeltaraBertScope, IBertScope, IGenericIO, IISIGenerator, IClockRecovery, IErrorDector, IEQSignalGenerator
     {
-        // The VISA session and its connected flag are Equipment's.
-        private BRIVATRAVisaIO m_VisaObject { get { return dt; } }
         public BeltaraBSXBertScope() : base()
         {
             TerminationChar = '\n';

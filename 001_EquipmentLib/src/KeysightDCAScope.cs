@@ -13,9 +13,6 @@ namespace EquipmentLib
 	IOscilloscope,
     IGenericIO
 	{
-		// The VISA session and its connected flag are Equipment's.
-		private BRIVATRAVisaIO m_VisaObject { get { return dt; } }
-		private bool m_IsConnected { get { return du; } set { du = value; } }
 
 		#region Variables Definitions
 		/// <summary>

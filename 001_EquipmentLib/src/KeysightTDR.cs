@@ -13,9 +13,6 @@ namespace EquipmentLib
     /// </summary>
     public class KeysightTDR : GeneralENA
     {
-        // The VISA session and its connected flag are Equipment's.
-        private BRIVATRAVisaIO m_VisaObject { get { return dt; } }
-        private bool m_IsConnected { get { return du; } set { du = value; } }
         public KeysightTDR() : base()
         {
 

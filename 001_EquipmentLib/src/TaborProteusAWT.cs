@@ -14,9 +14,6 @@ namespace EquipmentLib
     /// </summary>
     public class TaborProteusAWT : GenericVISA, IGenericIO
     {
-        // The VISA session and its connected flag are Equipment's.
-        private BRIVATRAVisaIO m_VisaObject { get { return dt; } }
-        private bool m_IsConnected { get { return du; } set { du = value; } }
         List<Int32> lSegment = new List<int>();
         List<Int32> lChannel = new List<int>();
         

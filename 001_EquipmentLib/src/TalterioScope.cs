@@ -12,9 +12,6 @@ namespace EquipmentLib
 {
     public partial class TalterioScope : Equipment, IOscilloscope, IGenericIO
     {
-        // The VISA session and its connected flag are Equipment's.
-        private BRIVATRAVisaIO m_VisaObject { get { return dt; } }
-        private bool m_IsConnected { get { return du; } set { du = value; } }
         /// <summary>
         /// The constructor of the TalterioScope class.
         /// </summary>

@@ -73,7 +73,7 @@ namespace AppFrameWork
 
         public bool IsConnected
         {
-            get { return du; }
+            get { return m_IsConnected; }
         }
 
         public string GetErrorString()
@@ -118,13 +118,13 @@ namespace AppFrameWork
         {
             try
             {
-                if (dt.VI != 0)
+                if (m_VisaObject.VI != 0)
                 {
-                    dt.Close();
-                    dt.VI = 0;
-                    dt.Sesssion = 0;
+                    m_VisaObject.Close();
+                    m_VisaObject.VI = 0;
+                    m_VisaObject.Sesssion = 0;
                 }
-                du = false;
+                m_IsConnected = false;
                 return true;
             }
             catch (Exception)

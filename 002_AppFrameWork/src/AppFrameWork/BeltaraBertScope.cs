@@ -17,7 +17,7 @@ namespace AppFrameWork
     public class BeltaraBertScope: Equipment,  IBertScope,IGenericIO,IISIGenerator, IClockRecovery,IErrorDector ,IEQSignalGenerator
     {
         // The connected flag is Equipment's.
-        private bool m_bConnected { get { return du; } set { du = value; } }
+        private bool m_bConnected { get { return m_IsConnected; } set { m_IsConnected = value; } }
         private bool DPPBind
         {
             get 
@@ -57,7 +57,7 @@ namespace AppFrameWork
         public override bool Connect()
         {
             bool ret = base.Connect();
-            dt.SetTimeOut(Timeout);
+            m_VisaObject.SetTimeOut(Timeout);
 
             return ret;
         }
@@ -127,9 +127,9 @@ namespace AppFrameWork
                 // Connect is called before every query, and it resets the session timeout as well.
                 Connect();
                 Thread.Sleep(20);
-                dt.WriteString(query);
+                m_VisaObject.WriteString(query);
                 Thread.Sleep(50);
-                responseString = dt.ReadString();
+                responseString = m_VisaObject.ReadString();
                 FWDebug.Print("Read:" + responseString);
                 // Error strings come back quoted. If the closing quote is missing, the reply was
                 // split across reads, so a single extra read is done.
@@ -140,7 +140,7 @@ namespace AppFrameWork
                         if(!responseString.Trim().EndsWith("\""))
                         {
                             FWDebug.Print("Incomplete response .read again");
-                            responseString = dt.ReadString();
+                            responseString = m_VisaObject.ReadString();
                             FWDebug.Print("Read:" + responseString);
                         }
                     }
@@ -159,12 +159,12 @@ namespace AppFrameWork
             {
                 // The session is closed and zeroed so that the retry inside Query reconnects from
                 // scratch.
-                if (dt.VI != 0 || dt.Sesssion != 0)
+                if (m_VisaObject.VI != 0 || m_VisaObject.Sesssion != 0)
                 {
                     m_bConnected = false;
-                    dt.Close();
-                    dt.VI = 0 ;
-                    dt.Sesssion = 0;
+                    m_VisaObject.Close();
+                    m_VisaObject.VI = 0 ;
+                    m_VisaObject.Sesssion = 0;
                 }
                 if (MessageBox.Show("Error: VISA communication is lost. Please Ok to retry, Cancel to exit", "VISA Error", MessageBoxButtons.OKCancel) == DialogResult.OK)
                 {
@@ -1053,11 +1053,11 @@ namespace AppFrameWork
             // The image is binary, so terminator handling is turned off and a short 500 ms timeout
             // marks the end of the data. The normal timeout is restored afterwards, but
             // termination stays disabled.
-            dt.SetTerminationEnabled(false);
-            dt.SetTimeOut(500);
-            dt.WriteString("FILE:GET <\"C:\\Temp\\BeltaraBertScope.png\">");
-            List<Byte> lstData =dt.ReadEndOfLine();
-            dt.SetTimeOut(Timeout);
+            m_VisaObject.SetTerminationEnabled(false);
+            m_VisaObject.SetTimeOut(500);
+            m_VisaObject.WriteString("FILE:GET <\"C:\\Temp\\BeltaraBertScope.png\">");
+            List<Byte> lstData =m_VisaObject.ReadEndOfLine();
+            m_VisaObject.SetTimeOut(Timeout);
             if (lstData == null)
             {
                 return "";

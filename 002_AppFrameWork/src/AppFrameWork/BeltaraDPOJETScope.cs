@@ -23,8 +23,8 @@ namespace AppFrameWork
     {
         private string m_ErrorString = "";     	    //holds error messages
         // The VISA session and its connected flag are Equipment's.
-        private BRIVATRAVisaIO DriverHandler { get { return dt; } }
-        private bool flagConnected { get { return du; } set { du = value; } }
+        private BRIVATRAVisaIO DriverHandler { get { return m_VisaObject; } }
+        private bool flagConnected { get { return m_IsConnected; } set { m_IsConnected = value; } }
 
         #region Constructor
 

@@ -19,8 +19,7 @@ namespace AppFrameWork
         }
 
         // The VISA session and its connected flag are Equipment's.
-        private BRIVATRAVisaIO session { get { return dt; } }
-        private bool m_IsConnected { get { return du; } set { du = value; } }
+        private BRIVATRAVisaIO session { get { return m_VisaObject; } }
 
         public IOscilloscopeHelper Helper
         {

@@ -11,8 +11,8 @@ namespace AppFrameWork
 {
     public class RnSOscilloscope : Equipment, IOscilloscope, IGenericIO
     {
-        private BRIVATRAVisaIO m_VisaObject = new BRIVATRAVisaIO();
-        private bool m_IsConnected = false;
+        private new BRIVATRAVisaIO m_VisaObject = new BRIVATRAVisaIO();
+        private new bool m_IsConnected = false;
         private bool m_isVisaSessionOpen = false;
         private int TIME_OUT = 120;
         private string m_ErrorString = "";

@@ -7,8 +7,8 @@ namespace AppFrameWork.EquipmentLib
     public class GenericVISA : AppFrameWork.TestEquipmentObj.Equipment, IGenericIO
     {
         // The VISA session and its connected flag are Equipment's.
-        BRIVATRAVisaIO LinkVisa { get { return dt; } }
-        bool isSimulMode { get { return du; } set { du = value; } }
+        BRIVATRAVisaIO LinkVisa { get { return m_VisaObject; } }
+        bool isSimulMode { get { return m_IsConnected; } set { m_IsConnected = value; } }
 
         #region IGenericIO Interface
         /// <summary>

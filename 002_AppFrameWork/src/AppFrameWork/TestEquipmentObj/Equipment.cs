@@ -57,10 +57,10 @@ namespace AppFrameWork.TestEquipmentObj
                 m_ScopeVendorInfo = value;
             }
         }
-        protected BRIVATRAVisaIO dt = new BRIVATRAVisaIO();
+        protected BRIVATRAVisaIO m_VisaObject = new BRIVATRAVisaIO();
         public int Timeout = 60000; //default to 60secs
         protected string m_strDefaultSavePath = "";
-        protected bool du = false;
+        protected bool m_IsConnected = false;
         protected char TerminationChar = '\n';
         protected string m_ResourceName = "TCPIP::INSTR";
         private bool UseProxy = false; // Use remote proxy
@@ -408,13 +408,13 @@ namespace AppFrameWork.TestEquipmentObj
                     return true;
                 }
                 this.Connect();
-                if (this.du)
+                if (this.m_IsConnected)
                 {
                     AppFrameWork.DebugConsole.FWDebug.Print(
                             "[Command][" + this.EquipmentName + "] "
                             + command.Trim('\n') + "\n"
                         );
-                    this.dt.WriteString(command);
+                    this.m_VisaObject.WriteString(command);
                 }
                 else
                     if (this.Connect())
@@ -423,7 +423,7 @@ namespace AppFrameWork.TestEquipmentObj
                             "[Command][" + this.EquipmentName + "] "
                             + command.Trim('\n') + "\n"
                         );
-                    this.dt.WriteString(command);
+                    this.m_VisaObject.WriteString(command);
                 }
                 else
                 {
@@ -433,12 +433,12 @@ namespace AppFrameWork.TestEquipmentObj
             catch (Exception e)
             {
                 lbResult = false;
-                if (this.dt.VI != 0 || this.dt.Sesssion != 0)
+                if (this.m_VisaObject.VI != 0 || this.m_VisaObject.Sesssion != 0)
                 {
-                    du = false;
-                    this.dt.Close();
-                    this.dt.VI = 0;
-                    this.dt.Sesssion = 0;                    
+                    m_IsConnected = false;
+                    this.m_VisaObject.Close();
+                    this.m_VisaObject.VI = 0;
+                    this.m_VisaObject.Sesssion = 0;                    
                 }
                 if (this.GetEquipmentProperty("PopUpOnError") == "False")
                 {
@@ -458,7 +458,7 @@ namespace AppFrameWork.TestEquipmentObj
             }
             finally
             {
-                if (this.dt.VI != 0 || this.dt.Sesssion != 0)
+                if (this.m_VisaObject.VI != 0 || this.m_VisaObject.Sesssion != 0)
                 {
                 }
             }
@@ -475,9 +475,9 @@ namespace AppFrameWork.TestEquipmentObj
             try
             {
                 this.Connect();
-                if (this.du)
+                if (this.m_IsConnected)
                 {
-                    response = this.dt.ReadString();
+                    response = this.m_VisaObject.ReadString();
                 }
                 else
                 {
@@ -488,12 +488,12 @@ namespace AppFrameWork.TestEquipmentObj
             catch (Exception e)
             {
                 lbResult = false;
-                if (this.dt.VI != 0 || this.dt.Sesssion != 0)
+                if (this.m_VisaObject.VI != 0 || this.m_VisaObject.Sesssion != 0)
                 {
-                    this.dt.Close();
-                    du = false;
-                    this.dt.VI = 0;
-                    this.dt.Sesssion = 0;
+                    this.m_VisaObject.Close();
+                    m_IsConnected = false;
+                    this.m_VisaObject.VI = 0;
+                    this.m_VisaObject.Sesssion = 0;
                 }
             }
             finally
@@ -633,11 +633,11 @@ namespace AppFrameWork.TestEquipmentObj
         {
             try
             {
-                if (this.dt != null)
+                if (this.m_VisaObject != null)
                 {
-                    du = false;
-                    this.dt.Close();
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(dt);
+                    m_IsConnected = false;
+                    this.m_VisaObject.Close();
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(m_VisaObject);
                 }
             }
             catch (System.Exception x)
@@ -655,10 +655,10 @@ namespace AppFrameWork.TestEquipmentObj
                 }
                 if (this.m_ResourceName.StartsWith("https://"))
                 {
-                    this.du = true;
+                    this.m_IsConnected = true;
                     return true;
                 }
-                if (this.du)
+                if (this.m_IsConnected)
                     return true;
                 try
                 {
@@ -668,27 +668,27 @@ namespace AppFrameWork.TestEquipmentObj
                 {
 
                 }
-                if (this.dt.Open(this.m_ResourceName, AccessMode.NO_LOCK
+                if (this.m_VisaObject.Open(this.m_ResourceName, AccessMode.NO_LOCK
                     , this.Timeout
                     ) == 0)
                 {
-                    if ((this.dt.VI != 0))
+                    if ((this.m_VisaObject.VI != 0))
                     {
-                        this.dt.SetTerminationEnabled(true);
-                        this.dt.SetTerminationChar(this.TerminationChar);
-                        this.dt.SetTimeOut(this.Timeout);
-                        du = true;
+                        this.m_VisaObject.SetTerminationEnabled(true);
+                        this.m_VisaObject.SetTerminationChar(this.TerminationChar);
+                        this.m_VisaObject.SetTimeOut(this.Timeout);
+                        m_IsConnected = true;
                     }
                     else
                     {
-                        du = false;
+                        m_IsConnected = false;
                     }
                 }
                 else
                 {
-                    du = false;
+                    m_IsConnected = false;
                 }
-                return du;
+                return m_IsConnected;
             }
             catch (Exception e)
             {
@@ -707,7 +707,7 @@ namespace AppFrameWork.TestEquipmentObj
                 List<byte> rnByte = null; ;
                 AppFrameWork.DebugConsole.FWDebug.Print("Reading Binary\n");
                 this.Connect();
-                rnByte = this.dt.ReadBinary();
+                rnByte = this.m_VisaObject.ReadBinary();
                 if (rnByte != null)
                 {
 
@@ -717,18 +717,18 @@ namespace AppFrameWork.TestEquipmentObj
             }
             catch (Exception e)
             {
-                if (this.dt.VI != 0 || this.dt.Sesssion != 0)
+                if (this.m_VisaObject.VI != 0 || this.m_VisaObject.Sesssion != 0)
                 {
-                    this.dt.Close();
-                    du = false;
-                    this.dt.VI = 0;
-                    this.dt.Sesssion = 0;
+                    this.m_VisaObject.Close();
+                    m_IsConnected = false;
+                    this.m_VisaObject.VI = 0;
+                    this.m_VisaObject.Sesssion = 0;
                 }
                 throw new AppFrameworkException("Read Binary Error: " + e.Message);
             }
             finally
             {
-                if (this.dt.VI != 0)
+                if (this.m_VisaObject.VI != 0)
                 {
                 }
             }
@@ -784,8 +784,8 @@ namespace AppFrameWork.TestEquipmentObj
                     + query.Trim('\n') + "\n"
                     );
                 this.Connect();
-                this.dt.Clear();
-                this.dt.WriteString(query);
+                this.m_VisaObject.Clear();
+                this.m_VisaObject.WriteString(query);
                 int nSleepTime = 30;
                 try
                 {
@@ -797,7 +797,7 @@ namespace AppFrameWork.TestEquipmentObj
 
                 }
                 System.Threading.Thread.Sleep(nSleepTime);
-                strResponse = this.dt.ReadString();
+                strResponse = this.m_VisaObject.ReadString();
                 FWDebug.Print(
                     "[Response][" + this.EquipmentName + "] "
                     + strResponse.Trim('\n') + "\n"
@@ -811,13 +811,13 @@ namespace AppFrameWork.TestEquipmentObj
             }
             catch (Exception e)
             {                
-                du = false;
-                if (this.dt.VI != 0 || this.dt.Sesssion != 0)
+                m_IsConnected = false;
+                if (this.m_VisaObject.VI != 0 || this.m_VisaObject.Sesssion != 0)
                 {
-                    this.dt.Close();
-                    this.dt.VI = 0;
-                    this.dt.Sesssion = 0;
-                    du = false;
+                    this.m_VisaObject.Close();
+                    this.m_VisaObject.VI = 0;
+                    this.m_VisaObject.Sesssion = 0;
+                    m_IsConnected = false;
                 }
                 if (this.GetEquipmentProperty("PopUpOnError") == "False")
                 {
@@ -838,7 +838,7 @@ namespace AppFrameWork.TestEquipmentObj
             }
             finally
             {
-                if (this.dt.VI != 0)
+                if (this.m_VisaObject.VI != 0)
                 {
                 }
             }
