@@ -6,9 +6,8 @@ namespace AppFrameWork.EquipmentLib
 {
     public class GenericVISA : AppFrameWork.TestEquipmentObj.Equipment, IGenericIO
     {
-        // The VISA session and its connected flag are Equipment's.
+        // The VISA session is Equipment's.
         BRIVATRAVisaIO LinkVisa { get { return m_VisaObject; } }
-        bool isSimulMode { get { return m_IsConnected; } set { m_IsConnected = value; } }
 
         #region IGenericIO Interface
         /// <summary>
@@ -33,7 +32,7 @@ namespace AppFrameWork.EquipmentLib
                 }
                 // In simulation mode the write is attempted even if the second Connect result is
                 // never checked. Otherwise a failed Connect returns false with nothing sent.
-                if (isSimulMode)
+                if (m_IsConnected)
                 {
                     FWDebug.Print("[command][" + EquipmentName + "] " + command.Trim('\n') + "\n");
                     LinkVisa.WriteString(command);
@@ -67,7 +66,7 @@ namespace AppFrameWork.EquipmentLib
                 flag = false;
                 if (LinkVisa.VI != 0 || LinkVisa.Sesssion != 0)
                 {
-                    isSimulMode = false;
+                    m_IsConnected = false;
                     LinkVisa.Close();
                     LinkVisa.VI = 0;
                     LinkVisa.Sesssion = 0;
@@ -97,7 +96,7 @@ namespace AppFrameWork.EquipmentLib
                     LinkVisa.Close();
                     LinkVisa.VI = 0;
                     LinkVisa.Sesssion = 0;
-                    isSimulMode = false;
+                    m_IsConnected = false;
                 }
             }
             return flag;
@@ -151,13 +150,13 @@ namespace AppFrameWork.EquipmentLib
             }
             catch (Exception e)
             {
-                isSimulMode = false;
+                m_IsConnected = false;
                 if (LinkVisa.VI != 0 || LinkVisa.Sesssion != 0)
                 {
                     LinkVisa.Close();
                     LinkVisa.VI = 0;
                     LinkVisa.Sesssion = 0;
-                    isSimulMode = false;
+                    m_IsConnected = false;
                 }
                 string msg = GetEquipmentProperty("ConnectionErrorMessage");
                 if (String.IsNullOrEmpty(msg))
@@ -186,7 +185,7 @@ namespace AppFrameWork.EquipmentLib
                     LinkVisa.Close();
                     LinkVisa.VI = 0;
                     LinkVisa.Sesssion = 0;
-                    isSimulMode = false;
+                    m_IsConnected = false;
                 }
             }
         }
@@ -201,7 +200,7 @@ namespace AppFrameWork.EquipmentLib
             {
                 Connect();
 
-                if (isSimulMode)
+                if (m_IsConnected)
                 {
                     LinkVisa.WriteString(cmd);
                     LinkVisa.WriteByte(data);
@@ -231,7 +230,7 @@ namespace AppFrameWork.EquipmentLib
                 flag = false;
                 if (LinkVisa.VI != 0 || LinkVisa.Sesssion != 0)
                 {
-                    isSimulMode = false;
+                    m_IsConnected = false;
                     LinkVisa.Close();
                     LinkVisa.VI = 0;
                     LinkVisa.Sesssion = 0;
@@ -268,7 +267,7 @@ namespace AppFrameWork.EquipmentLib
                     LinkVisa.Close();
                     LinkVisa.VI = 0;
                     LinkVisa.Sesssion = 0;
-                    isSimulMode = false;
+                    m_IsConnected = false;
                 }
             }
             return flag;
