@@ -66,6 +66,17 @@ namespace Tests
                     scope.WriteCmd(":MEAS:RESULTS Name=VAMP,Current=0.4,Mean=0.5,Name=FREQ,Current=2E9,Mean=1E9");
                     Assert.Equal(0.5, ((IOscilloscope)scope).GetMeasurementByStats("VAMP", "MEAN"));
                 }
+
+                // A PAM3 BERT whose instrument takes the USB4_4 standard, asked for 20 Gbaud.
+                using (ScpiResponder instrument = new ScpiResponder("ANRITSU,MP1900A,6200000000,1.00").Start())
+                {
+                    FWAppObj.SetProperty("BERTLib", "Anritsu1900PAM3Bert");
+                    FWAppObj.SetProperty("BERTEquipmentAddress", "TCPIP0::127.0.0.1::" + instrument.Port + "::SOCKET");
+                    Equipment pam3 = Equipment.GetEquipment("BERT");
+
+                    pam3.GetType().GetMethod("SetDataRate", new[] { typeof(string), typeof(double) }).Invoke(pam3, new object[] { "5", 20.0 });
+                    Assert.Equal("20", instrument.GetValue(":OUTPut:PAM4:SRATe"));
+                }
             }
             finally
             {

@@ -350,9 +350,9 @@ namespace EquipmentLib
             {
                 WriteCmd(":UENTry:ID 1;:MODule:ID " + strModule+";:PORT:ID 1");
             }
-            // An exact 12.8 sets the symbol rate directly. Values below 100 are taken as already
-            // in Gbaud, and larger values are taken as Hz and divided by 1e9.
-            if(dDataRate==12.8)
+            // Any rate but an exact 12.8 sets the symbol rate directly. Values below 100 are taken
+            // as already in Gbaud, and larger values are taken as Hz and divided by 1e9.
+            if(dDataRate!=12.8)
             {
                 if (dDataRate < 100.0)
                 {
