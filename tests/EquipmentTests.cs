@@ -77,6 +77,21 @@ namespace Tests
                     pam3.GetType().GetMethod("SetDataRate", new[] { typeof(string), typeof(double) }).Invoke(pam3, new object[] { "5", 20.0 });
                     Assert.Equal("20", instrument.GetValue(":OUTPut:PAM4:SRATe"));
                 }
+
+                // ISI asked for as a trace length that one cascade file gives alone.
+                foreach (string awgLib in new[] { "DPBeltaraAWG", "BeltaraAWG" })
+                    using (ScpiResponder instrument = new ScpiResponder("TEKTRONIX,AWG70002A,B000000,FV:6.0").Start())
+                    {
+                        FWAppObj.SetProperty("AWGLib", awgLib);
+                        FWAppObj.SetProperty("AWGEquipmentAddress", "TCPIP0::127.0.0.1::" + instrument.Port + "::SOCKET");
+                        Equipment awg = Equipment.GetEquipment("AWG");
+                        awg.GetType().GetMethod("CreateISISettingsTable").Invoke(awg, null);
+
+                        ((IISIGenerator)awg).SetISI(12);
+                        Assert.Equal(12, ((IISIGenerator)awg).GetISI());
+                        Assert.EndsWith("\\SParameters\\12inISITrace.s4p\"", instrument.GetValue("SXPRESS:SPARAM:CASCADE:FILE1:NAME"));
+                        Assert.Equal("0", instrument.GetValue("SXPRESS:SPARAM:CASCADE:FILE2:ENABLE"));
+                    }
             }
             finally
             {

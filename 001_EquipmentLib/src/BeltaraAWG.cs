@@ -364,22 +364,21 @@ namespace EquipmentLib
         }
         
         /// <summary>
-        /// The ISI value is mapped to a table index in half steps: 12.3 becomes index 24 and is
-        /// reported as 12.0. The index is clamped to 0 to 200, so lFinalFile must already hold at
-        /// least index+1 entries from CreateISISettingsTable.
+        /// The ISI value is mapped to the table index whose total in lFinalTrace is nearest it:
+        /// 12.3 becomes the index of 12.1 and is reported as 12.1. lFinalFile must already hold at
+        /// least one entry from CreateISISettingsTable.
         /// </summary>
         public void SetISI(double dISI)
         {
-            int index = (int)(dISI*2);
-            if (index > 200)
+            int index = 0;
+            for (int i = 1; i < lFinalTrace.Count; i++)
             {
-                index = 200;
+                if (Math.Abs(lFinalTrace[i] - dISI) < Math.Abs(lFinalTrace[index] - dISI))
+                {
+                    index = i;
+                }
             }
-            if (index <= 0)
-            {
-                index = 0;
-            }
-            dCurrentISI = ((double)index) / (double)2;
+            dCurrentISI = lFinalTrace[index];
             List<string> strFiles = lFinalFile[index];
             WriteCmd("SXPRESS:SPARAM:ENABLE 1");
             WriteCmd("SXPRESS:SPARAM:CASCADE:ENABLE 1");

@@ -320,20 +320,19 @@ namespace EquipmentLib
         }
         public void SetISI(double dISI)
         {
-            // ISI is stepped in half units. The value is doubled and truncated, then clamped to
-            // 0..200 and used as a row of lFinalFile. For example, 12.7 gives row 25, which reads
-            // back as 12.5. The table must hold at least iIndex+1 rows or the lookup throws.
-            int iIndex = (int)(dISI * 2);
-            if (iIndex > 200)
+            // The row of lFinalFile is the one whose total in lFinalTrace is nearest the requested
+            // ISI. For example, 11.9 gives the row of 12 (the 12inISITrace file alone), which reads
+            // back as 12. The table must hold at least one row or the lookup throws.
+            int iIndex = 0;
+            for (int i = 1; i < lFinalTrace.Count; i++)
             {
-                iIndex = 200;
+                if (Math.Abs(lFinalTrace[i] - dISI) < Math.Abs(lFinalTrace[iIndex] - dISI))
+                {
+                    iIndex = i;
+                }
             }
-            if (iIndex <= 0)
-            {
-                iIndex = 0;
-            }
-            // The stored ISI is the quantized value (row / 2), not the value the caller asked for.
-            dCurrentISI = iIndex / 2.0f;
+            // The stored ISI is that row's total, not the value the caller asked for.
+            dCurrentISI = lFinalTrace[iIndex];
             List<string> lISITraceFile = lFinalFile[iIndex];
             WriteCmd("SXPRESS:SPARAM:ENABLE 1");
             WriteCmd("SXPRESS:SPARAM:CASCADE:ENABLE 1");
