@@ -35,14 +35,14 @@ namespace EquipmentLib
             WriteCmd("Volt " + dVoltage.ToString("F4"));
         }
         /// <summary>
-        /// Output enable is sent before the current so the channel is on when the new current limit
-        /// applies.
+        /// The current is sent before the output enable, so a channel that this switches on starts
+        /// with the new current limit, not the old one.
         /// </summary>
         public void SetCurrent(int iChannel, double dCurrent)
         {
             WriteCmd("INSTrument:SELect ch" + iChannel.ToString());
-            WriteCmd("OUTPut:ENABle 1");
             WriteCmd("Curr " + dCurrent.ToString("F4"));
+            WriteCmd("OUTPut:ENABle 1");
         }
 
         public double GetCurrent(int iChannel)
