@@ -359,15 +359,15 @@ namespace EquipmentLib
 
         #endregion
         /// <summary>
-        /// Scales by 10^decimals and truncates, then takes the low 16 bits big-endian: 2.5 with 1
-        /// decimal gives 25, chars 0x00 0x19.
+        /// Scales by 10^decimals and rounds to the nearest integer, then takes the low 16 bits
+        /// big-endian: 2.5 with 1 decimal gives 25, chars 0x00 0x19.
         /// </summary>
         private string _numToTwoByteString(double value, int numberOfDecimals)
         {
             int multiplier = (int)(1.0 * Math.Pow(10.0, numberOfDecimals));
             // Values past 16 bits wrap silently since only the two low bytes are kept; negatives
             // give their two's-complement bytes.
-            int valueOffset = (int)(value * multiplier);
+            int valueOffset = (int)Math.Round(value * multiplier);
 
             Byte[] payLoad = new Byte[2];
             payLoad[0] = (Byte)(valueOffset >> 8);
