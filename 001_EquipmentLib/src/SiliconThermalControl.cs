@@ -118,9 +118,9 @@ namespace EquipmentLib
             {
 
                 qCurrentTemperature = ReadTemperature();
-                // The setpoint is only sent when the reading is more than 0.1 off.
-                if (Math.Abs(dExpectedTemp - qCurrentTemperature) > 0.1)
-                    SetTemperature(dExpectedTemp);
+                // The setpoint is sent even when the reading is near the target, as the setpoint
+                // may still hold an earlier value.
+                SetTemperature(dExpectedTemp);
 
                 while (!(bFinish))
                 {

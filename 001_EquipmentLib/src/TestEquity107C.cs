@@ -68,11 +68,9 @@ namespace EquipmentLib
                  //Get Current temperature
                  dCurrTemp = ReadTemperature();
 
-                 //If current temperature is different than expected then set the expected temperature
-                 if (Math.Abs(dExpectedTemp - dCurrTemp) > 0.1)
-                 {
-                     SetTemperature(dExpectedTemp);
-                 }
+                 //Set the expected temperature even when the current one is near it, as the
+                 //setpoint may still hold an earlier value
+                 SetTemperature(dExpectedTemp);
 
                  // There is no timeout here; the loop ends only on a match or an exception, such
                  // as a user cancel raised by SetCheckCancelPoint.
