@@ -78,6 +78,19 @@ namespace Tests
                     Assert.Equal("20", instrument.GetValue(":OUTPut:PAM4:SRATe"));
                 }
 
+                // De-emphasis and preshoot set in percent read back in percent.
+                using (ScpiResponder instrument = new ScpiResponder("ANRITSU,MP1900A,6200000000,1.00").Start())
+                {
+                    FWAppObj.SetProperty("BERTLib", "Anritsu1900Bert");
+                    FWAppObj.SetProperty("BERTEquipmentAddress", "TCPIP0::127.0.0.1::" + instrument.Port + "::SOCKET");
+                    IBertScope anritsu = (IBertScope)Equipment.GetEquipment("BERT");
+
+                    anritsu.SetDeEmphasis(50);
+                    anritsu.SetPreShoot(80);
+                    Assert.Equal(50, anritsu.GetCurrentDeEmphasis(), 6);
+                    Assert.Equal(80, anritsu.GetCurrentPreShoot(), 6);
+                }
+
                 // ISI asked for as a trace length that one cascade file gives alone.
                 foreach (string awgLib in new[] { "DPBeltaraAWG", "BeltaraAWG" })
                     using (ScpiResponder instrument = new ScpiResponder("TEKTRONIX,AWG70002A,B000000,FV:6.0").Start())

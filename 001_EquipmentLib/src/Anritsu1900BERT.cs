@@ -1294,14 +1294,14 @@ namespace EquipmentLib
         }
 
         /// <summary>
-        /// This applies 10^(dB/100), while SetDeEmphasis converts with 20·log10. The two
-        /// conversions do not invert each other.
+        /// This gives the percent 100·10^(dB/20), the inverse of SetDeEmphasis, which converts
+        /// with 20·log10(percent/100). For example, −6.02 dB gives 50.
         /// </summary>
         public double GetCurrentDeEmphasis()
         {
             double dDBValue = GetCurrentDeEmphasisInDB();
 
-            return Math.Pow(10, dDBValue / 100);
+            return 100 * Math.Pow(10, dDBValue / 20);
         }
 
         /// <summary>
@@ -1390,7 +1390,7 @@ namespace EquipmentLib
         {
             double dDBValue = GetCurrentPreShootInDB();
 
-            return Math.Pow(10, dDBValue / 100);
+            return 100 * Math.Pow(10, dDBValue / 20);
         }
 
         /// <summary>
