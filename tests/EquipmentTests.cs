@@ -10,7 +10,7 @@ namespace Tests
     /// <summary>
     /// The equipment scan over the built EquipmentLib folder, run by the program's start, then
     /// drivers created from it by Equipment.GetEquipment as the Equipment Setup panel does: the
-    /// simulated BERT, and a VISA scope driver against the SCPI instrument stand-in.
+    /// simulated BERT, and VISA scope, BERT and AWG drivers against the SCPI instrument stand-in.
     /// </summary>
     public class EquipmentTests
     {
