@@ -99,5 +99,30 @@ namespace Tests
             // Only the Stop step clears NextToExecute: the run went through the loop to the end.
             Assert.Null(next);
         }
+
+        [Fact]
+        public void VariableFileIsReadThroughItsSharedRoot()
+        {
+            string file = Path.Combine(Path.GetTempPath(), "appvar-" + Guid.NewGuid().ToString("N") + ".xml");
+            string other = file + ".2.xml";
+            File.WriteAllText(file, "<VAR><Gain Value=\"3\" /></VAR>");
+            File.WriteAllText(other, "<VAR><Gain Value=\"5\" /></VAR>");
+            try
+            {
+                Type appVar = typeof(Main).Assembly.GetType("RunScript.XmlDocument.AppVAR");
+                appVar.GetProperty("XMLFile").SetValue(null, file);
+                CXMLChild root = (CXMLChild)appVar.GetMethod("GetInstance").Invoke(null, null);
+                Assert.Equal("3", root.get_Childs("Gain", 0).get_Attributes("Value"));
+                // Another file set later is the one read.
+                appVar.GetProperty("XMLFile").SetValue(null, other);
+                root = (CXMLChild)appVar.GetMethod("GetInstance").Invoke(null, null);
+                Assert.Equal("5", root.get_Childs("Gain", 0).get_Attributes("Value"));
+            }
+            finally
+            {
+                File.Delete(file);
+                File.Delete(other);
+            }
+        }
     }
 }

@@ -1,12 +1,15 @@
 namespace RunScript.XmlDocument
 {
     /// <summary>
-    /// Holds the path of the variable file as a static setting.
+    /// Shared access to the variable file, loaded on the first GetInstance after its path is set.
     /// </summary>
     class AppVAR
     {
         public AppVAR()
         {
+            XMLDocument = new RunScript.CXMLDocument(strXMLName);
+            XMLDocument.Load(strXMLFile);
+            XMLChild = XMLDocument.XMLRoot;
         }
 
         private static AppVAR instance = null;
@@ -26,7 +29,7 @@ namespace RunScript.XmlDocument
 
         #region Property
         /// <summary>
-        /// Unlike AppXML, setting the path does not reset the cached root.
+        /// As in AppXML, setting the path makes the next GetInstance load it again.
         /// </summary>
         public static string XMLFile
         {
@@ -34,6 +37,7 @@ namespace RunScript.XmlDocument
             set
             {
                 strXMLFile = value;
+                XMLChild = null;
             }
         }
         #endregion
