@@ -81,6 +81,8 @@ namespace Tests
             PropertyBag bag = host.PropertyBag;
             string value = "1,5\r\nmV";
             bag.AddProperty("Amplitude", new AppProperty("Amplitude", value, PropertyType.STRING, false, null));
+            string folder = @"C:\Data\root\new";   // a backslash before r or n stays a backslash
+            bag.AddProperty("Folder", new AppProperty("Folder", folder, PropertyType.STRING, false, null));
             bag.AddProperty("ACTIVE_APP", new AppProperty("ACTIVE_APP", "Other", PropertyType.STRING, false, null));
             bag.AddProperty("Extra", new AppProperty("Extra", "x", PropertyType.STRING, false, null));
             string file = Path.Combine(work, "props.txt");
@@ -89,11 +91,13 @@ namespace Tests
             File.AppendAllText(file, "Amplitude,9,STRING,False,,,,\n");
 
             bag.UpdateProperty("Amplitude", "0");
+            bag.UpdateProperty("Folder", "0");
             bag.UpdateProperty("ACTIVE_APP", "Mine");
             bag.RemoveProperty("Extra");
             Assert.True(bag.RecallProperty(file));
 
             Assert.Equal(value, bag.GetValue("Amplitude"));
+            Assert.Equal(folder, bag.GetValue("Folder"));
             Assert.Equal("Mine", bag.GetValue("ACTIVE_APP"));   // never taken from a property file
             Assert.False(bag.IsExists("Extra"));                 // unknown names are not added
             Assert.False(FWAppObj.LoadingProperties);

@@ -460,7 +460,7 @@ namespace AppFrameWork
                             continue;
                         string strPropValue = pair.Value.Value;
                         if(!string.IsNullOrEmpty(pair.Value.Value))
-                            strPropValue = pair.Value.Value.Replace("\r", "\\r").Replace("\n", "\\n").Replace(",", "\\&comma");
+                            strPropValue = pair.Value.Value.Replace("\\", "\\&bslash").Replace("\r", "\\r").Replace("\n", "\\n").Replace(",", "\\&comma");
                         string strValue = pair.Key + "," + strPropValue + "," + pair.Value.Type.ToString() + "," + pair.Value.Validate.ToString() + "," + pair.Value.Min.ToString() + "," + pair.Value.Max.ToString() + "," + pair.Value.Default.ToString() + "," + pair.Value.FormatString.ToString();
                         sw.WriteLine(strValue);
                     }
@@ -593,8 +593,8 @@ namespace AppFrameWork
                                     if (!string.IsNullOrEmpty(arrLine[1]))
                                     {
                                         // Reverses the escaping done by SaveProperty; "\r" and
-                                        // "\n" are restored before commas.
-                                        aProp.Value = arrLine[1].Replace("\\r", "\r").Replace("\\n", "\n").Replace("\\,", ",").Replace("\\&comma", ",");
+                                        // "\n" are restored before commas, and backslashes last.
+                                        aProp.Value = arrLine[1].Replace("\\r", "\r").Replace("\\n", "\n").Replace("\\,", ",").Replace("\\&comma", ",").Replace("\\&bslash", "\\");
                                     }
                                     else
                                         aProp.Value = arrLine[1];
