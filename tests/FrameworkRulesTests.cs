@@ -104,6 +104,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ListControlKeepsItsPropertyInStepWithTheSelection()
+        {
+            Host host = (Host)FormatterServices.GetUninitializedObject(typeof(Host));
+            host.PropertyBag = new PropertyBag();
+            FWAppObj.FWHost = host;
+            AppFrameWork.ControlObjects.CustFWListBox list = new AppFrameWork.ControlObjects.CustFWListBox { Name = "Lane" };
+            host.PropertyBag.AddProperty("Lane", new AppProperty("Lane", "", PropertyType.CONTROL, false, list));
+            list.Items.AddRange(new object[] { "0", "1" });
+            list.SelectedIndex = 1;
+            Assert.Equal("1", host.PropertyBag.GetValue("Lane"));
+            list.SelectedIndex = -1;   // the selection cleared
+            Assert.Equal("", host.PropertyBag.GetValue("Lane"));
+        }
+
+        [Fact]
         public void ActiveAppFileGivesBackTheAppAndProjectTheHostReopens()
         {
             string dir = FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData";

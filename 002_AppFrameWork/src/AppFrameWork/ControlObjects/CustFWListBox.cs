@@ -287,9 +287,8 @@ namespace AppFrameWork.ControlObjects
         }
 
         /// <summary>
-        /// Items[SelectedIndex] throws when SelectedIndex is -1, such as after the selection is
-        /// cleared. Handlers run on every index change, including ones made from
-        /// UpdateControlValue.
+        /// A cleared selection (SelectedIndex -1) stores an empty value. Handlers run on every
+        /// index change, including ones made from UpdateControlValue.
         /// </summary>
         protected override void OnSelectedIndexChanged(EventArgs e)
 		{
@@ -300,7 +299,7 @@ namespace AppFrameWork.ControlObjects
                 {
                     FWAppObj.FWHost.PropertyBag.UpdateProperty(this.Name,
                         new AppProperty(this.Name,
-                        Items[this.SelectedIndex].ToString(),
+                        this.SelectedIndex == -1 ? "" : Items[this.SelectedIndex].ToString(),
                         PropertyType.CONTROL, false, this));
                 }
             }
