@@ -404,9 +404,8 @@ namespace AppFrameWork
                 // is held between log calls.
                 m_DebugLogWriter.Close();
 
-                // This first plot control gets the screen-capture handler, but
-                // GetElementHostForPlotControl replaces m_PlotControl with a new instance that is
-                // not wired to it.
+                // The plot control gets the screen-capture handler here, and again each time
+                // GetElementHostForPlotControl replaces it with a new one.
                 // The WPF plot is created in its own method: where WPF can't be loaded (Mono) the
                 // call fails on its own and the host works without the plot.
                 try
@@ -558,7 +557,7 @@ namespace AppFrameWork
                 // A 10 percent opaque black brush darkens the plot background only slightly, so
                 // the black ElementHost behind it stays dominant.
                 solid.Opacity = 0.1;
-                m_PlotControl = new WPFUC_SignalPlot(this);
+                CreatePlotControl();
                 PlotControl.InstantiateObject(400, 200);
                 PlotControl.Background = solid;
 
