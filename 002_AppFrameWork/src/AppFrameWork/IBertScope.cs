@@ -35,7 +35,7 @@ namespace AppFrameWork
         [RunScriptAttribute(true)]
         [MethodDescription(new string[] { "SetSjFrequency", "Sets BERT SJ frequency", "dSjFrequency:double" })]
         void SetSjFrequency(double dSjFrequency);
-        [RxCalParam("SjFrequency", "SJ2 Frequency", "Hz", "Set" )]
+        [RxCalParam("Sj2Frequency", "SJ2 Frequency", "Hz", "Set" )]
         [RunScriptAttribute(true)]
         [MethodDescription(new string[] { "SetSj2Frequency", "Sets BUJ Frequency on BERT", "dSjFrequency:double" })]
         void SetSj2Frequency(double dSjFrequency);
