@@ -6,6 +6,8 @@ using System.Reflection;
 using System.Windows.Forms;
 using AppFrameWork;
 using AppFrameWork.ReportModuleObj;
+using AppFrameWork.ReportModuleObj.Beta_Impl_Files;
+using AppFrameWork.TestConditionsObj;
 using AppFrameWork.TestListObj;
 using Xunit;
 
@@ -76,6 +78,32 @@ namespace Tests
                 if (form != null)
                     form.Close();
                 FWAppObj.FWHost = previous;
+            }
+        }
+
+        [Fact]
+        public void DeleteResultsDialogKeepsOnlyTheResultsOfTheTickedCondition()
+        {
+            // "Hot" is also in the test name and in the longer condition "Hotter".
+            Func<string, ResultsContainer> result = condition => new ResultsContainer { TestName = "Hot Plug", TestTag = "HP", IsConditional = true,
+                Condition = new ConditionIteration { lTestVars = new List<TestVar> { new TestVar { Variable = condition } } } };
+            List<ResultsContainer> previous = ResultReport.AllResults.listResults;
+            ResultReport.AllResults.listResults = new List<ResultsContainer> { result("Hot"), result("Cold"), result("Hotter") };
+            try
+            {
+                using (DetailedDeleteResultsDlg dialog = new DetailedDeleteResultsDlg(new TestNode { TestNodeName = "Hot Plug", Tag = "HP" }))
+                {
+                    BindingFlags field = BindingFlags.Instance | BindingFlags.NonPublic;
+                    CheckedListBox conditions = (CheckedListBox)typeof(DetailedDeleteResultsDlg).GetField("clistbox_Conditions", field).GetValue(dialog);
+                    ListView results = (ListView)typeof(DetailedDeleteResultsDlg).GetField("listViewResults", field).GetValue(dialog);
+                    conditions.SetItemChecked(conditions.Items.IndexOf("Hot"), true);
+                    typeof(DetailedDeleteResultsDlg).GetMethod("clistbox_Conditions_SelectedIndexChanged", field).Invoke(dialog, new object[] { conditions, EventArgs.Empty });
+                    Assert.Equal(new[] { "Hot Plug (Hot)" }, results.Items.Cast<ListViewItem>().Select(i => i.Text));
+                }
+            }
+            finally
+            {
+                ResultReport.AllResults.listResults = previous;
             }
         }
     }

@@ -259,16 +259,16 @@ namespace AppFrameWork.ReportModuleObj.Beta_Impl_Files
             {
                 FilteredConditions.Add(name.ToString());
             }
-            // An item is removed when its text lacks any one of the ticked conditions, so several
-            // ticks narrow the list to items containing all of them. The match is a substring test
-            // on the item text, and that text includes the test name.
+            // An item is removed when its result's condition lacks any one of the ticked
+            // conditions, so several ticks narrow the list to items having all of them. Each
+            // condition part is matched whole, as PopulateTestList split it.
             List<ListViewItem> finalremoveList = new List<ListViewItem>();
             foreach (string name in FilteredConditions)
             {
                 for (int i = 0; i < this.listViewResults.Items.Count; i++)
                 {
-                    string text = this.listViewResults.Items[i].Text;
-                    if (!text.Contains(name))
+                    ResultsContainer result = (ResultsContainer)this.listViewResults.Items[i].Tag;
+                    if (!result.IsConditional || !result.Condition.ToString().Split(',').Contains(name))
                     {
                         finalremoveList.Add(this.listViewResults.Items[i]);
 
