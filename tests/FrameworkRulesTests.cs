@@ -277,6 +277,25 @@ namespace Tests
         }
 
         [Fact]
+        public void IsfSamplesOfTwoAndFourBytesAreSignedInTheByteOrderOfTheHeader()
+        {
+            FWAppObj.FWHost = new Host { DelegateStatus = delegate (bool b) { } };
+            Func<string, byte[], ArraySegment<double>> read = (header, samples) =>
+            {
+                string isf = Path.Combine(work, Guid.NewGuid().ToString("N") + ".isf");
+                File.WriteAllText(isf, ":WFMPRE:" + header + ";BN_FMT RI;ENCDG BIN;NR_PT 3;XINCR 2.0E-10;YMULT 0.5;YOFF 0.0;:CURVE #" + samples.Length.ToString().Length + samples.Length);
+                using (FileStream stream = new FileStream(isf, FileMode.Append))
+                    stream.Write(samples, 0, samples.Length);
+                BaseSignal signal = (BaseSignal)new BrivatraFileFormat(isf).GetSignalObject();
+                signal.ReadWaveform();
+                return new ArraySegment<double>(signal.DataChunkBuffer, 0, 3);
+            };
+            Assert.Equal(new[] { 1.0, -1, 128 }, read("BYT_NR 2;BIT_NR 16;BYT_OR MSB", new byte[] { 0, 2, 0xFF, 0xFE, 1, 0 }));
+            Assert.Equal(new[] { 1.0, -1, 128 }, read("BYT_NR 2;BIT_NR 16;BYT_OR LSB", new byte[] { 2, 0, 0xFE, 0xFF, 0, 1 }));
+            Assert.Equal(new[] { 1.0, -1, 128 }, read("BYT_NR 4;BIT_NR 32;BYT_OR MSB", new byte[] { 0, 0, 0, 2, 0xFF, 0xFF, 0xFF, 0xFE, 0, 0, 1, 0 }));
+        }
+
+        [Fact]
         public void CsvReadStopsAtTheRecordLengthAndItsExtremesTakeTheLastSample()
         {
             FWAppObj.FWHost = new Host { DelegateStatus = delegate (bool b) { } };

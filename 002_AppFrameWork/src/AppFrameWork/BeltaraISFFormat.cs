@@ -418,9 +418,12 @@ namespace AppFrameWork
                 {
                     for (long index = 0; index < numberOfSamplesToRead; index++)
                     {
-                        // Two-byte samples are combined low byte first as an unsigned value from 0
-                        // to 65535.
-                        returnValue = (byteDataPtr[listIndex] + (byteDataPtr[listIndex + 1] << 8));
+                        // Two-byte samples are signed, in the byte order the header gives: most
+                        // significant byte first when m_LittleEndian is set (BYT_OR MSB).
+                        if (m_LittleEndian)
+                            returnValue = (short)((byteDataPtr[listIndex] << 8) + byteDataPtr[listIndex + 1]);
+                        else
+                            returnValue = (short)(byteDataPtr[listIndex] + (byteDataPtr[listIndex + 1] << 8));
                         signalDataPtr[index] = (returnValue - yZero) * yMult;
                         listIndex = listIndex + 2;
                     }
@@ -429,9 +432,8 @@ namespace AppFrameWork
                 {
                     for (int index = 0; index < numberOfSamplesToRead; index++)
                     {
-                        // Four bytes are combined low byte first. A top byte of 128 or more
-                        // overflows int, so the value turns negative.
-                        returnValue = byteDataPtr[listIndex] + (byteDataPtr[listIndex + 1] << 8) + (byteDataPtr[listIndex + 2] << 16) + (byteDataPtr[listIndex + 3] << 24);
+                        // Four-byte samples are signed, in the byte order the header gives.
+                        returnValue = GetInt32(byteDataPtr, listIndex);
                         signalDataPtr[index] = (returnValue - yZero) * yMult;
                        listIndex = listIndex + 4;
                     }
