@@ -348,7 +348,6 @@ namespace AppFrameWork
 				double dMin = 0;
 				string strmax = "";
 				string strmin = "";
-				int iDivision = 8;
 				// Uses the immediate measurement slot, so numbered measurement slots are not
 				// changed.
 				WriteCmd("MEASUrement:IMMed:SOUrce " + channel);
@@ -365,14 +364,13 @@ namespace AppFrameWork
 				if (double.TryParse(strmax, out dMax)) { }
 				if (double.TryParse(strmin, out dMin)) { }
 				double dDifference = dMax - dMin;
-				// The max-to-min span is spread over 8 divisions and the offset is set to its
-				// midpoint, e.g. max 3 V, min -1 V gives 0.5 V/div with a 1 V offset.
-				double dScaleValue = dDifference / iDivision;
+				// The offset is set to the measured midpoint, e.g. max 3 V, min -1 V gives a 1 V
+				// offset, and the requested scale is applied.
 				double dOffset = dMin + (dDifference / 2);
 
 				WriteCmd(channel + ":position 0");
 				WriteCmd(channel + ":offset " + dOffset.ToString());
-				WriteCmd(channel + ":scale " + dScaleValue.ToString());
+				WriteCmd(channel + ":scale " + dScale.ToString());
 			}
 			catch (Exception e)
 			{
