@@ -182,5 +182,40 @@ namespace Tests
                 File.Delete(file);
             }
         }
+
+        [Fact]
+        public void ClearSignalDeletesTheChannelsCachedWaveform()
+        {
+            Host previous = FWAppObj.FWHost;
+            var shown = new List<string>();
+            Timer closer = CloseDialogs(shown);
+            string id = "clear-" + Guid.NewGuid().ToString("N");
+            try
+            {
+                Host host = new Host();
+                FWAppObj.FWHost = host;
+                host.ModuleManager.Initialize(Path.Combine(Path.GetTempPath(), "no-such-module-folder"));
+                Type signalType = System.Reflection.Assembly.LoadFrom(host.ModuleManager.Modules.Single(m => m.AppDisplayName == "Framework Test Solution").ModulePath)
+                    .GetType("FenvoDex.BRIVATRASignal");
+                object signal = Activator.CreateInstance(signalType);
+                signalType.GetMethod("SetIdentifier").Invoke(signal, new object[] { id });
+                signalType.GetField("ChannelName").SetValue(signal, "Channel1");
+                // The channel's cache, as a read waveform leaves it: its header first.
+                string cache = (string)signalType.GetMethod("GetCacheWaveformPath", Type.EmptyTypes).Invoke(signal, null);
+                object info = signalType.GetField("WaveInfo").GetValue(signal);
+                info.GetType().GetMethod("SaveToJsonFileFormat").Invoke(info, new object[] { cache });
+                Assert.True(File.Exists(cache));
+
+                signalType.GetMethod("ClearSignal").Invoke(signal, null);
+                Assert.False(File.Exists(cache), "the cached waveform was kept");
+            }
+            finally
+            {
+                closer.Dispose();
+                FWAppObj.FWHost = previous;
+                if (Directory.Exists(@"C:\BRIVATRA\MeasLib\" + id))
+                    Directory.Delete(@"C:\BRIVATRA\MeasLib\" + id, true);
+            }
+        }
     }
 }

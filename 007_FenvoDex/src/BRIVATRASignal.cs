@@ -923,9 +923,9 @@ namespace FenvoDex
         public void ClearSignal()
         {
             String filepath = GetCacheWaveformPath();
-            if (File.Exists(Path.GetDirectoryName(filepath)))
+            if (File.Exists(filepath))
             {
-                File.Delete(Path.GetDirectoryName(filepath));
+                File.Delete(filepath);
             }
             oBaseSignal = null;
         }
