@@ -2,9 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Windows.Forms;
 using AppFrameWork;
 using AppFrameWork.ProjectInfo;
+using AppFrameWork.TestListObj;
 using Xunit;
 
 namespace Tests
@@ -215,6 +219,84 @@ namespace Tests
                 FWAppObj.FWHost = previous;
                 if (Directory.Exists(@"C:\BRIVATRA\MeasLib\" + id))
                     Directory.Delete(@"C:\BRIVATRA\MeasLib\" + id, true);
+            }
+        }
+
+        /// <summary>
+        /// Both import dialogs: the import question is answered Yes, and the project can't be opened
+        /// (the scope app is out of reach; the Rx remote client answers the load as GalriRio does for
+        /// a project that isn't on the remote PC). The tests imported before stay in the tree.
+        /// </summary>
+        [Fact]
+        public void ImportWhoseProjectCannotBeOpenedKeepsTheImportedTests()
+        {
+            Host previous = FWAppObj.FWHost;
+            TestTree previousTree = FWAppObj.TestTree;
+            var shown = new List<string>();
+            var answer = new Timer { Interval = 300 };
+            answer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
+                {
+                    shown.Add(f.Text);
+                    Button yes = f.Controls.OfType<Button>().FirstOrDefault(b => b.Text.Replace("&", "") == "Yes");
+                    if (yes != null)
+                        yes.PerformClick();
+                    else
+                        f.Close();
+                }
+            };
+            answer.Start();
+            var remote = new TcpListener(IPAddress.Parse("127.0.0.53"), 53320);
+            remote.Start();
+            new System.Threading.Thread(delegate ()
+            {
+                try
+                {
+                    while (true)
+                        using (Socket s = remote.AcceptSocket())
+                        {
+                            byte[] buffer = new byte[65536];
+                            string request = Encoding.ASCII.GetString(buffer, 0, s.Receive(buffer));
+                            string reply = request.Contains("IsServerAccept") ? "True"
+                                : request.Contains("LoadProject") ? "Exception:Error: File cannot be found." : "VoidDataType";
+                            s.Send(Encoding.ASCII.GetBytes(reply));
+                            s.Shutdown(SocketShutdown.Both);
+                        }
+                }
+                catch (Exception)
+                {
+                }
+            }) { IsBackground = true }.Start();
+            try
+            {
+                Host host = new Host();
+                FWAppObj.FWHost = host;
+                host.ModuleManager.Initialize(Path.Combine(Path.GetTempPath(), "no-such-module-folder"));
+                System.Reflection.Assembly fenvoDex = System.Reflection.Assembly.LoadFrom(host.ModuleManager.Modules.Single(m => m.AppDisplayName == "Framework Test Solution").ModulePath);
+                foreach (string entity in new[] { "KeysightTx", "KeysightRx" })
+                {
+                    FWAppObj.TestTree = new TestTree();
+                    FWAppObj.TestTree.AddNodeToTree(new TestNode { TestNodeName = "App", Tag = "Root", IsGroup = true });
+                    FWAppObj.TestTree.AddNodeToTree(new TestNode { TestNodeName = "Eye", Tag = "TestID_1", GroupTag = "Root", TestEntity = entity });
+                    Type dlgType = fenvoDex.GetType("FenvoDex." + entity + "Import." + entity + "ImportDlg");
+                    using (var dlg = (Form)Activator.CreateInstance(dlgType))
+                    {
+                        var address = dlgType.GetField(entity == "KeysightTx" ? "txtIPAddress" : "textIPAddress", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+                        ((TextBox)address.GetValue(dlg)).Text = "127.0.0.53";
+                        shown.Clear();
+                        dlgType.GetMethod("btnImport_Click", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(dlg, new object[] { null, EventArgs.Empty });
+                    }
+                    Assert.Equal(new[] { "Test List", "Recalling Project" }, shown);
+                    Assert.Contains("Eye", FWAppObj.TestTree.GetAllTestName(FWAppObj.TestTree.Node).Select(n => n.TestNodeName));
+                }
+            }
+            finally
+            {
+                answer.Dispose();
+                remote.Stop();
+                FWAppObj.TestTree = previousTree;
+                FWAppObj.FWHost = previous;
             }
         }
     }

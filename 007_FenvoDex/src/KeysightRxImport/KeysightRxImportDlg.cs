@@ -85,6 +85,24 @@ namespace FenvoDex.KeysightRxImport
                         return;
                     }
                                         
+                    try
+                    {
+                        // The project is looked up by name in a fixed per-app folder on the remote
+                        // PC, with ".vfp" added; the text box holds a name, not a path.
+                        string project_path = "C:\\BRIVATRA\\RxAppProject\\" + FWAppObj.GetAppName() + "\\" + txtProjectPath.Text + ".vfp";
+                        FWDebug.Print("Loading Project File " + project_path + "\n");
+                        this.ValiFameRemoteAte.LoadProject(project_path);
+                        FWDebug.Print("Project Loaded\n");
+                    }
+                    catch(Exception)
+                    {
+                        FWAppObj.ShowMessage("Error in recalling project file " + txtProjectPath.Text + "! File is not found on Remote PC.\nPlease make sure required project file is present in directory C:\\BRIVATRA\\RxAppProject\\"
+                            + FWAppObj.GetAppName() + "\\ of Remote PC", "Recalling Project", "OK");
+                        // Stops here, before any test is removed, so the tree keeps its tests and no
+                        // event, settings or scripts are written.
+                        return;
+                    }
+
                     bool bTreeEmpty = false;
                     if (FWAppObj.TestTree == null)
                     {
@@ -153,24 +171,6 @@ namespace FenvoDex.KeysightRxImport
                         }
                     }
                                 
-                    try
-                    {
-                        // The project is looked up by name in a fixed per-app folder on the remote
-                        // PC, with ".vfp" added; the text box holds a name, not a path.
-                        string project_path = "C:\\BRIVATRA\\RxAppProject\\" + FWAppObj.GetAppName() + "\\" + txtProjectPath.Text + ".vfp";
-                        FWDebug.Print("Loading Project File " + project_path + "\n");
-                        this.ValiFameRemoteAte.LoadProject(project_path);
-                        FWDebug.Print("Project Loaded\n");
-                    }
-                    catch(Exception)
-                    {
-                        FWAppObj.ShowMessage("Error in recalling project file " + txtProjectPath.Text + "! File is not found on Remote PC.\nPlease make sure required project file is present in directory C:\\BRIVATRA\\RxAppProject\\"
-                            + FWAppObj.GetAppName() + "\\ of Remote PC", "Recalling Project", "OK");
-                        // Stops here so the tree keeps its cleared state and no event, settings or
-                        // scripts are written.
-                        return;
-                    }
-
                     TestTree vali_test_tree = this.ValiFameRemoteAte.GetTestTree();
                     FWDebug.Print("Successfully getting test tree from remote client.\n");
 

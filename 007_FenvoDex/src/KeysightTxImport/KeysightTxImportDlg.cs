@@ -76,12 +76,13 @@ namespace FenvoDex.KeysightTxImport
                             bEmptyNode = true;
                     }
 
-                    // Step 1, Delete all previously defined test with KeysightTx.
+                    // Step 1, Find all previously defined test with KeysightTx. They are deleted
+                    // once the project is open, so a failed open keeps them.
+                    List<TestListObj.TestNode> lNodeFound = new List<TestListObj.TestNode>();
                     if (!bEmptyNode)
                     {
                         List<TestListObj.TestNode> lNode = FWAppObj.TestTree.GetAllTestName(FWAppObj.TestTree.Node);
 
-                        List<TestListObj.TestNode> lNodeFound = new List<TestListObj.TestNode>();
                         if (lNode != null)
                         {
                             for (int i = 0; i < lNode.Count; i++)
@@ -102,11 +103,6 @@ namespace FenvoDex.KeysightTxImport
                             }
 
                         }
-
-                        for (int i = 0; i < lNodeFound.Count; i++)
-                        {
-                            FWAppObj.TestTree.DeleteNode(FWAppObj.TestTree.Node, lNodeFound[i]);
-                        }
                     }
 
                     // Step 2, Find out if project exist
@@ -118,7 +114,7 @@ namespace FenvoDex.KeysightTxImport
                         // Project layout on the scope is
                         // C:\BRIVATRA\ScopeAppProject\<app>\<name>\<name>.proj. For example, app
                         // "A" and name "P" give ...\A\P\P.proj. A failure to open it ends the
-                        // import after the local tests have already been deleted.
+                        // import before the local tests are deleted.
                         using (System.IO.FileStream fs = oRemoteAte.GetRemoteFile("C:\\BRIVATRA\\ScopeAppProject\\" + FWAppObj.GetAppName() + "\\" + txtProjectPath.Text + "\\" + txtProjectPath.Text + ".proj"))
                         {
                             if (fs != null)
@@ -145,6 +141,11 @@ namespace FenvoDex.KeysightTxImport
                     {
                         FWAppObj.ShowMessage("Error in recalling project file " + txtProjectPath.Text + "! File is not found on Scope.", "Recalling Project", "OK");
                         return;
+                    }
+
+                    for (int i = 0; i < lNodeFound.Count; i++)
+                    {
+                        FWAppObj.TestTree.DeleteNode(FWAppObj.TestTree.Node, lNodeFound[i]);
                     }
 
                     // Now once we enter this loop, load project file and get the test info.
