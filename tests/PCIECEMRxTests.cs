@@ -67,5 +67,37 @@ namespace Tests
                 FWAppObj.FWHost = previous;
             }
         }
+
+        [Theory]
+        [InlineData("PCIECEM6RxTestPlugin.ParallelSigTest6")]
+        [InlineData("PCIECEM6RxTestPlugin.ParallelSigTestPhoenix")]
+        public void NonBlockingSigTestRunWaitsForTheResultFile(string runner)
+        {
+            // No SigTest is installed, so the run goes straight to its wait for the result file,
+            // which appears, written whole, a second after the run starts. The DLL's base classes
+            // are FenvoDex's.
+            System.Reflection.Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Modules", "FenvoDex.dll"));
+            object sig = Activator.CreateInstance(System.Reflection.Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+                "TestMethodDll", "PCIECEM6RxTestPlugin.dll")).GetType(runner));
+            sig.GetType().GetField("WaveformFile").SetValue(sig, FWAppObj.GetAppPath() + "\\wave.csv");
+            string result = FWAppObj.GetAppReportPath() + "\\SigTestResults.out";
+            System.Threading.Tasks.Task writer = null;
+            Action onStart = () => writer = System.Threading.Tasks.Task.Run(() =>
+            {
+                System.Threading.Thread.Sleep(1000);
+                File.WriteAllText(result + ".tmp", "Rj (RMS),Dj_dd\n1.5,2.5\n");
+                File.Move(result + ".tmp", result);
+            });
+            try
+            {
+                sig.GetType().GetMethod("RunSigTest", new[] { typeof(Action) }).Invoke(sig, new object[] { onStart });
+                sig.GetType().GetMethod("ComputeResult").Invoke(sig, null);
+                Assert.Equal(new[] { "1.5", "2.5" }, (List<string>)sig.GetType().GetMethod("GetResultValue").Invoke(sig, null));
+            }
+            finally
+            {
+                writer?.Wait();
+            }
+        }
     }
 }

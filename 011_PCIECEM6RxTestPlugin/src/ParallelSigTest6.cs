@@ -420,14 +420,15 @@ namespace PCIECEM6RxTestPlugin
 					proc = Process.Start(start);
 					proc.WaitForExit();
 				}
-				// These 200 checks have no delay between them, so the wait lasts only as long as
-				// the checks take.
+				// This waits up to about 20 s, in 100 ms steps, for the result file to appear after
+				// the process has exited.
 				for (int i = 0; i < 200; i++)
 				{
 					if (File.Exists(AppFrameWork.FWAppObj.GetAppReportPath() + "\\" + this.OutPath))
 					{
 						break;
 					}
+					System.Threading.Thread.Sleep(100);
 				}
 			}
 			catch (Exception ex)

@@ -390,13 +390,15 @@ namespace PCIECEM6RxTestPlugin
 					proc = Process.Start(start);
 					proc.WaitForExit();
 				}
-				// There is no sleep, so the 200 checks pass almost immediately.
+				// This waits up to about 20 s, in 100 ms steps, for the result file to appear after
+				// the process has exited.
 				for (int i = 0; i < 200; i++)
 				{
 					if (File.Exists(AppFrameWork.FWAppObj.GetAppReportPath() + "\\" + this.OutPath))
 					{
 						break;
 					}
+					System.Threading.Thread.Sleep(100);
 				}
 			}
 			catch (Exception ex)
