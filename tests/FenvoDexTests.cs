@@ -35,6 +35,15 @@ namespace Tests
             return closer;
         }
 
+        /// <summary>FenvoDex.dll as the module scan of a new host finds it; the host becomes FWAppObj.FWHost.</summary>
+        static System.Reflection.Assembly LoadFenvoDex()
+        {
+            Host host = new Host();
+            FWAppObj.FWHost = host;
+            host.ModuleManager.Initialize(Path.Combine(Path.GetTempPath(), "no-such-module-folder"));
+            return System.Reflection.Assembly.LoadFrom(host.ModuleManager.Modules.Single(m => m.AppDisplayName == "Framework Test Solution").ModulePath);
+        }
+
         [Fact]
         public void FrameworkFindsLoadsAndInitialisesFrameworkTestSolution()
         {
@@ -131,11 +140,7 @@ namespace Tests
             Timer closer = CloseDialogs(shown);
             try
             {
-                Host host = new Host();
-                FWAppObj.FWHost = host;
-                host.ModuleManager.Initialize(Path.Combine(Path.GetTempPath(), "no-such-module-folder"));
-                Type processor = System.Reflection.Assembly.LoadFrom(host.ModuleManager.Modules.Single(m => m.AppDisplayName == "Framework Test Solution").ModulePath)
-                    .GetType("FenvoDex.BRIVATRASignalProcessor");
+                Type processor = LoadFenvoDex().GetType("FenvoDex.BRIVATRASignalProcessor");
                 object sp = processor.GetMethod("LaunchSignalProcessor").Invoke(null, new object[] { "Tests" });
                 object[] args = { "Channel1", Path.Combine(Path.GetTempPath(), "no-such-waveform.wfm") };
                 Assert.Equal(-1, processor.GetMethod("LoadSignalFromFile", new[] { typeof(string), typeof(string) }).Invoke(sp, args));
@@ -157,11 +162,7 @@ namespace Tests
             string file = Path.Combine(Path.GetTempPath(), "trc-export-" + Guid.NewGuid().ToString("N") + ".bin");
             try
             {
-                Host host = new Host();
-                FWAppObj.FWHost = host;
-                host.ModuleManager.Initialize(Path.Combine(Path.GetTempPath(), "no-such-module-folder"));
-                Type signalType = System.Reflection.Assembly.LoadFrom(host.ModuleManager.Modules.Single(m => m.AppDisplayName == "Framework Test Solution").ModulePath)
-                    .GetType("FenvoDex.BRIVATRASignal");
+                Type signalType = LoadFenvoDex().GetType("FenvoDex.BRIVATRASignal");
                 object signal = Activator.CreateInstance(signalType);
                 double[] samples = Enumerable.Range(0, 1000).Select(i => 0.4 * Math.Sin(i * 0.05)).ToArray();
                 signalType.GetField("Signal", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(signal, samples);
@@ -196,11 +197,7 @@ namespace Tests
             string id = "clear-" + Guid.NewGuid().ToString("N");
             try
             {
-                Host host = new Host();
-                FWAppObj.FWHost = host;
-                host.ModuleManager.Initialize(Path.Combine(Path.GetTempPath(), "no-such-module-folder"));
-                Type signalType = System.Reflection.Assembly.LoadFrom(host.ModuleManager.Modules.Single(m => m.AppDisplayName == "Framework Test Solution").ModulePath)
-                    .GetType("FenvoDex.BRIVATRASignal");
+                Type signalType = LoadFenvoDex().GetType("FenvoDex.BRIVATRASignal");
                 object signal = Activator.CreateInstance(signalType);
                 signalType.GetMethod("SetIdentifier").Invoke(signal, new object[] { id });
                 signalType.GetField("ChannelName").SetValue(signal, "Channel1");
@@ -270,10 +267,7 @@ namespace Tests
             }) { IsBackground = true }.Start();
             try
             {
-                Host host = new Host();
-                FWAppObj.FWHost = host;
-                host.ModuleManager.Initialize(Path.Combine(Path.GetTempPath(), "no-such-module-folder"));
-                System.Reflection.Assembly fenvoDex = System.Reflection.Assembly.LoadFrom(host.ModuleManager.Modules.Single(m => m.AppDisplayName == "Framework Test Solution").ModulePath);
+                System.Reflection.Assembly fenvoDex = LoadFenvoDex();
                 foreach (string entity in new[] { "KeysightTx", "KeysightRx" })
                 {
                     FWAppObj.TestTree = new TestTree();
