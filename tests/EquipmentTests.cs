@@ -91,6 +91,18 @@ namespace Tests
                     Assert.Equal(80, anritsu.GetCurrentPreShoot(), 6);
                 }
 
+                // The detector's bit count, which is not its error count.
+                using (ScpiResponder instrument = new ScpiResponder("ANRITSU,MP1800A,6200000000,1.00").Start())
+                {
+                    FWAppObj.SetProperty("BERTLib", "AnritsuBert");
+                    FWAppObj.SetProperty("BERTEquipmentAddress", "TCPIP0::127.0.0.1::" + instrument.Port + "::SOCKET");
+                    Equipment detector = Equipment.GetEquipment("BERT");
+                    detector.WriteCmd(":CALCulate:DATA:EALarm \"CURRent:EC:TOTal\",3");
+                    detector.WriteCmd(":CALCulate:DATA:EALarm \"CURRent:CC:TOTal\",1E12");
+
+                    Assert.Equal(1E12, ((IErrorDector)detector).EDGetNumberOfBitsInDouble());
+                }
+
                 // ISI asked for as a trace length that one cascade file gives alone.
                 foreach (string awgLib in new[] { "DPBeltaraAWG", "BeltaraAWG" })
                     using (ScpiResponder instrument = new ScpiResponder("TEKTRONIX,AWG70002A,B000000,FV:6.0").Start())

@@ -1696,8 +1696,7 @@ namespace EquipmentLib
             WriteCmd(":" + "MODule:ID 4");
             WriteCmd(":" + "PORT:ID 1");
             System.Threading.Thread.Sleep(500);
-            // This queries the same total error count as EDGetErrorCount, not a bit count.
-            string strCmd = ":" + "CALCulate:DATA:EALarm? \"CURRent:EC:TOTal\"";
+            string strCmd = ":" + "CALCulate:DATA:EALarm? \"CURRent:CC:TOTal\"";
             return double.Parse(Query(strCmd));
         }
 
