@@ -46,8 +46,7 @@ namespace EquipmentLib
         }
 
         /// <summary>
-        /// Always returns true, even when the save times out or throws; callers cannot use the
-        /// result to detect failure.
+        /// Returns false when the save throws or the scope does not report completion in time.
         /// </summary>
         public bool SaveWaveform(string wfmSource, string absLocation, out string savedFileAbsLocation)
         {
@@ -55,6 +54,7 @@ namespace EquipmentLib
             string _reply = "";
 
             savedFileAbsLocation = absLocation;
+            bool bComplete = false;
             string strSource = "";
             // Only the last character of the source name is kept as the index, so "MATH2" becomes
             // "FUNC2"; a two-digit index would be cut to one digit.
@@ -94,7 +94,6 @@ namespace EquipmentLib
 
                 // Polls *OPC? up to 60 times at about 2 s each, so the wait ends after roughly two
                 // minutes whether or not the save finished.
-                bool bComplete = false;
                 int waitCounter = 0;
                 while (!(bComplete))
                 {
@@ -109,14 +108,14 @@ namespace EquipmentLib
                         break;
                 }
 
-                FWAppObj.FWHost.StatusMessage = "Writing Channel" + _tempWfmSource + " data to hard disk is completed";
+                FWAppObj.FWHost.StatusMessage = bComplete ? "Writing Channel" + _tempWfmSource + " data to hard disk is completed" : "Error in writing Channel" + _tempWfmSource + " data";
             }
             catch (Exception Ex)
             {
                 FWAppObj.FWHost.StatusMessage = "Error in writing Channel" + _tempWfmSource + " data";
             }
 
-            return true;
+            return bComplete;
         }
 
     }
