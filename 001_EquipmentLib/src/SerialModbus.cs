@@ -611,6 +611,16 @@ namespace EquipmentLib
             {
                 payloadToSlave = _numToTwoByteString(1.0 * registeraddress, 0) + _numToTwoByteString(value, numberOfDecimals);
             }
+            else if (Functioncode == 5)
+            {
+                // A non-zero value switches the coil on (0xFF00), zero switches it off (0x0000).
+                payloadToSlave = _numToTwoByteString(1.0 * registeraddress, 0) + _numToTwoByteString(value != 0 ? 0xFF00 : 0, 0);
+            }
+            else if (Functioncode == 15)
+            {
+                // One coil, like the bit reads: address, coil count, byte count, then the bit.
+                payloadToSlave = _numToTwoByteString(1.0 * registeraddress, 0) + _numToTwoByteString(1.0 * NUMBER_OF_BITS, 0) + _numToOneByteString(NUMBER_OF_BYTES_FOR_ONE_BIT, 0) + _numToOneByteString(value != 0 ? 1 : 0, 0);
+            }
             else if (Functioncode == 16)
             {
                 string registerdata="";
