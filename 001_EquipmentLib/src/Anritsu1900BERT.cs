@@ -1305,8 +1305,8 @@ namespace EquipmentLib
         }
 
         /// <summary>
-        /// With the coefficient method, index 0 of the pair is returned. The helper orders the pair
-        /// as {preshoot, de-emphasis}.
+        /// With the coefficient method, index 0 of the pair is returned, which holds the
+        /// de-emphasis.
         /// </summary>
         public double GetCurrentDeEmphasisInDB()
         {
@@ -1394,8 +1394,8 @@ namespace EquipmentLib
         }
 
         /// <summary>
-        /// With the coefficient method, index 1 of the pair is returned, and the helper places
-        /// de-emphasis at that index.
+        /// With the coefficient method, index 1 of the pair is returned, which holds the
+        /// preshoot.
         /// </summary>
         public double GetCurrentPreShootInDB()
         {
@@ -1899,7 +1899,8 @@ namespace EquipmentLib
         /// Derives the dB values from the C-1, C0 and C1 taps, with Amin = (C0+C1+C-1)/2. For
         /// example, with C-1=−0.1, C0=0.7 and C1=−0.2, Amin is 0.2. De-emphasis is then
         /// 20·log10(1.5) ≈ 3.52 dB, and preshoot is 20·log10(0.2/0.4) ≈ −6.02 dB. Both values are
-        /// rounded to 2 decimals, and they are returned as {preshoot, de-emphasis}.
+        /// rounded to 2 decimals. The local names are the other way round from the setters below:
+        /// taps they write come back with the de-emphasis at index 0 and the preshoot at index 1.
         /// </summary>
         public List<double> GetCurrentPreshootAndDeEmphasisfromCoefficient()
         {
@@ -1933,8 +1934,7 @@ namespace EquipmentLib
         }
 
         /// <summary>
-        /// The current preshoot is read from result[1]. The helper stores de-emphasis at that
-        /// index, so the value used as preshoot here is the de-emphasis value.
+        /// The current preshoot, result[1] of the helper, is kept.
         /// </summary>
         public void SetDeEmphasisDBByCoefficient(double dDeEmphasis)
         {
@@ -1978,8 +1978,7 @@ namespace EquipmentLib
         }
 
         /// <summary>
-        /// The current de-emphasis is read from result[0]. The helper stores preshoot at that
-        /// index, so the value used as de-emphasis here is the preshoot value.
+        /// The current de-emphasis, result[0] of the helper, is kept.
         /// </summary>
         public void SetPreshootDBByCoefficient(double dPreshoot)
         {
