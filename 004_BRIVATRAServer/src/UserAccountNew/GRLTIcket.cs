@@ -1087,7 +1087,7 @@ namespace BRIVATRA.Server.UserAccountNew
                     form.Add(new ByteArrayContent(byteArray, 0, byteArray.Length), "debuglog");
                     form.Add(new StringContent(LicenseManager.Instance.GetBoardId()), "license_number");
                     form.Add(new StringContent(strDataType), "post_action");
-                    form.Add(new StringContent(this.CurrentSupportCode), "uuid");
+                    form.Add(new StringContent(this.CurrentUUID), "uuid");
                     form.Add(new StringContent("1"), "log_data");
                     form.Add(new StringContent(this.BaseAppName), "app_name");
                     form.Add(new StringContent("user@example.com"), "user_email");
