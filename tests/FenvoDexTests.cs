@@ -219,6 +219,42 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void KsdpWaveformReadsTheRequestedChunkAndStopsAtItsEnd()
+        {
+            Host previous = FWAppObj.FWHost;
+            string file = Path.Combine(Path.GetTempPath(), "ksdp-" + Guid.NewGuid().ToString("N") + ".wfm");
+            try
+            {
+                // A revision H offline waveform of 200 two-byte points, read back as the samples 0, 1, ... 99.
+                using (var w = new BinaryWriter(File.Create(file)))
+                {
+                    w.Write((byte)0x2B); w.Write((byte)0); w.Write((short)0); w.Write(2);
+                    w.Write(new byte[8]); w.Write(3); w.Write(new byte[64]);
+                    foreach (double inc in new[] { 1.0, 1e-9, 0.0 })
+                    {
+                        w.Write(0); w.Write(199); w.Write(0f); w.Write(0.0); w.Write(inc); w.Write(0.0); w.Write(new byte[20]);
+                    }
+                    w.Write(new byte[52]); w.Write(2);
+                    for (short i = 0; i < 200; i++)
+                        w.Write(i);
+                }
+                var signal = (BaseSignal)Activator.CreateInstance(LoadFenvoDex().GetType("FenvoDex.KSDPWaveformFormat"), file, false);
+                Assert.True(signal.ReadWaveform(40, 20));
+                Assert.Equal(40L, signal.ChunkStartIndex);
+                Assert.Equal(20L, signal.ChunkLength);
+                Assert.Equal(40.0, signal.DataChunkBuffer[0]);
+                Assert.True(signal.ReadWaveform());
+                Assert.Equal(100L, signal.RecordLength);
+                Assert.False(signal.ReadNextChunk(), "the whole record was read, yet the next chunk was read again");
+            }
+            finally
+            {
+                FWAppObj.FWHost = previous;
+                File.Delete(file);
+            }
+        }
+
         /// <summary>
         /// Both import dialogs: the import question is answered Yes, and the project can't be opened
         /// (the scope app is out of reach; the Rx remote client answers the load as GalriRio does for

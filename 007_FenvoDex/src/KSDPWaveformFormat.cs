@@ -52,25 +52,35 @@ namespace FenvoDex
             double[] allDataPoints = null;
             var count = ofl.ReadWaveformData(m_FileName, ref allDataPoints, ref yScale, ref yOffset, ref xIncr, ref xZero);
             SampleRate = yScale;
-            ChunkStartIndex = 0;
-            ChunkEndIndex = count;
-            ChunkLength = count;
-            RecordLength = ChunkLength;
+            // Reading at or past the end returns false, so ReadNextChunk callers stop there. A
+            // file that gives no points leaves allDataPoints null, and the read throws here.
+            if (chunkIndex >= System.Math.Min(count, allDataPoints.Length))
+            {
+                return false;
+            }
+            ChunkStartIndex = chunkIndex;
+            ChunkEndIndex = chunkIndex + System.Math.Min(System.Math.Min(chunkLength, (long)DataChunkBuffer.Length), count - chunkIndex);
+            ChunkLength = ChunkEndIndex - ChunkStartIndex;
+            RecordLength = count;
             TriggerPosition = 0;
             Unit_AxisX = Units.LOC_UNITS_TIME;
             Unit_AxisY = Units.LOC_UNITS_VOLTAGE;
-            MinValue = 9e36;
-            MaxValue = -9e36;
-            for (int i = 0;i< System.Math.Min(allDataPoints.Length,DataChunkBuffer.Length); i++)
+            // The first chunk starts the extremes afresh; later chunks widen them.
+            if (ChunkStartIndex == 0)
             {
-                DataChunkBuffer[i] = allDataPoints[i];
-                if (allDataPoints[i] < MinValue)
+                MinValue = 9e36;
+                MaxValue = -9e36;
+            }
+            for (int i = 0;i< ChunkLength; i++)
+            {
+                DataChunkBuffer[i] = allDataPoints[ChunkStartIndex + i];
+                if (DataChunkBuffer[i] < MinValue)
                 {
-                    MinValue = allDataPoints[i];
+                    MinValue = DataChunkBuffer[i];
                 }
-                if(allDataPoints[i] > MaxValue)
+                if(DataChunkBuffer[i] > MaxValue)
                 {
-                    MaxValue = allDataPoints[i];
+                    MaxValue = DataChunkBuffer[i];
                 }
                 HighValue = MaxValue;
                 LowValue = MinValue;
