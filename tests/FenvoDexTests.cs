@@ -255,6 +255,43 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void ScopeAppConfigurationPageIsBuiltOnASetupPanelWithoutPages()
+        {
+            Host previous = FWAppObj.FWHost;
+            string previousPath = FWAppObj.GetAppPath();
+            string app = Path.Combine(Path.GetTempPath(), "scopeapp-" + Guid.NewGuid().ToString("N"));
+            var shown = new List<string>();
+            Timer closer = CloseDialogs(shown);
+            try
+            {
+                FWAppObj.SetAppPath(app);
+                Directory.CreateDirectory(FWAppObj.GetAppConfigPath());
+                Host host = new Host();
+                FWAppObj.FWHost = host;
+                host.ModuleManager.Initialize(Path.Combine(Path.GetTempPath(), "no-such-module-folder"));
+                host.ModuleManager.LoadModule("Framework Test Solution");
+                IModule module = host.ModuleManager.ActiveModule;
+                module.ProjectInfo = new ProjectInfoContainer { AppName = "Framework Test Solution", BaseAppName = "Framework Test Solution", Path = "", ProjectName = "" };
+                module.Initiaize(host);
+                var setup = module.Panels.OfType<AppFrameWork.CustomPanelObj.CustomControPanel>().Single();
+                setup.CustomPageContainer = null;
+
+                Type import = module.GetType().Assembly.GetType("FenvoDex.KeysightTxImport.ScopeAppImport");
+                import.GetMethod("LoadScopeAppEntity").Invoke(null, null);
+                import.GetMethod("ConfigureUI").Invoke(null, null);
+                var page = setup.CustomPageContainer.listCustomGUI.Single(g => g.Name == "Scope App Configuration");
+                Assert.Contains("RemoteRPIAddress", page.listControls.Select(c => c.ControlName));
+            }
+            finally
+            {
+                closer.Dispose();
+                FWAppObj.SetAppPath(previousPath);
+                FWAppObj.FWHost = previous;
+                Directory.Delete(app, true);
+            }
+        }
+
         /// <summary>
         /// Both import dialogs: the import question is answered Yes, and the project can't be opened
         /// (the scope app is out of reach; the Rx remote client answers the load as GalriRio does for

@@ -122,11 +122,9 @@ namespace FenvoDex.KeysightTxImport
                 {
                     if (panel.CustomPageContainer == null)
                     {
-                        // A freshly created container gets no page here; the page is only built
-                        // when a container already existed.
+                        // A missing container is created first; the page is then built in it.
                         panel.CustomPageContainer = new CustomPages();
                     }
-                    else
                     {
                         if (panel.CustomPageContainer.listCustomGUI == null)
                         {
