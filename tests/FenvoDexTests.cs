@@ -292,6 +292,39 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void SigTestRunsOnTheTemplateThatApplySettingsGenerated()
+        {
+            Host previous = FWAppObj.FWHost;
+            string previousPath = FWAppObj.GetAppPath();
+            string app = Path.Combine(Path.GetTempPath(), "sigtest-" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                FWAppObj.SetAppPath(app);
+                Type libType = LoadFenvoDex().GetType("FenvoDex.MeasurementLib.SigTestLib");
+                // The SigTest stand-in as a local install, and a waveform of random bits at 2.5 Gb/s, 10 samples a bit.
+                Directory.CreateDirectory(app + "/SigTest 3.2.11");
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SigTest.exe"), app + "/SigTest 3.2.11/SigTest.exe");
+                var random = new Random(7);
+                int[] bits = Enumerable.Range(0, 2000).Select(b => random.Next(2)).ToArray();
+                File.WriteAllLines(app + "/wave.txt", Enumerable.Range(0, 20000).Select(i => FormattableString.Invariant($"{i * 40e-12:R},{bits[i / 10] - 0.5}")));
+                object lib = Activator.CreateInstance(libType);
+                libType.GetField("LocalRun").SetValue(lib, true);
+                libType.GetField("bKillSigtestWhenResultObtain").SetValue(lib, false);
+                libType.GetMethod("SetWaveformFile").Invoke(lib, new object[] { app + "/wave.txt" });
+                libType.GetMethod("ApplySettings").Invoke(lib, new object[] { true });
+                libType.GetMethod("RunSigTest").Invoke(lib, null);
+                libType.GetMethod("ComputeResult").Invoke(lib, null);
+                Assert.Contains("Average Data Rate", (List<string>)libType.GetField("lResultItem").GetValue(lib));
+            }
+            finally
+            {
+                FWAppObj.SetAppPath(previousPath);
+                FWAppObj.FWHost = previous;
+                Directory.Delete(app, true);
+            }
+        }
+
         /// <summary>
         /// Both import dialogs: the import question is answered Yes, and the project can't be opened
         /// (the scope app is out of reach; the Rx remote client answers the load as GalriRio does for

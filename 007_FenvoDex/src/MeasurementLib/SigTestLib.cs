@@ -359,6 +359,9 @@ namespace FenvoDex.MeasurementLib
 
                 swWriter.Close();
                 swWriter.Dispose();
+
+                //Point the sigtest template to the generated template
+                TemplateFile=FWAppObj.GetAppPath()+"\\templates\\SigTemplate\\Template.dat";
             }
             else
             {                
