@@ -310,6 +310,23 @@ namespace Tests
         }
 
         [Fact]
+        public void CsvLongerThanOneChunkReadsOnFromTheRowItStoppedAtAndFillsTheDisplay()
+        {
+            FWAppObj.FWHost = new Host { DelegateStatus = delegate (bool b) { } };
+            string csv = Path.Combine(work, "chunks.csv");
+            File.WriteAllText(csv, "Record Length,8,Points\r\nTime,Ampl\r\n0,1\r\n1,-2\r\n2,3\r\n3,-4\r\n4,5\r\n5,-6\r\n6,7\r\n7,-8\r\n");
+            BaseSignal signal = (BaseSignal)new BrivatraFileFormat(csv).GetSignalObject();
+            signal.DataChunkBuffer = new double[4];   // two chunks of four samples
+            signal.DisplayBuffer = new double[4];     // one max/min pair per chunk
+            Assert.True(signal.ReadWaveform());
+            Assert.True(signal.ReadNextChunk());
+            Assert.Equal(8, signal.RecordLength);
+            Assert.Equal(new[] { 5.0, -6, 7, -8 }, signal.DataChunkBuffer);
+            Assert.Equal(new[] { 3.0, -4, 7, -8 }, signal.DisplayBuffer);
+            Assert.False(signal.ReadNextChunk());
+        }
+
+        [Fact]
         public void GwfmReadThroughTheContainerTakesTheIntervalAndTriggerOfItsHeader()
         {
             FWAppObj.FWHost = new Host { DelegateStatus = delegate (bool b) { } };

@@ -479,9 +479,9 @@ namespace AppFrameWork
             return (ReadWaveform(ChunkEndIndex, DataChunkBuffer.Length));
         }
         /// <summary>
-        /// Reads from readStartIndex to the end of the file or until ChunkEndIndex samples are
-        /// stored. RecordLength and ChunkLength are then replaced by the count actually
-        /// read.
+        /// Reads from readStartIndex to the end of the file or until ChunkLength samples are
+        /// stored. ChunkLength is then replaced by the count actually read, and RecordLength too
+        /// when the file ends before the chunk is full.
         /// </summary>
         public override bool ReadWaveform(long readStartIndex, long readLength)
         {
@@ -508,8 +508,9 @@ namespace AppFrameWork
                     ChunkStartIndex = readStartIndex;
                 }
                 // Seeking the base stream after the reader is created works only because nothing
-                // has been buffered yet; a later seek would not discard the reader's buffer.
-                long seekToPosition = m_FileDescriptor.DataStartOffset + (m_FileDescriptor.NumberOfBytesPerSample * ChunkStartIndex);
+                // has been buffered yet; a later seek would not discard the reader's buffer. Text
+                // rows differ in width, so the rows before ChunkStartIndex are read past below.
+                long seekToPosition = m_FileDescriptor.DataStartOffset;
                 double[] signalArray = DataChunkBuffer;
                 m_FileReader.BaseStream.Seek(seekToPosition, SeekOrigin.Begin);
 
@@ -550,6 +551,7 @@ namespace AppFrameWork
                 double value2 = 0.0;
                 double value3 = 0.0;
                 int arrayCount = 0;
+                long sampleCount = 0;
                 while (!m_FileReader.EndOfStream)
                 {
                     tLine = m_FileReader.ReadLine();
@@ -560,8 +562,8 @@ namespace AppFrameWork
                     {
                         if (double.TryParse(values[values.Length - 1], out value1))
                         {
-                            signalArray[arrayCount] = value1;
-                            arrayCount++;
+                            if (sampleCount++ >= ChunkStartIndex)
+                                signalArray[arrayCount++] = value1;
                         }
                     }
                     else if (values.Length > 1)
@@ -570,19 +572,18 @@ namespace AppFrameWork
                         {
                             if (double.TryParse(values[values.Length - 1], out value2))
                             {
-                                signalArray[arrayCount] = value2;
-                                arrayCount++;
+                                if (sampleCount++ >= ChunkStartIndex)
+                                    signalArray[arrayCount++] = value2;
                             }
 
                         }
                     }
-                    // arrayCount is compared with ChunkEndIndex, an absolute index, while it
-                    // counts rows read since the seek.
-                    if (arrayCount >= this.ChunkEndIndex)
+                    if (arrayCount >= this.ChunkLength)
                         break;
                 }
 
-                this.RecordLength = arrayCount;
+                if (arrayCount < this.ChunkLength)
+                    this.RecordLength = ChunkStartIndex + arrayCount;
                 this.ChunkLength = arrayCount;
                 ct = arrayCount;
                 CloseFile();
