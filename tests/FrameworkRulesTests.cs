@@ -327,6 +327,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ResultsTableReadsBackEveryChunkPastTheFirstReferenceBlock()
+        {
+            Host host = new Host { DelegateStatus = delegate (bool b) { } };
+            host.ModuleManager.ActiveModule.AppDataFolder = work + "/";
+            ResultsTable table = new ResultsTable("many", "Many", host) { ChunkLength = 1 };   // one row a chunk
+            for (int i = 0; i < 202; i++)
+                table.AddRowData(new System.Collections.ArrayList { "row " + i });
+            Assert.True(table.SaveLastChunk());
+            foreach (int row in new[] { 99, 100, 101, 150, 199, 200, 201, 0 })
+                Assert.Equal("row " + row, table.GetTableRow(row)[1]);
+        }
+
+        [Fact]
         public void GwfmReadThroughTheContainerTakesTheIntervalAndTriggerOfItsHeader()
         {
             FWAppObj.FWHost = new Host { DelegateStatus = delegate (bool b) { } };

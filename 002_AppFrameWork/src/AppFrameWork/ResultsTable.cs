@@ -361,15 +361,16 @@ namespace AppFrameWork
                 int currentMinorChunkCount = 0;
 
                 // File layout: a reference block holds PARTIAL_CHUNK_COUNT slots of 8 bytes, and
-                // each slot holds the file offset of one chunk. Once the chunk index passes the
-                // slots of the first block, new blocks are chained on.
-                if (m_ChunkIndex > m_PARTIAL_CHUNK_COUNT)
+                // each slot holds the file offset of one chunk. The last slot links to the next
+                // block, so once the chunk index fills the other slots of the first block, new
+                // blocks are chained on.
+                if (m_ChunkIndex >= m_PARTIAL_CHUNK_COUNT)
                 {
                     minMajorChunkCount = m_ChunkIndex / PARTIAL_CHUNK_COUNT;
                     currentMinorChunkCount = m_ChunkIndex % PARTIAL_CHUNK_COUNT;
-                    // At remainder 1 a new reference block is written, and this chunk's rows are
+                    // At remainder 0 a new reference block is written, and this chunk's rows are
                     // serialized right after it in the same step.
-                    if (currentMinorChunkCount == 1)
+                    if (currentMinorChunkCount == 0)
                     {
                         IsFirstChunk = false;
                         WriteChunkRef();
@@ -377,7 +378,7 @@ namespace AppFrameWork
                         m_CurrentChunkIndex = m_ChunkIndex;
                         return true;
                     }
-                    else if (currentMinorChunkCount == 0)   // When m_ChunkIndex reaches no. of chunks of first chunk ref
+                    else if (currentMinorChunkCount == PARTIAL_CHUNK_COUNT - 1)   // When m_ChunkIndex reaches no. of chunks of first chunk ref
                     {
                         m_WriteChunkDataPosOffset = m_PrevRefPos - EIGHT_BYTE;
                     }
@@ -575,13 +576,12 @@ namespace AppFrameWork
                     long offSet = 0;
                     // Past the first block, the chain of reference blocks is followed through each
                     // block's last slot to reach the block that holds this chunk.
-                    if (index > PARTIAL_CHUNK_COUNT)
+                    if (index >= PARTIAL_CHUNK_COUNT)
                     {
-                        // Same block and slot as WriteResultIntoFile: remainder 1 is the block's
-                        // own data position, remainder 0 the slot before the last of the block before.
+                        // Same block and slot as WriteResultIntoFile: remainder 0 is the block's
+                        // own data position, remainder r its slot r.
                         long chunkCount = index / PARTIAL_CHUNK_COUNT;
                         long childCount = index % PARTIAL_CHUNK_COUNT;
-                        if (childCount == 0) { chunkCount--; childCount = PARTIAL_CHUNK_COUNT - 1; }
                         readStream = new FileStream(m_FileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
                         reader = new BinaryReader(readStream);
                         readStream.Position = m_DataStart;
@@ -593,7 +593,7 @@ namespace AppFrameWork
                             readStream.Position = dataPosition + (PARTIAL_CHUNK_COUNT * EIGHT_BYTE);
                             dataPosition = reader.ReadInt64();
                         }
-                        offSet = dataPosition + (childCount == 1 ? 0 : childCount * EIGHT_BYTE);
+                        offSet = dataPosition + (childCount * EIGHT_BYTE);
                         reader.Close();
                         readStream.Close();
                     }
