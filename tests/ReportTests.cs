@@ -106,5 +106,18 @@ namespace Tests
                 ResultReport.AllResults.listResults = previous;
             }
         }
+
+        [Fact]
+        public void ReportTableCellsWithACommaOrALineBreakReloadAsOneCell()
+        {
+            TablePlot table = new TablePlot();
+            table.AddColumnHeader(new List<string> { "Lane, Gen", "Result" });
+            table.AddData("Preset, 4", new List<string> { "Pass\nretried", "1,5" });
+            TablePlot loaded = new TablePlot();
+            loaded.LoadFromStream(table.WriteToStream(Path.Combine(work, "cells.csv")));
+            Assert.Equal(new[] { "Lane  Gen", "Result" }, loaded.lColumnTitle);
+            Assert.Equal(new[] { "Preset  4" }, loaded.lRowTitle);
+            Assert.Equal(new[] { "Pass retried", "1 5" }, loaded.lValues.Single());
+        }
     }
 }

@@ -203,7 +203,7 @@ namespace AppFrameWork.ReportModuleObj
                         objWriter.Write("COLUMN_TITLE=");
                         for (int jj = 0; jj < lColumnTitle.Count; jj++)
                         {
-                            objWriter.Write(lColumnTitle[jj]);
+                            objWriter.Write(lColumnTitle[jj]?.Replace("\r\n", " ").Replace('\r', ' ').Replace('\n', ' ').Replace(',', ' '));
                             if (jj != lColumnTitle.Count - 1)
                                 objWriter.Write(",");
                         }
@@ -221,14 +221,15 @@ namespace AppFrameWork.ReportModuleObj
                     {
                         string strRowTitle = "";
                         if (lRowTitle.Count > jj && lRowTitle[jj] != null)
-                            strRowTitle = lRowTitle[jj];
+                            strRowTitle = lRowTitle[jj].Replace("\r\n", " ").Replace('\r', ' ').Replace('\n', ' ').Replace(',', ' ');
                         objWriter.Write("RowTitle=" + strRowTitle + ",");
                     }
 
                     for (int i = 0; i < lValues[jj].Count; i++)
                     {
-                        // CRLF becomes a space so each row stays on one line.
-                        objWriter.Write(lValues[jj][i].Replace("\r\n", " "));
+                        // CRLF, a lone CR or LF and a comma each become a space, so each row stays
+                        // on one line with its own cells; the reader knows no quoting.
+                        objWriter.Write(lValues[jj][i].Replace("\r\n", " ").Replace('\r', ' ').Replace('\n', ' ').Replace(',', ' '));
                         if (i != lValues[jj].Count - 1)
                             objWriter.Write(",");
                     }
