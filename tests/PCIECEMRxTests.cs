@@ -99,5 +99,28 @@ namespace Tests
                 writer?.Wait();
             }
         }
+
+        // The DLL's type, with FenvoDex (its base classes) loaded first.
+        private static Type PluginType(string name)
+        {
+            System.Reflection.Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Modules", "FenvoDex.dll"));
+            return System.Reflection.Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory,
+                "TestMethodDll", "PCIECEM6RxTestPlugin.dll")).GetType(name);
+        }
+
+        [Fact]
+        public void ProtocolDecodeWithoutAResultLineGivesNoResult()
+        {
+            // The decoder exits at once without printing its result line: no protocol result, so
+            // the waveform fails. The decode's own waits make this take about 45 s.
+            string exe = FWAppObj.GetAppPath() + "\\bin\\txresponse.exe";
+            File.WriteAllText(exe, "#!/bin/sh\nexit 0\n");
+            System.Diagnostics.Process.Start("chmod", "+x \"" + exe.Replace('\\', '/') + "\"").WaitForExit();
+            object decoder = PluginType("PCIECEM6RxTestPlugin.PCIEDecoder").GetProperty("Instance").GetValue(null);
+            decoder.GetType().GetMethod("Initialize").Invoke(decoder, null);
+            object result = decoder.GetType().GetMethod("RunProtocolDecode").Invoke(decoder,
+                new object[] { "None", FWAppObj.GetAppPath() + "\\wave.bin", FWAppObj.GetAppPath(), "False", 0 });
+            Assert.Null(result);
+        }
     }
 }

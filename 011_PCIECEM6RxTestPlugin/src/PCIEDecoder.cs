@@ -668,10 +668,9 @@ namespace PCIECEM6RxTestPlugin
             FWDebug.PrintLine("Found Decoded transition line: " + resultLine);
             if (string.IsNullOrEmpty(resultLine))
             {
-                // When no result line is found, six double.MaxValue entries are used, so the
-                // non-cursor count check passes with all values failing while the cursor check,
-                // which needs seven, returns null.
-                resultLine = string.Format("{0},{0},{0},{0},{0},{0}", double.MaxValue);
+                // When no result line is found there is no protocol result, in cursor and
+                // non-cursor runs alike, so null is returned and the waveform is marked failed.
+                return null;
             }
 
             resultLine = resultLine.Replace(resultIdentifier, "");
