@@ -108,6 +108,37 @@ namespace Tests
                 "TestMethodDll", "PCIECEM6RxTestPlugin.dll")).GetType(name);
         }
 
+        [Theory]
+        [InlineData("FenvoDex.MeasurementLib.CustSigTestLib_6")]
+        [InlineData("FenvoDex.MeasurementLib.CustSigTestLib_Phoenix")]
+        [InlineData("PCIECEM6RxTestPlugin.ParallelSigTest6")]
+        [InlineData("PCIECEM6RxTestPlugin.ParallelSigTestPhoenix")]
+        public void SigTestRunKeepsATemplateGivenAsAFullPathAndItsTestFlow(string runner)
+        {
+            // Only a "Flow\Template" pair names a test flow; a full path is passed on whole. No
+            // SigTest is installed; the non-blocking run gets its result file half a second in.
+            object sig = Activator.CreateInstance(PluginType(runner));
+            string template = @"C:\SigTest\templates\CEM_RXCal\Template.dat";
+            sig.GetType().GetField("TemplateFile").SetValue(sig, template);
+            sig.GetType().GetField("WaveformFile").SetValue(sig, FWAppObj.GetAppPath() + "\\wave.csv");
+            string result = FWAppObj.GetAppReportPath() + "\\SigTestResults.out";
+            System.Reflection.MethodInfo run = sig.GetType().GetMethod("RunSigTest", new[] { typeof(Action) });
+            if (run == null)
+                sig.GetType().GetMethod("RunSigTest", Type.EmptyTypes).Invoke(sig, null);
+            else
+            {
+                run.Invoke(sig, new object[] { (Action)(() => System.Threading.Tasks.Task.Run(() =>
+                {
+                    System.Threading.Thread.Sleep(500);
+                    File.WriteAllText(result + ".tmp", "EH,EW\n1,2\n");
+                    File.Move(result + ".tmp", result);
+                })) });
+                sig.GetType().GetMethod("ComputeResult").Invoke(sig, null);
+            }
+            Assert.Equal(template, sig.GetType().GetField("TemplateFile").GetValue(sig));
+            Assert.Equal("Card", sig.GetType().GetProperty("TestFlow").GetValue(sig));
+        }
+
         [Fact]
         public void ProtocolDecodeWithoutAResultLineGivesNoResult()
         {

@@ -194,7 +194,7 @@ namespace PCIECEM6RxTestPlugin
 				{
 					strArr = TemplateFile.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
 
-					if (strArr.Length > 1) {
+					if (strArr.Length == 2) {
 						TestFlow = strArr[0];
 						TemplateFile = strArr[1];
 					}
@@ -393,7 +393,7 @@ namespace PCIECEM6RxTestPlugin
 				if (TemplateFile.Contains(@"\") || TemplateFile.Contains(@"/")) {
 					strArr = TemplateFile.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
 
-					if (strArr.Length > 1) {
+					if (strArr.Length == 2) {
 						TestFlow = strArr[0];
 						TemplateFile = strArr[1];
 					}

@@ -377,7 +377,7 @@ namespace FenvoDex.MeasurementLib
                 if (TemplateFile.Contains("\\")||TemplateFile.Contains("/"))
                 {
                      asfileparts= TemplateFile.Split(new char[] { '\\' },StringSplitOptions.RemoveEmptyEntries);
-                    if (asfileparts.Length>1)
+                    if (asfileparts.Length==2)
                     {
                         TestFlow = asfileparts[0];
                         TemplateFile = asfileparts[1];
