@@ -733,14 +733,10 @@ namespace PCIECEM6RxTestPlugin
 
                         if (tmpMeasured[j] > LimitMax || tmpMeasured[j] < LimitMin)
                         {
-                            // Q0 never clears b3dBOnly here. Only the HF/LF ratio and amplitude
-                            // checks clear it.
-                            if (sPreset != "Q0")
+                            // A parameter outside its 3 dB band clears b3dBOnly, Q0 included.
+                            if (tmpMeasured[j] > m_lMax3dBLimit[j] || tmpMeasured[j] < m_lMin3dBLimit[j])
                             {
-                                if (tmpMeasured[j] > m_lMax3dBLimit[j] || tmpMeasured[j] < m_lMin3dBLimit[j])
-                                {
-                                    b3dBOnly = false;
-                                }
+                                b3dBOnly = false;
                             }
 
                             bPass = false;
@@ -1027,11 +1023,12 @@ namespace PCIECEM6RxTestPlugin
                             FWAppObj.UpdateRunStats("HF Voltage: " + dActualHFVolt.ToString() + "\n");
                             FWAppObj.UpdateRunStats("dRatio: " + dActualdRatio.ToString() + "\n");
 
-                            // On this scope a ratio failure clears bPass but leaves the 3 dB-only
-                            // pass unchanged.
+                            // As on the other scope, a ratio failure also clears the 3 dB-only
+                            // pass.
                             if (Math.Abs(1 - dActualdRatio) > 0.1)
                             {
                                 bPass = false;
+                                b3dBOnly = false;
                             }
                         }
 
