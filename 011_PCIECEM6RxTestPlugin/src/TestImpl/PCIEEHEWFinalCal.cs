@@ -347,6 +347,8 @@ namespace PCIECEM6RxTestPlugin.TestImpl
                 m_oStandardCalObject.SetFinalISITrace();
                 try
                 {
+                    dCurrentDMSetting = double.Parse(ReportModuleObj.ResultReport.GetResultValue("DMOptimization", "Optimized DM Setting", ""));
+                    dCurrentDMValue = double.Parse(ReportModuleObj.ResultReport.GetResultValue("DMOptimization", "Optimized DM Value", ""));
                     FWAppObj.UpdateRunStats("Set DM Setting to  " + dCurrentDMSetting.ToString() + "\n");
                     FWAppObj.UpdateRunStats("DM Value=" + dCurrentDMValue.ToString() + "\n");
                     // Any failure while applying the DM level is reported as DM Optimization not

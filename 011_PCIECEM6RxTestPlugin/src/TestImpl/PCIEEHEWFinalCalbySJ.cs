@@ -290,6 +290,8 @@ namespace PCIECEM6RxTestPlugin.TestImpl
 
                 try
                 {
+                    dCurrentDMSetting = double.Parse(ReportModuleObj.ResultReport.GetResultValue("DMOptimization", "Optimized DM Setting", ""));
+                    dCurrentDMValue = double.Parse(ReportModuleObj.ResultReport.GetResultValue("DMOptimization", "Optimized DM Value", ""));
                     FWAppObj.UpdateRunStats("Set DM Setting to  " + dCurrentDMSetting.ToString() + "\n");
                     FWAppObj.UpdateRunStats("DM Value=" + dCurrentDMValue.ToString() + "\n");
                     // Any failure while applying the DM level becomes an error saying DM
