@@ -323,7 +323,7 @@ namespace PCIECEM6RxTestPlugin
 				// A capture of 512 UI covers a whole repetition of the pattern; at 8 GT/s that is
 				// 64 ns.
 				double TimeInterval = 512 * UnitInterval;//Need to capture data for the whole 512 bits
-				double SampleRate = Scope.GetSampleRate();
+				double SampleRate = ScopeSamplingRate;
 				double RecordLength = TimeInterval * SampleRate;
 				if(FWAppObj.GetProperty("TektronixScopeType") == "Dual ATI")
                 {

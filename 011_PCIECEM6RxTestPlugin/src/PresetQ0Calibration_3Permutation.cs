@@ -361,10 +361,10 @@ namespace PCIECEM6RxTestPlugin
                 
 
                 double dDataRate = 1.0 / GetDataRate();
-                // The record length covers 512 unit intervals at the current sample rate. The
+                // The record length covers 512 unit intervals at the configured sample rate. The
                 // dual-ATI setup uses a fixed 50000 instead.
                 double dDataRateIntoRefPulse = 512.0 * dDataRate;
-                double dRawChannelCrossingDuration1 = dDataRateIntoRefPulse * Scope.GetSampleRate();
+                double dRawChannelCrossingDuration1 = dDataRateIntoRefPulse * ScopeSamplingRate;
                 double rcd = dRawChannelCrossingDuration1;
                 //if dual ATI, define a lower amount
                 if (FWAppObj.GetProperty("TektronixScopeType") == "Dual ATI")
@@ -374,8 +374,7 @@ namespace PCIECEM6RxTestPlugin
 
                 Scope.SetSampleRate(ScopeSamplingRate);
                 Scope.SetBandwidth(ScopeBandwidth);
-                // The record length is computed from the sample rate that was in effect before
-                // SetSampleRate changes it.
+                // The record length is computed from the sample rate SetSampleRate applies.
                 Scope.SetRecordLength((long)(rcd));
             }
             else
