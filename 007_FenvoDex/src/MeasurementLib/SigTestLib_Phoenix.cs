@@ -362,12 +362,12 @@ namespace FenvoDex.MeasurementLib
                 string[] arrSigtestFile;
 
                 // A template given as "Flow\file" or "Flow/file" is split. The first part becomes
-                // TestFlow and the second becomes the template name. A backslash split into more
-                // than two parts keeps only the first two.
+                // TestFlow and the second becomes the template name. Any other path, such as a full
+                // one, is passed on whole.
                 if (TemplateFile.Contains("\\") || TemplateFile.Contains("/"))
                 {
                     arrSigtestFile = TemplateFile.Split(new char[] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
-                    if (arrSigtestFile.Length > 1)
+                    if (arrSigtestFile.Length == 2)
                     {
                         TestFlow = arrSigtestFile[0];
                         TemplateFile = arrSigtestFile[1];
