@@ -276,11 +276,11 @@ namespace AppFrameWork
         [RunScriptAttribute(true)]
         [MethodDescription(new string[] { "SetPreShoot", "Set pre shoot level in percentage", "dPreshootInPercent:double" })]
         void SetPreShoot(double dPreshootInPercent);
-        [RxCalParam("DeEmphasis", "De-emphasis", "", "Set")]
+        [RxCalParam("DeEmphasis", "De-emphasis", "", "Get")]
         [RunScriptAttribute(true)]
         [MethodDescription(new string[] { "GetCurrentDeEmphasis", "Gets the current deemphasis level" })]
         double GetCurrentDeEmphasis();
-        [RxCalParam("DeEmphasis", "De-emphasis", "", "Get")]
+        [RxCalParam("DeEmphasis", "De-emphasis", "", "Set")]
         [RunScriptAttribute(true)]
         [MethodDescription(new string[] { "SetDeEmphasis", "Sets the deemphasis level in percent", "deEmpinPercent:double" })]
         void SetDeEmphasis(double deEmpinPercent);
