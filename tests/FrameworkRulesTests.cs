@@ -119,6 +119,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ClearedDockWindowsAreGoneFromTheBarList()
+        {
+            Host host = new Host();
+            FWAppObj.FWHost = host;
+            DevComponents.DotNetBar.DotNetBarManager bars = new DevComponents.DotNetBar.DotNetBarManager();
+            host.DockManager.Initialize(bars);
+            // As in the program's window, which passes no window menu for the bars.
+            host.DockManager.AddDock(bars, "Debug Log", DevComponents.DotNetBar.eDockSide.Bottom, 0, false);
+            host.DockManager.ClearDockWindow();
+            Assert.False(host.DockManager.IsBarExist("Debug Log"));
+            BRIVATRADockingWindow again = host.DockManager.AddDock(bars, "Debug Log", DevComponents.DotNetBar.eDockSide.Bottom, 0, false);
+            Assert.Same(again.WindowHandel, host.DockManager.GetBar("Debug Log"));
+        }
+
+        [Fact]
         public void ActiveAppFileGivesBackTheAppAndProjectTheHostReopens()
         {
             string dir = FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData";

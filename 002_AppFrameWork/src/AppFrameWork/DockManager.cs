@@ -560,7 +560,7 @@ namespace AppFrameWork
         }
         /// <summary>
         /// Copies the bars into a list first because RemoveBar changes the Bars collection during
-        /// iteration. BarList itself is not cleared here.
+        /// iteration. Each removed bar's BarList entry is dropped with it.
         /// </summary>
         public void ClearDockWindow()
         {
@@ -576,7 +576,9 @@ namespace AppFrameWork
                     for(int i = 0; i < lstBar.Count; i++)
                     {
                         BarManager.RemoveBar(lstBar[i]);
-                        m_unhidemenu.DropDownItems.RemoveByKey(lstBar[i].Name);
+                        if(m_unhidemenu != null)
+                            m_unhidemenu.DropDownItems.RemoveByKey(lstBar[i].Name);
+                        BarList.RemoveAll(b => b.WindowHandel == lstBar[i]);
                     }
                     lstBar = null;
                 }
