@@ -134,6 +134,21 @@ namespace Tests
         }
 
         [Fact]
+        public void BertScopeReadsABitCountSentInExponentForm()
+        {
+            Host host = (Host)FormatterServices.GetUninitializedObject(typeof(Host));
+            host.DelegateStatus = delegate (bool b) { };
+            FWAppObj.FWHost = host;
+            using (ScpiInstrument.ScpiResponder instrument = new ScpiInstrument.ScpiResponder("TEKTRONIX,BSA175C,B000000,FV:1.0").Start())
+            {
+                instrument.Handle("DET:BITS 1.2E+08");   // the detector's count as the instrument sends it
+                BeltaraBertScope bert = new BeltaraBertScope();
+                bert.SetResourceName("127.0.0.1:" + instrument.Port);
+                Assert.Equal(120000000, bert.EDGetNumberOfBits());
+            }
+        }
+
+        [Fact]
         public void ActiveAppFileGivesBackTheAppAndProjectTheHostReopens()
         {
             string dir = FWAppObj.GetBRIVATRAFrameworkPath() + "\\AppData";

@@ -1442,7 +1442,7 @@ namespace AppFrameWork
 
         public int EDGetNumberOfBits()
         {
-            return int.Parse(Query("DET:BITS?"));
+            return int.Parse(Query("DET:BITS?"), System.Globalization.NumberStyles.Float);
         }
 
         public double EDGetNumberOfBitsInDouble()
