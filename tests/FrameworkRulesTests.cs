@@ -119,7 +119,7 @@ namespace Tests
         }
 
         [Fact]
-        public void ClearedDockWindowsAreGoneFromTheBarList()
+        public void BarListFollowsDockWindowsClearedRenamedAndRemoved()
         {
             Host host = new Host();
             FWAppObj.FWHost = host;
@@ -131,6 +131,11 @@ namespace Tests
             Assert.False(host.DockManager.IsBarExist("Debug Log"));
             BRIVATRADockingWindow again = host.DockManager.AddDock(bars, "Debug Log", DevComponents.DotNetBar.eDockSide.Bottom, 0, false);
             Assert.Same(again.WindowHandel, host.DockManager.GetBar("Debug Log"));
+            host.DockManager.ChangeDockName("Debug Log", "Log");
+            Assert.Same(again.WindowHandel, host.DockManager.GetBar("Log"));
+            Assert.Equal("Log", again.WindowHandel.SelectedDockContainerItem.Text);
+            host.DockManager.RemoveDockWindow(again.WindowHandel);
+            Assert.False(host.DockManager.IsBarExist("Log"));
         }
 
         [Fact]

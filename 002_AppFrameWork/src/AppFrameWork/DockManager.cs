@@ -446,6 +446,7 @@ namespace AppFrameWork
                     }
                 }
                
+                if(m_unhidemenu != null)
                 for(int i = 0; i < m_unhidemenu.DropDownItems.Count; i++)
                 {
                     if(m_unhidemenu.DropDownItems[i].Text == strOriginalName)
@@ -642,7 +643,8 @@ namespace AppFrameWork
                     DockToRemove.Invoke((MethodInvoker)delegate
                     {
                         BarManager.RemoveBar(DockToRemove);
-                        m_unhidemenu.DropDownItems.RemoveByKey(DockToRemove.Name);
+                        if(m_unhidemenu != null)
+                            m_unhidemenu.DropDownItems.RemoveByKey(DockToRemove.Name);
                         for (int i = 0; i < BarList.Count; i++)
                         {
                             if (BarList[i].WindowHandel!=null)
@@ -662,7 +664,8 @@ namespace AppFrameWork
                 else
                 {
                     BarManager.RemoveBar(DockToRemove);
-                    m_unhidemenu.DropDownItems.RemoveByKey(DockToRemove.Name);
+                    if(m_unhidemenu != null)
+                        m_unhidemenu.DropDownItems.RemoveByKey(DockToRemove.Name);
                     for(int i = 0; i < BarList.Count; i++)
                     {
                         if(BarList[i].WindowHandel != null)
