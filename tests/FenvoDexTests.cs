@@ -35,6 +35,21 @@ namespace Tests
             return closer;
         }
 
+        /// <summary>Framework Test Solution loaded and initialised by a new host, with its application folder at app.</summary>
+        static IModule StartFrameworkTestSolution(string app)
+        {
+            FWAppObj.SetAppPath(app);
+            Directory.CreateDirectory(FWAppObj.GetAppConfigPath());
+            Host host = new Host();
+            FWAppObj.FWHost = host;
+            host.ModuleManager.Initialize(Path.Combine(Path.GetTempPath(), "no-such-module-folder"));
+            host.ModuleManager.LoadModule("Framework Test Solution");
+            IModule module = host.ModuleManager.ActiveModule;
+            module.ProjectInfo = new ProjectInfoContainer { AppName = "Framework Test Solution", BaseAppName = "Framework Test Solution", Path = "", ProjectName = "" };
+            module.Initiaize(host);
+            return module;
+        }
+
         /// <summary>FenvoDex.dll as the module scan of a new host finds it; the host becomes FWAppObj.FWHost.</summary>
         static System.Reflection.Assembly LoadFenvoDex()
         {
@@ -100,15 +115,7 @@ namespace Tests
             answer.Start();
             try
             {
-                FWAppObj.SetAppPath(app);
-                Directory.CreateDirectory(FWAppObj.GetAppConfigPath());
-                Host host = new Host();
-                FWAppObj.FWHost = host;
-                host.ModuleManager.Initialize(Path.Combine(Path.GetTempPath(), "no-such-module-folder"));
-                host.ModuleManager.LoadModule("Framework Test Solution");
-                IModule module = host.ModuleManager.ActiveModule;
-                module.ProjectInfo = new ProjectInfoContainer { AppName = "Framework Test Solution", BaseAppName = "Framework Test Solution", Path = "", ProjectName = "" };
-                module.Initiaize(host);
+                IModule module = StartFrameworkTestSolution(app);
                 File.WriteAllText(FWAppObj.GetAppAppDataPath() + "\\Old.txt", "last session");
                 // The session is first saved over an older, longer file and loaded back.
                 string session = Path.Combine(app, "saved.ses");
@@ -265,15 +272,7 @@ namespace Tests
             Timer closer = CloseDialogs(shown);
             try
             {
-                FWAppObj.SetAppPath(app);
-                Directory.CreateDirectory(FWAppObj.GetAppConfigPath());
-                Host host = new Host();
-                FWAppObj.FWHost = host;
-                host.ModuleManager.Initialize(Path.Combine(Path.GetTempPath(), "no-such-module-folder"));
-                host.ModuleManager.LoadModule("Framework Test Solution");
-                IModule module = host.ModuleManager.ActiveModule;
-                module.ProjectInfo = new ProjectInfoContainer { AppName = "Framework Test Solution", BaseAppName = "Framework Test Solution", Path = "", ProjectName = "" };
-                module.Initiaize(host);
+                IModule module = StartFrameworkTestSolution(app);
                 var setup = module.Panels.OfType<AppFrameWork.CustomPanelObj.CustomControPanel>().Single();
                 setup.CustomPageContainer = null;
 
