@@ -212,6 +212,9 @@ namespace AppFrameWork.ReportModuleObj
                 //-- if there is no data, suspect there is something very wrong about the cal tables.
                 if (YResultList.Count < 1)
                     throw new AppFrameworkException("Error in estimating value from Linear Curve");
+                //-- one point fixes no line: the setting goes in proportion to it.
+                if (YResultList.Count == 1)
+                    return (ExpectedValue / YResultList[0]) * XSettingList[0];
 
                 // Slope and intercept are recomputed on every pass, but only the last pass counts.
                 // It uses the full sums with samples equal to the total count, so the result is
@@ -229,9 +232,8 @@ namespace AppFrameWork.ReportModuleObj
                     sxy = samples * XYSum - YSumXSum;
                     xSumSum = XSum * XSum;
                     syy = samples * XXSum - xSumSum;
-                    // With one point, or when all Result values are equal, syy is 0. The division
-                    // then gives Infinity or NaN rather than throwing, and that non-finite value
-                    // is returned.
+                    // When all Result values are equal, syy is 0. The division then gives
+                    // Infinity or NaN rather than throwing, and that non-finite value is returned.
                     Slope = sxy / syy;
                     Intercept = (YSum - Slope * XSum) / samples;
 
@@ -282,6 +284,9 @@ namespace AppFrameWork.ReportModuleObj
                 //-- if there is no data, suspect there is something very wrong about the cal tables.
                 if (XSettingList.Count < 1)
                     throw new AppFrameworkException("Error in estimating value from Linear Curve");
+                //-- one point fixes no line: the result goes in proportion to it.
+                if (XSettingList.Count == 1)
+                    return (Setting / XSettingList[0]) * YResultList[0];
 
                 //-- loop through all the collected data points.
                 for (int i = 0; i < XSettingList.Count; i++)
@@ -297,8 +302,8 @@ namespace AppFrameWork.ReportModuleObj
                     sxy = samples * XYSum - YSumXSum;
                     xSumSum = XSum * XSum;
                     syy = samples * XXSum - xSumSum;
-                    // A single point, or identical Settings, makes syy 0, so the result is
-                    // non-finite instead of an exception.
+                    // Identical Settings make syy 0, so the result is non-finite instead of an
+                    // exception.
                     Slope = sxy / syy;
                     Intercept = (YSum - Slope * XSum) / samples;
 
