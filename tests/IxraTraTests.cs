@@ -1,6 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using AppFrameWork;
 using AppFrameWork.ProjectInfo;
@@ -51,6 +53,29 @@ namespace Tests
             {
                 closer.Dispose();
                 FWAppObj.FWHost = previous;
+            }
+        }
+
+        [Fact]
+        public void CalibrationOfOnePointGivesTheSettingInProportion()
+        {
+            // A calibration that meets its target at its first setting writes a plot of one point:
+            // setting 800 measured 0.8, so a target of 1.2 asks for setting 1200.
+            string previous = FWAppObj.GetAppPath();
+            FWAppObj.SetAppPath(@"C:\BRIVATRA\IxraTra One Point");
+            try
+            {
+                Assembly ixra = Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Modules", "IxraTra.dll"));
+                object plot = Activator.CreateInstance(ixra.GetType("IxraTra.CalDataPlot"));
+                plot.GetType().GetField("TestTag").SetValue(plot, "LaunchAmplitudeCal");
+                plot.GetType().GetMethod("AddData").Invoke(plot, new object[] { "800", "0.8" });
+                plot.GetType().GetMethod("WriteToStream").Invoke(plot, null);
+                MethodInfo getSetting = ixra.GetType("IxraTra.TestImplementation.CalVariableStorage").GetMethod("GetSetting", new[] { typeof(double), typeof(string) });
+                Assert.Equal(1200, (double)getSetting.Invoke(null, new object[] { 1.2, "LaunchAmplitudeCal" }), 6);
+            }
+            finally
+            {
+                FWAppObj.SetAppPath(previous);
             }
         }
     }

@@ -594,6 +594,11 @@ namespace IxraTra.TestImplementation
                 List<double> SettingList = ResultAndSetting["Setting"];
                 List<double> ResultList = ResultAndSetting["Result"];
 
+                if (ResultList.Count == 1)
+                {
+                    return (ExpectedValue / ResultList[0]) * SettingList[0];
+                }
+
                 if (IsXLogPlot)
                     SettingList = SettingList.Select(x => Math.Log10(x)).ToList();
                 if (IsYLogPlot)
