@@ -70,7 +70,7 @@ namespace TsiWrapper
 
         // External method declaration to get the name of an audio playback device from a specified DLL.
         [DllImport(@"TSI.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int TSI_APREV_GetDeviceName(uint PlaybackDeviceID, string PlaybackDeviceNameString, uint NameStringMaxLen);
+        public static extern int TSI_APREV_GetDeviceName(uint PlaybackDeviceID, System.IntPtr PlaybackDeviceNameString, uint NameStringMaxLen);
 
         // External method declaration to select a device from the available playback device list within a DLL.
         [DllImport(@"TSI.dll", CallingConvention = CallingConvention.Cdecl)]
@@ -98,7 +98,7 @@ namespace TsiWrapper
 
         // External method declaration to retrieve the name of a video output from a specified device.
         [DllImport(@"TSI.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int TSIX_VOUT_GetOutputName(System.IntPtr Device, uint OutputID, System.String OutputNameString, uint NameStringMaxLength);
+        public static extern int TSIX_VOUT_GetOutputName(System.IntPtr Device, uint OutputID, System.IntPtr OutputNameString, uint NameStringMaxLength);
 
         // External method declaration to select a video output of a device.
         [DllImport(@"TSI.dll", CallingConvention = CallingConvention.Cdecl)]
@@ -126,7 +126,7 @@ namespace TsiWrapper
 
         // External method declaration to retrieve detailed information about a specific test in the test sequencer from a device.
         [DllImport(@"TSI.dll", CallingConvention = CallingConvention.Cdecl)]
-        public static extern int TSIX_TS_GetTestInfo(System.IntPtr Device, int TestIndex, int[] ID, string TestName, uint TestNameMaxLength);
+        public static extern int TSIX_TS_GetTestInfo(System.IntPtr Device, int TestIndex, int[] ID, System.IntPtr TestName, uint TestNameMaxLength);
 
         // External method declaration to get the number of available parameters for a specific test in the test sequencer from a device.
         [DllImport(@"TSI.dll", CallingConvention = CallingConvention.Cdecl)]
@@ -422,12 +422,16 @@ namespace TsiWrapper
         /// Retrieves the name of a playback device based on its ID.
         /// </summary>
         /// <param name="PlaybackDeviceID">The ID of the playback device.</param>
-        /// <param name="PlaybackDeviceNameString">The string buffer to receive the name of the playback device.</param>
+        /// <param name="PlaybackDeviceNameString">A reference to a string that receives the name of the playback device.</param>
         /// <param name="NameStringMaxLen">The maximum length of the name string buffer.</param>
         /// <returns> 0 if the operation succeeded, and a negative error value otherwise. </returns>
-        public int WTSI_APREV_GetDeviceName(uint PlaybackDeviceID, string PlaybackDeviceNameString, uint NameStringMaxLen)
+        public int WTSI_APREV_GetDeviceName(uint PlaybackDeviceID, ref string PlaybackDeviceNameString, uint NameStringMaxLen)
         {
-            return TSI_APREV_GetDeviceName(PlaybackDeviceID, PlaybackDeviceNameString, NameStringMaxLen);
+            IntPtr pBuffer = Marshal.AllocHGlobal((int)NameStringMaxLen);  // alloc memory for copying Playback device name string
+            int Result = TSI_APREV_GetDeviceName(PlaybackDeviceID, pBuffer, NameStringMaxLen);
+            PlaybackDeviceNameString = Marshal.PtrToStringAnsi(pBuffer);
+            Marshal.FreeHGlobal(pBuffer);
+            return Result;
         }
 
         /// <summary>
@@ -504,12 +508,16 @@ namespace TsiWrapper
         /// </summary>
         /// <param name="Device">A handle to the device.</param>
         /// <param name="OutputID">The ID of the output to get the name for.</param>
-        /// <param name="OutputNameString">The string to store the output name.</param>
+        /// <param name="OutputNameString">A reference to a string that receives the output name.</param>
         /// <param name="NameStringMaxLength">The maximum length of the output name string.</param>
         /// <returns> (0) if the operation succeeded, and a negative error value otherwise. </returns>
-        public int WTSIX_VOUT_GetOutputName(IntPtr Device, uint OutputID, string OutputNameString, uint NameStringMaxLength)
+        public int WTSIX_VOUT_GetOutputName(IntPtr Device, uint OutputID, ref string OutputNameString, uint NameStringMaxLength)
         {
-            return TSIX_VOUT_GetOutputName(Device, OutputID, OutputNameString, NameStringMaxLength);
+            IntPtr pBuffer = Marshal.AllocHGlobal((int)NameStringMaxLength);  // alloc memory for copying Output name string
+            int Result = TSIX_VOUT_GetOutputName(Device, OutputID, pBuffer, NameStringMaxLength);
+            OutputNameString = Marshal.PtrToStringAnsi(pBuffer);
+            Marshal.FreeHGlobal(pBuffer);
+            return Result;
         }
 
         /// <summary>
@@ -589,12 +597,16 @@ namespace TsiWrapper
         /// <param name="Device">A handle to the device.</param>
         /// <param name="TestIndex">The index of the test.</param>
         /// <param name="ID">An array to hold the ID of the test.</param>
-        /// <param name="TestName">A string to store the name of the test.</param>
+        /// <param name="TestName">A reference to a string that receives the name of the test.</param>
         /// <param name="TestNameMaxLength">The maximum length of the test name string.</param>
         /// <returns> The information about a specific test of the device if successful, or negative error code. </returns>
-        public int WTSIX_TS_GetTestInfo(IntPtr Device, int TestIndex, int[] ID, string TestName, uint TestNameMaxLength)
+        public int WTSIX_TS_GetTestInfo(IntPtr Device, int TestIndex, int[] ID, ref string TestName, uint TestNameMaxLength)
         {
-            return TSIX_TS_GetTestInfo(Device, TestIndex, ID, TestName, TestNameMaxLength);
+            IntPtr pBuffer = Marshal.AllocHGlobal((int)TestNameMaxLength);  // alloc memory for copying Test name string
+            int Result = TSIX_TS_GetTestInfo(Device, TestIndex, ID, pBuffer, TestNameMaxLength);
+            TestName = Marshal.PtrToStringAnsi(pBuffer);
+            Marshal.FreeHGlobal(pBuffer);
+            return Result;
         }
 
         /// <summary>
