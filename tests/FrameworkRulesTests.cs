@@ -411,5 +411,15 @@ namespace Tests
             string reply = FWAppObj.SendJSONCommandToRemoteServer("127.0.0.1", FWAppObj.CurrentTCPServerPort.ToString(), command);
             Assert.Equal("False", TCPIPCommand.Deserialize(reply).Command[0]);
         }
+
+        [Fact]
+        public void GwfmReaderLeavesAFileOfAnotherFormatClosed()
+        {
+            FWAppObj.FWHost = new Host { DelegateStatus = delegate (bool b) { } };
+            string csv = Path.Combine(work, "other.csv");
+            File.WriteAllText(csv, "Record Length,4,Points\r\nTime,Ampl\r\n0,1\r\n1,2\r\n2,3\r\n3,4\r\n");
+            Assert.Throws<InvalidDataException>(() => new BRIVATRAWfm(csv, true));
+            File.WriteAllText(csv, "Record Length,1,Points\r\nTime,Ampl\r\n0,1\r\n");
+        }
     }
 }

@@ -70,6 +70,7 @@ namespace AppFrameWork
                         FWAppObj.FWHost.StatusMessage = fileName + "is not a valid BRIVATRA Format";
                         System.Threading.Thread.Sleep(4000);
                     }
+                    CloseFile();
                     throw new System.IO.InvalidDataException(fileName + "is not a valid BRIVATRA File Format");
                 }
                 
