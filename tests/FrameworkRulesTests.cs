@@ -421,5 +421,12 @@ namespace Tests
             Assert.Throws<InvalidDataException>(() => new BRIVATRAWfm(csv, true));
             File.WriteAllText(csv, "Record Length,1,Points\r\nTime,Ampl\r\n0,1\r\n");
         }
+
+        [Fact]
+        public void GwfmWriteReportsTheSamplesWritten()
+        {
+            double[] data = { 1, 2, 3 };
+            Assert.True(new BRIVATRAWfm(Path.Combine(work, "written.gwfm"), false, true).WriteData(ref data, 0, 2, 1e-9, 0));
+        }
     }
 }

@@ -477,7 +477,7 @@ namespace AppFrameWork
 
             this.UpdateAndWriteFileHeader();
             CloseWriteFile();
-            return false;
+            return true;
 
         }
         private bool UpdateAndWriteFileHeader()
