@@ -428,5 +428,20 @@ namespace Tests
             double[] data = { 1, 2, 3 };
             Assert.True(new BRIVATRAWfm(Path.Combine(work, "written.gwfm"), false, true).WriteData(ref data, 0, 2, 1e-9, 0));
         }
+
+        [Fact]
+        public void GwfmReadsWhileAnotherReaderHoldsTheFileOpen()
+        {
+            FWAppObj.FWHost = new Host { DelegateStatus = delegate (bool b) { } };
+            string file = Path.Combine(work, "shared.gwfm");
+            double[] data = { 1, 2, 3 };
+            new BRIVATRAWfm(file, false, true).WriteData(ref data, 0, 2, 1e-9, 0);
+            using (new FileStream(file, FileMode.Open, FileAccess.Read))
+            {
+                BRIVATRAWfm signal = new BRIVATRAWfm(file);
+                Assert.True(signal.ReadWaveform());
+                Assert.Equal(data, new ArraySegment<double>(signal.DataChunkBuffer, 0, 3));
+            }
+        }
     }
 }

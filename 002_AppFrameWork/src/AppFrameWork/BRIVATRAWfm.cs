@@ -376,7 +376,7 @@ namespace AppFrameWork
             try
             {
                 if(m_RawFileStream==null)
-                m_RawFileStream = new System.IO.FileStream(m_FileName,System.IO.FileMode.OpenOrCreate);
+                m_RawFileStream = new System.IO.FileStream(m_FileName,System.IO.FileMode.Open, System.IO.FileAccess.Read);
                 if (m_FileReader == null)
                 {
                     m_FileReader = new System.IO.BinaryReader(m_RawFileStream);
