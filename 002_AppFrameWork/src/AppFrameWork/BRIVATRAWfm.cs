@@ -56,7 +56,7 @@ namespace AppFrameWork
                 m_WfmHeader.FmtVersion = "##BRIVATRA:001##";
                 m_WfmHeader.RecordLength = 0;
                 m_WfmHeader.SampleIntervel = sampleIntervel;
-                m_WfmHeader.TriggerPosition = TriggerPosition;
+                m_WfmHeader.TriggerPosition = triggerPos;
                 m_WfmHeader.WriteHeaderInBuffer();
             }
             else
