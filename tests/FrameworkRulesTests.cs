@@ -443,5 +443,22 @@ namespace Tests
                 Assert.Equal(data, new ArraySegment<double>(signal.DataChunkBuffer, 0, 3));
             }
         }
+
+        [Fact]
+        public void GwfmLongerThanOneChunkReadsOnFromWhereTheChunkEnded()
+        {
+            FWAppObj.FWHost = new Host { DelegateStatus = delegate (bool b) { } };
+            string file = Path.Combine(work, "chunks.gwfm");
+            double[] data = { 1, -2, 3, -4, 5, -6, 7, -8 };
+            new BRIVATRAWfm(file, false, true).WriteData(ref data, 0, 7, 1e-9, 0);
+            BRIVATRAWfm signal = new BRIVATRAWfm(file);
+            signal.DataChunkBuffer = new double[4];   // two chunks of four samples
+            signal.DisplayBuffer = new double[4];
+            Assert.True(signal.ReadWaveform());
+            Assert.True(signal.ReadNextChunk());
+            Assert.Equal(new[] { 5.0, -6, 7, -8 }, signal.DataChunkBuffer);
+            Assert.Equal(new[] { 3.0, -4, 7, -8 }, signal.DisplayBuffer);
+            Assert.False(signal.ReadNextChunk());
+        }
     }
 }

@@ -366,6 +366,10 @@ namespace AppFrameWork
             return ReadWaveform(signalIndex, this.DataChunkBuffer.Length);
 
         }
+        public override bool ReadNextChunk()
+        {
+            return ReadWaveform(ChunkEndIndex, this.DataChunkBuffer.Length);
+        }
         #endregion //BRIVATRASignalMethods
 
 
