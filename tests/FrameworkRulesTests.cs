@@ -460,5 +460,12 @@ namespace Tests
             Assert.Equal(new[] { 3.0, -4, 7, -8 }, signal.DisplayBuffer);
             Assert.False(signal.ReadNextChunk());
         }
+
+        [Fact]
+        public void LimitOfOneThousandthIsShownInTheScaleOfItsPrefix()
+        {
+            // A limit of 0.001 or more takes no prefix, so its number is shown unscaled, as the value beside it.
+            Assert.Equal("> 0.0010 V", new ComplianceLimit { LimitType = LimitType.GreaterThan, LowerLimit = "0.001", Unit = "V" }.ToString());
+        }
     }
 }

@@ -111,7 +111,7 @@ namespace AppFrameWork.TestListObj
                     }
                     return param;
                 }
-                if (Math.Abs(val) > 0.001)
+                if (Math.Abs(val) >= 0.001)
                 {
                     List<string> param = new List<string>();
                     for (int i = 0; i < parameter.Count; i++)
