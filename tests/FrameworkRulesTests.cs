@@ -467,5 +467,12 @@ namespace Tests
             // A limit of 0.001 or more takes no prefix, so its number is shown unscaled, as the value beside it.
             Assert.Equal("> 0.0010 V", new ComplianceLimit { LimitType = LimitType.GreaterThan, LowerLimit = "0.001", Unit = "V" }.ToString());
         }
+
+        [Fact]
+        public void RangeUpToZeroShowsItsLowerLimit()
+        {
+            Assert.Equal("-5.0000< X < 0 V", new ComplianceLimit { LimitType = LimitType.Range, LowerLimit = "-5", UpperLimit = "0", Unit = "V" }.ToString());
+            Assert.Equal("> 0 V", new ComplianceLimit { LimitType = LimitType.GreaterThan, LowerLimit = "0", Unit = "V" }.ToString());
+        }
     }
 }

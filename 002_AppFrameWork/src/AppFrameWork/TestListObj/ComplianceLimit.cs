@@ -107,7 +107,7 @@ namespace AppFrameWork.TestListObj
                     List<string> param = new List<string>();
                     for (int i = 0; i < parameter.Count; i++)
                     {
-                        param.Add("0");
+                        param.Add(double.Parse(parameter[i]) == 0 ? "0" : double.Parse(parameter[i]).ToString("F4"));
                     }
                     return param;
                 }
