@@ -474,5 +474,20 @@ namespace Tests
             Assert.Equal("-5.0000< X < 0 V", new ComplianceLimit { LimitType = LimitType.Range, LowerLimit = "-5", UpperLimit = "0", Unit = "V" }.ToString());
             Assert.Equal("> 0 V", new ComplianceLimit { LimitType = LimitType.GreaterThan, LowerLimit = "0", Unit = "V" }.ToString());
         }
+
+        [Fact]
+        public void AnnotationTableReadsBackItsRowsAndLeavesNoAssemblyResolverOnceClosed()
+        {
+            Host host = new Host { DelegateStatus = delegate (bool b) { } };
+            host.ModuleManager.ActiveModule.AppDataFolder = work + "/";
+            ResultsTableCustomAnnoSerialization table = new ResultsTableCustomAnnoSerialization("annos", "", host) { ChunkLength = 1 };
+            for (int i = 0; i < 3; i++)
+                table.AddRowData(new Annotation { StartIndex = i, StopIndex = i + 0.5, AnnoValue = (ulong)(10 + i), AnnoCount = 1 });
+            Assert.True(table.SaveLastChunk());
+            Assert.Equal(11UL, table.GetAnnotationRow(1).AnnoValue);
+            Assert.Equal(0.5, table.GetAnnotationRow(0).StopIndex);
+            // The resolver that matched any assembly by its simple name went with the table.
+            Assert.Throws<FileNotFoundException>(() => System.Reflection.Assembly.Load("AppFrameWork, Culture=fr"));
+        }
     }
 }

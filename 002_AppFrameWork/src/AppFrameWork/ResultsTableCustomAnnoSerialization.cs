@@ -369,6 +369,7 @@ namespace AppFrameWork
                 {
                     binWriter.Close();
                 }
+                AppDomain.CurrentDomain.AssemblyResolve -= new ResolveEventHandler(CurrentDomain_AssemblyResolve);
                 return true;
 
             }
@@ -499,8 +500,8 @@ namespace AppFrameWork
                 IsFirstChunk = true;
                 m_ColumsMetaData = new List<ResultsColumnMetaData>();
                 CreateFile();
-                // Registers the name-only assembly resolver for the whole AppDomain; it is never
-                // removed here, so each instance adds another handler.
+                // Registers the name-only assembly resolver for the whole AppDomain; CloseFile
+                // removes it again.
                 AppDomain.CurrentDomain.AssemblyResolve += new ResolveEventHandler(CurrentDomain_AssemblyResolve);
             }
             catch (Exception ex)
