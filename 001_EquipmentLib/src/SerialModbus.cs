@@ -60,7 +60,7 @@ namespace EquipmentLib
 
         /// <summary>
         /// Opens the port, writes the frame plus the termination char, then closes the port; no
-        /// reply is read.
+        /// reply is read. False when the port does not open or the write fails.
         /// </summary>
         public bool WriteRaw(string command)
         {
@@ -97,6 +97,10 @@ namespace EquipmentLib
                     System.Threading.Thread.Sleep(100);
 
                    
+                }
+                else
+                {
+                    return false;
                 }
 
 
@@ -487,7 +491,7 @@ namespace EquipmentLib
 
         /// <summary>
         /// Function 16 is sent without reading a reply, so the returned payload is empty for
-        /// writes.
+        /// writes; a send that fails throws, as a read with no reply does.
         /// </summary>
         public string PerformCommand(int functioncode, string payloadToSlave)
         {
@@ -500,7 +504,8 @@ namespace EquipmentLib
                 string response = "";
                 if (functioncode == 16)
                 {
-                    WriteRaw(_request);
+                    if (!WriteRaw(_request))
+                        throw new Exception("Write Error");
                 }
                 else
                 {
