@@ -131,9 +131,9 @@ namespace EquipmentLib
                 if (Connect())
                 {
 
-                    // Every '?' at either end is trimmed; a CRC byte equal to '?' at the frame
-                    // edge would also be removed.
-                    query = query.Trim(new char[] { '?' }) + TerminationChar.ToString();
+                    // The frame is sent whole: a CRC byte may be '?' (0x3F), as in a read of
+                    // register 300.
+                    query = query + TerminationChar.ToString();
                     System.Threading.Thread.Sleep(100);
 
                     byte[] writeBuffer = new byte[query.Length];
