@@ -453,8 +453,8 @@ namespace EquipmentLib
 
        
         /// <summary>
-        /// Throws on CRC mismatch or wrong slave address; the function code is read but not
-        /// checked, so exception replies pass through as payload.
+        /// Throws on CRC mismatch, wrong slave address or a function code other than the one
+        /// sent, as in an exception reply (function code + 0x80).
         /// </summary>
         public string ExtractPayload(string response, int slaveaddress, string mode, int functioncode)
         {
@@ -483,6 +483,11 @@ namespace EquipmentLib
                 throw new Exception("return wrong address Error");
             }
             Char receivedFunctionCode = response[BYTEPOSITION_FOR_FUNCTIONCODE];
+            if (receivedFunctionCode != functioncode)
+            {
+                 FWDebug.Print("return wrong function code Error\n");
+                throw new Exception("return wrong function code Error");
+            }
             int firstIndex=BYTEPOSITION_FOR_START_OF_PAYLOAD;
             int lastIndex=response.Length - numberOfChecksumBytes;
             return response.Substring(firstIndex, lastIndex - firstIndex);
