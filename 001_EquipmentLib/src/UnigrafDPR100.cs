@@ -1076,7 +1076,7 @@ namespace EquipmentLib
             pureLevel.Add(0x000000A0);
 
             // Finds the lower edge of the bracket the request falls in: 500 selects 460. Values
-            // below 30 or at 1580 and above keep 1000. The pureLevel table is not used.
+            // below 30 or at 1580 and above keep 1000, which falls in the 960 bracket.
             List<int> level = new List<int>() { 30, 70, 90, 140, 220, 300, 370, 460, 620, 790, 960, 1270, 1580 };
 
             int lLevel = 1000;
@@ -1089,9 +1089,8 @@ namespace EquipmentLib
                 }
             }
 
-            // The chosen level is written as hex text. Values above 255 give three digits, which
-            // do not fit in one byte when the frame is built.
-            string strLevel = string.Format("{0:x2}", lLevel);
+            // The chosen bracket's code in pureLevel is written as one hex byte: 1000 sends 60.
+            string strLevel = string.Format("{0:x2}", pureLevel[level.FindLastIndex(l => l <= lLevel)]);
             WriteComPort("05 73 34 " + strLevel);
             if (BytesToString(ReadBytes()).Trim() == ACK)
             {
