@@ -25,10 +25,12 @@ namespace EquipmentLib
         {
             TerminationChar = '\n';
             // Turns a serial address such as "ASRL3::INSTR" into "COM3": it trims, keeps the text
-            // before the first ':', then swaps the prefix. Other addresses leave m_ResourceName
-            // unchanged.
+            // before the first ':', then swaps the prefix. Other addresses, such as "COM3" or an
+            // IP address, go to the base resolver.
             if (strEquipmentAddress.ToUpper().Contains("ASRL"))
                 m_ResourceName = strEquipmentAddress.Trim().Split(':')[0].Replace("ASRL", "COM");
+            else
+                base.SetResourceName(strEquipmentAddress);
 
             return;
         }
