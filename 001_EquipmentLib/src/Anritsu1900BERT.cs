@@ -976,8 +976,8 @@ namespace EquipmentLib
 
         /// <summary>
         /// Starts a threshold auto-adjust on the detector slot and waits a fixed 3 s in total. It
-        /// returns false if clock loss is reported after the wait. The Query reply keeps its
-        /// newline, so it can equal "Occur" only if the reply has no terminator.
+        /// returns false if clock loss is reported after the wait. The Query reply is trimmed of
+        /// its newline before it is compared.
         /// </summary>
         public bool EDAutoAligh()
         {
@@ -993,7 +993,7 @@ namespace EquipmentLib
             // for checking if the AADJust works
             Query("SYST:ERR?");
 
-            if ("Occur" == Query(":CALCulate:DATA:MONitor? \"CLoss\""))
+            if ("Occur" == Query(":CALCulate:DATA:MONitor? \"CLoss\"").Trim())
             {
                 FWAppObj.SetCheckCancelPoint();
 
@@ -1097,7 +1097,7 @@ namespace EquipmentLib
             WriteCmd(":MODule:ID " + iED_ID);
             WriteCmd(":PORT:ID 1");
 
-            if ("Occur" == Query(":CALCulate:DATA:MONitor? \"CLoss\""))
+            if ("Occur" == Query(":CALCulate:DATA:MONitor? \"CLoss\"").Trim())
             {
                 return false;
             }
