@@ -1028,8 +1028,8 @@ namespace EquipmentLib
         }
 
         /// <summary>
-        /// The error-rate reply is parsed as a long, so a fractional or exponent-form rate throws
-        /// instead of returning. Any value that does parse is returned as a whole number.
+        /// The error-rate reply is read as a number with its quotes removed, so an exponent-form
+        /// rate such as "1.5E-12" is returned as it is.
         /// </summary>
         public double EDGetBER()
         {
@@ -1040,7 +1040,7 @@ namespace EquipmentLib
 
             string strCmd = ":CALCulate:DATA:EALarm? \"CURRent:ER:TOTal\"";
 
-            long nValue = long.Parse(Query(strCmd));
+            double nValue = double.Parse(Query(strCmd).Replace("\"", ""));
 
             return (nValue);
         }
