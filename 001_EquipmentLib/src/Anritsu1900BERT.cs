@@ -1052,13 +1052,13 @@ namespace EquipmentLib
             WriteCmd(":PORT:ID 1");
             System.Threading.Thread.Sleep(500);
 
-            // Takes the first run of digits and dots that parses as a long. For example, "\"123\""
-            // yields 123. A reply such as "1.5E-3" splits into "1.5" and "3", and since "1.5" does
-            // not parse as a long, 3 is returned. When nothing parses, the result is 9000000.
+            // Takes the first run of digits, dots and exponent marks that parses as a whole
+            // number. For example, "\"123\"" yields 123 and "\"1.2345E+10\"" yields 12345000000.
+            // When nothing parses, the result is 9000000.
             string strCmd = ":CALCulate:DATA:EALarm? \"CURRent:EC:TOTal\"";
             string strResponse = Query(strCmd);
-            System.Text.RegularExpressions.Regex regExp = new System.Text.RegularExpressions.Regex("[^0-9\\.]+");
-            var nmErrorCount = from result in regExp.Split(strResponse) where long.TryParse(result, out _) select long.Parse(result);
+            System.Text.RegularExpressions.Regex regExp = new System.Text.RegularExpressions.Regex("[^0-9\\.E\\+]+");
+            var nmErrorCount = from result in regExp.Split(strResponse) where long.TryParse(result, System.Globalization.NumberStyles.Float, null, out _) select long.Parse(result, System.Globalization.NumberStyles.Float);
             foreach (var item in nmErrorCount)
             {
                 return item;
