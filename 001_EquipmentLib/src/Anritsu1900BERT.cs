@@ -1079,7 +1079,8 @@ namespace EquipmentLib
 
         /// <summary>
         /// This requires the count unit to be CLOCK, which the UNIT command above forces. A count
-        /// above int.MaxValue, about 2.1e9 clocks, throws. The double variant avoids that limit.
+        /// in exponent form, such as 1.2E+08, is read too. A count above int.MaxValue, about 2.1e9
+        /// clocks, throws. The double variant avoids that limit.
         /// </summary>
         public int EDGetNumberOfBits()
         {
@@ -1088,7 +1089,7 @@ namespace EquipmentLib
             WriteCmd(":PORT:ID 1");
             WriteCmd(":SENSe:MEASure:EALarm:UNIT CLOCK");
 
-            return int.Parse(Query(":CALCulate:DATA:EALarm? \"CURRent:CC:TOTal\"").Replace("\"", ""));
+            return int.Parse(Query(":CALCulate:DATA:EALarm? \"CURRent:CC:TOTal\"").Replace("\"", ""), System.Globalization.NumberStyles.Float);
         }
 
         public bool EDIsInSync()
