@@ -825,8 +825,8 @@ namespace EquipmentLib
             }
         }
         /// <summary>
-        /// The reply is parsed as an int, so a fractional amplitude reply fails the parse and
-        /// returns 9e36. 9e36 is this driver's "no value" marker for readings.
+        /// The amplitude is returned in volts, as the instrument gives it. Any failure returns
+        /// 9e36, this driver's "no value" marker for readings.
         /// </summary>
         public double CRGetSubClockOutputAmplitude()
         {
@@ -836,7 +836,7 @@ namespace EquipmentLib
                 WriteCmd(":MODule:ID " + iJitter_ID);
                 WriteCmd(":PORT:ID 1");
 
-                return int.Parse(Query(":OUTPut:AUX:SUBRateclock:AMPLitude?"));
+                return double.Parse(Query(":OUTPut:AUX:SUBRateclock:AMPLitude?"));
             }
             catch (Exception)
             {
