@@ -1270,7 +1270,7 @@ namespace EquipmentLib
                 WriteCmd(":MODule:ID " + iJitter_ID);
                 WriteCmd(":PORT:ID 1");
 
-                return double.Parse(Query(":OUTPut:CLOCk:FREQuency?"));
+                return double.Parse(Query(":OUTPut:AUX:SUBRateclock:AMPLitude?")) * 1000;
             }
             catch (Exception)
             {
