@@ -425,10 +425,10 @@ namespace EquipmentLib
         }
 
         /// <summary>
-        /// The Timeout argument shadows the Timeout property. The poll loop runs a fixed 30 passes
-        /// of 5 s each, about 150 s in total, and the computed count is not used. It stops early
-        /// when the state reply contains "1", and a "-1" reply also contains "1", so it stops on
-        /// that too. CFUNction is only switched off on that early exit.
+        /// The Timeout argument shadows the Timeout property. The poll loop runs Timeout/5000
+        /// passes of 5 s each, at least one, so 60000 gives 12. It stops early when the state
+        /// reply contains "1", and a "-1" reply also contains "1", so it stops on that too.
+        /// CFUNction is only switched off on that early exit.
         /// </summary>
         public string SetAutoSearch(int Timeout)
         {
@@ -444,7 +444,7 @@ namespace EquipmentLib
 
             int count = Math.Max(Timeout / interval, 1);
 
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < count; i++)
             {
                 System.Threading.Thread.Sleep(5000);
                 this.WriteString(":SENSe:MEASure:ASEarch:STATe?");
