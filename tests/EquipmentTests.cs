@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using AppFrameWork;
 using AppFrameWork.TestEquipmentObj;
 using ScpiInstrument;
@@ -10,7 +12,8 @@ namespace Tests
     /// <summary>
     /// The equipment scan over the built EquipmentLib folder, run by the program's start, then
     /// drivers created from it by Equipment.GetEquipment as the Equipment Setup panel does: the
-    /// simulated BERT, and VISA scope, BERT and AWG drivers against the SCPI instrument stand-in.
+    /// simulated BERT, VISA scope, BERT, AWG and power-supply drivers against the SCPI instrument
+    /// stand-in, and the Modbus driver's reply framing.
     /// </summary>
     public class EquipmentTests
     {
@@ -117,6 +120,50 @@ namespace Tests
                         Assert.EndsWith("\\SParameters\\12inISITrace.s4p\"", instrument.GetValue("SXPRESS:SPARAM:CASCADE:FILE1:NAME"));
                         Assert.Equal("0", instrument.GetValue("SXPRESS:SPARAM:CASCADE:FILE2:ENABLE"));
                     }
+
+                // MP1900A detector readings as it sends them, clock loss, the clock level, and an
+                // auto search given 5 s.
+                using (ScpiResponder instrument = new ScpiResponder("ANRITSU,MP1900A,6200000000,1.00").Start())
+                {
+                    FWAppObj.SetProperty("BERTLib", "Anritsu1900Bert");
+                    FWAppObj.SetProperty("BERTEquipmentAddress", "TCPIP0::127.0.0.1::" + instrument.Port + "::SOCKET");
+                    Equipment anritsu = Equipment.GetEquipment("BERT");
+                    anritsu.WriteCmd(":CALCulate:DATA:EALarm \"CURRent:ER:TOTal\",\"1.5E-12\"");
+                    anritsu.WriteCmd(":CALCulate:DATA:EALarm \"CURRent:EC:TOTal\",\"1.2345E+10\"");
+                    anritsu.WriteCmd(":CALCulate:DATA:EALarm \"CURRent:CC:TOTal\",\"1.2E+08\"");
+                    anritsu.WriteCmd(":CALCulate:DATA:MONitor \"CLoss\",Occur");
+                    IErrorDector detector = (IErrorDector)anritsu;
+
+                    Assert.Equal(1.5E-12, detector.EDGetBER());
+                    Assert.Equal(12345000000, detector.EDGetErrorCount());
+                    Assert.Equal(120000000, detector.EDGetNumberOfBits());
+                    Assert.False(detector.EDIsInSync());
+                    ((IBertScope)anritsu).SetClockOutputLevel(400);
+                    Assert.Equal(400, ((IBertScope)anritsu).GetCurrentClockOutputLevel(), 6);
+                    Assert.Equal(0.4, ((IClockRecovery)anritsu).CRGetSubClockOutputAmplitude(), 6);
+                    Stopwatch search = Stopwatch.StartNew();
+                    anritsu.GetType().GetMethod("SetAutoSearch").Invoke(anritsu, new object[] { 5000 });
+                    Assert.InRange(search.Elapsed.TotalSeconds, 5, 30);
+                }
+
+                // A power supply at an IP address and port.
+                using (ScpiResponder instrument = new ScpiResponder("Agilent Technologies,E3631A,0,2.1-5.0-1.0").Start())
+                {
+                    FWAppObj.SetProperty("PowerSupplyLib", "AgilentE36XXPowerSupply");
+                    FWAppObj.SetProperty("PowerSupplyEquipmentAddress", "127.0.0.1:" + instrument.Port);
+                    Equipment supply = Equipment.GetEquipment("PowerSupply");
+
+                    supply.GetType().GetMethod("SetVoltage", new[] { typeof(int), typeof(double) }).Invoke(supply, new object[] { 1, 3.3 });
+                    Assert.Equal(3.3, (double)supply.GetType().GetMethod("GetVoltage", System.Type.EmptyTypes).Invoke(supply, null));
+                }
+
+                // A Modbus slave's exception reply (function 0x86, code 2) to a function-6 write.
+                FWAppObj.SetProperty("ChamberLib", "ModBusRTU");
+                Equipment modbus = Equipment.GetEquipment("Chamber");
+                string refusal = (string)modbus.GetType().GetMethod("EmbedPayload").Invoke(modbus, new object[] { 1, "RTU", 0x86, "\u0002" });
+                TargetInvocationException refused = Assert.Throws<TargetInvocationException>(
+                    () => modbus.GetType().GetMethod("ExtractPayload").Invoke(modbus, new object[] { refusal, 1, "RTU", 6 }));
+                Assert.Equal("return wrong function code Error", refused.InnerException.Message);
             }
             finally
             {
