@@ -155,6 +155,12 @@ namespace Tests
 
                     supply.GetType().GetMethod("SetVoltage", new[] { typeof(int), typeof(double) }).Invoke(supply, new object[] { 1, 3.3 });
                     Assert.Equal(3.3, (double)supply.GetType().GetMethod("GetVoltage", System.Type.EmptyTypes).Invoke(supply, null));
+                    // The same supply on a serial port that isn't there.
+                    FWAppObj.SetProperty("PowerSupplyEquipmentAddress", "ASRL99::INSTR");
+                    supply = Equipment.GetEquipment("PowerSupply");
+                    TargetInvocationException unset = Assert.Throws<TargetInvocationException>(
+                        () => supply.GetType().GetMethod("SetVoltage", new[] { typeof(int), typeof(double) }).Invoke(supply, new object[] { 1, 3.3 }));
+                    Assert.IsType<AppFrameworkException>(unset.InnerException);
                 }
 
                 // A Modbus slave's exception reply (function 0x86, code 2) to a function-6 write.

@@ -64,11 +64,11 @@ namespace EquipmentLib
                     else
                         return false;
                 }
-                catch (Exception)
+                catch (Exception e)
                 {
-                    // Any exception from opening or writing is reported as false rather than
-                    // thrown.
-                    return false;
+                    // A port that can't be opened or written throws, as the base WriteCmd does,
+                    // since the setters don't check the result.
+                    throw new AppFrameworkException("WriteCmd Error: " + e.Message + "\nCommand: " + command);
                 }
 
                 return true;
