@@ -153,5 +153,34 @@ namespace Tests
                 new object[] { "None", FWAppObj.GetAppPath() + "\\wave.bin", FWAppObj.GetAppPath(), "False", 0 });
             Assert.Null(result);
         }
+
+        [Fact]
+        public void PhoenixSigTestRunsFromTheFolderOfItsVersion()
+        {
+            // The version as the calibration sets it from a Phoenix SigTest version property. The
+            // stand-in sits where File.Exists looks (the working folder, through the path stand-in)
+            // and at the root, where Mono's start runs it; it writes its result file.
+            object sig = Activator.CreateInstance(PluginType("FenvoDex.MeasurementLib.CustSigTestLib_Phoenix"));
+            sig.GetType().GetMethod("SetProperty").Invoke(sig, new object[] { "SigVersion", "SigTest Phoenix 1.0.2" });
+            sig.GetType().GetField("WaveformFile").SetValue(sig, FWAppObj.GetAppPath() + "\\wave.csv");
+            string[] places = { "C:\\Program Files\\SigTest Phoenix 1.0.2", "/Program Files/SigTest Phoenix 1.0.2" };
+            try
+            {
+                foreach (string place in places)
+                {
+                    Directory.CreateDirectory(place);
+                    File.WriteAllText(place + "/SigTestPhoenix.exe",
+                        "#!/bin/sh\nwhile [ $# -gt 1 ]; do [ \"$1\" = /o ] && printf 'EH,EW\\n1,2\\n' > \"$2\"; shift; done\n");
+                    System.Diagnostics.Process.Start("chmod", "+x \"" + place.Replace('\\', '/') + "/SigTestPhoenix.exe\"").WaitForExit();
+                }
+                sig.GetType().GetMethod("RunSigTest", Type.EmptyTypes).Invoke(sig, null);
+                sig.GetType().GetMethod("ComputeResult").Invoke(sig, null);
+                Assert.Equal("2", sig.GetType().GetMethod("GetResult").Invoke(sig, new object[] { "EW" }));
+            }
+            finally
+            {
+                Directory.Delete(places[1], true);
+            }
+        }
     }
 }

@@ -40,7 +40,8 @@ namespace FenvoDex.MeasurementLib
 
         /// <summary>
         /// Normalises "SigVersion". For example, "SigTest 5.1" becomes "5.1". A value containing
-        /// "Phoenix", or one with other than two space-separated parts, is returned unchanged.
+        /// "Phoenix" gives the text after it, so "SigTest Phoenix 1.0" becomes "1.0"; one with
+        /// other than two space-separated parts is returned unchanged.
         /// </summary>
         public string VersionNumber
         {
@@ -56,7 +57,7 @@ namespace FenvoDex.MeasurementLib
 
                     if (FullSigTestVersion.Contains("Phoenix"))
                     {
-                        return FullSigTestVersion;
+                        return FullSigTestVersion.Substring(FullSigTestVersion.IndexOf("Phoenix") + "Phoenix".Length).Trim();
                     }
                     else
                     {
