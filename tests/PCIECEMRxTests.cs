@@ -182,5 +182,26 @@ namespace Tests
                 Directory.Delete(places[1], true);
             }
         }
+
+        [Fact]
+        public void SigTest6EyeWidthIsReadWhateverTheCulture()
+        {
+            // SigTest writes 3.15E-11 s; the width is 31.5 ps in a German culture too.
+            object sig = Activator.CreateInstance(PluginType("PCIECEM6RxTestPlugin.ParallelSigTest6"));
+            sig.GetType().GetField("WaveformFile").SetValue(sig, FWAppObj.GetAppPath() + "\\wave.csv");
+            Directory.CreateDirectory(FWAppObj.GetAppReportPath());
+            File.WriteAllText(FWAppObj.GetAppReportPath() + "\\SigTestResults.out", "EH @ BER,EW @ BER\n0.012,3.15E-11\n");
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                sig.GetType().GetMethod("ComputeResult").Invoke(sig, null);
+                Assert.Equal(31.5, double.Parse((string)sig.GetType().GetMethod("GetResult").Invoke(sig, new object[] { "Min Eye Width" })), 6);
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
     }
 }

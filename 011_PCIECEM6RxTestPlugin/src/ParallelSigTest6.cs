@@ -6,6 +6,7 @@ using AppFrameWork;
 using AppFrameWork.DebugConsole;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Threading;
 
@@ -501,8 +502,9 @@ namespace PCIECEM6RxTestPlugin
 					{
 						lResultItem.Add("Min Eye Width");
 						// The value is scaled by 1e12, which turns seconds into picoseconds:
-						// 3.1E-11 becomes 31. double.Parse uses the current culture.
-						lResultValue.Add((double.Parse(strResultValue[k]) * 1E+12).ToString());
+						// 3.1E-11 becomes 31. SigTest writes a '.' decimal point, read whatever the
+						// current culture; the width is written in the current culture its readers parse.
+						lResultValue.Add((double.Parse(strResultValue[k], CultureInfo.InvariantCulture) * 1E+12).ToString());
 					}
 				}
 
