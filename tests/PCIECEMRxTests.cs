@@ -203,5 +203,71 @@ namespace Tests
                 System.Threading.Thread.CurrentThread.CurrentCulture = culture;
             }
         }
+
+        // Runs with the SCPI stand-in as the "Scope" of the given library, in a German culture
+        // (decimal comma), as a calibration does on such a PC.
+        private static void OnScopeInGerman(string scopeLib, Type driver, string identity, Action<ScpiInstrument.ScpiResponder> run)
+        {
+            Host previous = FWAppObj.FWHost;
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            using (var instrument = new ScpiInstrument.ScpiResponder(identity).Start())
+                try
+                {
+                    // The calibration classes' base classes are IxraTra's.
+                    System.Reflection.Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Modules", "IxraTra.dll"));
+                    FWAppObj.FWHost = new Host { DelegateStatus = invoke => { } };
+                    AppFrameWork.TestEquipmentObj.Equipment.EquipmentDictionary[scopeLib] = driver;
+                    FWAppObj.SetProperty("ScopeLib", scopeLib);
+                    FWAppObj.SetProperty("ScopeEquipmentAddress", "TCPIP0::127.0.0.1::" + instrument.Port + "::SOCKET");
+                    System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                    run(instrument);
+                }
+                finally
+                {
+                    System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+                    FWAppObj.FWHost = previous;
+                }
+        }
+
+        [Fact]
+        public void TektronixDeEmphasisSendsItsHistogramBoxesWhateverTheCulture()
+        {
+            // Each box command carries four comma-separated numbers; the last one, at 16 GT/s,
+            // spans 1.5 to 62.5 UI after the reference at -2 ns.
+            OnScopeInGerman("BeltaraDPOJETScope", typeof(BeltaraDPOJETScope), "TEKTRONIX,DPO70804C,B000000,CF:91.1CT FV:10.0", instrument =>
+            {
+                object cal = Activator.CreateInstance(PluginType("PCIECEM6RxTestPlugin.PCIECEMStandardCalMethod"));
+                cal.GetType().GetMethod("GetBeltaraDeEmphasis").Invoke(cal, new object[] { 0.0 });
+                Assert.Equal(new[] { "-1.90625E-09", "0", "1.90625E-09", "-5" }, instrument.GetValue(":HIStogram:BOX").Split(','));
+            });
+        }
+
+        [Fact]
+        public void ChannelDeskewSetsTheSkewWhateverTheCulture()
+        {
+            // The Keysight scope measures 1.5E-15 s between the channels, within tolerance: the
+            // second channel's skew is set to it and 0.0015 ps is kept as the channel skew.
+            OnScopeInGerman("AgilentScope", typeof(AgilentScope), "AGILENT TECHNOLOGIES,DSO90804A,MY00000000,04.00", instrument =>
+            {
+                // The step's test node, for the report, and the skew a project starts with.
+                var tree = FWAppObj.TestTree;
+                FWAppObj.TestTree = new AppFrameWork.TestListObj.TestTree { Node = new AppFrameWork.TestListObj.TestNode { TestNodeName = "TP3 Channel Deskew", Tag = "TP3ChannelDeskew" } };
+                FWAppObj.SetProperty("CurrentTestTag", "TP3ChannelDeskew");
+                FWAppObj.SetProperty("ChannelSkew", "0");
+                // The stand-in answers a query with the value last written under its header.
+                ((IOscilloscope)AppFrameWork.TestEquipmentObj.Equipment.GetEquipment("Scope")).WriteCmd(":MEASure:RESults 1.5E-15");
+                object deskew = Activator.CreateInstance(PluginType("PCIECEM6RxTestPlugin.TP3ChannelDeskew"));
+                try
+                {
+                    deskew.GetType().GetMethod("DeskewChannel").Invoke(deskew, new object[] { new List<int> { 1, 2 }, 9e36, 9e36 });
+                }
+                finally
+                {
+                    FWAppObj.TestTree = tree;
+                }
+                Assert.Equal("1.5E-15", instrument.GetValue(":CHANnel2:PROBe:SKEW"));
+                Assert.Equal(0.0015, double.Parse(FWAppObj.GetProperty("ChannelSkew")), 9);
+            });
+        }
     }
 }

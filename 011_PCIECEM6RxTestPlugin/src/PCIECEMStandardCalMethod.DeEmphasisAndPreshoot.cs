@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Threading;
+using System.Globalization;
 using AppFrameWork;
 using AppFrameWork.DebugConsole;
 using IxraTra;
@@ -727,8 +728,8 @@ namespace PCIECEM6RxTestPlugin
 
                 // Both box commands are sent, and the scope uses the later ±1 UI box around
                 // startTime.
-                scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(startTime - (0.5 * ui)) + ",5," + Convert.ToString(startTime + (1.5 * ui)) + ",0");
-                scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(startTime - (1 * ui)) + ",5," + Convert.ToString(startTime + (1 * ui)) + ",0");
+                scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(startTime - (0.5 * ui), CultureInfo.InvariantCulture) + ",5," + Convert.ToString(startTime + (1.5 * ui), CultureInfo.InvariantCulture) + ",0");
+                scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(startTime - (1 * ui), CultureInfo.InvariantCulture) + ",5," + Convert.ToString(startTime + (1 * ui), CultureInfo.InvariantCulture) + ",0");
                 
                 scope.Wait();
                 this.SetupScopeAverageAcquisition();
@@ -736,47 +737,47 @@ namespace PCIECEM6RxTestPlugin
 
                 Thread.Sleep(1000);
 
-                double dVppTopTransition = double.Parse(scope.Query("MEASUrement:MEAS7:MEAN?"));
-                double dVppTopTransitionMed = double.Parse(scope.Query("MEASUrement:MEAS5:MEAN?"));
+                double dVppTopTransition = double.Parse(scope.Query("MEASUrement:MEAS7:MEAN?"), CultureInfo.InvariantCulture);
+                double dVppTopTransitionMed = double.Parse(scope.Query("MEASUrement:MEAS5:MEAN?"), CultureInfo.InvariantCulture);
                 FWDebug.PrintLine("dVppTopTransition: " + dVppTopTransition.ToString());
 
-                scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(timeRef - (0.5 * ui)) + ",0," + Convert.ToString(timeRef + (1.5 * ui)) + ",-5");
+                scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(timeRef - (0.5 * ui), CultureInfo.InvariantCulture) + ",0," + Convert.ToString(timeRef + (1.5 * ui), CultureInfo.InvariantCulture) + ",-5");
                 if (FWAppObj.GetProperty("DeEmphasisMethod") == "HF->LF")
                 {
                     // In HF->LF mode the bottom transition box sits 255 to 257 UI before
                     // startTime, replacing the box at timeRef.
-                    scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(startTime - 257 * ui) + ",0," + Convert.ToString(startTime - 255 * ui) + ",-5");
+                    scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(startTime - 257 * ui, CultureInfo.InvariantCulture) + ",0," + Convert.ToString(startTime - 255 * ui, CultureInfo.InvariantCulture) + ",-5");
                 }
                 scope.Wait();
                 this.SetupScopeAverageAcquisition();
                 this.WaitTillAveragingFinish();
-                double dVppBottomTransition = double.Parse(scope.Query("MEASUrement:MEAS6:MEAN?"));
-                double dVppBottomTransitionMed = double.Parse(scope.Query("MEASUrement:MEAS5:MEAN?"));
+                double dVppBottomTransition = double.Parse(scope.Query("MEASUrement:MEAS6:MEAN?"), CultureInfo.InvariantCulture);
+                double dVppBottomTransitionMed = double.Parse(scope.Query("MEASUrement:MEAS5:MEAN?"), CultureInfo.InvariantCulture);
                 FWDebug.PrintLine("dVppBottomTransition: " + dVppBottomTransition.ToString());
 
                 double nonTransitionStart = startTime + (1.5 * ui);
                 double nonTransitionEnd = timeRef - (1.5 * ui);
 
-                scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(nonTransitionStart) + ",5," + Convert.ToString(nonTransitionEnd) + ",0");
+                scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(nonTransitionStart, CultureInfo.InvariantCulture) + ",5," + Convert.ToString(nonTransitionEnd, CultureInfo.InvariantCulture) + ",0");
                 if (FWAppObj.GetProperty("DeEmphasisNonTransitionRegion") == "End")
                 {
-                    scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(timeRef - (10.5 * ui)) + ",5," + Convert.ToString(timeRef - (3.5 * ui)) + ",0");
+                    scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(timeRef - (10.5 * ui), CultureInfo.InvariantCulture) + ",5," + Convert.ToString(timeRef - (3.5 * ui), CultureInfo.InvariantCulture) + ",0");
                 }
                 scope.Wait();
                 this.SetupScopeAverageAcquisition();
                 this.WaitTillAveragingFinish();
-                double dVppTopNonTransition = double.Parse(scope.Query("MEASUrement:MEAS8:MEAN?"));
+                double dVppTopNonTransition = double.Parse(scope.Query("MEASUrement:MEAS8:MEAN?"), CultureInfo.InvariantCulture);
                 FWDebug.PrintLine("dVppTopNonTransition: " + dVppTopNonTransition.ToString());
 
-                scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(timeRef + (1.5 * ui)) + ",0," + Convert.ToString(timeRef + (62.5 * ui)) + ",-5");
+                scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(timeRef + (1.5 * ui), CultureInfo.InvariantCulture) + ",0," + Convert.ToString(timeRef + (62.5 * ui), CultureInfo.InvariantCulture) + ",-5");
                 if (FWAppObj.GetProperty("DeEmphasisNonTransitionRegion") == "End")
                 {
-                    scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(timeRef + (pulse_DC - 10.5) * ui) + ",0," + Convert.ToString(timeRef + (pulse_DC - 3.5) * ui) + ",-5");
+                    scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(timeRef + (pulse_DC - 10.5) * ui, CultureInfo.InvariantCulture) + ",0," + Convert.ToString(timeRef + (pulse_DC - 3.5) * ui, CultureInfo.InvariantCulture) + ",-5");
                 }
                 scope.Wait();
                 this.SetupScopeAverageAcquisition();
                 this.WaitTillAveragingFinish();
-                double dVppBottomNonTransition = double.Parse(scope.Query("MEASUrement:MEAS8:MEAN?"));
+                double dVppBottomNonTransition = double.Parse(scope.Query("MEASUrement:MEAS8:MEAN?"), CultureInfo.InvariantCulture);
                 FWDebug.PrintLine("dVppBottomNonTransition: " + dVppBottomNonTransition.ToString());
 
                 double dVppNonTransition = dVppTopNonTransition - dVppBottomNonTransition;
@@ -786,11 +787,11 @@ namespace PCIECEM6RxTestPlugin
 
                 if (FWAppObj.GetProperty("DeEmphasisMethod") == "HF->LF")
                 {
-                    scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(startTime - 202 * ui) + ",0," + Convert.ToString(startTime - 195 * ui) + ",-5");
+                    scope.WriteCmd(":HIStogram:BOX " + Convert.ToString(startTime - 202 * ui, CultureInfo.InvariantCulture) + ",0," + Convert.ToString(startTime - 195 * ui, CultureInfo.InvariantCulture) + ",-5");
                     scope.Wait();
                     this.SetupScopeAverageAcquisition();
                     this.WaitTillAveragingFinish();
-                    dVppBottomNonTransition = double.Parse(scope.Query("MEASUrement:MEAS8:MEAN?"));
+                    dVppBottomNonTransition = double.Parse(scope.Query("MEASUrement:MEAS8:MEAN?"), CultureInfo.InvariantCulture);
                     dVppNonTransition = dVppTopNonTransition - dVppBottomNonTransition;
                 }
                 

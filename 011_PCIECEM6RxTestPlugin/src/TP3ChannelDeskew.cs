@@ -11,6 +11,7 @@ using AppFrameWork.TestEquipmentObj;
 using FenvoDex;
 using EquipmentLib;
 using System.Threading;
+using System.Globalization;
 
 
 
@@ -129,8 +130,8 @@ namespace PCIECEM6RxTestPlugin
                 (oScope).WriteCmd(":MEASure:STATistics MEAN");
 
                 double dCurrCh8SkewValue = 0.0;
-                double myres = Double.Parse((oScope).Query(":MEASure:RESults?").Replace("\n", "")); //this is the immediate delta result, not the average
-                dSkew = myres.ToString();
+                double myres = Double.Parse((oScope).Query(":MEASure:RESults?").Replace("\n", ""), CultureInfo.InvariantCulture); //this is the immediate delta result, not the average
+                dSkew = myres.ToString(CultureInfo.InvariantCulture);
                 // Loops until the residual is within 0.5 ps, adding each measured delta to the
                 // channel's current skew. There is no iteration limit, so a delta that never
                 // settles keeps this running.
@@ -138,8 +139,8 @@ namespace PCIECEM6RxTestPlugin
                 {
                     System.Threading.Thread.Sleep(500);
                     //Let's read from the scope what the current channel 2 value is
-                    dCurrCh8SkewValue = Double.Parse((oScope).Query(":CHANnel" + lchannels[1].ToString() + ":PROBe:SKEW?"));
-                    dSkew = (dCurrCh8SkewValue + myres).ToString();
+                    dCurrCh8SkewValue = Double.Parse((oScope).Query(":CHANnel" + lchannels[1].ToString() + ":PROBe:SKEW?"), CultureInfo.InvariantCulture);
+                    dSkew = (dCurrCh8SkewValue + myres).ToString(CultureInfo.InvariantCulture);
                     (oScope).WriteCmd(":CHANnel" + lchannels[1].ToString() + ":PROBe:SKEW " + dSkew);
                     System.Threading.Thread.Sleep(500);
                     // read the measurement from the scope now
@@ -148,7 +149,7 @@ namespace PCIECEM6RxTestPlugin
                     System.Threading.Thread.Sleep(1000);
                     (oScope).Stop();
 
-                    myres = Double.Parse((oScope).Query(":MEASure:RESults?").Replace("\n", "")); //this is the immediate delta result, not the average
+                    myres = Double.Parse((oScope).Query(":MEASure:RESults?").Replace("\n", ""), CultureInfo.InvariantCulture); //this is the immediate delta result, not the average
                 }
                 (oScope).WriteCmd(":CHANnel" + lchannels[1].ToString() + ":PROBe:SKEW " + dSkew);
                 (oScope).WriteCmd(":TRIGger:MODE " + strTrigMode);
@@ -193,25 +194,25 @@ namespace PCIECEM6RxTestPlugin
 
                 dSkew = (oScope).Query("MEASUrement:MEAS1:MEAN?").Replace("\n", "");
 
-                double dresult = Double.Parse(dSkew);
+                double dresult = Double.Parse(dSkew, CultureInfo.InvariantCulture);
 
 
                 // Tolerance here is 1 ps. Each pass adds the new mean delay to the running deskew
                 // value, with no iteration limit.
                 while (Math.Abs(dresult) * 1E12 > 1)
                 {
-                    dSkew = (dresult + Double.Parse(dSkew)).ToString();
+                    dSkew = (dresult + Double.Parse(dSkew, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                     Thread.Sleep(500);
                     (oScope).WriteCmd("CH" + lchannels[1].ToString() + ":DESKEW " + dSkew);
                     (oScope).Run();
                     System.Threading.Thread.Sleep(1000);
                     (oScope).Stop();
-                    dresult = Double.Parse((oScope).Query("MEASUrement:MEAS1:MEAN?").Replace("\n", ""));
+                    dresult = Double.Parse((oScope).Query("MEASUrement:MEAS1:MEAN?").Replace("\n", ""), CultureInfo.InvariantCulture);
                 }
                 (oScope).WriteCmd("CH" + lchannels[1].ToString() + ":DESKEW " + dSkew);
             }
             // Skew is reported in picoseconds. For example, 3.2e-12 s is recorded as 3.2.
-            double dSkewValue = (Double.Parse(dSkew) * 1e12);
+            double dSkewValue = (Double.Parse(dSkew, CultureInfo.InvariantCulture) * 1e12);
 
             FWAppObj.SetProperty("ChannelSkew", dSkewValue.ToString());
             FWAppObj.UpdateRunStats("Apply deskew " + dSkewValue.ToString() + "ps to channel " + lchannels[1].ToString() + "\n");
