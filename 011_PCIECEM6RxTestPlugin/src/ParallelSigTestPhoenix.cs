@@ -468,7 +468,7 @@ namespace PCIECEM6RxTestPlugin
 					{
 						lResultItem.Add("Min Eye Width");
 						// The width is converted from seconds to picoseconds: 2.5E-11 gives 25.
-						lResultValue.Add((double.Parse(strResultValue[k]) * 1E+12).ToString());
+						lResultValue.Add((double.Parse(strResultValue[k], System.Globalization.CultureInfo.InvariantCulture) * 1E+12).ToString());
 					}
 				}
 

@@ -241,7 +241,7 @@ namespace FenvoDex.MeasurementLib
                 {
                     lResultItem.Add(@"Min Eye Width");
                     // Converts seconds to picoseconds. For example, 2.5e-11 s becomes 25.
-                    double dValue = double.Parse(arrData[i]) * 1000000000000.0;
+                    double dValue = double.Parse(arrData[i], System.Globalization.CultureInfo.InvariantCulture) * 1000000000000.0;
                     lResultValue.Add(dValue.ToString());
                 }
             }

@@ -285,7 +285,7 @@ namespace FenvoDex.MeasurementLib
                     // Scales the width by 1e12, for example 3.1e-11 becomes 31, which is seconds
                     // to picoseconds if the tool reports seconds. The parse throws on a
                     // non-numeric field.
-                    lResultValue.Add((double.Parse(asSecondLine[i])*1e12).ToString());
+                    lResultValue.Add((double.Parse(asSecondLine[i], System.Globalization.CultureInfo.InvariantCulture)*1e12).ToString());
                 }
             }
         }

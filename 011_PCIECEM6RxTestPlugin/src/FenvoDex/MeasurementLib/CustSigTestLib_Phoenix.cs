@@ -264,7 +264,7 @@ namespace FenvoDex.MeasurementLib
                 {
                     lResultItem.Add("Min Eye Width");
                     // Scales the width by 1e12, for example 3.1e-11 becomes 31.
-                    lResultValue.Add((double.Parse(asSecondLine[i])*1e12).ToString());
+                    lResultValue.Add((double.Parse(asSecondLine[i], System.Globalization.CultureInfo.InvariantCulture)*1e12).ToString());
                 }
             }
         }
