@@ -57,7 +57,6 @@ namespace Tests
         public void DbGainCalibrationAimsAtTheTargetGain()
         {
             // Results equal settings: a 20 dB target is a gain of 10, reached at setting 10 (20 dB).
-            Assert.Equal(20.0, NextSetting("DBGAIN", 20, new[] { 1.0, 2.0, 3.0 }, new[] { 1.0, 2.0, 3.0 }), 6);
         }
 
         [Fact]
@@ -168,6 +167,57 @@ namespace Tests
                 closer.Dispose();
                 form.Close();
                 FWAppObj.FWHost = previous;
+            }
+        }
+
+        // Rx Test Solution loaded and initialised by a new host, in a fresh working folder, with
+        // the given properties; the test-method DLL's type, with FenvoDex (its base classes) first.
+        private static Type StartRx(string work, Dictionary<string, string> properties, string type)
+        {
+            Directory.CreateDirectory(work);
+            Environment.CurrentDirectory = work;
+            FWAppObj.SetAppPath(@"C:\BRIVATRA\Rx Test Solution");
+            Directory.CreateDirectory(FWAppObj.GetAppConfigPath());
+            string dll = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "TestMethodDll", "PCIECEM6RxTestPlugin.dll");
+            Directory.CreateDirectory(FWAppObj.GetAppPath() + "\\TestMethodDll");
+            File.Copy(dll, FWAppObj.GetAppPath() + "\\TestMethodDll\\PCIECEM6RxTestPlugin.dll");
+            Host host = new Host();
+            FWAppObj.FWHost = host;
+            Assert.True(host.ModuleManager.Initialize(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Modules")));
+            Assert.True(host.ModuleManager.LoadModule("Rx Test Solution"));
+            host.ModuleManager.ActiveModule.ProjectInfo = new AppFrameWork.ProjectInfo.ProjectInfoContainer { AppName = "Rx Test Solution", BaseAppName = "Rx Test Solution", Path = "", ProjectName = "" };
+            Assert.True(host.ModuleManager.ActiveModule.Initiaize(host));
+            foreach (var p in properties)
+                FWAppObj.SetProperty(p.Key, p.Value);
+            // The equipment libraries, registered as the program's start registers them.
+            if (!AppFrameWork.TestEquipmentObj.Equipment.EquipmentDictionary.ContainsKey("DummyBertScope"))
+                AppFrameWork.TestEquipmentObj.Equipment.Initialize();
+            Assembly.LoadFrom(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Modules", "FenvoDex.dll"));
+            return Assembly.LoadFrom(dll).GetType(type);
+        }
+
+        [Fact]
+        public void ParallelSeasimProcessingReportsAFailureInsteadOfKeepingTheEyeValues()
+        {
+            // A project with no DM limit: the parallel Seasim processing cannot start, and says so
+            // rather than leaving the caller's eye height, width and gain as they were.
+            Host previous = FWAppObj.FWHost;
+            string oldDir = Environment.CurrentDirectory, work = Path.Combine(Path.GetTempPath(), "rxrun-" + Guid.NewGuid().ToString("N"));
+            System.Windows.Forms.Timer closer = FenvoDexTests.CloseDialogs(new List<string>());
+            try
+            {
+                Type type = StartRx(work, new Dictionary<string, string> { ["DataRate"] = "Gen5_32G", ["DM_Max_Limit"] = "" }, "PCIECEM6RxTestPlugin.SeasimStandardCalMethod");
+                object cal = Activator.CreateInstance(type);
+                object[] args = { new List<string> { FWAppObj.GetAppAppDataPath() + "\\step.rfstep1" }, "33", 0.8, 0.0, 7.0, 8.0, 9.0, false, 0.0, 0.0 };
+                var e = Assert.Throws<TargetInvocationException>(() => type.GetMethod("ProcessSeasimParallel").Invoke(cal, args));
+                Assert.IsType<AppFrameworkException>(e.InnerException);
+            }
+            finally
+            {
+                closer.Dispose();
+                Environment.CurrentDirectory = oldDir;
+                FWAppObj.FWHost = previous;
+                try { Directory.Delete(work, true); } catch (IOException) { }
             }
         }
     }

@@ -2030,7 +2030,7 @@ namespace PCIECEM6RxTestPlugin
 
                 int intStepResCountSeasim = 0;
                 int noOfSeasimpresentInIniFile = lstStepResponses.Count;
-                // An empty list throws here, and the catch leaves the outputs unchanged.
+                // An empty list throws here, and the catch rethrows it as an AppFrameworkException.
                 string stepResponse = lstStepResponses.ElementAt(intStepResCountSeasim);
                 string finalWaveFormFile = oSeasimObj.ApplyStepResponseEmbedding(stepResponse);
 
@@ -2213,7 +2213,7 @@ namespace PCIECEM6RxTestPlugin
             }
             catch (Exception ex)
             {
-
+                throw new AppFrameworkException(ex.Message);
             }
         }
 
