@@ -220,5 +220,50 @@ namespace Tests
                 try { Directory.Delete(work, true); } catch (IOException) { }
             }
         }
+
+        [Fact]
+        public void MarginTestCancelledAtTheErrorCountPromptEndsAsAUserStop()
+        {
+            // Manual error counts on the simulated BERT: the first step asks for the DUT's error
+            // count, and closing that prompt and then the retry box quits the test. The cancel
+            // leaves the margin test as a user stop, as it left the error count.
+            Host previous = FWAppObj.FWHost;
+            string oldDir = Environment.CurrentDirectory, work = Path.Combine(Path.GetTempPath(), "rxrun-" + Guid.NewGuid().ToString("N"));
+            var shown = new List<string>();
+            System.Windows.Forms.Timer closer = FenvoDexTests.CloseDialogs(shown);
+            try
+            {
+                Type type = StartRx(work, new Dictionary<string, string>
+                {
+                    ["BERTLib"] = "DummyBertScope", ["BERTEquipmentAddress"] = "", ["DataRate"] = "Gen5_32G", ["SjFrequency"] = "SJ_100Mhz",
+                    ["PCIECEMSjCalibration_SJ_100Mhz_Target"] = "0.1", ["MaxStepCount"] = "10", ["MarginStepSizeChoice"] = "5 %",
+                    ["MaxMarginError"] = "0", ["BERAutomationType"] = "Manual",
+                }, "PCIECEM6RxTestPlugin.PCIECEMMarginTest");
+                // The link of this rate and frequency is done, and the final eye's Sj setting maps
+                // through the Sj calibration's plot.
+                FWAppObj.SetVar("LongChannel_Gen5_32G_SJ_100Mhz_ComplianceComplete", "Done");
+                if (ResultReport.AllResults.listResults == null)
+                    ResultReport.AllResults.listResults = new List<ResultsContainer>();
+                ResultReport.AllResults.listResults.Clear();
+                ResultReport.AllResults.listResults.Add(new ResultsContainer { TestTag = "SeasimFinalEyeCalibration", listResultItem = new List<ResultItem> { new ResultItem { Description = "EW Settings", Value = "0.2" } } });
+                string plot = FWAppObj.GetAppAppDataPath() + "\\Report\\Result\\Plot";
+                Directory.CreateDirectory(plot);
+                File.WriteAllLines(plot + "\\Gen5_32G__SJ_100Mhz_PCIECEMSjCalibration.plot", new[] { "Setting:0.1,Result:0.1", "Setting:0.3,Result:0.3" });
+
+                object test = Activator.CreateInstance(type);
+                var e = Assert.Throws<TargetInvocationException>(() => type.GetMethod("RunTest").Invoke(test, null));
+                Assert.Contains("DUT Error Counts", shown);
+                Assert.IsType<AppFrameworkUserStopException>(e.InnerException);
+            }
+            finally
+            {
+                closer.Dispose();
+                FWAppObj.SetVar("LongChannel_Gen5_32G_SJ_100Mhz_ComplianceComplete", "");
+                ResultReport.AllResults.listResults?.Clear();
+                Environment.CurrentDirectory = oldDir;
+                FWAppObj.FWHost = previous;
+                try { Directory.Delete(work, true); } catch (IOException) { }
+            }
+        }
     }
 }

@@ -683,7 +683,7 @@ namespace PCIECEM6RxTestPlugin
                 catch (AppFrameworkUserStopException)
                 {
                     bTestFail = true;
-                    throw new AppFrameworkException("User has cancelled the test!");
+                    throw;
                 }
 
                 #region FinalResultTable
