@@ -1156,8 +1156,8 @@ namespace PCIECEM6RxTestPlugin
 
                                 // The amplitude values come from the preset calibration result
                                 // named after the optimized preset, with "Initial" and "Q"
-                                // removed. If that lookup fails, "Level" and "Amplitude Setting"
-                                // are simply left out.
+                                // removed. If that lookup fails, "Level" is the amplitude of this
+                                // search, and "Amplitude Setting" is left out when not found.
                                 try
                                 {
                                     string url = ReportModuleObj.ResultReport.GetResultValue(Optimized_Preset_Wait_group, "Optimized Preset", "");
@@ -1170,6 +1170,7 @@ namespace PCIECEM6RxTestPlugin
                                 }
                                 catch (Exception)
                                 {
+                                    DictResults.Add("Level", dblCurrentLevel.ToString());
                                 }
                                 DictResults.Add("SJ", (dblStartSJ / 100).ToString());
                                 DictResults.Add("RJ", (dRJ / 1e-12).ToString());
@@ -1762,6 +1763,7 @@ namespace PCIECEM6RxTestPlugin
                         }
                         catch (Exception)
                         {
+                            DictResults.Add("Level", this.m_TargetEH_Found_Amplitude.ToString());
                         }
 
 
