@@ -57,6 +57,7 @@ namespace Tests
         public void DbGainCalibrationAimsAtTheTargetGain()
         {
             // Results equal settings: a 20 dB target is a gain of 10, reached at setting 10 (20 dB).
+            Assert.Equal(20.0, NextSetting("DBGAIN", 20, new[] { 1.0, 2.0, 3.0 }, new[] { 1.0, 2.0, 3.0 }), 6);
         }
 
         [Fact]
