@@ -121,8 +121,8 @@ namespace Tests
                         Assert.Equal("0", instrument.GetValue("SXPRESS:SPARAM:CASCADE:FILE2:ENABLE"));
                     }
 
-                // MP1900A detector readings as it sends them, clock loss, the clock level, and an
-                // auto search given 5 s.
+                // MP1900A detector readings as it sends them, clock loss, the clock level, an auto
+                // search given 5 s, and the NRZ default setup.
                 using (ScpiResponder instrument = new ScpiResponder("ANRITSU,MP1900A,6200000000,1.00").Start())
                 {
                     FWAppObj.SetProperty("BERTLib", "Anritsu1900Bert");
@@ -144,6 +144,8 @@ namespace Tests
                     Stopwatch search = Stopwatch.StartNew();
                     anritsu.GetType().GetMethod("SetAutoSearch").Invoke(anritsu, new object[] { 5000 });
                     Assert.InRange(search.Elapsed.TotalSeconds, 5, 30);
+                    ((IBertScope)anritsu).DefaultSetup();
+                    Assert.Equal("7", instrument.GetValue(":MODULE:ID"));  // the PPG takes the emphasis type
                 }
 
                 // A power supply at an IP address and port.

@@ -325,16 +325,16 @@ namespace EquipmentLib
                 WriteCmd(":OUTPut:DATA:PCALibration");
                 WriteCmd(":SYSTem:OUTPut:CRATe FULLrate");
                 // Only the module is reselected here, so the jitter module is addressed with the
-                // UENTry and PORT still set from line 271. The commands that follow go to the
-                // jitter module, not the PPG.
+                // UENTry and PORT still set above. The full-rate output select goes to the jitter
+                // module.
                 WriteCmd(":MODule:ID " + iJitter_ID);
                 WriteCmd(":SOURce:OUTPut:DATA:SELect FULL");
             }
 
-            // When this block runs, the current module is the jitter module selected on line 279,
-            // not the PPG. Keep that in mind before reordering these blocks.
+            // The data output, AC offset and emphasis belong to the PPG, so it is selected again.
             if (GetEquipmentProperty("ModulationType") != "PAM4")
             {
+                WriteCmd(":MODule:ID " + iPPG_ID);
                 WriteCmd(":OUTPut:DATA:JINPut ON");
                 WriteCmd(":OUTPut:DATA:AOFFset ON");
                 WriteCmd(":SOURce:EMPHasis:TYPE Coefficient");
