@@ -122,7 +122,7 @@ namespace Tests
                     }
 
                 // MP1900A detector readings as it sends them, clock loss, the clock level, an auto
-                // search given 5 s, and the NRZ default setup.
+                // search given 15 s that the first state reply ends, and the NRZ default setup.
                 using (ScpiResponder instrument = new ScpiResponder("ANRITSU,MP1900A,6200000000,1.00").Start())
                 {
                     FWAppObj.SetProperty("BERTLib", "Anritsu1900Bert");
@@ -142,8 +142,9 @@ namespace Tests
                     Assert.Equal(400, ((IBertScope)anritsu).GetCurrentClockOutputLevel(), 6);
                     Assert.Equal(0.4, ((IClockRecovery)anritsu).CRGetSubClockOutputAmplitude(), 6);
                     Stopwatch search = Stopwatch.StartNew();
-                    anritsu.GetType().GetMethod("SetAutoSearch").Invoke(anritsu, new object[] { 5000 });
-                    Assert.InRange(search.Elapsed.TotalSeconds, 5, 30);
+                    anritsu.GetType().GetMethod("SetAutoSearch").Invoke(anritsu, new object[] { 15000 });
+                    Assert.InRange(search.Elapsed.TotalSeconds, 5, 10);
+                    Assert.Equal("OFF", instrument.GetValue(":SYSTEM:CFUNCTION"));
                     ((IBertScope)anritsu).DefaultSetup();
                     Assert.Equal("7", instrument.GetValue(":MODULE:ID"));  // the PPG takes the emphasis type
                 }

@@ -427,8 +427,8 @@ namespace EquipmentLib
         /// <summary>
         /// The Timeout argument shadows the Timeout property. The poll loop runs Timeout/5000
         /// passes of 5 s each, at least one, so 60000 gives 12. It stops early when the state
-        /// reply contains "1", and a "-1" reply also contains "1", so it stops on that too.
-        /// CFUNction is only switched off on that early exit.
+        /// reply contains "0", as EDAutoSearch does, or is "-1". CFUNction is always turned off
+        /// at the end, whether the search finished or timed out.
         /// </summary>
         public string SetAutoSearch(int Timeout)
         {
@@ -451,12 +451,12 @@ namespace EquipmentLib
                 this.ReadCmd(ref result);
 
                 FWDebug.PrintLine($"Read Cmd:{result}\n");
-                if (result.Contains("1") || result.Contains("-1"))
+                if (result.Contains("0") || result.Contains("-1"))
                 {
-                    WriteCmd(":SYSTEM:CFUNCTION OFF");
                     break;
                 }
             }
+            WriteCmd(":SYSTEM:CFUNCTION OFF");
 
             return result;
         }
