@@ -149,6 +149,17 @@ namespace Tests
                     Assert.Equal("7", instrument.GetValue(":MODULE:ID"));  // the PPG takes the emphasis type
                 }
 
+                // A J-BERT detector told to expect an all-zero pattern.
+                using (ScpiResponder instrument = new ScpiResponder("Agilent Technologies,N4903B,DE00000000,7.40").Start())
+                {
+                    FWAppObj.SetProperty("BERTLib", "AgilentJBert");
+                    FWAppObj.SetProperty("BERTEquipmentAddress", "TCPIP0::127.0.0.1::" + instrument.Port + "::SOCKET");
+                    ((IErrorDector)Equipment.GetEquipment("BERT")).EDLoadPattern("ALLZERO");
+
+                    Assert.Null(instrument.GetValue("SOUR1:VOLT"));
+                    Assert.EndsWith("\\Patterns\\ALLZERO.ptrn\"", instrument.GetValue("SENSe1:PATTern:SELect"));
+                }
+
                 // A power supply at an IP address and port.
                 using (ScpiResponder instrument = new ScpiResponder("Agilent Technologies,E3631A,0,2.1-5.0-1.0").Start())
                 {

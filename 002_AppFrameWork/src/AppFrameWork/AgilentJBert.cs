@@ -626,7 +626,8 @@ namespace AppFrameWork
 
         /// <summary>
         /// Mirrors LoadPatternFile, but file patterns go to the SENSe1 (detector) side. The PRBS
-        /// branch also selects the SENSe1 pattern.
+        /// branch also selects the SENSe1 pattern. Unlike the generator, the detector loads an
+        /// "ALLZERO" name as its pattern file and leaves the output level alone.
         /// </summary>
         public void EDLoadPattern(string strPattern)
         {
@@ -661,7 +662,7 @@ namespace AppFrameWork
 
                 if (strPattern.ToUpper().Contains("ALLZERO"))
                 {
-                    SetOutputLevel(0);
+                    WriteCmd("SENSe1:PATTern:SELect FILENAME,\"" + strNewFile + (strNewFile.ToUpper().EndsWith(".PTRN") ? "" : ".ptrn") + "\"");
                     Wait();
 
                 }
