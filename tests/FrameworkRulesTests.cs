@@ -489,5 +489,16 @@ namespace Tests
             // The resolver that matched any assembly by its simple name went with the table.
             Assert.Throws<FileNotFoundException>(() => System.Reflection.Assembly.Load("AppFrameWork, Culture=fr"));
         }
+
+        [Fact]
+        public void GridShowsEveryValueOfTheRowsItIsGiven()
+        {
+            Host host = new Host { DelegateStatus = delegate (bool b) { } };
+            BRIVATRASuperGrid grid = new BRIVATRASuperGrid();
+            grid.LoadArrayListIntoGrid(new System.Collections.ArrayList { new System.Collections.ArrayList { "Lane 0", 12.5 } }, true, host);
+            grid.BRIVATRAGrid.PrimaryGrid.Columns.Add(new DevComponents.DotNetBar.SuperGrid.GridColumn("Lane"));
+            grid.BRIVATRAGrid.PrimaryGrid.Columns.Add(new DevComponents.DotNetBar.SuperGrid.GridColumn("Margin"));
+            Assert.Equal(12.5, grid.BRIVATRAGrid.PrimaryGrid.GetCell(0, 1).Value);
+        }
     }
 }

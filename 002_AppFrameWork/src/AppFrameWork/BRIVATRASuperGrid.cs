@@ -701,7 +701,7 @@ namespace AppFrameWork
                     values = (IList)m_RowsArrayList[index];
                     if (values != null)
                     {
-                        for (int i = 0; i < values.Count - 1; i++)
+                        for (int i = 0; i < values.Count; i++)
                         {
                             gridRow.Cells[i].Value = values[i];
                         }
@@ -769,7 +769,7 @@ namespace AppFrameWork
 
                 if (values != null)
                 {
-                    for (int i = 0; i < values.Count - 1; i++)
+                    for (int i = 0; i < values.Count; i++)
                     {
                         gridRow.Cells[i].Value = values[i].ToString();
                     }
