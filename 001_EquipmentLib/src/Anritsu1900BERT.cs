@@ -427,7 +427,7 @@ namespace EquipmentLib
         /// <summary>
         /// The Timeout argument shadows the Timeout property. The poll loop runs Timeout/5000
         /// passes of 5 s each, at least one, so 60000 gives 12. It stops early when the state
-        /// reply contains "0", as EDAutoSearch does, or is "-1". CFUNction is always turned off
+        /// reply contains "0", as EDAutoSearch does, or "-1". CFUNction is always turned off
         /// at the end, whether the search finished or timed out.
         /// </summary>
         public string SetAutoSearch(int Timeout)
